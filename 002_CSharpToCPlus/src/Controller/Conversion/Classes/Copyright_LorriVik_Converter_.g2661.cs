@@ -1,0 +1,5356 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+sealed class Copyright_LorriVik_g2661
+{
+    private int switchCounter;
+    private int catchVariableCounter;
+    public const string _g2662 = "tempTangiblePrivatePrefix";
+    private List<string> declaredTypeNames = new List<string>();
+    private String currentNamespace = "";
+    private bool isStaticMember = false;
+    private _g2822 currentReturnType = null;
+    private bool inConstructor = false;
+    private bool inEnum = false;
+    private bool inInitializeComponent = false;
+    private String operatorInstanceName = "";
+    private string currentAccessSpecifier = "";
+    private bool inOperator;
+    private bool inProperty;
+    private bool inSetter;
+    private _g2758 currentProperty;
+
+    public Stack<Copyright_LorriVik_g2611> _g2678 { get; private set; } = new Stack<Copyright_LorriVik_g2611>();
+    public StringBuilder _g2679 { get; private set; }
+    public Dictionary<string, string> _g2680 { get; private set; } = new Dictionary<string, string>();
+    public Dictionary<string, string> Copyright_LorriVik_g2681 { get; private set; } = new Dictionary<string, string>();
+    public Dictionary<string, string> _g2682 { get; private set; } = new Dictionary<string, string>();
+
+    public bool _g2683 { get; private set; }
+    public string _g2684 { get; private set; } = "";
+    public string _g2685 { get; private set; } = "";
+    public bool Copyright_LorriVik_g2686 { get; private set; } = false;
+    public _g395 _g2687 { get; private set; } = new _g395();
+    public string _g2688 { get; private set; } = "";
+    public List<string> _g2689 { get; private set; } = new List<string>();
+
+    public void _g2690(bool value)
+    {
+        _g2683 = value;
+    }
+
+    public void Copyright_LorriVik_g2691(StringBuilder output)
+    {
+        _g2679 = output;
+    }
+
+    public Copyright_LorriVik_g2661 _g742
+    {
+        get
+        {
+            var copy = (Copyright_LorriVik_g2661)this.MemberwiseClone();
+            copy._g2678 = _g852._g742<Copyright_LorriVik_g2611>(_g2678, (block) => { return block._g742; });
+            copy._g2680 = _g852._g742<string, string>(_g2680);
+            copy.Copyright_LorriVik_g2681 = _g852._g742<string, string>(Copyright_LorriVik_g2681);
+            copy._g2689 = _g852._g742<string>(_g2689);
+            copy.declaredTypeNames = _g852._g742<string>(declaredTypeNames);
+            if (currentProperty != null)
+            {
+                copy.currentProperty = currentProperty._g742;
+            }
+            copy._g2682 = _g852._g742<string, string>(_g2682);
+            return copy;
+        }
+    }
+
+    public void _g2692(ref string line, List<string> lines, ref int index, bool isReprocessing, bool resetIndent, StringBuilder sourceOutput, StringBuilder headerOutput, ref bool writeToSourceFile, bool defaultWriteToSourceFile, string fileName, _g1929 preprocessorState, ref string pendingDirectives, ref bool requiresHelper)
+    {
+        int insertIndex = index;
+
+        if (isReprocessing == false)
+        {
+            _g1720._g1734();
+
+            Copyright_LorriVik_g466._g468 = line;
+            Copyright_LorriVik_g466._g469 = line;
+        }
+
+        if (!isReprocessing || resetIndent)
+        {
+            _g1963._g1977 = _g1963._g1974(line);
+        }
+
+        string trailingComment = "";
+        bool hasAttribute = false;
+        string attributeText = "";
+        bool isPureVirtual = false;
+        bool methodBodyEnded = false;
+        bool isMethodDefinitionStart = false;
+        string constructorInitializer = "";
+        bool isDeclaration = false;
+        bool needsOpeningBrace = false;
+        string templateHeader = "";
+        bool isLocalFunction = false;
+        bool doWhileEnded = false;
+        bool isGetter = false;
+        bool isSetter = false;
+        bool isInline = false;
+        var lineType = Copyright_LorriVik_g1231.MethodLogic;
+
+        try
+        {
+            if (line.Length > 0)
+            {
+                if (writeToSourceFile == true && _g2679 == sourceOutput)
+                {
+                    _g954._g1012(ref line, _g2688);
+                }
+            }
+
+            if (_g1963._g1979(line, 0, _g330._g332, true, true))
+            {
+                if (inProperty == true && currentProperty != null && currentProperty._g2762 == false)
+                {
+                    if (Copyright_LorriVik_g2686 == false && inSetter == false)
+                    {
+                        var trimmedComment = line.Trim();
+                        var indentLength = line.Length - trimmedComment.Length;
+                        if (indentLength > 4)
+                        {
+                            var reducedIndent = indentLength - 4;
+                            line = new String(' ', reducedIndent) + trimmedComment;
+                        }
+                    }
+                }
+            }
+            else if (_g1963._g1979(line, 0, '#', true))
+            {
+                preprocessorState._g1940(line);
+            }
+            else if (string.IsNullOrWhiteSpace(line) == false)
+            {
+                if (_g815._g822(_g815._g819(line), "fixed(") == true)
+                {
+                    _g2683 = true;
+
+                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.FixedBlock, _g1963._g1974(line)));
+
+                    line = _g330.Copyright_LorriVik_g341(line);
+
+                    _g1720._g1742(Copyright_LorriVik_g381.NoFixedBlockEquivalent);
+                }
+                else if (_g1963._g1979(line, 0, "extern alias", true, true))
+                {
+                    _g1720._g1742(Copyright_LorriVik_g381.NoExternAlias);
+                }
+                else
+                {
+                    Copyright_LorriVik_g851._g103();
+
+                    _g330._g339(ref line, out trailingComment);
+
+                    _g1203._g1228(ref line, _g2680);
+                    _g1203._g1228(ref line, Copyright_LorriVik_g2681);
+                    _g1203._g1228(ref line, _g2682);
+
+                    if (_g1963._g1979(line, 0, "using ", true, true) == false || line.IndexOf('(') != -1)
+                    {
+                        _g1704._g1714(ref line, lines, index);
+                        _g1704._g1713(ref line);
+                        _g834._g843(ref line);
+                    }
+
+                    Copyright_LorriVik_g1426._g1454(ref line);
+
+                    _g1203.Copyright_LorriVik_g1221(ref line, lines, index, ref trailingComment);
+
+                    if (_g2683 == false)
+                    {
+                        Copyright_LorriVik_g1311.Copyright_LorriVik_g1331(ref line, out bool conditionRewritten);
+                    }
+
+                    if (_g1963._g1979(line, 0, '[', true))
+                    {
+                        Copyright_LorriVik_g466._g468 = line;
+
+                        if (_g1489._g1493(line, fileName, _g2689) == true)
+                        {
+                            return;
+                        }
+
+                        _g2607._g2608(ref line, out attributeText);
+
+                        if (string.IsNullOrWhiteSpace(line))
+                        {
+                            var compactAttribute = _g815._g819(attributeText);
+                            if (_g1963._g1979(compactAttribute, 0, "[assembly:", false, false) || _g1963._g1979(compactAttribute, 0, "[module:", false, false))
+                            {
+                                _g1720._g1742(Copyright_LorriVik_g381.NoEquivalentToAttributes);
+                            }
+                            else
+                            {
+                                var nextLineIndex = Copyright_LorriVik_g2121._g2174(lines, index + 1);
+                                if (nextLineIndex > -1 && _g1963._g1979(lines[nextLineIndex], 0, "#", true, true) && _g1963._g1979(lines[nextLineIndex], 0, "#region", true, true) == false)
+                                {
+                                    _g1720._g1742(Copyright_LorriVik_g381.NoEquivalentToAttributes);
+                                }
+                            }
+                            attributeText = "";
+                            goto WriteLine;
+                        }
+
+                        hasAttribute = true;
+
+                        if (attributeText.Contains("MethodImplOptions::AggressiveInlining"))
+                        {
+                            isInline = true;
+                            attributeText = "";
+                            hasAttribute = false;
+                        }
+                    }
+                    else if (isReprocessing == false)
+                    {
+                        Copyright_LorriVik_g466._g468 = line;
+                    }
+
+                    _g1203._g1220(ref line);
+
+                    ProcessBlockKeywords(ref line, out bool isBlockKeyword, out bool stopProcessing, isReprocessing, headerOutput, sourceOutput, lines, index, ref insertIndex, ref trailingComment, ref writeToSourceFile, defaultWriteToSourceFile, ref isGetter, ref isSetter, ref isMethodDefinitionStart, ref methodBodyEnded, ref pendingDirectives, preprocessorState);
+                    if (stopProcessing == true)
+                    {
+                        return;
+                    }
+
+                    if (isBlockKeyword == false)
+                    {
+                        if (line.EndsWith(';') && line.Trim() == ";")
+                        {
+                            if (_g2683 == false)
+                            {
+                                line = "";
+                            }
+                        }
+                        else
+                        {
+                            _g1203._g1212(ref line);
+
+                            _g954._g967(ref line, lines, index);
+
+                            _g2647.Copyright_LorriVik_g2651(ref line, lines, index, ref insertIndex, this);
+
+                            var headerType = Copyright_LorriVik_g1231.None;
+                            if (inEnum == true)
+                            {
+                                ConvertEnumMembers(line, ref trailingComment, ref hasAttribute, ref attributeText, out bool enumHandled);
+                                if (enumHandled == true)
+                                {
+                                    return;
+                                }
+                            }
+                            else if (_g2843._g2570.Copyright_LorriVik_g1901 == _g350.InterfaceType && _g2683 == false)
+                            {
+                                line = line.TrimEnd();
+                                headerType = _g1232.Copyright_LorriVik_g1246(line, Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, index), "", true, out bool isTupleField);
+                                if (headerType == Copyright_LorriVik_g1231.FieldDeclaration)
+                                {
+                                    if (isTupleField)
+                                    {
+                                        _g1720._g1742(Copyright_LorriVik_g381.TupleField);
+                                        goto WriteLine;
+                                    }
+                                    _g1203.Copyright_LorriVik_g1216(ref line);
+                                    _g2975._g2979(ref line, false);
+                                }
+                                else
+                                {
+                                    if (headerType == Copyright_LorriVik_g1231.StandardMethodHeader || (headerType == Copyright_LorriVik_g1231.PropertyMethodHeader && !_g1232.Copyright_LorriVik_g1266(line)))
+                                    {
+                                        if (!_g1232._g1255(line))
+                                        {
+                                            if (_g1232._g1297(line))
+                                            {
+                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                goto WriteLine;
+                                            }
+
+                                            if (_g1232._g1267(line).Length == 0)
+                                            {
+                                                line = _g1963._g1974(line) + _g517._g554 + " " + line.TrimStart();
+                                            }
+
+                                            ConvertMethodHeader(ref line, lines, index, isInline, out templateHeader, out isPureVirtual, ref writeToSourceFile, defaultWriteToSourceFile, ref isMethodDefinitionStart);
+
+                                            line = _g1963._g1998(line, _g517._g554 + " ", "", false, true);
+
+                                            if (isReprocessing == true)
+                                            {
+                                                goto ClassifyLine;
+                                            }
+                                            _g1128.Copyright_LorriVik_g1136(line, writeToSourceFile, _g2679 == sourceOutput, declaredTypeNames, true);
+                                            goto ClassifyLine;
+                                        }
+                                    }
+
+                                    if (_g1232._g1297(line))
+                                    {
+                                        line = _g330.Copyright_LorriVik_g341(line);
+                                        goto WriteLine;
+                                    }
+                                    if (_g1232._g1253(line))
+                                    {
+                                        _g1720._g1742(Copyright_LorriVik_g381.EventCannotBeConvertedToCPlus);
+                                        line = _g330.Copyright_LorriVik_g341(line);
+                                        goto WriteLine;
+                                    }
+                                    if (_g1232._g1247(headerType) == false)
+                                    {
+                                        if (_g1232.Copyright_LorriVik_g1261(line))
+                                        {
+                                            _g1720._g1742(Copyright_LorriVik_g381.TupleReturningMethod);
+                                            line = _g330.Copyright_LorriVik_g341(line);
+                                            goto WriteLine;
+                                        }
+                                        else if (_g1232._g1262(line))
+                                        {
+                                            _g1720._g1742(Copyright_LorriVik_g381._g1262);
+                                            line = _g330.Copyright_LorriVik_g341(line);
+                                            goto WriteLine;
+                                        }
+                                        else
+                                        {
+                                            _g2843._g2570.Copyright_LorriVik_g1921(line);
+
+                                            _g1203.Copyright_LorriVik_g1211(ref line, out bool isHandledDeclaration);
+                                            if (isHandledDeclaration == true)
+                                            {
+                                                goto WriteLine;
+                                            }
+
+                                            _g2610 interfaceBlockType;
+                                            string interfaceInitializer;
+                                            _g373 interfaceReturnType;
+                                            bool interfaceIsConst;
+                                            _g2758 interfaceProperty;
+                                            string interfaceOperatorParameter;
+                                            _g2723._g2724(ref line, lines, index, this, out interfaceBlockType, "", false, false, false, true, false, out templateHeader, false, out isPureVirtual, false, false, out interfaceInitializer, false, out interfaceReturnType, out interfaceIsConst, out interfaceProperty, out interfaceOperatorParameter);
+                                            _g2843._g2570._g1885();
+
+                                            var interfaceMethodName = _g1232._g1288(line);
+                                            var interfaceAccess = _g1232._g1267(line);
+                                            if (interfaceAccess.Length > 0)
+                                            {
+                                                line = _g1963._g1998(line, interfaceAccess + " ", "", false, true);
+                                                if (templateHeader.Length == 0)
+                                                {
+                                                    line = _g1963._g1974(line) + interfaceAccess + " " + _g517._g570 + " " + line.TrimStart().TrimEnd(';');
+                                                }
+                                                else
+                                                {
+                                                    line = _g1963._g1974(line) + interfaceAccess + " " + line.TrimStart().TrimEnd(';');
+                                                }
+                                            }
+                                            else if (templateHeader.Length == 0)
+                                            {
+                                                line = _g1963._g1974(line) + _g517._g554 + " " + _g517._g570 + " " + line.TrimStart().TrimEnd(';');
+                                            }
+                                            else
+                                            {
+                                                line = _g1963._g1974(line) + _g517._g554 + " " + line.TrimStart().TrimEnd(';');
+                                            }
+
+                                            if (interfaceBlockType != _g2610.PropertyBlock)
+                                            {
+                                                line = line + " = 0;";
+
+                                                if (_g2872._g2570.Copyright_LorriVik_g2081(out string replacementMethodName))
+                                                {
+                                                    line = _g1963._g1998(line, interfaceMethodName + "(", replacementMethodName + "(", false, true);
+                                                }
+                                            }
+
+                                            if (isReprocessing == false)
+                                            {
+                                                _g1128.Copyright_LorriVik_g1136(line, writeToSourceFile, _g2679 == sourceOutput, declaredTypeNames, true);
+                                            }
+
+                                            if (headerType != Copyright_LorriVik_g1231.PropertyMethodHeader)
+                                            {
+                                                headerType = Copyright_LorriVik_g1231.StandardMethodHeader;
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+
+                        ClassifyLine:
+                            if (headerType == Copyright_LorriVik_g1231.FieldDeclaration)
+                            {
+                                lineType = Copyright_LorriVik_g1231.FieldDeclaration;
+                            }
+                            else if (headerType == Copyright_LorriVik_g1231.StandardMethodHeader)
+                            {
+                                lineType = Copyright_LorriVik_g1231.StandardMethodHeader;
+                            }
+                            else if (headerType == Copyright_LorriVik_g1231.PropertyMethodHeader)
+                            {
+                                lineType = Copyright_LorriVik_g1231.PropertyMethodHeader;
+                            }
+                            else
+                            {
+                                line = line.TrimEnd();
+
+                                if (_g2683 == true || string.IsNullOrWhiteSpace(line))
+                                {
+                                    lineType = Copyright_LorriVik_g1231.MethodLogic;
+                                }
+                                else
+                                {
+                                    var spansBlock = Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, index);
+
+                                    lineType = _g1232.Copyright_LorriVik_g1246(line, spansBlock, _g2843._g2570._g1908(), false, out bool isTupleDeclaration);
+                                    var isBodilessMember = (lineType == Copyright_LorriVik_g1231.StandardMethodHeader || lineType == Copyright_LorriVik_g1231.PropertyMethodHeader) && _g1232._g1255(line);
+                                    var isAutoProperty = lineType == Copyright_LorriVik_g1231.PropertyMethodHeader && isBodilessMember == false && _g2843._g2570.Copyright_LorriVik_g1901 != _g350.InterfaceType && _g1232.Copyright_LorriVik_g1266(line);
+                                    if (isAutoProperty == true && Options._g712._g720 == true && _g815.Copyright_LorriVik_g826(line, "private set") == -1 && _g815.Copyright_LorriVik_g826(line, "private get") == -1)
+                                    {
+                                        if (_g498._g499(ref line, ref lineType, _g2843._g2570._g787))
+                                        {
+                                            isAutoProperty = false;
+                                        }
+                                    }
+
+                                    switch (lineType)
+                                    {
+                                        case Copyright_LorriVik_g1231.ExtensionBlock:
+                                            line = Copyright_LorriVik_g466._g469;
+
+                                            Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                            _g1720._g1742(Copyright_LorriVik_g381.ExtensionBlock);
+                                            goto WriteLine;
+                                        case Copyright_LorriVik_g1231.APIDeclaration:
+                                            if (_g1232._g1297(line))
+                                            {
+                                                line = _g330.Copyright_LorriVik_g341(line);
+                                                goto WriteLine;
+                                            }
+
+                                            _g2610 apiBlockType;
+                                            string apiInitializer;
+                                            _g373 apiReturnType;
+                                            bool apiIsConst;
+                                            _g2758 apiProperty;
+                                            string apiOperatorParameter;
+                                            _g2723._g2724(ref line, lines, index, this, out apiBlockType, "", false, false, false, false, false, out templateHeader, false, out isPureVirtual, (_g1963._g2005(line, _g517._g364, 0, true) > -1), false, out apiInitializer, false, out apiReturnType, out apiIsConst, out apiProperty, out apiOperatorParameter);
+
+                                            line = _g1963._g1998(line, _g517._g364 + " " + _g517._g533, _g517._g364, false, true);
+                                            line = _g1963._g1998(line, _g517._g533 + " " + _g517._g364, _g517._g364, false, true);
+
+                                            line = line + ";";
+
+                                            line = _g1963._g1974(line) + "__declspec(dllimport) " + line.TrimStart();
+
+                                            if (attributeText.Length > 0)
+                                            {
+                                                _g1720._g1743(_g2679, Copyright_LorriVik_g381.DllImportConversion);
+                                                _g2679.Append("\r\n" + _g330.Copyright_LorriVik_g341(attributeText.TrimStart()));
+                                                hasAttribute = false;
+                                                attributeText = "";
+                                            }
+
+                                            var apiMethodName = _g1232._g1288(line);
+
+                                            var isPrivateApi = _g1963._g2005(line, "private", 0, true) > -1;
+
+                                            if (_g1543._g1590(apiMethodName, isPrivateApi, out string apiReplacementName))
+                                            {
+                                                line = _g1963._g1998(line, apiMethodName + "(", apiReplacementName + "(", false, true);
+                                            }
+                                            break;
+                                        case Copyright_LorriVik_g1231.DelegateDeclaration:
+                                            if (_g1232._g1297(line))
+                                            {
+                                                line = _g330.Copyright_LorriVik_g341(line);
+                                                goto WriteLine;
+                                            }
+
+                                            var delegateName = _g1232.Copyright_LorriVik_g1276(line);
+                                            declaredTypeNames.Add((_g2843._g2570._g1917.Length > 0 ? _g2843._g2570._g1917 + "." : "") + delegateName);
+                                            _g2843._g2570.Copyright_LorriVik_g1921(line);
+
+                                            _g2610 delegateBlockType;
+                                            string delegateInitializer;
+                                            _g373 delegateReturnType;
+                                            bool delegateIsConst;
+                                            _g2758 delegateProperty;
+                                            string delegateOperatorParameter;
+                                            _g2723._g2724(ref line, lines, index, this, out delegateBlockType, _g2843._g2570._g1908(), false, false, false, false, false, out templateHeader, true, out isPureVirtual, (_g1963._g2005(line, _g517._g364, 0, true) > -1), false, out delegateInitializer, false, out delegateReturnType, out delegateIsConst, out delegateProperty, out delegateOperatorParameter);
+                                            _g2843._g2570._g1885();
+
+                                            var delegateParenIndex = line.IndexOf('(');
+                                            if (delegateParenIndex > -1)
+                                            {
+                                                var delegateNameIndex = _g815.Copyright_LorriVik_g831(line, delegateName, delegateParenIndex);
+                                                line = line.Remove(delegateNameIndex, delegateName.Length);
+                                            }
+
+                                            line = _g1963._g1998(line, "delegate ", "using " + delegateName + " = std::function<", false, true);
+                                            line = line.TrimEnd() + ">;";
+                                            break;
+                                        case Copyright_LorriVik_g1231.PartialConstructorDefinition:
+                                            _g1720._g1742(Copyright_LorriVik_g381.PartialConstructors);
+                                            line = _g330.Copyright_LorriVik_g341(line);
+                                            goto WriteLine;
+                                        case Copyright_LorriVik_g1231.ConstructorMethodHeader:
+                                            var constructorPartialIndex = _g1963._g2005(line, "partial ", 0, true);
+                                            if (constructorPartialIndex > -1 && line.LastIndexOf('(', constructorPartialIndex) == -1)
+                                            {
+                                                line = line.Remove(constructorPartialIndex, "partial ".Length);
+                                                _g1720._g1742(Copyright_LorriVik_g381.PartialConstructors);
+                                            }
+
+                                            if (_g1232._g1297(line))
+                                            {
+                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                goto WriteLine;
+                                            }
+                                            ConvertConstructorHeader(ref line, lines, index, isInline, out templateHeader, ref writeToSourceFile, defaultWriteToSourceFile, ref isMethodDefinitionStart, ref constructorInitializer);
+                                            if (_g1963._g2005(line, _g517._g364, 0, true) > -1)
+                                            {
+                                                _g1720._g1735(_g2679);
+                                                return;
+                                            }
+                                            break;
+                                        case Copyright_LorriVik_g1231.OperatorMethodHeader:
+                                            if (_g1232._g1235(line))
+                                            {
+                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                _g1720._g1742(Copyright_LorriVik_g381.CompoundAssignmentOperator);
+                                                goto WriteLine;
+                                            }
+                                            else if (_g1232._g1234(line))
+                                            {
+                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                _g1720._g1742(Copyright_LorriVik_g381.NonStaticIncrementOrDecrementOperator);
+                                                goto WriteLine;
+                                            }
+                                            else if (_g1232.Copyright_LorriVik_g1261(line))
+                                            {
+                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                _g1720._g1742(Copyright_LorriVik_g381.TupleReturningMethod);
+                                                goto WriteLine;
+                                            }
+                                            else if (_g1232._g1262(line))
+                                            {
+                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                _g1720._g1742(Copyright_LorriVik_g381._g1262);
+                                                goto WriteLine;
+                                            }
+                                            else if (_g1232._g1297(line))
+                                            {
+                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                goto WriteLine;
+                                            }
+
+                                            ConvertOperatorHeader(ref line, lines, index, isInline, ref writeToSourceFile, defaultWriteToSourceFile, ref isMethodDefinitionStart);
+                                            break;
+                                        case Copyright_LorriVik_g1231.StandardMethodHeader:
+                                        case Copyright_LorriVik_g1231.PropertyMethodHeader:
+                                            if (lineType == Copyright_LorriVik_g1231.PropertyMethodHeader)
+                                            {
+                                                _g1203._g1204(line, lines, index, _g2679, currentAccessSpecifier);
+                                            }
+
+                                            if (_g1232._g1297(line))
+                                            {
+                                                if (spansBlock)
+                                                {
+                                                    Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                    goto WriteLine;
+                                                }
+                                                line = _g330.Copyright_LorriVik_g341(line);
+                                                goto WriteLine;
+                                            }
+                                            else if (isAutoProperty == true)
+                                            {
+                                                ExpandAutoProperty(ref line, lines, ref insertIndex, out bool propertyExpanded);
+                                                if (propertyExpanded == false)
+                                                { break; }
+                                                _g1720._g1735(_g2679);
+                                                return;
+                                            }
+                                            else if (lineType == Copyright_LorriVik_g1231.StandardMethodHeader && _g1232._g1258(line, spansBlock))
+                                            {
+                                                _g1720._g1742(Copyright_LorriVik_g381.PartialMethods);
+                                                line = _g330.Copyright_LorriVik_g341(line);
+                                                goto WriteLine;
+                                            }
+                                            else if (_g1232.Copyright_LorriVik_g1261(line))
+                                            {
+                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                _g1720._g1742(Copyright_LorriVik_g381.TupleReturningMethod);
+                                                goto WriteLine;
+                                            }
+                                            else if (_g1232._g1262(line))
+                                            {
+                                                if (spansBlock)
+                                                    Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                else
+                                                    line = _g330.Copyright_LorriVik_g341(line);
+                                                _g1720._g1742(Copyright_LorriVik_g381._g1262);
+                                                goto WriteLine;
+                                            }
+                                            else if (isBodilessMember == true)
+                                            {
+                                                _g2843._g2570.Copyright_LorriVik_g1921(line);
+
+                                                _g2610 bodilessBlockType;
+                                                string bodilessInitializer;
+                                                _g373 bodilessReturnType;
+                                                bool bodilessIsConst;
+                                                _g2758 bodilessProperty;
+                                                string bodilessOperatorParameter;
+                                                _g2723._g2724(ref line, lines, index, this, out bodilessBlockType, _g2843._g2570._g1908(), false, true, false, false, false, out templateHeader, false, out isPureVirtual, false, false, out bodilessInitializer, false, out bodilessReturnType, out bodilessIsConst, out bodilessProperty, out bodilessOperatorParameter);
+                                                _g2843._g2570._g1885();
+
+                                                if (bodilessBlockType != _g2610.PropertyBlock)
+                                                {
+                                                    var bodilessMethodName = _g1232._g1288(line);
+                                                    if (_g2872._g2570.Copyright_LorriVik_g2081(out string bodilessReplacementName))
+                                                    {
+                                                        line = _g1963._g1998(line, bodilessMethodName + "(", bodilessReplacementName + "(", false, true);
+                                                    }
+                                                }
+                                            }
+                                            else
+                                            {
+                                                if (lineType == Copyright_LorriVik_g1231.StandardMethodHeader)
+                                                {
+                                                    var methodPartialIndex = _g1963._g2005(line, "partial ", 0, true);
+                                                    if (methodPartialIndex > -1 && line.LastIndexOf('(', methodPartialIndex) == -1)
+                                                    {
+                                                        _g1720._g1742(Copyright_LorriVik_g381.PartialMethods);
+                                                        line = line.Remove(methodPartialIndex, "partial ".Length);
+                                                    }
+                                                }
+
+                                                ConvertMethodHeader(ref line, lines, index, isInline, out templateHeader, out isPureVirtual, ref writeToSourceFile, defaultWriteToSourceFile, ref isMethodDefinitionStart);
+                                            }
+                                            break;
+                                        case Copyright_LorriVik_g1231.ClassHeader:
+                                            {
+                                                Copyright_LorriVik_g851._g102();
+                                                if (_g1232._g1297(line))
+                                                {
+                                                    Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                    goto WriteLine;
+                                                }
+                                                var className = _g1232._g1272(line);
+                                                _g1232._g1238(line, className);
+                                                _g1232._g1305(line, out List<string> classTypeParameters, out Dictionary<string, List<string>> classConstraints);
+
+                                                currentAccessSpecifier = "";
+
+                                                var classImplementedTypes = new List<string>();
+
+                                                _g954._g987(className);
+
+                                                bool isTopLevelClass = (_g2843._g2570._g1900 == 0);
+                                                string baseClass;
+                                                bool isStaticClass, isAbstractClass;
+                                                string classGenericText, classBaseTypeList;
+                                                _g2969._g2970(ref line, className, isTopLevelClass, out baseClass, out isStaticClass, out isAbstractClass, out classGenericText, classImplementedTypes, out classBaseTypeList);
+
+                                                _g2678.Push(new Copyright_LorriVik_g2611(_g2610.ClassBlock, _g1963._g1974(line)));
+
+                                                Copyright_LorriVik_g2121._g2162(baseClass, out string baseClassName, out string baseClassGenerics);
+                                                var baseClassGenericCount = _g1512.Copyright_LorriVik_g1521(baseClassGenerics);
+
+                                                string classTemplateText;
+                                                if (classGenericText.Length > 0)
+                                                {
+                                                    classTemplateText = ConvertGenericParameters(classGenericText);
+                                                }
+                                                else
+                                                {
+                                                    classTemplateText = "";
+                                                }
+
+                                                _g2843._g2570.Copyright_LorriVik_g2851(className, classTypeParameters, classConstraints, _g350.ClassType, isStaticClass, isAbstractClass, classImplementedTypes, false, classTemplateText);
+
+                                                var currentClassInfo = _g2872._g2570._g2048;
+                                                if (currentClassInfo != null && currentClassInfo._g2947)
+                                                {
+                                                    var classBraceIndex = Copyright_LorriVik_g2121._g2174(lines, index + 1);
+                                                    if (classBraceIndex > -1 && _g1963._g1979(lines[classBraceIndex], 0, '{', true) && _g954._g979.Length == 0)
+                                                    {
+                                                        if (Copyright_LorriVik_g2121._g2174(lines, classBraceIndex + 1) > -1)
+                                                        {
+                                                            lines.Insert(classBraceIndex + 1, "");
+                                                        }
+
+                                                        if (Options._g1064._g1087)
+                                                        {
+                                                            lines.Insert(classBraceIndex + 1, _g1963._g1974(line) + _g2483._g2498 + "private std::mutex lock_object;");
+                                                        }
+                                                    }
+                                                }
+
+                                                _g1489._g1502(ref line, out bool isSpecialization);
+                                                if (classGenericText.Length > 0 | isSpecialization)
+                                                {
+                                                    if (isSpecialization)
+                                                    {
+                                                        _g2679.Append("\r\n" + _g1963._g1974(line) + "template<>");
+                                                    }
+                                                    else
+                                                    {
+                                                        _g2679.Append("\r\n" + _g1963._g1974(line) + classTemplateText);
+                                                        if (_g1963._g2005(classTemplateText, "where ", 0, true) > -1)
+                                                        {
+                                                            if (Options._g1064._g1080)
+                                                            {
+                                                                _g2687._g434();
+                                                            }
+                                                            else
+                                                            {
+                                                                _g2687._g432();
+                                                            }
+                                                        }
+                                                    }
+
+                                                    if (Options._g1064._g1119 == true)
+                                                    {
+                                                        writeToSourceFile = false;
+                                                    }
+                                                }
+                                                else if (Options._g1064._g1119 == true)
+                                                {
+                                                    if (_g2843._g2570.Copyright_LorriVik_g2856 == true)
+                                                    {
+                                                        writeToSourceFile = false;
+                                                    }
+                                                    else
+                                                    {
+                                                        writeToSourceFile = defaultWriteToSourceFile;
+                                                    }
+                                                }
+
+                                                _g2843._g2570.Copyright_LorriVik_g791(baseClassName, baseClassGenerics);
+                                                _g2843._g2570._g800(baseClassName, baseClassGenericCount);
+                                                _g2843._g2570._g798(classImplementedTypes);
+
+                                                var baseClassInfo = _g2872._g2570._g2050(baseClassName, baseClassGenericCount);
+                                                string baseClassFullName;
+                                                if (baseClassInfo != null)
+                                                {
+                                                    baseClassFullName = baseClassInfo.Copyright_LorriVik_g286;
+                                                }
+                                                else
+                                                {
+                                                    baseClassFullName = baseClassName;
+                                                }
+                                                if (baseClassFullName.Length > 0 && _g2843._g2570.Copyright_LorriVik_g1911 == baseClassFullName)
+                                                {
+                                                    _g954._g1019(ref trailingComment);
+                                                }
+                                                declaredTypeNames.Add(_g2843._g2570._g1917);
+
+                                                if (classBaseTypeList.Length > 0)
+                                                {
+                                                    var convertedBaseTypes = ConvertBaseTypeList(classBaseTypeList);
+                                                    line = line + " : " + convertedBaseTypes;
+                                                    if (Options._g1064._g1125 == true && _g2843._g2570._g2852 == true && (Copyright_LorriVik_g466._g475 == false || _g2655._g2658 == true))
+                                                    {
+                                                        line = line + ", std::enable_shared_from_this<" + className + classGenericText + ">";
+                                                        _g2687._g433();
+                                                    }
+                                                }
+                                                else if (Options._g1064._g1125 == true && isStaticClass == false)
+                                                {
+                                                    if (Copyright_LorriVik_g466._g475 == false || _g2655._g2658 == true)
+                                                    {
+                                                        line = line + " : std::enable_shared_from_this<" + className + classGenericText + ">";
+                                                        _g2687._g433();
+                                                    }
+                                                }
+
+                                                _g834._g847(className, _g1512._g1513(classTypeParameters));
+                                                if (baseClassName.Length > 0)
+                                                {
+                                                    _g834._g847(baseClassName, baseClassGenerics);
+                                                }
+                                                if (classImplementedTypes != null)
+                                                {
+                                                    _g834._g849(classImplementedTypes);
+                                                }
+
+                                                if (_g1543._g1583(className, out string classReplacementName))
+                                                {
+                                                    line = _g1963._g1998(line, className, classReplacementName, false, true);
+                                                }
+                                            }
+                                            break;
+                                        case Copyright_LorriVik_g1231.StructureHeader:
+                                            {
+                                                Copyright_LorriVik_g851._g102();
+                                                if (_g1232._g1297(line))
+                                                {
+                                                    Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                    goto WriteLine;
+                                                }
+                                                var structName = _g1232._g1273(line);
+                                                _g1232._g1238(line, structName);
+                                                _g1232._g1305(line, out List<string> structTypeParameters, out Dictionary<string, List<string>> structConstraints);
+
+                                                var isReadOnlyStruct = _g1963._g2005(line, "readonly struct", 0, true) > -1;
+
+                                                currentAccessSpecifier = "";
+
+                                                var structImplementedTypes = new List<string>();
+
+                                                _g954._g987(structName);
+
+                                                bool isTopLevelStruct = (_g2843._g2570._g1900 == 0);
+                                                string structGenericText, structBaseTypeList;
+                                                _g2969.Copyright_LorriVik_g2971(ref line, structName, isTopLevelStruct, out structGenericText, structImplementedTypes, out structBaseTypeList);
+
+                                                var structTemplateText = "";
+                                                if (structGenericText.Length > 0)
+                                                {
+                                                    structTemplateText = ConvertGenericParameters(structGenericText);
+
+                                                    _g2679.Append("\r\n" + _g1963._g1974(line) + structTemplateText);
+                                                    if (_g1963._g2005(structTemplateText, "where ", 0, true) > -1)
+                                                    {
+                                                        if (Options._g1064._g1080)
+                                                        {
+                                                            _g2687._g434();
+                                                        }
+                                                        else
+                                                        {
+                                                            _g2687._g432();
+                                                        }
+                                                    }
+
+                                                    if (Options._g1064._g1119 == true)
+                                                    {
+                                                        writeToSourceFile = false;
+                                                    }
+                                                }
+                                                else if (Options._g1064._g1119 == true)
+                                                {
+                                                    if (_g2843._g2570.Copyright_LorriVik_g2856 == true)
+                                                    {
+                                                        writeToSourceFile = false;
+                                                    }
+                                                    else
+                                                    {
+                                                        writeToSourceFile = defaultWriteToSourceFile;
+                                                    }
+                                                }
+
+                                                _g2678.Push(new Copyright_LorriVik_g2611(_g2610.StructBlock, _g1963._g1974(line)));
+
+                                                _g2843._g2570.Copyright_LorriVik_g2851(structName, structTypeParameters, structConstraints, _g350.DotNetStructType, false, false, structImplementedTypes, true, structTemplateText);
+                                                _g2843._g2570._g798(structImplementedTypes);
+
+                                                if (isReadOnlyStruct)
+                                                {
+                                                    _g2843._g2570._g2859();
+                                                }
+
+                                                declaredTypeNames.Add(_g2843._g2570._g1917);
+                                                if (structBaseTypeList.Length > 0)
+                                                {
+                                                    structBaseTypeList = ConvertBaseTypeList(structBaseTypeList);
+                                                    line = line + " : " + structBaseTypeList;
+                                                }
+
+                                                if (_g1543._g1583(structName, out string structReplacementName))
+                                                {
+                                                    line = _g1963._g1998(line, structName, structReplacementName, false, true);
+                                                }
+                                            }
+                                            break;
+                                        case Copyright_LorriVik_g1231.InterfaceHeader:
+                                            {
+                                                currentAccessSpecifier = "";
+
+                                                _g1232._g1305(line, out List<string> interfaceTypeParameters, out Dictionary<string, List<string>> interfaceConstraints);
+
+                                                if (_g1232._g1297(line))
+                                                {
+                                                    Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                    goto WriteLine;
+                                                }
+                                                var interfaceName = _g1232._g1274(line);
+                                                _g954._g987(interfaceName);
+
+                                                bool isTopLevelInterface = (_g2843._g2570._g1900 == 0);
+                                                string interfaceGenericText, interfaceBaseTypeList;
+                                                _g2969._g2972(ref line, interfaceName, isTopLevelInterface, out interfaceGenericText, out interfaceBaseTypeList);
+                                                string interfaceReplacementName;
+
+                                                if (interfaceGenericText.Length > 0)
+                                                {
+                                                    var interfaceTemplateText = ConvertGenericParameters(interfaceGenericText);
+
+                                                    _g2679.Append("\r\n" + _g1963._g1974(line) + interfaceTemplateText);
+                                                    if (_g1963._g2005(interfaceTemplateText, "where ", 0, true) > -1)
+                                                    {
+                                                        if (Options._g1064._g1080)
+                                                        {
+                                                            _g2687._g434();
+                                                        }
+                                                        else
+                                                        {
+                                                            _g2687._g432();
+                                                        }
+                                                    }
+                                                }
+
+                                                _g2678.Push(new Copyright_LorriVik_g2611(_g2610.InterfaceBlock, _g1963._g1974(line)));
+
+                                                _g2843._g2570.Copyright_LorriVik_g2851(interfaceName, interfaceTypeParameters, interfaceConstraints, _g350.InterfaceType, false, true, new string[] { }, false, "");
+                                                declaredTypeNames.Add(_g2843._g2570._g1917);
+
+                                                if (interfaceBaseTypeList.Length > 0)
+                                                {
+                                                    interfaceBaseTypeList = ConvertBaseTypeList(interfaceBaseTypeList);
+                                                    line = line + " : " + interfaceBaseTypeList;
+                                                }
+
+                                                if (_g1543._g1583(interfaceName, out interfaceReplacementName))
+                                                {
+                                                    line = _g1963._g1998(line, interfaceName, interfaceReplacementName, false, true);
+                                                }
+                                            }
+                                            break;
+                                        case Copyright_LorriVik_g1231.RecordHeader:
+                                            _g1720._g1742(Copyright_LorriVik_g381.RecordsNotConverted);
+
+                                            if (spansBlock)
+                                            {
+                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                goto WriteLine;
+                                            }
+                                            line = _g330.Copyright_LorriVik_g341(line);
+                                            goto WriteLine;
+                                        case Copyright_LorriVik_g1231.EnumHeader:
+                                            inEnum = true;
+                                            _g2685 = _g1232._g1275(line);
+                                            _g2969._g2973(ref line, _g2685);
+                                            _g2678.Push(new Copyright_LorriVik_g2611(_g2610.EnumBlock, _g1963._g1974(line)));
+
+                                            declaredTypeNames.Add((_g2843._g2570._g1917.Length > 0 ? _g2843._g2570._g1917 + "." : "") + _g2685);
+                                            break;
+                                        case Copyright_LorriVik_g1231.EventDeclaration:
+                                            if (_g1232._g1257(line, spansBlock))
+                                            {
+                                                _g1720._g1742(Copyright_LorriVik_g381.PartialEvents);
+                                                var eventPartialIndex = _g1963._g2005(line, "partial ", 0, true);
+                                                if (eventPartialIndex > -1 && line.LastIndexOf('(', eventPartialIndex) == -1)
+                                                {
+                                                    line = line.Remove(eventPartialIndex, "partial ".Length);
+                                                }
+                                            }
+
+                                            _g1203._g1210(ref line, lines, index);
+
+                                            if (_g1232._g1297(line))
+                                            {
+                                                line = _g330.Copyright_LorriVik_g341(line);
+                                                goto WriteLine;
+                                            }
+                                            ConvertEventDeclaration(ref line);
+                                            goto WriteLine;
+                                        case Copyright_LorriVik_g1231.CustomEventHeader:
+                                            _g1720._g1742(Copyright_LorriVik_g381.EventCannotBeConvertedToCPlus);
+                                            Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                            goto WriteLine;
+                                        case Copyright_LorriVik_g1231.FieldDeclaration:
+                                            {
+                                                if (_g1232._g1297(line))
+                                                {
+                                                    line = _g330.Copyright_LorriVik_g341(line);
+                                                    goto WriteLine;
+                                                }
+
+                                                isDeclaration = true;
+
+                                                if (_g1963._g2005(line, "fixed", 0, true) > -1 && line.TrimEnd(';', ' ').EndsWith(']'))
+                                                {
+                                                    line = _g1963._g1998(line, "fixed ", "", false, true);
+                                                    goto WriteLine;
+                                                }
+                                                if (isTupleDeclaration)
+                                                {
+                                                    _g1720._g1742(Copyright_LorriVik_g381.TupleField);
+                                                    goto WriteLine;
+                                                }
+                                                _g1203._g1222(ref line, out bool fieldHandled);
+                                                if (_g1963._g2005(line, _g517._g364, 0, true) > -1)
+                                                {
+                                                    _g954._g968(ref line, ref insertIndex, lines);
+                                                }
+
+                                                _g2975._g2979(ref line, false);
+                                            }
+                                            break;
+                                        case Copyright_LorriVik_g1231.UsingDirective:
+                                            {
+                                                _g2727._g2729(ref line, _g2680, Copyright_LorriVik_g2681, _g2682, out bool skipUsing, out string usingAlias, out bool isTypeAlias, out string extraUsing);
+
+                                                if (skipUsing)
+                                                {
+                                                    line = "ignore";
+                                                    return;
+                                                }
+                                                if (_g1489._g1509(line) || _g1489._g1509(extraUsing))
+                                                {
+                                                    return;
+                                                }
+                                                if (isTypeAlias)
+                                                {
+                                                    _g1128.Copyright_LorriVik_g1136(line, writeToSourceFile, _g2679 == sourceOutput, declaredTypeNames, false);
+                                                }
+
+                                                var skipAliasLine = false;
+                                                if (writeToSourceFile && isTypeAlias && _g1963._g1979(line, 0, _g330._g333, true, true) == false)
+                                                {
+                                                    if (_g1963._g1979(line, 0, "typedef", true, true))
+                                                    {
+                                                        var typedefName = _g1530._g1540(line.Replace("::", ".").TrimStart().Substring("typedef".Length), 0);
+                                                        if (_g2872._g2570._g2914(typedefName, fileName) == false)
+                                                        {
+                                                            skipAliasLine = true;
+                                                        }
+                                                    }
+                                                    else if (_g1963._g1979(line, 0, "using", true, true))
+                                                    {
+                                                        var aliasName = _g1530._g1537(line.Replace("::", ".").TrimEnd(';', ' '), -1);
+                                                        if (_g2872._g2570._g2914(aliasName, fileName) == false)
+                                                        {
+                                                            skipAliasLine = true;
+                                                        }
+                                                    }
+                                                }
+                                                if (writeToSourceFile && _g1963._g1979(line, 0, _g330._g332, true, true) == false)
+                                                {
+                                                    _g1489._g1497(sourceOutput, preprocessorState);
+                                                    sourceOutput.Append("\r\n" + line);
+                                                    if (extraUsing.Length > 0)
+                                                    {
+                                                        sourceOutput.Append("\r\n" + extraUsing);
+                                                    }
+
+                                                    _g1489._g1498(sourceOutput, preprocessorState);
+                                                }
+
+                                                if (extraUsing.Length > 0)
+                                                {
+                                                    _g2679.Append("\r\n" + extraUsing);
+                                                }
+
+                                                if (skipAliasLine)
+                                                {
+                                                    return;
+                                                }
+
+                                                _g1543._g1600(ref line);
+
+                                                goto WriteLine;
+                                            }
+                                        case Copyright_LorriVik_g1231.NamespaceStatement:
+                                            {
+                                                currentNamespace = line.Trim().Substring("namespace".Length).Trim();
+
+                                                _g2843._g2570._g1905(currentNamespace);
+
+                                                _g2678.Push(new Copyright_LorriVik_g2611(_g2610.NamespaceBlock, _g1963._g1974(line)));
+
+                                                line = line.Replace(".", "::");
+
+                                                if (writeToSourceFile == true)
+                                                {
+                                                    string separator;
+                                                    if (_g2843._g2570._g1904 > 1)
+                                                    {
+                                                        separator = "\r\n";
+                                                    }
+                                                    else
+                                                    {
+                                                        separator = "\r\n\r\n";
+                                                    }
+
+                                                    sourceOutput.Append(separator + line + "\r\n" + _g1963._g1974(line) + "{");
+                                                }
+
+                                                goto WriteLine;
+                                            }
+                                    }
+                                }
+                            }
+
+                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
+                            {
+                                _g1203._g1214(ref line);
+                            }
+
+                            if (lineType == Copyright_LorriVik_g1231.MethodLogic)
+                            {
+                                ConvertObjectInitializers(ref line, lines, ref insertIndex, isReprocessing);
+
+                                _g1203._g1225(ref line);
+                                if (_g1963._g2005(line, "with {", 0, true) > -1 || _g1963._g2005(line, "with{", 0, true) > -1)
+                                {
+                                    _g1720._g1742(Copyright_LorriVik_g381.WithExpressions);
+                                    line = _g330.Copyright_LorriVik_g341(line);
+                                    goto WriteLine;
+                                }
+
+                                var isTupleVariable = false;
+                                var isVariableDeclaration = _g2683 == true && Copyright_LorriVik_g2121._g2193(line, out isTupleVariable);
+
+                                _g2872._g2570._g669(ref line, isVariableDeclaration);
+
+                                _g1203._g1222(ref line, out bool variableHandled);
+
+                                if (isVariableDeclaration)
+                                {
+                                    isDeclaration = true;
+                                    if (isTupleVariable)
+                                    {
+                                        _g1720._g1742(Copyright_LorriVik_g381.TupleVariable);
+                                        goto WriteLine;
+                                    }
+
+                                    _g2975._g2978(ref line, this, lines, index);
+                                }
+                                else if (Copyright_LorriVik_g1311.Copyright_LorriVik_g1326(line))
+                                {
+                                    _g2683 = true;
+
+                                    Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
+
+                                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.IfBlock, _g1963._g1974(line)));
+                                }
+                                else if (Copyright_LorriVik_g1311._g1327(line))
+                                {
+                                    _g2683 = true;
+
+                                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.ElseIfBlock, _g1963._g1974(line)));
+                                }
+                                else if (Copyright_LorriVik_g1311._g1328(line))
+                                {
+                                    _g2683 = true;
+
+                                    Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
+
+                                    ConvertForLoopDeclarations(ref line);
+
+                                    var forBlock = new Copyright_LorriVik_g2611(_g2610.ForBlock, _g1963._g1974(line));
+                                    _g2678.Push(forBlock);
+                                }
+                                else
+                                {
+                                    if (_g1232._g1298(line, out bool isAwaitForEach))
+                                    {
+                                        _g2683 = true;
+
+                                        if (isAwaitForEach)
+                                        {
+                                            line = _g1963._g1998(line, "await ", "", false, true);
+                                            _g1720._g1742(Copyright_LorriVik_g381.NoEquivalentToAwait);
+                                        }
+
+                                        Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
+
+                                        ConvertForEachHeader(ref line);
+
+                                        var forEachBlock = new Copyright_LorriVik_g2611(_g2610.ForEachBlock, _g1963._g1974(line));
+                                        _g2678.Push(forEachBlock);
+
+                                        if (isAwaitForEach)
+                                        {
+                                            line = _g1963._g1974(line) + "await " + line.TrimStart();
+                                        }
+                                    }
+                                    else if (Copyright_LorriVik_g1311._g1329(line, out bool isWhileLoop, out bool isDoWhileEnd))
+                                    {
+                                        _g2683 = true;
+
+                                        if (isWhileLoop)
+                                        {
+                                            if (line.EndsWith(';'))
+                                            {
+                                                lines.Insert(index + 1, _g1963._g1974(line) + _g2483._g2498 + ";");
+                                                line = line.TrimEnd(';');
+                                            }
+
+                                            Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
+
+                                            _g954._g1055(line, out string whileCondition);
+
+                                            var whileBlock = new Copyright_LorriVik_g2611(_g2610.WhileBlock, _g1963._g1974(line), whileCondition);
+                                            _g2678.Push(whileBlock);
+                                        }
+                                        else if (isDoWhileEnd && _g2678.Count > 0 && _g2678.Peek().Copyright_LorriVik_g2616 == _g2610.DoWhileBlock)
+                                        {
+                                            doWhileEnded = true;
+                                        }
+                                    }
+                                    else if (_g1963._g1979(line, 0, _g517._g557, true, true))
+                                    {
+                                        if (currentReturnType != null)
+                                        {
+                                            var returnKeywordIndex = _g815.Copyright_LorriVik_g826(line, _g517._g557);
+                                            if (returnKeywordIndex > -1)
+                                            {
+                                                var returnExpression = line.Substring(returnKeywordIndex + _g517._g557.Length).TrimStart().TrimEnd(new char[] { ';', ' ' });
+                                                if (currentReturnType._g2830(ref returnExpression, false))
+                                                {
+                                                    line = _g1963._g1974(line) + _g517._g557 + " " + returnExpression + ";";
+                                                }
+                                            }
+                                        }
+                                    }
+                                    else if (_g1963._g1979(line, 0, _g517._g523, true, true))
+                                    {
+                                        ConvertCatchHeader(ref line, lines, index);
+
+                                        _g2678.Push(new Copyright_LorriVik_g2611(_g2610.CatchBlock, _g1963._g1974(line)));
+                                    }
+                                    else if (_g1963._g1979(line, 0, _g517._g522, true, true))
+                                    {
+                                        _g2683 = true;
+
+                                        _g1232._g1242(line, out bool hasPatternVariable, out bool hasPositionalPattern);
+
+                                        if (hasPatternVariable)
+                                        {
+                                            _g1720._g1742(Copyright_LorriVik_g381.CasePatternVariable);
+                                        }
+                                        else if (hasPositionalPattern)
+                                        {
+                                            _g1720._g1742(Copyright_LorriVik_g381.CasePositionalPattern);
+                                        }
+                                        else if (_g1963._g2005(line, "when", 0, true) > -1)
+                                        {
+                                            _g1720._g1742(Copyright_LorriVik_g381.CaseWhenKeyword);
+                                        }
+
+                                        var afterCaseIndex = _g815.Copyright_LorriVik_g826(line, _g517._g522) + _g517._g522.Length;
+
+                                        if (_g1963._g1979(line, afterCaseIndex, '<', true) || _g1963._g1979(line, afterCaseIndex, '>', true))
+                                        {
+                                            _g1720._g1742(Copyright_LorriVik_g381.CaseStatementRelationalPattern);
+                                        }
+
+                                        _g954._g969(line, lines, index, ref insertIndex);
+
+                                        if (_g2678.Count > 0)
+                                        {
+                                            _g2678.Peek()._g2623(ref line, this, lines, index, ref needsOpeningBrace);
+                                        }
+                                    }
+                                    else if (_g1963._g1979(line, 0, _g517.Copyright_LorriVik_g561, true, true))
+                                    {
+                                        _g2683 = true;
+
+                                        var switchParenIndex = line.IndexOf('(');
+                                        var switchExpression = _g304.Copyright_LorriVik_g306(line, switchParenIndex);
+
+                                        if (_g1963._g1999(switchExpression, ',', false).Count > 1)
+                                        {
+                                            _g1720._g1742(Copyright_LorriVik_g381.SwitchOnTuplePattern);
+
+                                            line = _g330.Copyright_LorriVik_g341(Copyright_LorriVik_g466._g468);
+
+                                            Copyright_LorriVik_g501._g505(lines, index);
+                                            goto WriteLine;
+                                        }
+
+                                        var switchBlock = new Copyright_LorriVik_g2611(_g2610.SwitchBlock, _g1963._g1974(line));
+                                        _g2678.Push(switchBlock);
+
+                                        switchBlock._g2622(ref line, switchExpression, lines, index);
+
+                                        _g1203._g1218(lines, index, ref switchCounter);
+                                        if (switchBlock._g2618)
+                                        {
+                                            goto WriteLine;
+                                        }
+                                    }
+                                    else if (_g815._g819(line) == _g517._g527 + ":")
+                                    {
+                                        _g2683 = true;
+
+                                        if (_g2678.Count > 0)
+                                        {
+                                            _g2678.Peek()._g2624(ref line, this, ref needsOpeningBrace, out bool defaultHandled);
+                                            if (defaultHandled)
+                                            {
+                                                goto WriteLine;
+                                            }
+                                        }
+                                    }
+                                    else if (_g1963._g1979(line, 0, "lock", true, true))
+                                    {
+                                        _g2683 = true;
+
+                                        Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
+
+                                        var lockBlock = new Copyright_LorriVik_g2611(_g2610.LockBlock, _g1963._g1974(line));
+                                        _g2678.Push(lockBlock);
+
+                                        if (Options._g1064._g1087)
+                                        {
+                                            var lockBraceIndex = Copyright_LorriVik_g2121.Copyright_LorriVik_g2176(lines, index + 1, true);
+                                            if (lockBraceIndex > -1 && _g1963._g1979(lines[lockBraceIndex], 0, '{', true))
+                                            {
+                                                var lockOpenParen = line.IndexOf('(');
+                                                var lockCloseParen = _g304._g309(line, lockOpenParen);
+                                                if (lockCloseParen > -1)
+                                                {
+                                                    var lockTarget = _g304.Copyright_LorriVik_g306(line, lockOpenParen, lockCloseParen);
+                                                    string lockIndent;
+                                                    if (lockTarget == _g517._g562)
+                                                    {
+                                                        var lockObjectName = _g954._g979;
+                                                        if (lockObjectName.Length > 0)
+                                                        {
+                                                            lockTarget = lockObjectName;
+                                                        }
+                                                        else
+                                                        {
+                                                            lockTarget = "lock_object";
+                                                        }
+                                                    }
+                                                    if (writeToSourceFile == true)
+                                                    {
+                                                        lockIndent = _g1963._g1974(line) + _g2483._g2498 + _g2483._g2498;
+                                                    }
+                                                    else
+                                                    {
+                                                        lockIndent = _g1963._g1974(line) + _g2483._g2498;
+                                                    }
+
+                                                    if (Options._g1064._g1087)
+                                                    {
+                                                        lines.Insert(lockBraceIndex + 1, lockIndent + "std::scoped_lock<std::mutex> lock(" + lockTarget + ");");
+                                                    }
+                                                    return;
+                                                }
+                                            }
+                                        }
+                                        else
+                                        {
+                                            _g1720._g1742(Copyright_LorriVik_g381.MultithreadLocking);
+                                        }
+                                    }
+                                    else if (_g1963._g1979(line, 0, _g517._g567, true, true))
+                                    {
+                                        _g2683 = true;
+
+                                        _g1203._g1219(ref line, lines, index);
+
+                                        Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
+
+                                        var usingHasBlock = Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, index, out int usingBraceIndex);
+                                        if (_g815._g819(line) == "using(nullptr)")
+                                        {
+                                            if (usingHasBlock)
+                                            {
+                                                var usingOpenBraceIndex = Copyright_LorriVik_g2121.Copyright_LorriVik_g2176(lines, index + 1, true);
+                                                var usingCloseBraceIndex = Copyright_LorriVik_g501._g507(lines, usingOpenBraceIndex);
+                                                if (usingCloseBraceIndex > -1)
+                                                {
+                                                    lines[usingOpenBraceIndex] = "ignore";
+                                                    lines[usingCloseBraceIndex] = "ignore";
+                                                }
+                                            }
+                                            return;
+                                        }
+                                        ConvertUsingBlock(line, usingBraceIndex, lines, out string usingDeclarations, out string usingDisposals);
+
+                                        var usingBlock = new Copyright_LorriVik_g2611(_g2610.UsingBlock, _g1963._g1974(line), usingDisposals);
+                                        _g2678.Push(usingBlock);
+
+                                        usingBlock._g2619();
+
+                                        _g1720._g1735(_g2679);
+
+                                        if (usingDeclarations.Length > 0)
+                                        {
+                                            _g2679.Append(usingDeclarations);
+                                        }
+                                        return;
+                                    }
+                                    else if (_g815._g824(line, "=>") == false && Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, index) && _g1232._g1260(line, "", out bool localFunctionFlagA, out bool localFunctionFlagB, out bool localFunctionFlagC))
+                                    {
+                                        _g1720._g1742(Copyright_LorriVik_g381.LocalFunction);
+
+                                        Copyright_LorriVik_g501._g504(ref line, lines, index);
+
+                                        isLocalFunction = true;
+                                        goto WriteLine;
+                                    }
+                                }
+                            }
+
+                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration || lineType == Copyright_LorriVik_g1231.StandardMethodHeader || lineType == Copyright_LorriVik_g1231.PropertyMethodHeader || lineType == Copyright_LorriVik_g1231.OperatorMethodHeader || lineType == Copyright_LorriVik_g1231.ConstructorMethodHeader || lineType == Copyright_LorriVik_g1231.DelegateDeclaration)
+                            {
+                                _g477.Copyright_LorriVik_g486(ref line, isDeclaration);
+                            }
+
+                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
+                            {
+                                ConvertUnsignedRightShift(ref line);
+                            }
+
+                            if (lineType == Copyright_LorriVik_g1231.MethodLogic)
+                            {
+                                if (TryConvertDeconstruction(line, out string deconstructedLine))
+                                {
+                                    if (deconstructedLine.Length <= 0)
+                                    {
+                                        goto WriteLine;
+                                    }
+                                    line = deconstructedLine;
+                                    _g1720._g1742(Copyright_LorriVik_g381.DecompositionDeclarationRequiresCPlus17);
+                                }
+
+                                var classAliases = _g2843._g2570._g794;
+                                if (classAliases.Length > 0)
+                                {
+                                    _g573._g574(ref line, classAliases);
+                                }
+
+                                Copyright_LorriVik_g1426._g1483(ref line, isDeclaration, _g2679);
+                                Copyright_LorriVik_g1426.Copyright_LorriVik_g1481(ref line, _g2687, ref requiresHelper);
+                                Copyright_LorriVik_g1426._g1482(ref line, _g2687);
+                                Copyright_LorriVik_g1426._g1447(ref line);
+                                Copyright_LorriVik_g1426._g1450(ref line);
+                                Copyright_LorriVik_g1426.Copyright_LorriVik_g1446(ref line);
+                                Copyright_LorriVik_g1426._g1448(ref line);
+
+                                if (inOperator && operatorInstanceName.Length > 0)
+                                {
+                                    line = _g1963._g1998(line, operatorInstanceName, _g517._g562, true, true);
+                                }
+                                if (_g2843._g2570.Copyright_LorriVik_g2861)
+                                {
+                                    _g954._g1002(ref line);
+                                }
+
+                                if (_g954._g1010(ref line))
+                                {
+                                    goto WriteLine;
+                                }
+                                var assignIndex = line.IndexOf('=');
+                                if (assignIndex > -1)
+                                {
+                                    var assignTarget = line.Substring(0, assignIndex).Trim();
+                                    if (_g1530._g1535(assignTarget))
+                                    {
+                                        if (_g2872._g2570._g2890(assignTarget))
+                                        {
+                                            line = line.Insert(assignIndex, "+");
+                                        }
+                                    }
+                                }
+                                _g2872._g2570.Copyright_LorriVik_g2886(ref line, this);
+                                if (line == "ignore")
+                                {
+                                    goto WriteLine;
+                                }
+                                if (_g1232._g1243(line, _g1230.AddHandlerStatement, inInitializeComponent) || _g1232._g1243(line, _g1230.RemoveHandlerStatement, inInitializeComponent))
+                                {
+                                    _g1720._g1742(Copyright_LorriVik_g381.EventWireups);
+                                    goto WriteLine;
+                                }
+
+                                ConvertNewExpressionMemberAccess(ref line);
+
+                                CheckAwait(ref line, lineType);
+                            }
+
+                            _g954._g1015(ref line);
+
+                            if (isReprocessing == false)
+                            {
+                                _g1128.Copyright_LorriVik_g1136(line, writeToSourceFile, _g2679 == sourceOutput, declaredTypeNames, (lineType == Copyright_LorriVik_g1231.StandardMethodHeader || lineType == Copyright_LorriVik_g1231.PropertyMethodHeader || lineType == Copyright_LorriVik_g1231.ConstructorMethodHeader || lineType == Copyright_LorriVik_g1231.OperatorMethodHeader));
+                            }
+
+                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
+                            {
+                                Copyright_LorriVik_g1426._g1473(ref line);
+                                _g2727._g2730(ref line);
+                                ConvertIsOperator(ref line, lines, index);
+                                ConvertTypeOf(ref line);
+                                if (_g1963._g2005(line, "stackalloc", 0, true) > -1)
+                                {
+                                    _g1720._g1742(Copyright_LorriVik_g381.StackAllocKeyword);
+                                }
+                                ConvertCStyleCasts(ref line);
+                                ParenthesizeCastMemberAccess(ref line);
+                                ConvertNullCoalescing(ref line, lines, index, out bool coalesceExpanded);
+                                if (coalesceExpanded == true)
+                                {
+                                    return;
+                                }
+                                _g1203._g1209(ref line, out bool skipMemberConversion);
+                                if (line.IndexOf('(') > -1 && !skipMemberConversion)
+                                {
+                                    _g2569._g2570.Copyright_LorriVik_g2581(ref line, lines, index, this);
+
+                                    if (line.IndexOf('.') > -1)
+                                    {
+                                        _g2569._g2570._g2580(ref line, isDeclaration, this, lines, index);
+                                    }
+                                }
+                                if (line.IndexOf('.') > -1)
+                                {
+                                    _g2569._g2570._g2582(ref line, isDeclaration, lines, index, ref insertIndex, this);
+                                }
+                                string currentClassName = _g2843._g2570._g1908();
+                                _g2872._g2570._g2899(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
+                                if (line.Length == 0)
+                                {
+                                    return;
+                                }
+                                _g2872._g2570._g2902(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
+                                if (line.Length == 0)
+                                {
+                                    return;
+                                }
+                                _g2872._g2570._g2904(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
+                                if (line.Length == 0)
+                                {
+                                    return;
+                                }
+                            }
+                            if (lineType == Copyright_LorriVik_g1231.MethodLogic)
+                            {
+                                _g2872._g2570._g2903(ref line, isDeclaration, lines, index, ref insertIndex, this);
+                                if (line.Length == 0)
+                                {
+                                    return;
+                                }
+                            }
+                            else if (lineType == Copyright_LorriVik_g1231.StandardMethodHeader || lineType == Copyright_LorriVik_g1231.ConstructorMethodHeader || lineType == Copyright_LorriVik_g1231.OperatorMethodHeader)
+                            {
+                                _g2872._g2570._g2904(ref line, _g2843._g2570._g1908(), isDeclaration, lines, index, ref insertIndex, this);
+                            }
+
+                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
+                            {
+                                _g1232._g1263(line);
+
+                                Copyright_LorriVik_g1426.Copyright_LorriVik_g1436(ref line);
+                                _g498._g500(ref line, lines, index, ref insertIndex, isDeclaration);
+                                var currentClassName = _g2843._g2570._g1908();
+                                _g2872._g2570._g2895(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
+                                _g2872._g2570.Copyright_LorriVik_g2896(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
+                                _g2872._g2570._g2897(ref line, isDeclaration, lines, index, this);
+                                _g2872._g2570._g2898(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
+                                AddImplicitArrayElementType(ref line);
+                                Copyright_LorriVik_g1426._g1437(ref line);
+                            }
+
+                            _g954._g1004(ref line);
+
+                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration || lineType == Copyright_LorriVik_g1231.StandardMethodHeader || lineType == Copyright_LorriVik_g1231.PropertyMethodHeader || lineType == Copyright_LorriVik_g1231.OperatorMethodHeader || lineType == Copyright_LorriVik_g1231.APIDeclaration || lineType == Copyright_LorriVik_g1231.DelegateDeclaration || lineType == Copyright_LorriVik_g1231.EventDeclaration || lineType == Copyright_LorriVik_g1231.ConstructorMethodHeader)
+                            {
+                                _g2727.Copyright_LorriVik_g2731(ref line);
+                            }
+
+                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
+                            {
+                                _g1203.Copyright_LorriVik_g1226(ref line);
+
+                                ConvertNewExpressions(ref line);
+                                Copyright_LorriVik_g1426._g1487(ref line);
+
+                                var defaultIndex = -1;
+                                while ((defaultIndex = _g1963._g2005(line, _g517._g527 + "(", defaultIndex + 1, true)) > -1)
+                                {
+                                    if (AppCore._g32)
+                                    {
+                                        return;
+                                    }
+
+                                    var defaultOpenParen = line.IndexOf('(', defaultIndex);
+                                    var defaultCloseParen = _g304._g309(line, defaultOpenParen);
+
+                                    var defaultType = _g304.Copyright_LorriVik_g306(line, defaultOpenParen);
+
+                                    if (defaultType.Length > 0 && _g1963._g1999(defaultType, ',', false).Count == 1)
+                                    {
+                                        var defaultValue = _g954.Copyright_LorriVik_g1026(defaultType, "", false);
+                                        line = _g815._g820(line, defaultIndex, 1 + defaultCloseParen - defaultIndex, defaultValue);
+                                    }
+                                }
+                            }
+
+                            _g1203._g1229(ref line, Copyright_LorriVik_g2681);
+
+                            _g1203._g1229(ref line, _g2680);
+
+                            _g1543._g1600(ref line);
+
+                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
+                            {
+                                _g954._g989(ref line);
+
+                                if (isReprocessing == false)
+                                {
+                                    _g954.Copyright_LorriVik_g1036(ref line, inConstructor);
+                                }
+                                Copyright_LorriVik_g1426._g1484(ref line);
+                                Copyright_LorriVik_g1426._g1485(ref line);
+                                Copyright_LorriVik_g1426.Copyright_LorriVik_g1486(ref line);
+                            }
+
+                            if (lineType == Copyright_LorriVik_g1231.MethodLogic)
+                            {
+                                ConvertOutDeclarations(ref line, lines, index);
+
+                                _g1203._g1205(ref line);
+                            }
+
+                            _g954._g990(ref line);
+                        }
+                    }
+                }
+            }
+
+        WriteLine:
+            if (line.Trim().Length > 1 && _g1963._g1979(line, 0, _g330._g332, true, true) == false)
+            {
+                if (Options._g1064._g1125 == true)
+                {
+                    _g954._g1034(ref line, _g2687);
+                }
+                else
+                {
+                    TrackReturnStatement(line);
+                }
+
+                _g2687.Copyright_LorriVik_g436(line);
+
+                if (_g1963._g2005(templateHeader, "where ", 0, true) > -1)
+                {
+                    if (Options._g1064._g1080)
+                    {
+                        _g2687._g434();
+                    }
+                    else
+                    {
+                        _g2687._g432();
+                    }
+                }
+
+                var isTypeHeader = (lineType == Copyright_LorriVik_g1231.ClassHeader || lineType == Copyright_LorriVik_g1231.StructureHeader);
+                _g954.Copyright_LorriVik_g1011(ref line, _g1232._g1247(lineType), isTypeHeader, lineType == Copyright_LorriVik_g1231.DelegateDeclaration, isSetter | isGetter, false, _g2679, ref currentAccessSpecifier);
+            }
+
+            if (isReprocessing == false)
+            {
+                _g1720._g1735(_g2679);
+            }
+
+            if (hasAttribute == true)
+            {
+                if (isLocalFunction)
+                {
+                    _g2679.Append("\r\n" + _g330.Copyright_LorriVik_g341(_g1963._g1974(Copyright_LorriVik_g466._g468) + attributeText));
+                }
+                else
+                {
+                    _g1720._g1743(_g2679, Copyright_LorriVik_g381.NoEquivalentToAttributes);
+                }
+            }
+
+            if (_g2647._g2652(ref line, this, writeToSourceFile) == false)
+            {
+                if (_g2679.Length == 0)
+                {
+                    _g2679.Append(line);
+                }
+                else
+                {
+                    _g2679.Append("\r\n" + line);
+                }
+            }
+            if (writeToSourceFile & isMethodDefinitionStart == true && isReprocessing == false)
+            {
+                _g2679.Append(';');
+            }
+            if (trailingComment.Length > 0)
+            {
+                _g2679.Append(" " + _g330._g332 + trailingComment);
+            }
+            if (needsOpeningBrace == true && _g2678.Count > 0)
+            {
+                _g2679.Append("\r\n" + _g2678.Peek()._g2615 + "{");
+            }
+            if (doWhileEnded == true && _g2678.Count > 0)
+            {
+                PopBlock(lines, index, false, out bool classEnded, out bool structEnded, out bool memberEnded, out bool getterEnded, out bool setterEnded, out bool enumEnded, out bool interfaceEnded, out bool namespaceEnded, out methodBodyEnded, out bool keepBrace);
+                _g2872._g2570._g502(_g2678.Count + 1, _g2679);
+            }
+        }
+        catch (Exception ex)
+        {
+            _g1720.Copyright_LorriVik_g1751(_g2679, isReprocessing, ex);
+        }
+
+        if (writeToSourceFile && isReprocessing == false)
+        {
+            if (isMethodDefinitionStart)
+            {
+                _g2687.Copyright_LorriVik_g436(constructorInitializer);
+
+                WriteMethodDefinitionHeader(ref line, sourceOutput, constructorInitializer, isPureVirtual, templateHeader, ref pendingDirectives, preprocessorState);
+            }
+            else if (methodBodyEnded)
+            {
+                _g2679 = headerOutput;
+
+                _g1489._g1500(ref pendingDirectives, headerOutput, preprocessorState);
+            }
+        }
+    }
+
+    private void ResetMemberState()
+    {
+        _g2683 = false;
+        _g2684 = "";
+        isStaticMember = false;
+        currentReturnType = null;
+        inProperty = false;
+        Copyright_LorriVik_g2686 = false;
+        inSetter = false;
+        inOperator = false;
+        operatorInstanceName = "";
+        inConstructor = false;
+        currentProperty = null;
+        inInitializeComponent = false;
+
+        Copyright_LorriVik_g851._g209(_g2679, _g2678.Count + 1);
+
+        _g2843._g2570._g1885();
+    }
+
+    private void ConvertMethodHeader(ref string line, List<string> lines, int index, bool isInline, out string templateHeader, out bool isPureVirtual, ref bool writeToSourceFile, bool defaultWriteToSourceFile, ref bool isMethodDefinitionStart)
+    {
+        templateHeader = "";
+        isPureVirtual = false;
+
+        _g1232.Copyright_LorriVik_g1281(line, _g1232._g1264(line), out int nameIndex, out int nameEnd);
+        line = _g1963._g1998(line, _g517._g533 + " ", "", false, true);
+
+        _g2683 = true;
+
+        isStaticMember = (_g1963._g2005(line, _g517._g364, 0, true) > -1);
+
+        inConstructor = false;
+        operatorInstanceName = "";
+
+        catchVariableCounter = 0;
+        switchCounter = 0;
+
+        bool isDispose = false;
+
+        if (_g815._g824(line, "void Dispose()"))
+        {
+            isDispose = true;
+
+            if (_g954._g975 && _g954._g985)
+            {
+                var braceIndex = Copyright_LorriVik_g2121.Copyright_LorriVik_g2176(lines, index + 1, true);
+                if (braceIndex > -1 && _g1963._g1979(lines[braceIndex], 0, '{', true))
+                {
+                    var bodyIndent = _g1963._g1974(line) + _g2483._g2498;
+
+                    int insertAt = braceIndex;
+
+                    var deleteStatements = _g2872._g2570._g972;
+                    if (deleteStatements != null)
+                    {
+                        var disposeCalls = new List<string>();
+
+                        Copyright_LorriVik_g501._g509(lines, ".Dispose()", braceIndex + 1, false, false, disposeCalls);
+
+                        for (int k = 0; k < disposeCalls.Count; k++)
+                        {
+                            disposeCalls[k] = disposeCalls[k].Trim().TrimEnd(';');
+                        }
+
+                        foreach (var deleteStatement in deleteStatements)
+                        {
+                            var deleteIndex = _g1963._g2005(deleteStatement, "delete", 0, true);
+
+                            var deletedName = deleteStatement.Substring(deleteIndex + "delete".Length).Trim().TrimEnd(';');
+
+                            if (disposeCalls.Contains(deletedName + ".Dispose()") == false)
+                            {
+                                insertAt = insertAt + 1;
+                                lines.Insert(insertAt, bodyIndent + deleteStatement);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        if (_g2843._g2570._g2854 == false && _g954.Copyright_LorriVik_g976(_g2679, ref currentAccessSpecifier, _g1963._g1974(line)))
+        {
+            _g2843._g2570._g2855();
+        }
+
+        if (_g2843._g2570._g2854 == false)
+        {
+            _g2843._g2570._g2855();
+        }
+
+        _g2843._g2570.Copyright_LorriVik_g1921(line);
+
+        _g2723._g2724(ref line, lines, index, this, out _g2610 blockType, _g2843._g2570._g1908(), false, false, false, false, true, out templateHeader, false, out isPureVirtual, isStaticMember, isDispose, out string initializer, false, out _g373 returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
+
+        currentProperty = property;
+
+        if (Options._g1064.Copyright_LorriVik_g1121 == true)
+        {
+            if (templateHeader.Length > 0)
+            {
+                writeToSourceFile = false;
+            }
+            else if (Options._g1064._g1119 == true && _g2843._g2570.Copyright_LorriVik_g2856 == true)
+            {
+                writeToSourceFile = false;
+            }
+            else
+            {
+                writeToSourceFile = defaultWriteToSourceFile;
+            }
+        }
+
+        _g2684 = _g1232._g1288(line);
+
+        bool isEntryPoint = false;
+
+        if (_g2843._g2570.Copyright_LorriVik_g1901 != _g350.InterfaceType && isStaticMember && _g2684 == "Main")
+        {
+            if (line.Contains("public static void Main(") || line.Contains("public static int Main("))
+            {
+                var openParen = line.IndexOf('(');
+                var closeParen = _g304._g309(line, openParen);
+                if (closeParen > -1)
+                {
+                    bool hasArgsParameter = false;
+                    var parameters = _g304.Copyright_LorriVik_g306(line, openParen);
+
+                    if (parameters.Length == 0)
+                    {
+                        isEntryPoint = true;
+                    }
+                    else if (parameters.Length > 0 && _g1963._g1999(parameters, ',', false).Count == 1 && _g815._g822(parameters, "array<std::wstring>"))
+                    {
+                        isEntryPoint = true;
+                        hasArgsParameter = true;
+                    }
+                    if (isEntryPoint && Options._g1064._g1070)
+                    {
+                        if (hasArgsParameter)
+                        {
+                            var argsName = _g1530._g1537(parameters, -1);
+                            var vectorParameter = "std::vector<std::wstring> &" + argsName;
+                            line = _g815._g820(line, openParen + 1, closeParen - openParen - 1, vectorParameter);
+                        }
+                        _g747._g752(hasArgsParameter);
+                    }
+                }
+            }
+        }
+
+        if (isPureVirtual)
+        {
+            line = line + " " + _g517.Copyright_LorriVik_g551;
+        }
+
+        if (isEntryPoint == false && blockType != _g2610.PropertyBlock && _g2872._g2570.Copyright_LorriVik_g2081(out string replacementName, out Copyright_LorriVik_g2871 replacementKind))
+        {
+            if (replacementKind != default)
+            {
+                _g2872._g2570.Copyright_LorriVik_g2911(_g2684, replacementKind);
+            }
+
+            line = _g1963._g1998(line, _g2684, replacementName, false, true);
+            _g2684 = replacementName;
+        }
+
+        if (returnType != null)
+        {
+            var returnArray = returnType._g374;
+            var returnTypeName = returnType._g353;
+            var returnGenerics = returnType._g354;
+            if (Options._g1064._g1115 == true && returnArray.Length > 0)
+            {
+                _g954._g1027(ref returnArray, ref returnTypeName, ref returnGenerics);
+            }
+            currentReturnType = new _g2822(returnTypeName, returnGenerics, returnArray);
+        }
+        else
+        {
+            currentReturnType = null;
+        }
+
+        if (templateHeader.Length > 0)
+        {
+            line = _g1963._g1998(line, _g517._g570 + " ", "", false, true);
+        }
+
+        if (blockType != _g2610.PropertyBlock)
+        {
+            isMethodDefinitionStart = true;
+            _g2688 = _g1963._g1974(line);
+        }
+        if (blockType == _g2610.PropertyBlock)
+        {
+            inProperty = true;
+        }
+
+        _g2678.Push(new Copyright_LorriVik_g2611(blockType, _g1963._g1974(line)));
+
+        var methodName = _g2684;
+        _g834._g850(ref line, ref methodName, nameIndex, isStaticMember == false);
+        _g2684 = methodName;
+
+        if (_g2843._g2570._g2858 | isConstMethod == true)
+        {
+            if (isStaticMember == false && blockType != _g2610.PropertyBlock && _g815._g824(line, " const") == false)
+            {
+                line = line + " const";
+            }
+        }
+
+        if (Options._g712._g718 == true)
+        {
+            Copyright_LorriVik_g1426.Copyright_LorriVik_g1441(ref line, lines, index);
+        }
+
+        if (isInline == true)
+        {
+            line = _g1963._g1974(line) + "inline " + line.TrimStart();
+        }
+
+        if (isDispose == true && Options._g712.Copyright_LorriVik_g716 == false)
+        {
+            line = _g1963._g1998(line, "void Dispose()", "void dispose()", false, true);
+        }
+
+        if (_g1963._g1980(line, line.Length - 1, "InitializeComponent()", true, true) && _g1963._g2005(line.Trim(), _g517.Copyright_LorriVik_g571, 0, true) > -1)
+        {
+            inInitializeComponent = true;
+        }
+    }
+
+    private void ConvertConstructorHeader(ref string line, List<string> lines, int index, bool isInline, out string templateHeader, ref bool writeToSourceFile, bool defaultWriteToSourceFile, ref bool isMethodDefinitionStart, ref string constructorInitializer)
+    {
+        templateHeader = "";
+
+        _g1232.Copyright_LorriVik_g1281(line, _g1232._g1264(line), out int nameIndex, out int nameEnd);
+        line = _g1963._g1998(line, _g517._g533 + " ", "", false, true);
+
+        _g2683 = true;
+
+        isStaticMember = (_g1963._g2005(line, _g517._g364, 0, true) > -1);
+
+        inConstructor = true;
+
+        _g2684 = _g1232._g1287(line);
+
+        currentReturnType = null;
+        currentProperty = null;
+
+        operatorInstanceName = "";
+
+        catchVariableCounter = 0;
+        switchCounter = 0;
+
+        if (_g2843._g2570._g2854 == false && _g954.Copyright_LorriVik_g976(_g2679, ref currentAccessSpecifier, _g1963._g1974(line)))
+        {
+            _g2843._g2570._g2855();
+        }
+        if (_g2843._g2570._g2854 == false)
+        {
+            _g2843._g2570._g2855();
+        }
+
+        _g2843._g2570.Copyright_LorriVik_g1921(line);
+
+        bool callsOtherConstructor = (_g1963._g2005(line, "this(", 0, true) > -1 || _g1963._g2005(line, "this (", 0, true) > -1);
+
+        var className = _g2843._g2570._g1908();
+
+        _g2723._g2724(ref line, lines, index, this, out _g2610 blockType, className, false, false, false, false, true, out templateHeader, false, out bool isPureVirtual, isStaticMember, false, out string initializer, true, out _g373 returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
+
+        if (Options._g1064.Copyright_LorriVik_g1121 == true)
+        {
+            if (templateHeader.Length > 0)
+            {
+                writeToSourceFile = false;
+            }
+            else if (Options._g1064._g1119 == true && _g2843._g2570.Copyright_LorriVik_g2856 == true)
+            {
+                writeToSourceFile = false;
+            }
+            else
+            {
+                writeToSourceFile = defaultWriteToSourceFile;
+            }
+        }
+
+        if (_g1543._g1583(_g2684, out string replacementName))
+        {
+            line = _g1963._g1998(line, _g2684, replacementName, false, true);
+        }
+
+        if (isStaticMember)
+        {
+            _g954.Copyright_LorriVik_g1031(line, lines, index);
+            _g2683 = false;
+            isStaticMember = false;
+            inConstructor = false;
+            return;
+        }
+
+        if (initializer.Length > 0)
+        {
+            var callsBase = false;
+            var callsThis = false;
+            if (_g815._g822(initializer, _g517._g520))
+            {
+                if (_g2843._g2570._g793.Length == 0)
+                {
+                    _g1720._g1742(Copyright_LorriVik_g381.NoBaseClassDetermined);
+                }
+                else
+                {
+                    callsBase = true;
+                }
+            }
+            else if (className.Length == 0)
+            {
+                _g1720._g1742(Copyright_LorriVik_g381.NoCurrentClassDetermined);
+            }
+            else
+            {
+                callsThis = true;
+            }
+
+            if ((callsBase || callsThis) && initializer.IndexOf('(') > -1)
+            {
+                var convertedInitializer = _g2655._g2659(initializer, true, this, false);
+                var closeParen = convertedInitializer.LastIndexOf(')');
+                var openParen = _g304._g310(convertedInitializer, closeParen);
+                if (openParen > -1)
+                {
+                    var arguments = _g304.Copyright_LorriVik_g306(convertedInitializer, openParen);
+                    if (callsBase)
+                    {
+                        initializer = _g2843._g2570._g792.Replace(".", "::") + "(" + arguments + ")";
+                    }
+                    else if (callsThis)
+                    {
+                        initializer = className + "(" + arguments + ")";
+                    }
+                }
+            }
+
+            constructorInitializer = " : " + initializer;
+        }
+
+        if (templateHeader.Length > 0)
+        {
+            line = _g1963._g1998(line, _g517._g570 + " ", "", false, true);
+        }
+
+        if (_g2843._g2570._g1900 > 0 && isStaticMember == false)
+        {
+            int closeBraceIndex = Copyright_LorriVik_g501._g507(lines, index);
+            if (closeBraceIndex > -1 && callsOtherConstructor == false)
+            {
+                _g954._g1007(ref line, lines, index + 1, closeBraceIndex, out string memberInitializers);
+                if (memberInitializers.Length > 0)
+                {
+                    if (constructorInitializer.Length > 0)
+                    {
+                        constructorInitializer = constructorInitializer + ", " + memberInitializers;
+                    }
+                    else
+                    {
+                        constructorInitializer = " : " + memberInitializers;
+                    }
+                }
+            }
+        }
+
+        isMethodDefinitionStart = true;
+        _g2688 = _g1963._g1974(line);
+
+        if (constructorInitializer.Length > 0)
+        {
+            if (writeToSourceFile == false)
+            {
+                line = line + constructorInitializer;
+            }
+        }
+
+        _g2678.Push(new Copyright_LorriVik_g2611(blockType, _g1963._g1974(line)));
+
+        if (Options._g712._g718 == true)
+        {
+            Copyright_LorriVik_g1426.Copyright_LorriVik_g1441(ref line, lines, index);
+        }
+
+        if (isInline == true)
+        {
+            line = _g1963._g1974(line) + "inline " + line.TrimStart();
+        }
+    }
+
+    private void ConvertOperatorHeader(ref string line, List<string> lines, int index, bool isInline, ref bool writeToSourceFile, bool defaultWriteToSourceFile, ref bool isMethodDefinitionStart)
+    {
+        inOperator = true;
+
+        _g2683 = true;
+
+        inConstructor = false;
+
+        isStaticMember = true;
+
+        catchVariableCounter = 0;
+        switchCounter = 0;
+
+        currentProperty = null;
+
+        _g1232.Copyright_LorriVik_g1281(line, _g1232._g1264(line), out int nameIndex, out int nameEnd);
+        line = _g1963._g1998(line, _g517._g533 + " ", "", false, true);
+
+        if (_g2843._g2570._g2854 == false && _g954.Copyright_LorriVik_g976(_g2679, ref currentAccessSpecifier, _g1963._g1974(line)))
+        {
+            _g2843._g2570._g2855();
+        }
+        if (_g2843._g2570._g2854 == false)
+        {
+            _g2843._g2570._g2855();
+        }
+
+        _g2723._g2724(ref line, lines, index, this, out _g2610 blockType, _g2843._g2570._g1908(), true, false, false, false, true, out string templateHeader, false, out bool isPureVirtual, isStaticMember, false, out string initializer, false, out _g373 returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
+
+        operatorInstanceName = operatorParameter;
+
+        if (Options._g1064.Copyright_LorriVik_g1121 == true)
+        {
+            if (Options._g1064._g1119 == true && _g2843._g2570.Copyright_LorriVik_g2856 == true)
+            {
+                writeToSourceFile = false;
+            }
+            else
+            {
+                writeToSourceFile = defaultWriteToSourceFile;
+            }
+        }
+
+        _g2684 = _g1232._g1288(line);
+
+        if (returnType != null)
+        {
+            var returnArray = returnType._g374;
+            var returnTypeName = returnType._g353;
+            var returnGenerics = returnType._g354;
+            if (Options._g1064._g1115 == true && returnArray.Length > 0)
+            {
+                _g954._g1027(ref returnArray, ref returnTypeName, ref returnGenerics);
+            }
+            currentReturnType = new _g2822(returnTypeName, returnGenerics, returnArray);
+        }
+        else
+        {
+            currentReturnType = null;
+        }
+
+        if (operatorInstanceName.Length > 0)
+        {
+            line = _g1963._g1998(line, _g517._g364 + " ", "", false, true);
+        }
+
+        isMethodDefinitionStart = true;
+        _g2688 = _g1963._g1974(line);
+
+        _g2678.Push(new Copyright_LorriVik_g2611(_g2610.OperatorBlock, _g1963._g1974(line)));
+
+        if (Options._g712._g718 == true)
+        {
+            Copyright_LorriVik_g1426.Copyright_LorriVik_g1441(ref line, lines, index);
+        }
+
+        if (isInline == true)
+        {
+            line = _g1963._g1974(line) + "inline " + line.TrimStart();
+        }
+    }
+
+    private void ExpandAutoProperty(ref string line, List<string> lines, ref int insertIndex, out bool handled)
+    {
+        var openBrace = line.IndexOf('{');
+        var closeBrace = _g304._g309(line, openBrace);
+
+        _g1232._g1283(line.Substring(openBrace, 1 + closeBrace - openBrace), out bool hasGetter, out bool hasSetter);
+
+        var propertyHeader = line.Substring(0, openBrace).TrimEnd();
+
+        line = _g1963._g1998(line, "readonly ", "", false, true);
+
+        string propertyName = _g1530._g1537(propertyHeader, -1);
+        string backingFieldName;
+
+        if (propertyName.IndexOf('.') > -1)
+        {
+            var shortName = _g1530.Copyright_LorriVik_g1536(propertyName, -1);
+            line = _g1963._g1998(line, propertyName, shortName, false, true);
+            propertyHeader = _g1963._g1998(propertyHeader, propertyName, shortName, false, true);
+            propertyName = shortName;
+            if (_g1232._g1268(line))
+            {
+                line = _g1963._g1998(line, _g517._g553, _g517._g554, false, true);
+                propertyHeader = _g1963._g1998(propertyHeader, _g517._g553, _g517._g554, false, true);
+            }
+            else
+            {
+                line = _g1963._g1974(line) + _g517._g554 + " " + line.TrimStart();
+                propertyHeader = _g1963._g1974(propertyHeader) + _g517._g554 + " " + propertyHeader.TrimStart();
+            }
+        }
+
+        if (_g1543.Copyright_LorriVik_g1586(propertyName, true, out string replacementName))
+        {
+            backingFieldName = replacementName;
+        }
+        else if (propertyName.StartsWith('@'))
+        {
+            if (Copyright_LorriVik_g1601.Copyright_LorriVik_g1631(propertyName.TrimStart('@')))
+            {
+                backingFieldName = _g2662 + Options._g758._g760(propertyName.TrimStart('@'));
+            }
+            else
+            {
+                backingFieldName = _g2662 + propertyName.TrimStart('@');
+            }
+        }
+        else
+        {
+            backingFieldName = _g2662 + propertyName;
+        }
+
+        var indent = _g1963._g1974(line);
+
+        if (_g2843._g2570._g1917.Length == 0)
+        {
+            insertIndex = insertIndex + 1;
+            lines.Insert(insertIndex, _g2872._g2570._g2915(line, hasGetter && !hasSetter));
+        }
+
+        insertIndex = insertIndex + 1;
+        lines.Insert(insertIndex, propertyHeader);
+
+        insertIndex = insertIndex + 1;
+        lines.Insert(insertIndex, indent + "{");
+
+        if (hasGetter)
+        {
+            var isPrivateGetter = _g1963._g2002(line, "private get;", 0, true) > -1;
+            var isProtectedGetter = isPrivateGetter == false && _g1963._g2002(line, "protected get;", 0, true) > -1;
+
+            insertIndex = insertIndex + 1;
+            if (isPrivateGetter)
+            {
+                lines.Insert(insertIndex, indent + _g2483._g2498 + "private get");
+            }
+            else if (isProtectedGetter)
+            {
+                lines.Insert(insertIndex, indent + _g2483._g2498 + "protected get");
+            }
+            else
+            {
+                lines.Insert(insertIndex, indent + _g2483._g2498 + "get");
+            }
+
+            insertIndex = insertIndex + 1;
+            lines.Insert(insertIndex, indent + _g2483._g2498 + "{");
+
+            insertIndex = insertIndex + 1;
+            lines.Insert(insertIndex, indent + _g2483._g2498 + _g2483._g2498 + "return " + backingFieldName + ";");
+
+            insertIndex = insertIndex + 1;
+            lines.Insert(insertIndex, indent + _g2483._g2498 + "}");
+        }
+
+        if (hasSetter)
+        {
+            var isPrivateSetter = _g1963._g2002(line, "private set;", 0, true) > -1;
+            var isProtectedSetter = isPrivateSetter == false && _g1963._g2002(line, "protected set;", 0, true) > -1;
+
+            insertIndex = insertIndex + 1;
+            if (isPrivateSetter)
+            {
+                lines.Insert(insertIndex, indent + _g2483._g2498 + "private set");
+            }
+            else if (isProtectedSetter)
+            {
+                lines.Insert(insertIndex, indent + _g2483._g2498 + "protected set");
+            }
+            else
+            {
+                lines.Insert(insertIndex, indent + _g2483._g2498 + "set");
+            }
+
+            insertIndex = insertIndex + 1;
+            lines.Insert(insertIndex, indent + _g2483._g2498 + "{");
+
+            insertIndex = insertIndex + 1;
+            lines.Insert(insertIndex, indent + _g2483._g2498 + _g2483._g2498 + backingFieldName + " = value;");
+
+            insertIndex = insertIndex + 1;
+            lines.Insert(insertIndex, indent + _g2483._g2498 + "}");
+        }
+
+        insertIndex = insertIndex + 1;
+        lines.Insert(insertIndex, indent + "}");
+
+        handled = true;
+    }
+
+    private void WriteMethodDefinitionHeader(ref string line, StringBuilder sourceOutput, string constructorInitializer, bool isPureVirtual, string templateHeader, ref string pendingDirectives, _g1929 preprocessorState)
+    {
+        _g2679 = sourceOutput;
+
+        line = line.TrimStart();
+
+        bool isStatic = _g1963._g1979(line, 0, "static ", true, true);
+
+        _g954.Copyright_LorriVik_g986(ref line);
+
+        string qualifier = _g2843._g2570._g2857;
+
+        if (line.StartsWith('~'))
+        {
+            line = qualifier + line;
+        }
+        else if (_g2678.Count > 0 && _g2678.Peek().Copyright_LorriVik_g2616 == _g2610.OperatorBlock)
+        {
+            line = _g1963._g1998(line, _g517._g549, qualifier + _g517._g549, false, true);
+        }
+        else
+        {
+            if (_g1963._g1979(line, 0, _g2843._g2570._g1908() + "(", true, true) == false)
+            {
+                _g954._g995(ref line);
+            }
+
+            if (inProperty == true && currentProperty != null)
+            {
+                if (currentProperty._g2763.Length > 0)
+                {
+                    qualifier = qualifier + "Indexer::";
+                }
+                else
+                {
+                    qualifier = qualifier + currentProperty._name + "::";
+                }
+
+                if (isStatic == false && isStaticMember == true)
+                {
+                    line = "static " + line;
+                }
+            }
+
+            var openParen = line.IndexOf('(');
+            if (openParen > -1)
+            {
+                _g1489.Copyright_LorriVik_g1501(ref line, openParen);
+
+                var methodName = _g1530._g1537(line, openParen - 1);
+                line = _g1963._g1998(line, methodName + "(", qualifier + methodName + "(", false, true);
+
+                if (constructorInitializer.Length > 0)
+                {
+                    _g954._g1004(ref constructorInitializer);
+                    line = line + constructorInitializer;
+                }
+
+                if (isPureVirtual == true)
+                {
+                    var equalsIndex = line.LastIndexOf('=');
+                    if (equalsIndex > -1)
+                    {
+                        line = line.Substring(0, equalsIndex).TrimEnd();
+                    }
+                }
+            }
+        }
+
+        sourceOutput.Append("\r\n");
+        _g1489._g1499(ref pendingDirectives, sourceOutput, preprocessorState);
+
+        if (_g2843._g2570._g2853.Length > 0)
+        {
+            sourceOutput.Append("\r\n" + _g2843._g2570._g2853);
+        }
+
+        if (templateHeader.Length > 0)
+        {
+            sourceOutput.Append("\r\n" + templateHeader);
+        }
+
+        _g1720._g1735(sourceOutput);
+
+        if (_g2843._g2570._g1904 > 0)
+        {
+            sourceOutput.Append("\r\n" + _g1489._g1503 + line);
+        }
+        else
+        {
+            sourceOutput.Append("\r\n" + line);
+        }
+    }
+
+    private void ProcessBlockKeywords(ref string line, out bool isBlockKeyword, out bool stopProcessing, bool isReprocessing, StringBuilder headerOutput, StringBuilder sourceOutput, List<string> lines, int index, ref int insertIndex, ref string trailingComment, ref bool writeToSourceFile, bool defaultWriteToSourceFile, ref bool isGetter, ref bool isSetter, ref bool isMethodDefinitionStart, ref bool methodBodyEnded, ref string pendingDirectives, _g1929 preprocessorState)
+    {
+        isBlockKeyword = false;
+        stopProcessing = false;
+
+        bool isAddAccessor = false;
+        bool isRemoveAccessor = false;
+        bool isTry = false;
+        bool isCatchAll = false;
+        bool isFinally = false;
+        bool isElse = false;
+        bool isDo = false;
+        bool isChecked = false;
+        bool isUnchecked = false;
+        bool isUnsafe = false;
+        bool isOpeningBrace = false;
+        bool isClosingBrace = false;
+        bool isBreak = false;
+        bool isOtherKeyword = false;
+
+        var trimmedLine = line.TrimEnd(';', ' ').Trim();
+
+        if (inEnum == false && trimmedLine == _g517._g539)
+        {
+            isGetter = true;
+            isBlockKeyword = true;
+        }
+        else if (inEnum == false && _g1963._g2005(trimmedLine, _g517._g539, 0, true) > -1)
+        {
+            bool isGetterKeyword = false;
+
+            if (trimmedLine == _g517._g553 + " " + _g517._g539)
+            {
+                isGetterKeyword = true;
+            }
+            else if (trimmedLine == _g517._g554 + " " + _g517._g539)
+            {
+                isGetterKeyword = true;
+            }
+            else if (trimmedLine == _g517._g544 + " " + _g517._g539)
+            {
+                isGetterKeyword = true;
+            }
+            else if (trimmedLine == _g517._g265 + " " + _g517._g539)
+            {
+                isGetterKeyword = true;
+            }
+            else if (trimmedLine == _g517._g265 + " " + _g517._g544 + " " + _g517._g539)
+            {
+                isGetterKeyword = true;
+            }
+
+            if (isGetterKeyword == true)
+            {
+                isGetter = true;
+                isBlockKeyword = true;
+            }
+        }
+        else if (inEnum == false && trimmedLine == _g517._g405)
+        {
+            isSetter = true;
+            isBlockKeyword = true;
+        }
+        else if (inEnum == false && _g1963._g2005(trimmedLine, _g517._g405, 0, true) > -1)
+        {
+            bool isSetterKeyword = false;
+
+            if (trimmedLine == _g517._g553 + " " + _g517._g405)
+            {
+                isSetterKeyword = true;
+            }
+            else if (trimmedLine == _g517._g554 + " " + _g517._g405)
+            {
+                isSetterKeyword = true;
+            }
+            else if (trimmedLine == _g517._g544 + " " + _g517._g405)
+            {
+                isSetterKeyword = true;
+            }
+            else if (trimmedLine == _g517._g265 + " " + _g517._g405)
+            {
+                isSetterKeyword = true;
+            }
+            else if (trimmedLine == _g517._g265 + " " + _g517._g544 + " " + _g517._g405)
+            {
+                isSetterKeyword = true;
+            }
+
+            if (isSetterKeyword == true)
+            {
+                isSetter = true;
+                isBlockKeyword = true;
+            }
+        }
+        else if (inEnum == false && trimmedLine == "add")
+        {
+            isAddAccessor = true;
+            isBlockKeyword = true;
+        }
+        else if (inEnum == false && trimmedLine == "remove")
+        {
+            isRemoveAccessor = true;
+            isBlockKeyword = true;
+        }
+        else
+        {
+            _g1232._g1245(line, inEnum, out isBlockKeyword, out isTry, out isCatchAll, out isFinally, out isElse, out isDo, out isChecked, out isUnchecked, out isUnsafe, out isOpeningBrace, out isClosingBrace, out isBreak, out isOtherKeyword);
+        }
+
+        if (isBlockKeyword)
+        {
+            line = line.TrimEnd();
+
+            if (isGetter || isSetter)
+            {
+                _g2552._g2553(ref line, false);
+            }
+
+            if (isGetter || isSetter || isAddAccessor || isRemoveAccessor)
+            {
+                isMethodDefinitionStart = true;
+                _g2688 = _g1963._g1974(line);
+            }
+
+            if (isOpeningBrace)
+            {
+                Copyright_LorriVik_g2611 currentBlock;
+                if (_g2678.Count > 0)
+                {
+                    currentBlock = _g2678.Peek();
+                }
+                else
+                {
+                    currentBlock = new Copyright_LorriVik_g2611(_g2610.UnknownBlock, "");
+                }
+                if (_g2678.Count > 0 && currentBlock._g2617 != _g1310.WaitingForClosingBrace)
+                {
+                    if (currentBlock.Copyright_LorriVik_g2616 == _g2610.FixedBlock || currentBlock.Copyright_LorriVik_g2616 == _g2610.CheckedBlock || currentBlock.Copyright_LorriVik_g2616 == _g2610.UncheckedBlock)
+                    {
+                        currentBlock._g2619();
+
+                        stopProcessing = true;
+                        return;
+                    }
+                }
+
+                if (_g2678.Count > 0 && currentBlock._g2617 != _g1310.WaitingForClosingBrace && currentBlock.Copyright_LorriVik_g2616 == _g2610.UsingBlock)
+                {
+                    currentBlock._g2619();
+
+                    stopProcessing = true;
+                    return;
+                }
+
+                if (_g2678.Count == 0 || currentBlock._g2617 != _g1310.WaitingForOpeningBrace)
+                {
+                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.UnknownBlock, _g1310.WaitingForClosingBrace, _g1963._g1974(line)));
+                }
+                else
+                {
+                    currentBlock._g2619();
+
+                    if (currentBlock.Copyright_LorriVik_g2616 == _g2610.ClassBlock || currentBlock.Copyright_LorriVik_g2616 == _g2610.StructBlock)
+                    {
+                        var classInfo = _g2872._g2570._g2048;
+                        if (classInfo != null)
+                        {
+                            var pendingMembers = classInfo._g2952;
+                            if (pendingMembers != null && pendingMembers.Count > 0)
+                            {
+                                foreach (var member in pendingMembers)
+                                {
+                                    insertIndex = insertIndex + 1;
+                                    lines.Insert(insertIndex, member);
+                                }
+
+                                insertIndex = insertIndex + 1;
+                                lines.Insert(insertIndex, "");
+
+                                classInfo._g2953();
+                            }
+                        }
+                    }
+                }
+            }
+            else if (isClosingBrace)
+            {
+                if (_g2678.Count > 0)
+                {
+                    var poppedBlock = PopBlock(lines, index, true, out bool classEnded, out bool structEnded, out bool memberEnded, out bool getterEnded, out bool setterEnded, out bool enumEnded, out bool interfaceEnded, out bool namespaceEnded, out methodBodyEnded, out bool keepBrace);
+                    if ((classEnded || structEnded) && _g2843._g2570._g2854 == false && _g954.Copyright_LorriVik_g976(_g2679, ref currentAccessSpecifier, _g1963._g1974(line) + _g2483._g2498))
+                    {
+                        _g2843._g2570._g2855();
+                    }
+                    if (structEnded)
+                    {
+                        var structInfo = _g2872._g2570._g2048;
+                        if (structInfo != null)
+                        {
+                            if (structInfo._g2949 == true && structInfo._g2950 == false)
+                            {
+                                var fields = _g2872._g2570._g2889;
+                                string memberInitializers = "";
+                                foreach (var field in fields)
+                                {
+                                    var defaultValue = _g954.Copyright_LorriVik_g1026(field._g2927._g353, field._g2927.Copyright_LorriVik_g691, false);
+                                    if (!(defaultValue == _g517._g548 && Options._g1064._g1125 == true))
+                                    {
+                                        if (memberInitializers.Length > 0)
+                                        {
+                                            memberInitializers = memberInitializers + ", ";
+                                        }
+
+                                        memberInitializers = memberInitializers + field._name + "(" + defaultValue + ")";
+                                    }
+                                }
+
+                                if (memberInitializers.Length > 0)
+                                {
+                                    _g2679.Append("\r\n\r\n" + _g1963._g1974(line) + _g2483._g2498 + _g2843._g2570._g1908() + "() : " + memberInitializers + "\r\n" + _g1963._g1974(line) + "{\r\n" + _g1963._g1974(line) + "}");
+                                }
+                                else
+                                {
+                                    _g2679.Append("\r\n\r\n" + _g1963._g1974(line) + _g2483._g2498 + _g2843._g2570._g1908() + "() = default;");
+                                }
+                            }
+                        }
+                    }
+
+                    if (memberEnded)
+                    {
+                        ResetMemberState();
+
+                        if (Options._g1064.Copyright_LorriVik_g1121)
+                        {
+                            if (Options._g1064._g1119 && _g2843._g2570.Copyright_LorriVik_g2856)
+                            {
+                                writeToSourceFile = false;
+                            }
+                            else
+                            {
+                                writeToSourceFile = defaultWriteToSourceFile;
+                            }
+                        }
+                    }
+                    else if (getterEnded)
+                    {
+                        Copyright_LorriVik_g2686 = false;
+                    }
+                    else if (setterEnded)
+                    {
+                        inSetter = false;
+                    }
+                    else if (classEnded || structEnded || enumEnded || interfaceEnded)
+                    {
+                        line = line + ";";
+
+                        if (enumEnded == true)
+                        {
+                            inEnum = false;
+                            _g2685 = "";
+                        }
+                    }
+
+                    if (classEnded == true)
+                    {
+                        if (Options._g1064._g1125 == true && _g2843._g2570._g792.Length > 0 && _g2843._g2570._g2852 == false)
+                        {
+                            if (Copyright_LorriVik_g466._g475 == false || _g2655._g2658 == true)
+                            {
+                                _g2687._g433();
+
+                                var baseClassName = _g2843._g2570._g792;
+
+                                _g2727.Copyright_LorriVik_g2731(ref baseClassName);
+                                _g954._g1037(_g1963._g1974(line), _g2679, _g2843._g2570._g1908(), baseClassName, lines, index);
+                            }
+                        }
+                    }
+
+                    if (classEnded || structEnded || interfaceEnded)
+                    {
+                        currentAccessSpecifier = "";
+                    }
+
+                    if (classEnded || structEnded)
+                    {
+                        Copyright_LorriVik_g851._g102();
+                    }
+                    else if (interfaceEnded)
+                    {
+                        _g2843._g2570._g1903();
+                    }
+                    else if (namespaceEnded && _g2843._g2570._g1904 > 0)
+                    {
+                        if (writeToSourceFile)
+                        {
+                            sourceOutput.Append("\r\n" + line);
+                        }
+
+                        _g2843._g2570.Copyright_LorriVik_g1906();
+
+                        if (_g2843._g2570._g1904 > 0)
+                        {
+                            currentNamespace = _g2843._g2570._g1913();
+                        }
+                        else
+                        {
+                            currentNamespace = "";
+                        }
+                    }
+
+                    if (isReprocessing == false)
+                    {
+                        _g1720._g1735(_g2679);
+                    }
+
+                    _g2872._g2570._g502(_g2678.Count + 1, _g2679);
+
+                    if (poppedBlock != null)
+                    {
+                        poppedBlock.Copyright_LorriVik_g2621(line, keepBrace, _g2679, ref trailingComment);
+                    }
+
+                    if (classEnded || structEnded)
+                    {
+                        _g2843._g2570._g1903();
+
+                        if (Options._g1064._g1119)
+                        {
+                            if (_g2843._g2570.Copyright_LorriVik_g2856)
+                            {
+                                writeToSourceFile = false;
+                            }
+                            else
+                            {
+                                writeToSourceFile = defaultWriteToSourceFile;
+                            }
+                        }
+                    }
+
+                    if (writeToSourceFile == true && isReprocessing == false)
+                    {
+                        if (methodBodyEnded)
+                        {
+                            _g2679 = headerOutput;
+
+                            _g1489._g1500(ref pendingDirectives, headerOutput, preprocessorState);
+                            _g1489._g1498(sourceOutput, preprocessorState);
+                        }
+                    }
+
+                    stopProcessing = true;
+                    return;
+                }
+
+                _g2872._g2570._g502(_g2678.Count + 1, _g2679);
+                return;
+            }
+            else
+            {
+                if (isBreak && _g2678.Count > 0)
+                {
+                    Copyright_LorriVik_g2611 firstKnownBlock = null;
+                    var blocks = _g2678.ToArray();
+                    for (int k = 0; k < blocks.Length; k++)
+                    {
+                        if (blocks[k].Copyright_LorriVik_g2616 != _g2610.UnknownBlock)
+                        {
+                            firstKnownBlock = blocks[k];
+                            break;
+                        }
+                    }
+                    if (firstKnownBlock != null && firstKnownBlock._g2618)
+                    {
+                        stopProcessing = true;
+                        return;
+                    }
+                }
+
+                if (isElse)
+                {
+                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.ElseBlock, _g1963._g1974(line)));
+                }
+                else if (isTry)
+                {
+                    _g2683 = true;
+
+                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.TryBlock, _g1963._g1974(line)));
+                }
+                else if (isCatchAll)
+                {
+                    line = line + "(...)";
+
+                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.CatchBlock, _g1963._g1974(line)));
+                }
+                else if (isFinally)
+                {
+                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.FinallyBlock, _g1963._g1974(line)));
+                }
+                else if (isGetter)
+                {
+                    _g2683 = true;
+
+                    Copyright_LorriVik_g2686 = true;
+                    inSetter = false;
+
+                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.GetBlock, _g1963._g1974(line)));
+
+                    if (currentProperty != null)
+                    {
+                        if (currentProperty._g2760.Length > 0)
+                        {
+                            Copyright_LorriVik_g2121._g2163(currentProperty._g2760, out string propertyType, out string propertyGenerics, out string propertyArray);
+
+                            var accessSpecifier = _g954._g1000(line);
+                            if (accessSpecifier.Length == 0)
+                            {
+                                accessSpecifier = currentAccessSpecifier;
+                            }
+
+                            if (propertyArray.Length > 0)
+                            {
+                                var arrayType = _g954._g1003(propertyType, propertyArray, propertyGenerics, currentProperty.Copyright_LorriVik_g2761);
+                                line = _g1963._g1974(line) + (accessSpecifier.Length == 0 ? "" : accessSpecifier + " ") + (IsVirtualAccessor() ? _g517._g570 + " " : "") + arrayType + _g954._g998("*") + _g517._g539 + "(" + currentProperty._g2763 + ")";
+                            }
+                            else
+                            {
+                                line = _g1963._g1974(line) + (accessSpecifier.Length == 0 ? "" : accessSpecifier + " ") + (IsVirtualAccessor() ? _g517._g570 + " " : "") + currentProperty._g2760.Replace(".", "::") + _g954._g998(currentProperty.Copyright_LorriVik_g2761) + _g517._g539 + "(" + currentProperty._g2763 + ")";
+                            }
+
+                            if (currentProperty._g2765)
+                            {
+                                line = line + " " + _g517._g535;
+                            }
+
+                            if (currentProperty._g2764)
+                            {
+                                line = line + " " + _g517.Copyright_LorriVik_g551;
+                            }
+                        }
+                    }
+                }
+                else if (isSetter)
+                {
+                    _g2683 = true;
+
+                    Copyright_LorriVik_g2686 = false;
+                    inSetter = true;
+
+                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.SetBlock, _g1963._g1974(line)));
+
+                    if (currentProperty != null)
+                    {
+                        if (currentProperty._g2760.Length > 0)
+                        {
+                            Copyright_LorriVik_g2121._g2163(currentProperty._g2760, out string propertyType, out string propertyGenerics, out string propertyArray);
+                            Copyright_LorriVik_g2121._g2163(currentProperty._g2759, out string originalType, out string originalGenerics, out string originalArray);
+
+                            string parameterList;
+                            if (propertyArray.Length > 0)
+                            {
+                                var arrayType = _g954._g1003(propertyType, propertyArray, propertyGenerics, currentProperty.Copyright_LorriVik_g2761);
+                                parameterList = (currentProperty._g2763.Length == 0 ? "" : currentProperty._g2763 + ", ") + arrayType + _g954._g998("*") + _g517._g568;
+                            }
+                            else
+                            {
+                                var isWString = currentProperty._g2760 == "std::wstring";
+                                var isObjectType = isWString == false && _g954._g1059(propertyType, propertyGenerics.Length > 0);
+
+                                _g954.Copyright_LorriVik_g1016(propertyType, isWString, isObjectType, false, false, true, false, out bool passAsConst, out bool passByReference);
+
+                                parameterList = (currentProperty._g2763.Length == 0 ? "" : currentProperty._g2763 + ", ") + (passAsConst ? "const " : "") + currentProperty._g2760.Replace(".", "::") + _g954._g998(passByReference ? "&" : currentProperty.Copyright_LorriVik_g2761) + _g517._g568;
+                            }
+
+                            var accessSpecifier = _g954._g1000(line);
+                            if (accessSpecifier.Length == 0)
+                            {
+                                accessSpecifier = currentAccessSpecifier;
+                            }
+
+                            line = _g1963._g1974(line) + (accessSpecifier.Length == 0 ? "" : accessSpecifier + " ") + (IsVirtualAccessor() ? _g517._g570 + " " : "") + _g517.Copyright_LorriVik_g571 + " " + _g517._g405 + "(" + parameterList + ")";
+
+                            if (currentProperty._g2765)
+                            {
+                                line = line + " " + _g517._g535;
+                            }
+
+                            if (currentProperty._g2764)
+                            {
+                                line = line + " " + _g517.Copyright_LorriVik_g551;
+                            }
+
+                            _g2872._g2570._g2878(_g517._g568, propertyType, false, _g2678.Count, false, propertyGenerics, propertyArray, false, false, false, false, originalType, false, false);
+                        }
+                    }
+                }
+                else if (isDo)
+                {
+                    _g2683 = true;
+
+                    Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
+
+                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.DoWhileBlock, _g1963._g1974(line)));
+                }
+                else if (isChecked)
+                {
+                    _g2683 = true;
+
+                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.CheckedBlock, _g1963._g1974(line)));
+
+                    line = _g330.Copyright_LorriVik_g341(line);
+                }
+                else if (isUnchecked)
+                {
+                    _g2683 = true;
+
+                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.UncheckedBlock, _g1963._g1974(line)));
+
+                    line = _g330.Copyright_LorriVik_g341(line);
+                }
+                else if (isUnsafe)
+                {
+                    _g2683 = true;
+
+                    _g1720._g1742(Copyright_LorriVik_g381.CSharpUnsafeCode);
+
+                    Copyright_LorriVik_g501._g504(ref line, lines, index);
+                }
+            }
+        }
+    }
+
+    private bool IsVirtualAccessor()
+    {
+        if (isStaticMember || currentProperty == null)
+        {
+            return false;
+        }
+        return currentProperty.Copyright_LorriVik_g2766 || currentProperty._g2764;
+    }
+
+    private string ConvertGenericParameters(string genericText)
+    {
+        int closeIndex = _g304._g327(genericText, 0);
+        if (closeIndex == -1)
+        {
+            return genericText;
+        }
+
+        string remainder;
+        if (genericText.Length > closeIndex + 1)
+        {
+            remainder = genericText.Substring(closeIndex + 1);
+        }
+        else
+        {
+            remainder = "";
+        }
+
+        string typeParameters = "";
+        var parameters = _g1963._g1999(genericText.Substring(1, closeIndex - 1), ',', false);
+        for (int k = 0; k < parameters.Count; k++)
+        {
+            parameters[k] = parameters[k].Trim();
+
+            if (_g815._g822(parameters[k], "out ") || _g815._g822(parameters[k], "in "))
+            {
+                _g1720._g1742(Copyright_LorriVik_g381.GenericCovarianceContravariance);
+
+                int spaceIndex = parameters[k].IndexOf(' ');
+                parameters[k] = parameters[k].Substring(spaceIndex + 1);
+            }
+
+            if (k > 0)
+            {
+                typeParameters = typeParameters + ", ";
+            }
+            typeParameters = typeParameters + "typename " + parameters[k].Trim();
+        }
+
+        return "template<" + typeParameters + ">" + remainder;
+    }
+
+    private void TrackReturnStatement(string line)
+    {
+        var statement = line.TrimStart().TrimEnd(';', ' ');
+
+        if (statement == "return")
+        {
+            _g2872._g2570.Copyright_LorriVik_g971(_g2678.Count, _g2679, (_g2655._g2657 == false), "", false);
+        }
+        else if (_g1963._g1979(statement, 0, "return", false, true))
+        {
+            var returnValue = statement.Substring("return".Length).TrimStart();
+            _g2872._g2570.Copyright_LorriVik_g971(_g2678.Count, _g2679, _g2655._g2657 == false, returnValue, false);
+        }
+        else if (statement == _g517._g563)
+        {
+            _g2872._g2570.Copyright_LorriVik_g971(_g2678.Count, _g2679, _g2655._g2657 == false, "", false);
+        }
+        else if (_g1963._g1979(statement, 0, _g517._g563, false, true))
+        {
+            var thrownValue = statement.Substring(_g517._g563.Length).TrimStart();
+            _g2872._g2570.Copyright_LorriVik_g971(_g2678.Count, _g2679, _g2655._g2657 == false, thrownValue, false);
+        }
+        else if (statement == _g517.Copyright_LorriVik_g521 || statement == _g517.Copyright_LorriVik_g526)
+        {
+            var blocks = _g2678.ToArray();
+            for (int depth = 0; depth < blocks.Length; depth++)
+            {
+                if (blocks[depth].Copyright_LorriVik_g2616 == _g2610.DoWhileBlock || blocks[depth].Copyright_LorriVik_g2616 == _g2610.ForBlock || blocks[depth].Copyright_LorriVik_g2616 == _g2610.ForEachBlock || blocks[depth].Copyright_LorriVik_g2616 == _g2610.WhileBlock)
+                {
+                    var loopDepth = _g2678.Count - depth;
+
+                    _g2872._g2570.Copyright_LorriVik_g971(loopDepth, _g2679, false, "", true);
+                    break;
+                }
+            }
+        }
+    }
+
+    private void ConvertCatchHeader(ref string line, List<string> lines, int index)
+    {
+        int openParen = line.IndexOf('(');
+        if (openParen > -1)
+        {
+            var exceptionDeclaration = _g304.Copyright_LorriVik_g306(line, openParen);
+
+            int spaceIndex = exceptionDeclaration.LastIndexOf(' ');
+
+            if (spaceIndex == -1)
+            {
+                catchVariableCounter = catchVariableCounter + 1;
+
+                Copyright_LorriVik_g2121._g2163(exceptionDeclaration, out string typeName, out string typeGenerics, out string typeArray);
+
+                var cppType = _g2557._g2563(typeName);
+
+                var newDeclaration = _g517._g525 + " " + cppType + typeGenerics + typeArray + _g954._g998("&") + "e" + catchVariableCounter.ToString();
+
+                line = _g815._g820(line, openParen + 1, exceptionDeclaration.Length, newDeclaration);
+
+                Copyright_LorriVik_g386._g392(ref line, cppType, _g2687, "");
+            }
+            else
+            {
+                var declaredType = exceptionDeclaration.Substring(0, spaceIndex).TrimEnd();
+
+                Copyright_LorriVik_g2121._g2163(declaredType, out string typeName, out string typeGenerics, out string typeArray);
+
+                var cppType = _g2557._g2563(typeName);
+
+                var typePrefix = _g517._g525 + " " + cppType + typeGenerics + typeArray + _g954._g998("&");
+
+                var variableName = exceptionDeclaration.Substring(spaceIndex + 1);
+
+                line = _g1963.Copyright_LorriVik_g1996(line, declaredType + " " + variableName, typePrefix + variableName, false, true);
+
+                Copyright_LorriVik_g386._g392(ref line, cppType, _g2687, "");
+
+                _g2872._g2570._g2878(variableName, cppType, false, _g2678.Count + 1, false, typeGenerics, typeArray, false, false, false, false, typeName, false, false);
+
+                var nextLineIndex = Copyright_LorriVik_g2121.Copyright_LorriVik_g2176(lines, index + 1, true);
+                if (nextLineIndex > -1)
+                {
+                    var nextLine = lines[nextLineIndex].Trim();
+
+                    if (_g1963._g1979(nextLine, 0, "when (", true, true) || _g1963._g1979(nextLine, 0, "when(", true, true))
+                    {
+                        line = line + " " + nextLine;
+
+                        lines[nextLineIndex] = "ignore";
+
+                        _g1720._g1742(Copyright_LorriVik_g381.CatchFilter);
+                    }
+                    else if (Copyright_LorriVik_g1311.Copyright_LorriVik_g1326(nextLine))
+                    {
+                        line = line + " " + nextLine;
+
+                        lines[nextLineIndex] = "ignore";
+
+                        _g1720._g1742(Copyright_LorriVik_g381.CatchFilter);
+                    }
+                }
+            }
+        }
+
+        line = line.Replace(".", "::");
+    }
+
+    private void ConvertUnsignedRightShift(ref string line)
+    {
+        var shiftIndex = -1;
+        while ((shiftIndex = _g1963._g2002(line, ">>>", shiftIndex + 1, true)) > -1)
+        {
+            if (AppCore._g32)
+            {
+                return;
+            }
+
+            var genericStart = _g304._g328(line, shiftIndex + 2);
+            if (genericStart <= -1)
+            {
+                string leftOperand = Copyright_LorriVik_g2121._g2184(line, shiftIndex, _g2119.None).Trim();
+
+                var operandType = _g2357._g2063(leftOperand, false);
+                var leftIndex = _g815.Copyright_LorriVik_g831(line, leftOperand, shiftIndex);
+
+                string unsignedOperand;
+                string resultCast;
+
+                switch (operandType)
+                {
+                    case "short":
+                        resultCast = "static_cast<short>";
+                        unsignedOperand = "static_cast<TangibleCoreTempUnsignedShort>(" + leftOperand + ")";
+                        break;
+                    case "TangibleCoreTempLong":
+                        resultCast = "static_cast<TangibleCoreTempLong>";
+                        unsignedOperand = "static_cast<TangibleCoreTempUnsignedLong>(" + leftOperand + ")";
+                        break;
+                    default:
+                        resultCast = "static_cast<int>";
+                        unsignedOperand = "static_cast<TangibleCoreTempUnsignedInt>(" + leftOperand + ")";
+                        break;
+                }
+
+                var rightOperand = Copyright_LorriVik_g2121._g2185(line, shiftIndex + 2, _g2119.None);
+
+                if (rightOperand.Length > 0)
+                {
+                    var rightEnd = _g815.Copyright_LorriVik_g826(line, rightOperand, shiftIndex + 2) + rightOperand.Length;
+
+                    line = line.Insert(rightEnd, ")");
+
+                    line = line.Remove(shiftIndex, 1);
+
+                    line = _g815._g820(line, leftIndex, leftOperand.Length, resultCast + "(" + unsignedOperand);
+                }
+            }
+        }
+    }
+
+    private void CheckAwait(ref string line, Copyright_LorriVik_g1231 lineType)
+    {
+        if (lineType != Copyright_LorriVik_g1231.MethodLogic)
+        {
+            return;
+        }
+
+        var awaitIndex = -1;
+        while ((awaitIndex = _g1963._g2005(line, "await", awaitIndex + 1, true)) > -1)
+        {
+            if (_g1232._g1295(line, awaitIndex))
+            {
+                _g1720._g1742(Copyright_LorriVik_g381.NoEquivalentToAwait);
+                break;
+            }
+        }
+    }
+
+    private void AddImplicitArrayElementType(ref string line)
+    {
+        line = _g1963._g1998(line, Copyright_LorriVik_g1601._g1638 + " [", Copyright_LorriVik_g1601._g1638 + "[", true, true);
+
+        var newIndex = -1;
+        while ((newIndex = _g1963._g2005(line, Copyright_LorriVik_g1601._g1638 + "[", newIndex + 1, true)) > -1)
+        {
+            if (AppCore._g32)
+            {
+                return;
+            }
+
+            var closeBracket = _g304._g325(line, newIndex + _g517.Copyright_LorriVik_g546.Length);
+            if (closeBracket != -1 && _g1963._g2018(line, closeBracket + 1) == '{')
+            {
+                var braceIndex = _g1963._g2002(line, '{', closeBracket);
+                var position = braceIndex + 1;
+
+                while (position < line.Length)
+                {
+                    if (char.IsWhiteSpace(line[position]) == false)
+                    {
+                        if (line[position] != '{')
+                        {
+                            break;
+                        }
+                        else
+                        {
+                            braceIndex = position;
+                        }
+                    }
+
+                    position = position + 1;
+                }
+
+                var elements = _g304.Copyright_LorriVik_g306(line, braceIndex);
+
+                if (elements.Length > 0)
+                {
+                    string elementType;
+
+                    if (_g2357._g133(_g1963._g1999(elements, ',', false)[0].Trim(), out elementType, out string elementGenerics, out string elementArray, false, false) == false)
+                    {
+                        if (_g815._g824(_g815._g819(line.Substring(0, newIndex)), ">("))
+                        {
+                            var gtIndex = line.LastIndexOf('>', newIndex);
+                            var ltIndex = _g304._g310(line, gtIndex);
+
+                            if (ltIndex > -1)
+                            {
+                                string calledName = _g1530._g1537(line, ltIndex - 1);
+
+                                if (Copyright_LorriVik_g2121.Copyright_LorriVik_g2146(calledName) || Copyright_LorriVik_g2121._g2149(calledName))
+                                {
+                                    elementType = _g304.Copyright_LorriVik_g306(line, ltIndex, gtIndex);
+                                }
+                            }
+                        }
+
+                        if (elementType.Length == 0)
+                        {
+                            elementType = "Object";
+                        }
+                    }
+
+                    if (elementType.Length > 0)
+                    {
+                        line = line.Insert(newIndex + _g517.Copyright_LorriVik_g546.Length, " " + elementType + elementGenerics + elementArray);
+                    }
+                }
+            }
+        }
+    }
+
+    private void ConvertOutDeclarations(ref string line, List<string> lines, int index)
+    {
+        int openParen = -1;
+        while ((openParen = _g1963._g2002(line, '(', openParen + 1)) > -1)
+        {
+            if (AppCore._g32)
+            {
+                return;
+            }
+
+            int closeParen = _g304._g309(line, openParen);
+            if (closeParen == -1)
+            {
+                return;
+            }
+
+            if (closeParen + 1 < line.Length)
+            {
+                if (_g1963._g1979(line, closeParen + 1, "=>", true, true))
+                {
+                    return;
+                }
+            }
+
+            var argumentText = _g304.Copyright_LorriVik_g306(line, openParen, closeParen);
+            if (argumentText.Length > 0)
+            {
+                var changed = false;
+                var newArguments = "";
+                var arguments = _g1963._g1999(argumentText, ',', false);
+                for (int k = 0; k < arguments.Count; k++)
+                {
+                    if (k > 0)
+                    {
+                        newArguments = newArguments + ", ";
+                    }
+
+                    var argument = arguments[k].Trim();
+
+                    if (_g815._g822(argument, _g517._g550 + " "))
+                    {
+                        var parts = _g1963._g1999(argument, ' ', false);
+                        if (parts.Count == 3)
+                        {
+                            changed = true;
+
+                            var variableType = parts[1].Trim();
+                            var variableName = parts[2].Trim();
+                            var outArgument = _g517._g550 + " " + variableName;
+
+                            newArguments = newArguments + outArgument;
+
+                            int depth;
+                            if (_g1232._g1278(line))
+                            {
+                                depth = _g2678.Count - 1;
+                            }
+                            else
+                            {
+                                depth = _g2678.Count;
+                            }
+
+                            var declaration = variableType + " " + variableName + ";";
+                            declaration = _g2655._g2659(declaration, true, null, false);
+
+                            _g2872._g2570._g2878(variableName, variableType, false, depth, false, "", "", false, false, false, false, variableType, false, false);
+
+                            var blockKind = Copyright_LorriVik_g2121._g2203(line);
+                            Copyright_LorriVik_g2121._g2204(ref line, blockKind, _g2679, declaration, lines, index, out bool declarationInserted, this, "", "");
+                            openParen = line.LastIndexOf('(', openParen);
+                            closeParen = _g304._g309(line, openParen);
+                        }
+                        else
+                        {
+                            newArguments = newArguments + argument;
+                        }
+                    }
+                    else
+                    {
+                        newArguments = newArguments + argument;
+                    }
+                }
+
+                if (changed == true)
+                {
+                    line = _g815._g820(line, openParen + 1, closeParen - openParen - 1, newArguments);
+                }
+            }
+        }
+    }
+
+    private void ConvertEnumMembers(string line, ref string trailingComment, ref bool hasAttribute, ref string attributeText, out bool handled)
+    {
+        handled = false;
+
+        if (string.IsNullOrWhiteSpace(line) == false && line.Trim() != "{" && line.Trim() != "}")
+        {
+            var indent = _g1963._g1974(line);
+
+            if (hasAttribute)
+            {
+                _g1720._g1743(_g2679, Copyright_LorriVik_g381.NoEquivalentToAttributes);
+                hasAttribute = false;
+                attributeText = "";
+            }
+
+            _g1203._g1222(ref line, out bool declarationHandled);
+
+            var members = _g1963._g1999(line, ',', false);
+
+            for (int k = 0; k < members.Count; k++)
+            {
+                var member = members[k].Trim();
+
+                if (member.Length != 0)
+                {
+                    string memberAttribute;
+                    if (member.StartsWith('['))
+                    {
+                        _g2607._g2608(ref member, out memberAttribute);
+                    }
+                    else
+                    {
+                        memberAttribute = "";
+                    }
+
+                    var memberName = _g1530._g1539(member, 0);
+
+                    if (_g1543._g1593(memberName, out string replacementName))
+                    {
+                        member = _g1963._g1998(member, memberName, replacementName, false, true);
+                    }
+
+                    if (member.IndexOf('=') > -1)
+                    {
+                        ConvertCStyleCasts(ref member);
+                        _g954._g1004(ref member);
+                        _g2727.Copyright_LorriVik_g2731(ref member);
+                    }
+
+                    if (_g1543._g1577 != _g1542.None)
+                    {
+                        int unusedIndex = -1;
+                        _g2872._g2570._g2904(ref member, "", false, null, -1, ref unusedIndex, this);
+                        _g2872._g2570._g2900(ref member, this);
+                    }
+
+                    if (memberAttribute.Length > 0)
+                    {
+                        _g1720._g1743(_g2679, Copyright_LorriVik_g381.NoEquivalentToAttributes);
+                    }
+                    if (k < members.Count - 1)
+                    {
+                        _g2679.Append("\r\n" + indent + member + ",");
+                    }
+                    else
+                    {
+                        _g2679.Append("\r\n" + indent + member);
+                    }
+                }
+            }
+
+            if (trailingComment.Length > 0)
+            {
+                _g2679.Append(" " + _g330._g332 + trailingComment);
+                trailingComment = "";
+            }
+
+            handled = true;
+        }
+    }
+
+    private void ConvertUsingBlock(string line, int openBraceIndex, List<string> lines, out string declarations, out string disposals)
+    {
+        declarations = "";
+        disposals = "";
+
+        int openParen = line.IndexOf('(');
+        if (openParen == -1)
+        {
+            return;
+        }
+
+        var indent = _g1963._g1974(line);
+
+        _g1720._g1742(Copyright_LorriVik_g381.UsingBlockReplaced);
+
+        declarations = "\r\n" + indent + "{";
+
+        lines[openBraceIndex] = "ignore";
+
+        var resourceText = _g304.Copyright_LorriVik_g306(line, openParen);
+        if (resourceText.Length == 0)
+        {
+            return;
+        }
+
+        var resources = _g1963._g1999(resourceText, ',', false);
+
+        var previousType = "";
+
+        for (int k = 0; k < resources.Count; k++)
+        {
+            var resource = resources[k].Trim();
+
+            string resourceName;
+            var firstWord = _g1530._g1540(resource, 0);
+
+            if (resource == firstWord)
+            {
+                resourceName = firstWord;
+            }
+            else if (_g815._g822(_g815._g819(resource), firstWord + "="))
+            {
+                resourceName = firstWord;
+
+                _g954._g980(resourceName);
+
+                string convertedDeclaration;
+                if (previousType.Length > 0)
+                {
+                    convertedDeclaration = _g2655._g2659(indent + previousType + " " + resource + ";", true, null, false);
+                }
+                else
+                {
+                    convertedDeclaration = _g2655._g2659(indent + resource + ";", true, null, false);
+                }
+
+                foreach (var declarationLine in _g1963._g1978(convertedDeclaration))
+                {
+                    declarations = declarations + "\r\n" + _g2483._g2498 + declarationLine;
+                }
+
+                continue;
+            }
+            else
+            {
+                string declaration;
+                if (_g1963._g1979(resource, 0, _g517.Copyright_LorriVik_g546, false, true))
+                {
+                    firstWord = _g1530._g1540(resource.Substring(_g517.Copyright_LorriVik_g546.Length), 0);
+                    resourceName = _g2483.Copyright_LorriVik_g2511;
+                    declaration = indent + firstWord + " " + resourceName + " = " + resource + ";";
+                }
+                else
+                {
+                    declaration = indent + resource + ";";
+
+                    if (_g815._g822(resource, firstWord + "<"))
+                    {
+                        int ltIndex = resource.IndexOf('<');
+                        int gtIndex = _g304._g327(resource, ltIndex);
+                        if (gtIndex > -1)
+                        {
+                            resourceName = _g1530._g1539(resource.Substring(gtIndex + 1), 0);
+
+                            previousType = firstWord + resource.Substring(ltIndex, 1 + gtIndex - ltIndex);
+                        }
+                        else
+                        {
+                            resourceName = "";
+
+                            previousType = firstWord;
+                        }
+                    }
+                    else
+                    {
+                        resourceName = _g1530._g1539(resource.Substring(firstWord.Length), 0);
+
+                        previousType = firstWord;
+                    }
+                }
+
+                _g954._g980(resourceName);
+
+                foreach (var declarationLine in _g1963._g1978(_g2655._g2659(declaration, true, null, false)))
+                {
+                    declarations = declarations + "\r\n" + _g2483._g2498 + declarationLine;
+                }
+            }
+        }
+    }
+
+    private void ConvertNullCoalescing(ref string line, List<string> lines, int index, out bool expandedToStatements)
+    {
+        expandedToStatements = false;
+
+        int operatorIndex = -2;
+        while ((operatorIndex = _g1963._g2004(line, "??", operatorIndex + 2, true)) > -1)
+        {
+            if (AppCore._g32)
+            {
+                return;
+            }
+
+            var leftOperand = Copyright_LorriVik_g2121._g2184(line, operatorIndex, _g2119.None).Trim();
+
+            if (leftOperand.Length > 0)
+            {
+                var rightOperand = Copyright_LorriVik_g2121._g2185(line, operatorIndex + 1, _g2119.None).Trim();
+
+                if (rightOperand.Length > 0)
+                {
+                    if (line[operatorIndex + 2] != ' ')
+                    {
+                        line = line.Insert(operatorIndex + 2, " ");
+                    }
+                    if (line[operatorIndex - 1] != ' ')
+                    {
+                        line = line.Insert(operatorIndex, " ");
+                    }
+
+                    string guardedLeft;
+                    if (Copyright_LorriVik_g2121.Copyright_LorriVik_g2196(leftOperand))
+                    {
+                        guardedLeft = "(" + leftOperand + ")";
+                    }
+                    else
+                    {
+                        guardedLeft = leftOperand;
+                    }
+
+                    var leftIndex = _g815.Copyright_LorriVik_g831(line, leftOperand, operatorIndex);
+
+                    var blockKind = Copyright_LorriVik_g2121._g2203(line);
+
+                    if (_g2683 && blockKind == _g2120.OtherBlock && _g815._g822(rightOperand, "throw ") && leftIndex > 0 && _g1963._g2020(line, leftIndex - 1) == '=')
+                    {
+                        var equalsIndex = line.LastIndexOf('=', leftIndex - 1);
+                        if (Copyright_LorriVik_g2121._g2209(_g1963._g2020(line, equalsIndex - 1)) == false)
+                        {
+                            var assignTarget = line.Substring(0, equalsIndex).Trim();
+
+                            var indent = _g1963._g1974(line);
+
+                            if (leftOperand.EndsWith(')'))
+                            {
+                                var tempName = _g2483.Copyright_LorriVik_g2511;
+
+                                lines.Insert(index + 1, indent + "var " + tempName + " = " + leftOperand + ";");
+                                lines.Insert(index + 2, indent + "if (" + tempName + " != null)");
+
+                                lines.Insert(index + 3, indent + _g2483._g2498 + assignTarget + " = " + tempName + ";");
+
+                                lines.Insert(index + 4, indent + "else");
+                                lines.Insert(index + 5, indent + _g2483._g2498 + rightOperand + ";");
+                            }
+                            else
+                            {
+                                lines.Insert(index + 1, indent + "if (" + leftOperand + " != null)");
+
+                                lines.Insert(index + 2, indent + _g2483._g2498 + assignTarget + " = " + leftOperand + ";");
+
+                                lines.Insert(index + 3, indent + "else");
+                                lines.Insert(index + 4, indent + _g2483._g2498 + rightOperand + ";");
+                            }
+
+                            expandedToStatements = true;
+                            return;
+                        }
+                    }
+
+                    var tempVariable = "";
+                    var canUseTemp = blockKind != _g2120.SwitchBlock && blockKind != _g2120.DoWhileBlock && blockKind != _g2120.OtherBlock;
+
+                    if (leftOperand.EndsWith(')') && _g304._g310(leftOperand, leftOperand.Length - 1) != 0 && _g2679 != null && canUseTemp)
+                    {
+                        bool isNonNullCall = false;
+                        if (_g815._g824(leftOperand, "()"))
+                        {
+                            var dotIndex = leftOperand.LastIndexOf('.');
+                            if (dotIndex > -1)
+                            {
+                                if (_g815._g822(leftOperand.Substring(dotIndex + 1), _g1543._g1559))
+                                {
+                                    isNonNullCall = true;
+                                }
+                            }
+                            else if (_g815._g822(leftOperand, _g1543._g1559))
+                            {
+                                isNonNullCall = true;
+                            }
+                        }
+
+                        if (isNonNullCall == false)
+                        {
+                            tempVariable = _g2483.Copyright_LorriVik_g2511;
+                            var tempAssignment = tempVariable + " = " + leftOperand + ";";
+
+                            var leftType = _g1232._g1303(leftOperand);
+
+                            string tempDeclaration;
+                            if (leftType.Length > 0)
+                            {
+                                tempDeclaration = leftType + " " + tempVariable + " = " + leftOperand + ";";
+                            }
+                            else
+                            {
+                                tempDeclaration = "var " + tempVariable + " = " + leftOperand + ";";
+                            }
+
+                            var convertedDeclaration = _g2655._g2659(tempDeclaration, true, null, false);
+
+                            Copyright_LorriVik_g2121._g2204(ref line, blockKind, _g2679, convertedDeclaration, lines, index, out bool declarationInserted, this, tempAssignment, "");
+                        }
+                    }
+
+                    var isAfterColon = leftIndex > 0 && _g1963._g2020(line, leftIndex - 1) == ':';
+
+                    string replacement;
+                    if (_g2357._g133(leftOperand, out string leftType2, out string leftGenerics, out string leftArray, false, false) && leftGenerics.Length > 0 && _g2557._g2562(leftType2) && _g2357._g2420(leftType2) != _g349.String)
+                    {
+                        if (tempVariable.Length > 0)
+                        {
+                            replacement = tempVariable + " ? " + tempVariable + " : " + rightOperand;
+                        }
+                        else
+                        {
+                            replacement = guardedLeft + " ? " + leftOperand + " : " + rightOperand;
+                        }
+                    }
+                    else
+                    {
+                        if (tempVariable.Length > 0)
+                        {
+                            replacement = "(" + tempVariable + " != " + Copyright_LorriVik_g1601._g1644 + ") ? " + tempVariable + " : " + rightOperand;
+                        }
+                        else
+                        {
+                            replacement = "(" + guardedLeft + " != " + Copyright_LorriVik_g1601._g1644 + ") ? " + leftOperand + " : " + rightOperand;
+                        }
+                    }
+
+                    if (isAfterColon)
+                    {
+                        replacement = "(" + replacement + ")";
+                    }
+
+                    line = _g1963.Copyright_LorriVik_g1996(line, leftOperand + " ?? " + rightOperand, replacement, false, true);
+
+                    continue;
+                }
+            }
+
+            _g1720._g1742(Copyright_LorriVik_g381.CoalesceOperator);
+            break;
+        }
+    }
+
+    private void ConvertEventDeclaration(ref string line)
+    {
+        if (Options._g2834.Copyright_LorriVik_g2836 == false)
+        {
+            return;
+        }
+
+        _g1232._g1299(line, out string eventName, out string delegateType);
+
+        Copyright_LorriVik_g2121._g2162(delegateType, out string delegateName, out string delegateGenerics);
+
+        var genericCount = delegateGenerics.Length > 0 ? _g1512.Copyright_LorriVik_g1521(delegateGenerics) : 0;
+
+        if (_g2557.Copyright_LorriVik_g201(delegateName, genericCount) == false)
+        {
+            line = _g330.Copyright_LorriVik_g341(line);
+            _g1720._g1742(Copyright_LorriVik_g381.EventCannotBeConvertedToCPlus);
+            return;
+        }
+
+        var isStatic = _g1963._g2005(line, _g517._g364, 0, true) > -1;
+
+        _g2552._g2553(ref line, true);
+
+        var access = _g1232._g1267(line);
+
+        if (Options._g1064._g1125)
+        {
+            line = _g1963._g1974(line) + access + " " + (isStatic ? _g517._g364 + " " : "") + "std::shared_ptr<" + HelperClasses.EventSimulationClassName + "<" + delegateType + ">> " + eventName + " = std::make_shared<" + HelperClasses.EventSimulationClassName + "<" + delegateType + ">>();";
+        }
+        else
+        {
+            line = _g1963._g1974(line) + access + " " + (isStatic ? _g517._g364 + " " : "") + HelperClasses.EventSimulationClassName + "<" + delegateType + "> *" + eventName + " = new " + HelperClasses.EventSimulationClassName + "<" + delegateType + ">();";
+        }
+
+        _g2628.Copyright_LorriVik_g2641(_g2627.EventSimulation);
+    }
+
+    private void ConvertIsOperator(ref string line, List<string> lines, int index)
+    {
+        _g1203.Copyright_LorriVik_g1206(ref line);
+
+        int isIndex = line.Length;
+
+        while (isIndex > 0 && (isIndex = _g1963._g2007(line, "is", isIndex - 1, true)) > -1)
+        {
+            if (AppCore._g32)
+            {
+                return;
+            }
+
+            var afterIs = isIndex + "is".Length;
+            bool isNegated;
+            if (_g1963._g1979(line, afterIs, " @not", false, true))
+            {
+                isNegated = true;
+                line = line.Remove(afterIs, " @not".Length);
+            }
+            else
+            {
+                isNegated = false;
+            }
+
+            if (line[afterIs] != ' ')
+            {
+                line = line.Insert(afterIs, " ");
+            }
+
+            var pattern = Copyright_LorriVik_g2121._g2185(line, afterIs, _g2119.None);
+
+            if (pattern.Length == 0)
+            {
+                if (isNegated)
+                {
+                    line = line.Insert(afterIs, " @not");
+                }
+
+                continue;
+            }
+
+            if (_g1203._g1207(ref line, isIndex, pattern, isNegated) == false)
+            {
+                if (_g1232.Copyright_LorriVik_g1241(pattern))
+                {
+                    if (isNegated)
+                    {
+                        line = line.Insert(afterIs, " not");
+                    }
+                }
+                else
+                {
+                    var typeName = pattern;
+
+                    int typeIndex = _g815.Copyright_LorriVik_g826(line, typeName, afterIs);
+                    var operand = Copyright_LorriVik_g2121._g2184(line, isIndex, _g2119.None);
+
+                    var operandType = _g2872._g2570._g2109(operand.Trim());
+
+                    var castType = _g954._g1008(typeName.Trim());
+
+                    var castKind = "";
+                    var typeCheck = "";
+
+                    if (operandType.Length > 0)
+                    {
+                        if (_g2843._g2570._g1895(operandType) || _g2843._g2570._g1893(operandType))
+                        {
+                            castKind = "static_cast";
+                        }
+                        else if (Options._g1064._g1089 == false && _g2357._g2420(operandType) == _g349.Object)
+                        {
+                            castKind = "static_cast";
+                        }
+                        else if (Options._g1064._g1089 && _g2357._g2420(operandType) == _g349.Object)
+                        {
+                            if (Options._g1064._g1125)
+                            {
+                                if (isNegated)
+                                {
+                                    typeCheck = operand.Trim() + ".type() != typeid(std::shared_ptr<" + typeName.Trim() + ">)";
+                                }
+                                else
+                                {
+                                    typeCheck = operand.Trim() + ".type() == typeid(std::shared_ptr<" + typeName.Trim() + ">)";
+                                }
+                            }
+                            else if (isNegated)
+                            {
+                                typeCheck = operand.Trim() + ".type() != typeid(" + typeName.Trim() + ")";
+                            }
+                            else
+                            {
+                                typeCheck = operand.Trim() + ".type() == typeid(" + typeName.Trim() + ")";
+                            }
+                        }
+                        else
+                        {
+                            castKind = "dynamic_cast";
+                        }
+                    }
+                    else
+                    {
+                        castKind = "dynamic_cast";
+                    }
+
+                    var afterType = typeIndex + typeName.Length;
+
+                    if (afterType < line.Length)
+                    {
+                        var patternVariable = _g1530._g1540(line, afterType);
+
+                        if (patternVariable.Length > 0 && Copyright_LorriVik_g1601.Copyright_LorriVik_g1631(patternVariable) == false)
+                        {
+                            bool declared = false;
+                            if (lines != null && index > -1)
+                            {
+                                var operandText = Copyright_LorriVik_g2121._g2184(line, isIndex, _g2119.None).Trim();
+
+                                if (operandText.Length > 0 && _g1963._g1979(line, 0, _g517._g572, true, true) == false)
+                                {
+                                    var blockKind = Copyright_LorriVik_g2121._g2203(line);
+
+                                    var variableIndex = _g815.Copyright_LorriVik_g826(line, patternVariable, afterType);
+
+                                    var variableEnd = variableIndex + patternVariable.Length;
+                                    if (blockKind == _g2120.OtherBlock && _g1963._g2005(line, patternVariable, variableEnd, true) == -1 && _g1963._g1979(line, 0, "return", true, true) == false)
+                                    {
+                                        line = line.Remove(variableIndex, patternVariable.Length);
+
+                                        var castDeclaration = typeName + " " + patternVariable + " = (" + typeName + ")" + operandText + ";";
+
+                                        bool inserted = false;
+
+                                        Copyright_LorriVik_g2121._g2205(ref line, blockKind, lines, index, castDeclaration, ref inserted, false);
+                                        declared = true;
+                                    }
+                                    else
+                                    {
+                                        var dynamicDeclaration = _g2655._g2659(typeName + " " + patternVariable + " = dynamic_cast<" + castType + ">(" + operand.Trim() + ");", true, null, false);
+
+                                        Copyright_LorriVik_g2121._g2204(ref line, blockKind, _g2679, dynamicDeclaration, lines, index, out bool declarationInserted, this, "", "");
+
+                                        var operandIndex = _g815.Copyright_LorriVik_g831(line, operand.Trim(), isIndex);
+                                        variableIndex = _g815.Copyright_LorriVik_g826(line, patternVariable, afterType);
+                                        variableEnd = variableIndex + patternVariable.Length;
+                                        if (isNegated)
+                                        {
+                                            line = _g815._g820(line, operandIndex, variableEnd - operandIndex, patternVariable + " == nullptr");
+                                        }
+                                        else
+                                        {
+                                            line = _g815._g820(line, operandIndex, variableEnd - operandIndex, patternVariable + " != nullptr");
+                                        }
+
+                                        continue;
+                                    }
+                                }
+                            }
+
+                            if (declared == false)
+                            {
+                                _g1720._g1742(Copyright_LorriVik_g381.IsOperatorPatternVariable);
+                            }
+                        }
+                    }
+
+                    if (typeCheck.Length > 0)
+                    {
+                        line = _g1963.Copyright_LorriVik_g1996(line, operand.Trim() + " is " + typeName.Trim(), typeCheck, false, true);
+                    }
+                    else if (isNegated)
+                    {
+                        line = _g1963.Copyright_LorriVik_g1996(line, operand.Trim() + " is " + typeName.Trim(), castKind + "<" + castType + ">(" + operand.Trim() + ") == " + _g517._g548, false, true);
+                    }
+                    else
+                    {
+                        line = _g1963.Copyright_LorriVik_g1996(line, operand.Trim() + " is " + typeName.Trim(), castKind + "<" + castType + ">(" + operand.Trim() + ") != " + _g517._g548, false, true);
+                    }
+                }
+            }
+        }
+    }
+
+    private void ConvertObjectInitializers(ref string line, List<string> lines, ref int insertIndex, bool isReprocessing)
+    {
+        int newIndex = -1;
+        while ((newIndex = _g1963._g2005(line, _g517.Copyright_LorriVik_g546, newIndex + 1, true)) > -1)
+        {
+            if (AppCore._g32)
+            {
+                return;
+            }
+
+            var beforeNew = line.Substring(0, newIndex).Trim();
+
+            bool isAssignment;
+            string targetName;
+
+            if (beforeNew.EndsWith('=') && beforeNew.IndexOf('(') == -1)
+            {
+                targetName = _g1530._g1537(beforeNew.TrimEnd('=', ' '), -1);
+                isAssignment = targetName.Length > 0;
+            }
+            else
+            {
+                targetName = "";
+                isAssignment = false;
+            }
+
+            var typeName = "";
+            var genericArgs = "";
+            var initializerContent = "";
+            var constructorArgs = "";
+
+            var braceIndex = Copyright_LorriVik_g2121.Copyright_LorriVik_g2156(line, newIndex);
+
+            var closeBraceIndex = -1;
+            if (braceIndex > -1)
+            {
+                var typeStart = newIndex + _g517.Copyright_LorriVik_g546.Length;
+                var typeText = line.Substring(typeStart, braceIndex - typeStart).Trim();
+
+                if (typeText.EndsWith(')'))
+                {
+                    int argsStart = _g304._g310(typeText, typeText.Length - 1);
+                    constructorArgs = typeText.Substring(argsStart);
+                }
+                else
+                {
+                    typeText = typeText + "()";
+                    constructorArgs = "()";
+                }
+
+                int argsOpenIndex = _g304._g310(typeText, typeText.Length - 1);
+
+                if (_g1963._g1980(typeText, argsOpenIndex - 1, '>', true))
+                {
+                    var gtIndex = typeText.LastIndexOf('>', argsOpenIndex);
+                    var ltIndex = _g304._g310(typeText, gtIndex);
+                    if (ltIndex > -1)
+                    {
+                        typeName = typeText.Substring(0, ltIndex).Trim();
+                        genericArgs = typeText.Substring(ltIndex, 1 + gtIndex - ltIndex);
+                    }
+                }
+                else
+                {
+                    typeName = typeText.Substring(0, argsOpenIndex).Trim();
+                }
+
+                closeBraceIndex = _g304._g309(line, braceIndex);
+                if (closeBraceIndex > -1)
+                {
+                    initializerContent = _g304.Copyright_LorriVik_g306(line, braceIndex, closeBraceIndex);
+                    if (initializerContent.Length == 0)
+                    {
+                        continue;
+                    }
+                }
+                else
+                {
+                    return;
+                }
+
+                if (typeName.Length == 0)
+                {
+                    if (_g2679 == null || isReprocessing)
+                    {
+                        continue;
+                    }
+
+                    var memberTypes = new List<string>();
+                    var memberNames = new List<string>();
+                    var memberValues = new List<string>();
+                    var allResolved = true;
+                    var anonymousMembers = _g1963._g1999(initializerContent, ',', false);
+                    for (int k = 0; k < anonymousMembers.Count; k++)
+                    {
+                        var member = anonymousMembers[k].Trim();
+
+                        int equalsIndex = member.IndexOf('=');
+
+                        string memberValue;
+                        string memberName;
+
+                        if (equalsIndex == -1)
+                        {
+                            if (_g1530._g1535(member))
+                            {
+                                memberName = _g1530.Copyright_LorriVik_g1536(member, -1);
+                                memberValue = member;
+                            }
+                            else
+                            {
+                                allResolved = false;
+                                break;
+                            }
+                        }
+                        else
+                        {
+                            memberName = member.Substring(0, equalsIndex).Trim().TrimStart('.', ' ');
+                            memberValue = member.Substring(equalsIndex + 1).Trim();
+                        }
+
+                        if (_g2357._g133(memberValue, out string valueType, out string valueGenerics, out string valueArray, false, false))
+                        {
+                            memberNames.Add(memberName);
+                            memberValues.Add(memberValue);
+
+                            var cppType = _g2557._g2563(valueType);
+                            _g2872._g2570._g2878(targetName + "." + memberName, cppType, false, _g2678.Count, false, valueGenerics, valueArray, false, false, false, false, valueType, false, false);
+                            memberTypes.Add(cppType + valueGenerics + valueArray);
+                        }
+                        else
+                        {
+                            allResolved = false;
+                            break;
+                        }
+                    }
+
+                    if (allResolved == false)
+                    {
+                        continue;
+                    }
+
+                    var anonymousClassName = _g205.Copyright_LorriVik_g211;
+
+                    var indent = _g1963._g1974(line);
+
+                    _g2679.Append("\r\n" + indent + "class " + anonymousClassName);
+                    _g2679.Append("\r\n" + indent + "{");
+                    _g2679.Append("\r\n" + indent + "public:");
+
+                    var parameterList = "";
+                    var argumentList = "";
+
+                    for (int k = 0; k < memberTypes.Count; k++)
+                    {
+                        if (k > 0)
+                        {
+                            parameterList = parameterList + ", ";
+                            argumentList = argumentList + ", ";
+                        }
+
+                        argumentList = argumentList + memberValues[k];
+
+                        parameterList = parameterList + memberTypes[k] + " " + memberNames[k];
+
+                        _g2679.Append("\r\n" + indent + _g2483._g2498 + memberTypes[k] + " " + memberNames[k] + ";");
+                    }
+
+                    _g2679.Append("\r\n\r\n" + indent + _g2483._g2498 + anonymousClassName + "(" + parameterList + ") : ");
+
+                    for (int k = 0; k < memberTypes.Count; k++)
+                    {
+                        if (k > 0)
+                        {
+                            _g2679.Append(", ");
+                        }
+                        _g2679.Append(memberNames[k] + "(" + memberNames[k] + ")");
+                    }
+
+                    _g2679.Append(" {}");
+
+                    if (isAssignment)
+                    {
+                        if (targetName.Length > 0)
+                        {
+                            _g205._g210(targetName);
+                        }
+                    }
+
+                    _g2679.Append("\r\n" + indent + "};");
+
+                    line = _g815._g820(line, newIndex, 1 + closeBraceIndex - newIndex, anonymousClassName + "(" + argumentList + ")");
+                    continue;
+                }
+            }
+
+            if (initializerContent.Length == 0)
+            {
+                return;
+            }
+
+            var allAssignments = true;
+            var assignments = new List<string>();
+            var parts = _g1963._g1999(initializerContent, ',', false);
+
+            for (int k = 0; k < parts.Count; k++)
+            {
+                var part = parts[k].Trim();
+
+                var partEqualsIndex = part.IndexOf('=');
+                if (partEqualsIndex > -1 && _g304.Copyright_LorriVik_g316(part, partEqualsIndex, _g302.Curly) == false && part.Contains("=>") == false)
+                {
+                    assignments.Add(part);
+                }
+                else
+                {
+                    allAssignments = false;
+                    break;
+                }
+            }
+
+            if (allAssignments)
+            {
+                if (isAssignment && Options._g712.Copyright_LorriVik_g731)
+                {
+                    var designatedInitializer = "{";
+                    for (int k = 0; k < assignments.Count; k++)
+                    {
+                        if (k > 0)
+                        {
+                            designatedInitializer = designatedInitializer + ", ";
+                        }
+
+                        designatedInitializer = designatedInitializer + "." + assignments[k];
+                    }
+                    designatedInitializer = designatedInitializer + "}";
+
+                    line = _g1963._g1974(line) + beforeNew + designatedInitializer + ";";
+                }
+                else
+                {
+                    var tempName = "";
+                    var remainingLine = line;
+
+                    var originalNewIndex = newIndex;
+
+                    string trailingDeclarations;
+                    if (closeBraceIndex + 1 < line.Length && _g1963._g2018(line, closeBraceIndex + 1) == ',' && _g304.Copyright_LorriVik_g316(line, closeBraceIndex + 1, _g302.Curly) == false)
+                    {
+                        trailingDeclarations = line.Substring(closeBraceIndex + 1).TrimEnd(';');
+                    }
+                    else
+                    {
+                        trailingDeclarations = "";
+                    }
+
+                    if (isAssignment)
+                    {
+                        line = _g1963._g1974(line) + beforeNew + " new " + typeName + genericArgs + constructorArgs + trailingDeclarations + ";";
+                    }
+                    else
+                    {
+                        tempName = _g2483.Copyright_LorriVik_g2511;
+                        line = _g1963._g1974(line) + typeName + genericArgs + " " + tempName + " = new " + typeName + genericArgs + constructorArgs + trailingDeclarations + ";";
+                    }
+
+                    newIndex = _g1963._g2005(line, _g517.Copyright_LorriVik_g546, 0, true);
+
+                    foreach (var assignment in assignments)
+                    {
+                        insertIndex = insertIndex + 1;
+
+                        if (isAssignment)
+                        {
+                            lines.Insert(insertIndex, _g1963._g1977 + targetName + "." + assignment + ";");
+                        }
+                        else
+                        {
+                            lines.Insert(insertIndex, _g1963._g1977 + tempName + "." + assignment + ";");
+                        }
+                    }
+
+                    if (isAssignment == false)
+                    {
+                        remainingLine = _g815._g820(remainingLine, originalNewIndex, 1 + closeBraceIndex - originalNewIndex, tempName);
+                        if (remainingLine.Trim().TrimEnd(';', ' ') == tempName)
+                        {
+                            remainingLine = "";
+                        }
+                        else
+                        {
+                            insertIndex = insertIndex + 1;
+                            lines.Insert(insertIndex, _g1963._g1977 + remainingLine.TrimStart());
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    private void ConvertNewExpressionMemberAccess(ref string line)
+    {
+        if (line.IndexOf('.') == -1)
+        {
+            return;
+        }
+
+        int newIndex = -1;
+        while ((newIndex = _g1963._g2005(line, Copyright_LorriVik_g1601._g1638, newIndex + 1, true)) > -1)
+        {
+            if (AppCore._g32)
+            {
+                return;
+            }
+
+            var afterKeyword = newIndex + Copyright_LorriVik_g1601._g1638.Length;
+            if (afterKeyword != line.Length)
+            {
+                var nextChar = _g1963._g2018(line, afterKeyword);
+                switch (nextChar)
+                {
+                    case '(':
+                        continue;
+                    case '=':
+                        continue;
+                }
+
+                var typeName = _g1530._g1540(line, afterKeyword + 1);
+                if (typeName.Length != 0)
+                {
+                    int parenIndex = line.IndexOf('(', newIndex);
+                    if (parenIndex != -1)
+                    {
+                        string genericArgs;
+                        int argsOpenIndex;
+
+                        var afterTypeIndex = _g815.Copyright_LorriVik_g826(line, typeName, afterKeyword + 1) + typeName.Length;
+                        var followingChar = _g1963._g2018(line, afterTypeIndex);
+
+                        if (followingChar == '<')
+                        {
+                            var ltIndex = line.IndexOf('<', afterTypeIndex);
+                            var gtIndex = _g304._g327(line, ltIndex);
+                            if (_g1963._g2018(line, gtIndex + 1) != '(')
+                            {
+                                continue;
+                            }
+
+                            argsOpenIndex = line.IndexOf('(', gtIndex + 1);
+                            genericArgs = line.Substring(ltIndex, 1 + gtIndex - ltIndex);
+                        }
+                        else if (followingChar == '(')
+                        {
+                            argsOpenIndex = parenIndex;
+                            genericArgs = "";
+                        }
+                        else
+                        {
+                            continue;
+                        }
+
+                        int expressionStart;
+                        int expressionEnd;
+
+                        if (Copyright_LorriVik_g2121._g2179(ref line, ref newIndex, ref argsOpenIndex, out expressionStart, out expressionEnd))
+                        {
+                            var cppType = _g2557._g2563(typeName);
+
+                            _g2767 memberChain = new _g2767(typeName, cppType, genericArgs, "", false, false, false, false, new _g738(), false, false);
+                            int nextIndex = expressionEnd + 1;
+                            int unusedIndex = -1;
+
+                            _g2767._g2819(memberChain, ref line, ref expressionStart, ref nextIndex, null, -1, ref unusedIndex, null, this);
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    private void ConvertForLoopDeclarations(ref string line)
+    {
+        int openParen = _g1963._g2002(line, '(', 0);
+        if (openParen == -1)
+        {
+            return;
+        }
+
+        var forParts = _g1963._g1999(_g304.Copyright_LorriVik_g306(line, openParen), ';', false);
+        if (forParts.Count != 3)
+        {
+            return;
+        }
+
+        var initializer = forParts[0].Trim();
+        if (initializer.Length == 0)
+        {
+            return;
+        }
+
+        var declarations = _g1963._g1999(initializer, ',', false);
+        for (int k = 0; k < declarations.Count; k++)
+        {
+            Copyright_LorriVik_g1311._g1323(declarations[k], out string variableName, out string declaredType);
+
+            if (declaredType.Length > 0)
+            {
+                if (_g2872._g2570._g2068(variableName) == false)
+                {
+                    Copyright_LorriVik_g2121._g2163(declaredType, out string baseType, out string typeGenerics, out string typeArray);
+
+                    string cppType;
+                    string declarationPrefix;
+                    bool isVar;
+                    if (baseType == "var")
+                    {
+                        isVar = true;
+
+                        var equalsIndex = initializer.IndexOf('=');
+                        if (equalsIndex > -1)
+                        {
+                            if (_g2357._g133(initializer.Substring(equalsIndex + 1).Trim(), out string inferredType, out string inferredGenerics, out string inferredArray, false, true))
+                            {
+                                baseType = inferredType;
+                                cppType = _g2557._g2563(baseType);
+                                typeGenerics = inferredGenerics;
+                                typeArray = inferredArray;
+                            }
+                            else
+                            {
+                                cppType = "auto";
+                            }
+                        }
+                        else
+                        {
+                            cppType = "auto";
+                        }
+                    }
+                    else
+                    {
+                        isVar = false;
+                        cppType = _g2557._g2563(baseType);
+                    }
+
+                    _g2872._g2570._g2878(variableName, cppType, false, _g2678.Count + 1, false, typeGenerics, typeArray, false, false, false, false, baseType, false, false);
+
+                    if (isVar)
+                    {
+                        declarationPrefix = "auto ";
+                    }
+                    else
+                    {
+                        var pointerSuffix = _g954._g999(cppType, false);
+                        if (Options._g1064.Copyright_LorriVik_g1126(pointerSuffix))
+                        {
+                            declarationPrefix = "std::shared_ptr<" + cppType.Replace(".", "::") + typeGenerics + "> ";
+                        }
+                        else
+                        {
+                            declarationPrefix = cppType + typeGenerics + _g954._g998(pointerSuffix);
+                        }
+                    }
+                    line = _g1963._g1998(line, declaredType + " ", declarationPrefix, false, true);
+                }
+            }
+        }
+    }
+
+    private void ConvertNewExpressions(ref string line)
+    {
+        int newIndex = -1;
+        while ((newIndex = _g1963._g2005(line, _g517.Copyright_LorriVik_g546 + " ", newIndex + 1, true)) > -1)
+        {
+            if (AppCore._g32)
+            {
+                return;
+            }
+
+            var typeStart = newIndex + _g517.Copyright_LorriVik_g546.Length + 1;
+            var typeName = _g1530._g1540(line.Substring(typeStart), 0);
+            if (typeName.Length == 0)
+            {
+                continue;
+            }
+
+            var parenIndex = _g1963._g2002(line, '(', newIndex);
+            var bracketIndex = _g1963._g2002(line, '[', newIndex);
+
+            if (bracketIndex > -1 && (parenIndex == -1 || bracketIndex < parenIndex))
+            {
+                var pointerSuffix = _g954._g999(typeName, false);
+
+                var closeBracket = _g304._g325(line, bracketIndex);
+
+                int arrayBraceIndex;
+                if (_g1963._g2018(line, closeBracket + 1) == '{')
+                {
+                    arrayBraceIndex = _g1963._g2002(line, "{", closeBracket + 1, true);
+                }
+                else
+                {
+                    arrayBraceIndex = -1;
+                }
+
+                var dimensions = line.Substring(bracketIndex, 1 + closeBracket - bracketIndex);
+
+                string genericArgs;
+                var ltIndex = _g1963._g2002(line, '<', newIndex);
+
+                if (ltIndex > -1 && ltIndex < bracketIndex)
+                {
+                    genericArgs = "<" + _g304.Copyright_LorriVik_g306(line, ltIndex) + ">";
+                    genericArgs = _g1489._g1495(genericArgs);
+                }
+                else
+                {
+                    genericArgs = "";
+                }
+
+                string convertedDimensions = dimensions;
+                bool dimensionsChanged = false;
+                _g1489._g1494(ref convertedDimensions);
+
+                if (convertedDimensions != dimensions)
+                {
+                    dimensionsChanged = true;
+                }
+                else if (dimensions == "[]" && arrayBraceIndex > -1 && Options._g1064._g1115 == false)
+                {
+                    dimensions = _g954._g1029(line, arrayBraceIndex);
+                }
+
+                if (dimensionsChanged && arrayBraceIndex == -1)
+                {
+                    line = _g815._g820(line, bracketIndex, dimensions.Length, convertedDimensions);
+
+                    dimensions = convertedDimensions;
+
+                    closeBracket = _g304._g325(line, bracketIndex);
+                    if (Options._g1064._g1115)
+                    {
+                        _g954.Copyright_LorriVik_g1021(ref line, newIndex, dimensions, bracketIndex, closeBracket, typeName, genericArgs);
+                    }
+                    else
+                    {
+                        _g954._g1022(ref line, newIndex, dimensions, bracketIndex, closeBracket, typeName, genericArgs);
+                    }
+                }
+                else if (Options._g1064._g1115 == false && _g815.Copyright_LorriVik_g826(dimensions, "][") == -1)
+                {
+                    _g954._g1022(ref line, newIndex, dimensions, bracketIndex, closeBracket, typeName, genericArgs);
+                }
+                else
+                {
+                    var arrayType = _g954._g1003(typeName, dimensions, genericArgs, pointerSuffix);
+
+                    string sizeText;
+                    if (_g304._g317(dimensions, _g302.Square) > 1)
+                    {
+                        var firstClose = _g304._g309(dimensions, 0);
+                        dimensions = dimensions.Substring(0, firstClose + 1);
+                    }
+
+                    sizeText = "";
+                    for (int k = 0; k < dimensions.Length; k++)
+                    {
+                        if (dimensions[k] == '[')
+                        {
+                            if (k == 0)
+                            {
+                                continue;
+                            }
+                            if (_g304.Copyright_LorriVik_g316(dimensions, k, _g302.Square))
+                            {
+                                sizeText = sizeText + dimensions[k];
+                            }
+                        }
+                        else if (dimensions[k] == ']')
+                        {
+                            if (k != dimensions.Length - 1 && _g304.Copyright_LorriVik_g316(dimensions, k, _g302.Square))
+                            {
+                                sizeText = sizeText + dimensions[k];
+                            }
+                        }
+                        else
+                        {
+                            sizeText = sizeText + dimensions[k];
+                        }
+                    }
+
+                    sizeText = sizeText.Trim();
+
+                    bool hasElements;
+                    if (arrayBraceIndex > -1)
+                    {
+                        var arrayCloseBrace = _g304._g309(line, arrayBraceIndex);
+                        if (arrayCloseBrace > -1)
+                        {
+                            hasElements = _g1963._g1988(_g304.Copyright_LorriVik_g306(line, arrayBraceIndex, arrayCloseBrace), "{} ") == false;
+                        }
+                        else
+                        {
+                            hasElements = false;
+                        }
+                    }
+                    else
+                    {
+                        hasElements = false;
+                    }
+
+                    string replacement;
+                    if (arrayBraceIndex > -1 && sizeText.Length == 0 && hasElements == false)
+                    {
+                        replacement = _g517.Copyright_LorriVik_g546 + " " + arrayType;
+                    }
+                    else
+                    {
+                        if (hasElements && (sizeText.Length == 0 || _g1963._g1988(sizeText, ",") == false))
+                        {
+                            replacement = _g517.Copyright_LorriVik_g546 + " " + arrayType;
+                        }
+                        else
+                        {
+                            replacement = _g517.Copyright_LorriVik_g546 + " " + arrayType + "(" + sizeText + ")";
+                        }
+                    }
+
+                    line = _g815._g820(line, newIndex, 1 + closeBracket - newIndex, replacement);
+
+                    line = _g1963.Copyright_LorriVik_g1996(line, "  {", " {", false, true);
+                }
+
+                continue;
+            }
+
+            var cppType = _g2557._g2563(typeName);
+            var genericText = "";
+
+            if (parenIndex > -1 && _g1963._g2020(line, parenIndex - 1) == '>')
+            {
+                var gtIndex = line.LastIndexOf('>', parenIndex - 1);
+                var genericStart = _g304._g328(line, gtIndex);
+                if (genericStart > -1)
+                {
+                    genericText = line.Substring(genericStart, 1 + gtIndex - genericStart);
+                    genericText = _g1489._g1495(genericText);
+
+                    if (gtIndex + 1 < line.Length && _g1963._g2018(line, gtIndex + 1) == '(')
+                    {
+                        var closeParen = _g304._g309(line, parenIndex);
+                        if (closeParen > -1 && closeParen < line.Length && _g1963._g2018(line, closeParen + 1) == '{')
+                        {
+                            var openBrace = line.IndexOf('{', closeParen + 1);
+                            var closeBrace = _g304._g309(line, openBrace);
+                            if (closeBrace > -1)
+                            {
+                                var typeArguments = _g1512._g1520(genericText);
+                                if (typeArguments.Count == 1)
+                                {
+                                    _g1203._g1227(ref line, typeArguments[0].TrimEnd('*', ' '), _g345.ListType, openBrace, ref closeBrace);
+                                }
+                                else if (typeArguments.Count == 2)
+                                {
+                                    _g1203._g1227(ref line, typeArguments[1].TrimEnd('*', ' '), _g345.DictionaryType, openBrace, ref closeBrace);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+
+            _g1128._g1135(cppType, _g1512.Copyright_LorriVik_g1521(genericText));
+
+            Copyright_LorriVik_g386._g394(ref line, cppType, newIndex, ref parenIndex);
+
+            if (_g1963._g1979(line, 0, _g517._g563, true, true))
+            {
+                var thrownTypeIndex = newIndex + _g517.Copyright_LorriVik_g546.Length;
+
+                var thrownType = _g1530._g1540(line, thrownTypeIndex);
+
+                if (thrownType.Length > 0 && parenIndex > -1)
+                {
+                    var thrownCloseParen = _g304._g309(line, parenIndex);
+
+                    if (thrownCloseParen > -1)
+                    {
+                        var thrownArguments = _g304.Copyright_LorriVik_g306(line, parenIndex, thrownCloseParen);
+
+                        if (Copyright_LorriVik_g386._g389(thrownType))
+                        {
+                            if (_g1963.Copyright_LorriVik_g1986(thrownArguments) == false && _g2357._g2402(thrownArguments))
+                            {
+                                parenIndex = line.IndexOf('(', thrownTypeIndex);
+                                thrownCloseParen = _g304._g309(line, parenIndex);
+
+                                if (Options._g1064._g1062 == _g1062.StdWString)
+                                {
+                                    line = _g815._g820(line, parenIndex + 1, thrownCloseParen - parenIndex - 1, "std::wstring_convert<std::codecvt_utf8<wchar_t>, wchar_t>().to_bytes(" + thrownArguments + ")");
+                                }
+                                else if (Options._g1064._g1062 == _g1062.StdU16String)
+                                {
+                                    line = _g815._g820(line, parenIndex + 1, thrownCloseParen - parenIndex - 1, "std::wstring_convert<std::codecvt_utf8_utf16<char16_t>, char16_t>().to_bytes(" + thrownArguments + ")");
+                                }
+                                else if (Options._g1064._g1062 == _g1062.StdU32String)
+                                {
+                                    line = _g815._g820(line, parenIndex + 1, thrownCloseParen - parenIndex - 1, "std::wstring_convert<std::codecvt_utf8<char32_t>, char32_t>().to_bytes(" + thrownArguments + ")");
+                                }
+                            }
+                        }
+                        else
+                        {
+                            Copyright_LorriVik_g386._g392(ref line, thrownType, _g2687, thrownArguments);
+                        }
+                    }
+                }
+
+                line = line.Remove(newIndex, _g517.Copyright_LorriVik_g546.Length + 1);
+                parenIndex = parenIndex - (_g517.Copyright_LorriVik_g546.Length + 1);
+            }
+            else if (_g954._g982(line, newIndex))
+            {
+                line = line.Remove(newIndex, _g517.Copyright_LorriVik_g546.Length + 1);
+            }
+            else if (_g2557._g2562(cppType) && _g1404._g124(cppType) == false)
+            {
+                line = line.Remove(newIndex, _g517.Copyright_LorriVik_g546.Length + 1);
+                parenIndex = parenIndex - (_g517.Copyright_LorriVik_g546.Length + 1);
+
+                if (cppType == "std::map")
+                {
+                    var mapEnd = _g815.Copyright_LorriVik_g826(line, "std::map", newIndex) + "std::map".Length;
+
+                    if (mapEnd < line.Length && _g1963._g2018(line, mapEnd) == '<')
+                    {
+                        var mapLt = line.IndexOf('<', mapEnd);
+                        var mapGt = _g304._g327(line, mapLt);
+                        if (mapGt > -1 && mapGt < line.Length - 1 && _g1963._g2018(line, mapGt + 1) == '(')
+                        {
+                            var mapOpenParen = line.IndexOf('(', mapGt + 1);
+                            var mapCloseParen = _g304._g309(line, mapOpenParen);
+                            if (mapCloseParen > -1)
+                            {
+                                var mapArgument = _g304.Copyright_LorriVik_g306(line, mapOpenParen, mapCloseParen);
+                                if (mapArgument.Length > 0 && _g1963._g1999(mapArgument, ',', false).Count == 1 && _g2357._g2405(mapArgument))
+                                {
+                                    line = line.Remove(mapOpenParen + 1, mapCloseParen - mapOpenParen - 1);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            else if (Options._g1064._g1125)
+            {
+                int typeIndex = _g815.Copyright_LorriVik_g826(line, typeName, newIndex);
+                int typeEnd = typeIndex + typeName.Length;
+
+                int typeLast;
+                string fullType;
+
+                if (typeEnd < line.Length && _g1963._g2018(line, typeEnd) == '<')
+                {
+                    var typeLt = line.IndexOf('<', typeEnd);
+                    var typeGt = _g304._g327(line, typeLt);
+                    if (typeGt > -1)
+                    {
+                        typeLast = typeGt;
+                    }
+                    else
+                    {
+                        return;
+                    }
+                }
+                else
+                {
+                    typeLast = typeEnd - 1;
+                }
+
+                fullType = line.Substring(typeIndex, 1 + typeLast - typeIndex);
+
+                line = _g815._g820(line, newIndex, 1 + typeLast - newIndex, "std::make_shared<" + fullType + ">");
+            }
+            else if (_g2683)
+            {
+                if (_g304.Copyright_LorriVik_g316(line, newIndex, _g302.Round))
+                {
+                    if (parenIndex > -1)
+                    {
+                        int argumentsClose = _g304._g309(line, parenIndex);
+                        if (argumentsClose > -1 && argumentsClose + 1 < line.Length)
+                        {
+                            var followingChar = _g1963._g2018(line, argumentsClose + 1);
+                            if (followingChar == ',' || followingChar == ')')
+                            {
+                                if (_g1232._g1278(line) == false || _g1963._g1979(line, 0, _g517.Copyright_LorriVik_g541, true, true) || _g1963._g1979(line, 0, _g517._g572, true, true))
+                                {
+                                    _g954._g1025(ref line, ref newIndex, cppType, genericText, parenIndex, argumentsClose);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    private void ConvertTypeOf(ref string line)
+    {
+        if (line.IndexOf('(') > -1)
+        {
+            int typeOfIndex = -1;
+            while ((typeOfIndex = _g1963._g2005(line, "typeof(", typeOfIndex + 1, true)) > -1)
+            {
+                if (AppCore._g32)
+                {
+                    return;
+                }
+
+                var openParen = line.IndexOf('(', typeOfIndex);
+                var closeParen = _g304._g309(line, openParen);
+                if (closeParen > -1)
+                {
+                    var typeName = _g304.Copyright_LorriVik_g306(line, openParen, closeParen);
+                    if (_g2843._g2570._g1895(typeName) || _g2843._g2570._g1893(typeName))
+                    {
+                        line = _g815._g820(line, typeOfIndex, "typeof".Length, "typeid");
+                    }
+                    else
+                    {
+                        _g1720._g1742(Copyright_LorriVik_g381.NoEquivalentToTypeOf);
+                    }
+                }
+            }
+        }
+    }
+
+    private void ConvertForEachHeader(ref string line)
+    {
+        var openParen = line.IndexOf('(');
+        string declaration;
+        int declarationEnd;
+        declaration = _g1232.Copyright_LorriVik_g1296(line, openParen, out declarationEnd);
+
+        string variableName, collection, declarationText, elementType, cppElementType, elementArray;
+        List<string> variableNames;
+        bool unusedFlagA;
+        List<string> unusedList;
+        bool isPointer;
+        string elementGenerics, elementSuffix;
+        bool unusedFlagB, isVar;
+        if (_g2975.Copyright_LorriVik_g2976(declaration, false, out declarationText, out elementType, out cppElementType, out elementArray, out variableNames, out unusedFlagA, out unusedList, out isPointer, out elementGenerics, out elementSuffix, out unusedFlagB, out isVar))
+        {
+            variableName = variableNames[0];
+        }
+        else
+        {
+            variableName = "";
+        }
+
+        var closeParen = _g304._g309(line, openParen);
+        if (closeParen == -1)
+        {
+            line = _g1963.Copyright_LorriVik_g1996(line, _g517._g538, _g517._g537, false, true);
+            line = _g1963.Copyright_LorriVik_g1996(line, " in ", " : ", false, true);
+
+            if (isVar == true)
+            {
+                line = _g1963.Copyright_LorriVik_g1996(line, "var ", "auto ", false, true);
+            }
+            return;
+        }
+
+        string deconstructed;
+        bool useAuto;
+        if (TryConvertDeconstruction(declaration + "=foo;", out deconstructed))
+        {
+            if (deconstructed.Length > 0)
+            {
+                var equalsIndex = deconstructed.IndexOf('=');
+                if (equalsIndex > -1)
+                {
+                    line = _g1963._g1998(line, declaration, deconstructed.Substring(0, equalsIndex).Trim(), false, true);
+                }
+
+                _g1720._g1742(Copyright_LorriVik_g381.DecompositionDeclarationRequiresCPlus17);
+
+                line = _g1963.Copyright_LorriVik_g1996(line, _g517._g538, _g517._g537, false, true);
+                line = _g1963.Copyright_LorriVik_g1996(line, " in ", " : ", false, true);
+
+                if (isVar)
+                {
+                    line = _g1963.Copyright_LorriVik_g1996(line, "var ", "auto ", false, true);
+                }
+            }
+            return;
+        }
+
+        collection = line.Substring(declarationEnd + 2, closeParen - (declarationEnd + 2)).Trim();
+
+        useAuto = false;
+        if (isVar)
+        {
+            useAuto = true;
+        }
+        else if (elementArray.Length == 0 && _g2357._g2420(cppElementType) == _g349.Object && Options._g1064._g1089 == false)
+        {
+            cppElementType = "var";
+            useAuto = true;
+        }
+
+        string pointerSuffix = "";
+
+        if (isPointer)
+        {
+            pointerSuffix = "*";
+
+            line = _g1963.Copyright_LorriVik_g1996(line, cppElementType + " " + elementSuffix, cppElementType + elementSuffix, false, true);
+        }
+        else if (useAuto == false)
+        {
+            pointerSuffix = _g954._g999(cppElementType, false);
+        }
+
+        string collectionType = "";
+        bool iteratesKeys = false;
+        bool iteratesValues = false;
+
+        if (_g815._g824(collection, ".Keys"))
+        {
+            var dictionaryName = collection.Substring(0, collection.Length - ".Keys".Length);
+            string dictionaryType, dictionaryGenerics, dictionaryArray;
+            if (_g2357._g133(dictionaryName, out dictionaryType, out dictionaryGenerics, out dictionaryArray, false, true))
+            {
+                collectionType = dictionaryType;
+                collection = dictionaryName;
+
+                iteratesKeys = true;
+
+                if (isVar)
+                {
+                    if (dictionaryGenerics.Length > 0)
+                    {
+                        elementType = _g1512._g1518(dictionaryGenerics, 0);
+                        cppElementType = _g2557._g2563(elementType);
+                    }
+                }
+            }
+        }
+        else if (_g815._g824(collection, ".Values"))
+        {
+            var dictionaryName = collection.Substring(0, collection.Length - ".Values".Length);
+            string dictionaryType, dictionaryGenerics, dictionaryArray;
+            if (_g2357._g133(dictionaryName, out dictionaryType, out dictionaryGenerics, out dictionaryArray, false, true))
+            {
+                collectionType = dictionaryType;
+                collection = dictionaryName;
+
+                iteratesValues = true;
+
+                if (isVar)
+                {
+                    if (dictionaryGenerics.Length > 0)
+                    {
+                        elementType = _g1512._g1518(dictionaryGenerics, 1);
+                        cppElementType = _g2557._g2563(elementType);
+                    }
+                }
+            }
+        }
+        else if (elementGenerics.Length > 0)
+        {
+            if (elementType == "KeyValuePair" || elementType == "System.Collections.Generic.KeyValuePair")
+            {
+                collectionType = "std::unordered_map";
+
+                if (isVar)
+                {
+                    elementType = "Dictionary";
+                    cppElementType = collectionType;
+                }
+            }
+        }
+
+        if (collectionType.Length == 0)
+        {
+            string resolvedType, resolvedGenerics, resolvedArray;
+            if (_g2357._g133(collection, out resolvedType, out resolvedGenerics, out resolvedArray, false, true))
+            {
+                collectionType = resolvedType;
+
+                if (isVar)
+                {
+                    if (resolvedArray.Length > 0)
+                    {
+                        elementType = resolvedType;
+                        cppElementType = _g2557._g2563(elementType);
+
+                        elementGenerics = resolvedGenerics;
+                    }
+                    else if (resolvedGenerics.Length == 0 && _g2357._g2420(collectionType) == _g349.String)
+                    {
+                        elementType = "char";
+                        cppElementType = _g2557._g2563(elementType);
+                    }
+                    else if (resolvedGenerics.Length > 0 && (collectionType == "IEnumerable" || collectionType == "System.Collections.Generic.IEnumerable"))
+                    {
+                        string itemType, itemGenerics, itemArray;
+                        Copyright_LorriVik_g2121._g2163(_g1512._g1527(resolvedGenerics), out itemType, out itemGenerics, out itemArray);
+
+                        elementType = itemType;
+                        cppElementType = _g2557._g2563(elementType);
+
+                        elementGenerics = itemGenerics;
+                        elementArray = itemArray;
+                    }
+                    else
+                    {
+                        string itemType, itemGenerics, itemArray;
+                        if (_g2357._g133(collection + "[0]", out itemType, out itemGenerics, out itemArray, false, true))
+                        {
+                            elementType = itemType;
+                            cppElementType = _g2557._g2563(elementType);
+
+                            elementGenerics = itemGenerics;
+                            elementArray = itemArray;
+                        }
+                    }
+                }
+            }
+            else
+            {
+                collectionType = "unknown";
+            }
+        }
+
+        string dereference = "";
+        if (Options._g1064._g1125 == false)
+        {
+            var collectionName = _g1530._g1539(collection, 0);
+            if (collectionName.Length > 0)
+            {
+                var collectionVariable = _g2872._g2570._g2117(collectionName);
+                if (collectionVariable != null && collectionVariable._g2927._g2799)
+                {
+                    dereference = "*";
+                }
+            }
+        }
+
+        if (collectionType == "unknown")
+        {
+            if (Options._g1064.Copyright_LorriVik_g1126(pointerSuffix))
+            {
+                line = _g1963._g1974(line) + _g517._g537 + " (std::shared_ptr<" + cppElementType.Replace(".", "::") + elementSuffix + "> " + variableName + " : " + collection + ")";
+            }
+            else if (useAuto)
+            {
+                line = _g1963._g1974(line) + _g517._g537 + " (auto " + variableName + " : " + dereference + collection + ")";
+            }
+            else
+            {
+                var declaredType = cppElementType + elementSuffix + elementArray + _g954._g998(pointerSuffix);
+                line = _g1963._g1974(line) + _g517._g537 + " (" + declaredType + variableName + " : " + dereference + collection + ")";
+            }
+        }
+        else
+        {
+            line = _g1963._g1974(line) + _g517._g537 + " (auto " + variableName + " : " + dereference + collection + ")";
+        }
+
+        _g2872._g2570._g2878(variableName, cppElementType, false, _g2678.Count + 1, false, elementGenerics, elementArray, true, iteratesKeys, iteratesValues, false, elementType, false, false);
+    }
+
+    private void ParenthesizeCastMemberAccess(ref string line)
+    {
+        if (line.IndexOf('(') == -1)
+        {
+            return;
+        }
+        if (line.IndexOf('<') == -1)
+        {
+            return;
+        }
+
+        int castIndex = -1;
+        int staticCastIndex = -1;
+        int dynamicCastIndex = -1;
+
+        while ((staticCastIndex = _g1963._g2002(line, "static_cast<", castIndex + 1, true)) > -1 || (dynamicCastIndex = _g1963._g2002(line, "dynamic_cast<", castIndex + 1, true)) > -1)
+        {
+            if (AppCore._g32)
+            {
+                return;
+            }
+
+            if (staticCastIndex > -1)
+            {
+                castIndex = staticCastIndex;
+            }
+            else if (dynamicCastIndex > -1)
+            {
+                castIndex = dynamicCastIndex;
+            }
+            else
+            {
+                break;
+            }
+
+            if (castIndex == 0 || _g1963._g2020(line, castIndex - 1) != '(')
+            {
+                var ltIndex = line.IndexOf('<', castIndex);
+                var gtIndex = _g304._g327(line, ltIndex);
+
+                if (gtIndex > -1 && _g1963._g2018(line, gtIndex + 1) == '(')
+                {
+                    var openParen = line.IndexOf('(', gtIndex + 1);
+                    var closeParen = _g304._g309(line, openParen);
+
+                    if (closeParen > -1)
+                    {
+                        var afterCast = closeParen + 1;
+
+                        if (afterCast < line.Length)
+                        {
+                            if (_g1963._g2018(line, afterCast) == '.' || _g1963._g1979(line, afterCast, "->", false, true))
+                            {
+                                line = line.Insert(afterCast, ")");
+                                line = line.Insert(castIndex, "(");
+                                castIndex++;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        castIndex = -1;
+
+        while ((staticCastIndex = _g1963._g2002(line, "(static_cast<", castIndex + 1, true)) > -1 || (dynamicCastIndex = _g1963._g2002(line, "(dynamic_cast<", castIndex + 1, true)) > -1)
+        {
+            if (AppCore._g32)
+            {
+                return;
+            }
+
+            if (staticCastIndex > -1)
+            {
+                castIndex = staticCastIndex;
+            }
+            else if (dynamicCastIndex > -1)
+            {
+                castIndex = dynamicCastIndex;
+            }
+            else
+            {
+                break;
+            }
+
+            var closeParen = _g304._g309(line, castIndex);
+            if (closeParen == -1)
+            {
+                break;
+            }
+
+            var memberIndex = closeParen + 1;
+
+            var isMemberAccess = _g1963._g2018(line, memberIndex) == '.';
+            if (isMemberAccess == false && _g1963._g1979(line, memberIndex, "->", false, true))
+            {
+                line = _g815._g820(line, memberIndex, "->".Length, '.');
+                isMemberAccess = true;
+            }
+
+            if (isMemberAccess)
+            {
+                var ltIndex = line.IndexOf('<', castIndex);
+
+                var castType = _g304.Copyright_LorriVik_g306(line, ltIndex).TrimEnd('*', '&', ' ');
+                if (castType.Length == 0)
+                {
+                    break;
+                }
+
+                string typeName, typeGenerics, typeArray;
+                Copyright_LorriVik_g2121._g2163(castType, out typeName, out typeGenerics, out typeArray);
+                var cppType = _g2557._g2563(typeName);
+
+                _g2767 memberChain = new _g2767(typeName, cppType, typeGenerics, typeArray, false, false, false, false, new _g738(), false, false);
+                int unusedIndex = -1;
+                _g2767._g2819(memberChain, ref line, ref castIndex, ref memberIndex, null, -1, ref unusedIndex, null, this);
+            }
+        }
+    }
+
+    private void ConvertCStyleCasts(ref string line)
+    {
+        int openParen = -1;
+        while ((openParen = _g1963._g2002(line, '(', openParen + 1)) > -1)
+        {
+            if (AppCore._g32)
+            {
+                return;
+            }
+
+            int operandIndex;
+            string castType;
+            string operand;
+            if (Copyright_LorriVik_g1311._g1338(ref line, openParen, out operandIndex, out castType, out operand))
+            {
+                int castEnd = operandIndex + operand.Length;
+
+                operand = operand.Trim();
+                operand = Copyright_LorriVik_g2121._g2195(operand);
+
+                string cppType;
+                cppType = _g954._g1008(castType);
+
+                string typeArgument = "<" + cppType + ">";
+                string replacement = "static_cast" + typeArgument + "(" + operand + ")";
+
+                line = _g815._g820(line, openParen, 1 + castEnd - openParen, replacement);
+
+                openParen = openParen + "static_cast".Length + typeArgument.Length;
+            }
+        }
+    }
+
+    private string ConvertBaseTypeList(string baseTypeList)
+    {
+        List<string> baseTypes = _g1963._g1999(baseTypeList, ',', false);
+        string result;
+
+        var firstType = baseTypes[0].Trim();
+
+        _g2727.Copyright_LorriVik_g2731(ref firstType);
+
+        result = firstType.TrimEnd('*');
+
+        for (int k = 1; k < baseTypes.Count; k++)
+        {
+            var baseType = baseTypes[k].Trim();
+
+            _g2727.Copyright_LorriVik_g2731(ref baseType);
+
+            result = result + ", " + baseType.TrimEnd('*');
+        }
+
+        _g2727._g2730(ref result);
+
+        return result;
+    }
+
+    private Copyright_LorriVik_g2611 PopBlock(List<string> lines, int index, bool requireClosingBrace, out bool classEnded, out bool structEnded, out bool memberEnded, out bool getterEnded, out bool setterEnded, out bool enumEnded, out bool interfaceEnded, out bool namespaceEnded, out bool bodyEnded, out bool keepBrace)
+    {
+        classEnded = false;
+        structEnded = false;
+        memberEnded = false;
+        getterEnded = false;
+        setterEnded = false;
+        enumEnded = false;
+        interfaceEnded = false;
+        namespaceEnded = false;
+        bodyEnded = false;
+        keepBrace = true;
+
+        if (_g2678.Count == 0)
+        {
+            return null;
+        }
+
+        var block = _g2678.Pop();
+
+        if (requireClosingBrace && block._g2617 != _g1310.WaitingForClosingBrace)
+        {
+            return null;
+        }
+
+        switch (block.Copyright_LorriVik_g2616)
+        {
+            case _g2610.CheckedBlock:
+                _g1720._g1742(Copyright_LorriVik_g381.EndOfCheckedBlock);
+
+                keepBrace = false;
+                break;
+            case _g2610.UncheckedBlock:
+                _g1720._g1742(Copyright_LorriVik_g381.EndOfUnCheckedBlock);
+
+                keepBrace = false;
+                break;
+            case _g2610.FixedBlock:
+                _g1720._g1742(Copyright_LorriVik_g381.EndOfFixedBlock);
+
+                keepBrace = false;
+                break;
+            case _g2610.MethodBlock:
+            case _g2610.ConstructorBlock:
+            case _g2610.OperatorBlock:
+                memberEnded = true;
+                bodyEnded = true;
+                break;
+            case _g2610.GetBlock:
+                getterEnded = true;
+                bodyEnded = true;
+                break;
+            case _g2610.SetBlock:
+                setterEnded = true;
+                bodyEnded = true;
+                break;
+            case _g2610.PropertyBlock:
+                memberEnded = true;
+                break;
+            case _g2610.EnumBlock:
+                enumEnded = true;
+                break;
+            case _g2610.InterfaceBlock:
+                interfaceEnded = true;
+                break;
+            case _g2610.ClassBlock:
+                classEnded = true;
+                break;
+            case _g2610.StructBlock:
+                structEnded = true;
+                break;
+            case _g2610.NamespaceBlock:
+                namespaceEnded = true;
+                break;
+            case _g2610.UnknownBlock:
+            case _g2610.TryBlock:
+            case _g2610.CatchBlock:
+                break;
+        }
+
+        return block;
+    }
+
+    private bool TryConvertDeconstruction(string line, out string converted)
+    {
+        converted = "";
+
+        if (_g1963._g1979(line, 0, '(', true))
+        {
+            var openParen = line.IndexOf('(');
+            var closeParen = _g304._g309(line, openParen);
+            if (closeParen > -1 && closeParen + 1 < line.Length && _g1963._g2018(line, closeParen + 1) == '=' && _g1963._g1979(line, closeParen + 1, "=>", true, true) == false)
+            {
+                var tupleContent = _g304.Copyright_LorriVik_g306(line, openParen, closeParen);
+                if (tupleContent.Length > 0)
+                {
+                    var elements = _g1963._g1999(tupleContent, ',', false);
+                    if (elements[0].Trim().Contains(' '))
+                    {
+                        var names = "";
+                        bool allVar = true;
+
+                        foreach (var element in elements)
+                        {
+                            if (_g1963._g1979(element, 0, "var ", true, true))
+                            {
+                                if (names.Length > 0)
+                                {
+                                    names = names + ", ";
+                                }
+
+                                names = names + _g1530._g1537(element.Trim(), -1);
+                            }
+                            else
+                            {
+                                allVar = false;
+                                break;
+                            }
+                        }
+
+                        if (allVar == true)
+                        {
+                            var equalsIndex = line.IndexOf('=', closeParen + 1);
+                            var assignment = line.Substring(equalsIndex);
+
+                            converted = _g1963._g1974(line) + "auto [" + names + "] " + assignment;
+                        }
+                        else
+                        {
+                            _g1720._g1742(Copyright_LorriVik_g381.DeconstructionDeclarations);
+                        }
+                    }
+                    else
+                    {
+                        _g1720._g1742(Copyright_LorriVik_g381.DeconstructionAssignments);
+                    }
+
+                    return true;
+                }
+            }
+        }
+        else if (_g1963._g1979(line, 0, "var", true, true) && _g1963._g2018(line.TrimStart(), "var".Length) == '(')
+        {
+            var openParen = line.IndexOf('(');
+            var closeParen = _g304._g309(line, openParen);
+
+            if (closeParen > -1 && closeParen + 1 < line.Length && _g1963._g2018(line, closeParen + 1) == '=')
+            {
+                if (_g1963._g1979(line, closeParen + 1, "=>", true, true) == false)
+                {
+                    var equalsIndex = line.IndexOf('=', closeParen + 1);
+                    var assignment = line.Substring(equalsIndex);
+
+                    converted = _g1963._g1974(line) + "auto [" + _g304.Copyright_LorriVik_g306(line, openParen, closeParen) + "] " + assignment;
+
+                    return true;
+                }
+            }
+        }
+
+        return false;
+    }
+}

@@ -1,0 +1,682 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text;
+
+
+
+namespace Copyright_LorriVik
+{
+internal sealed class _g2583 : _g137
+{
+	private static readonly ConcurrentDictionary<PropertyInfo, ParameterInfo[]> indexParametersCache = new ConcurrentDictionary<PropertyInfo, ParameterInfo[]>();
+
+	private readonly _g2477<_g2754> interfaceInfos = new _g2477<_g2754>();
+
+	private readonly _g2477<string> typeNamesByKey = new _g2477<string>();
+
+
+	public _g2583(string source) : base(source)
+	{
+	}
+	public _g2583(Assembly assembly, string name, bool flag) : base(assembly, name, flag)
+	{
+	}
+	public bool Copyright_LorriVik_g2571(string name, string typeKey)
+	{
+		List<string> names;
+		if (typeNamesByKey.TryGetValue(typeKey, out names))
+		{
+			foreach (string candidate in names)
+			{
+				if (name == candidate)
+				{
+					return true;
+				}
+				if (_g2357._g2460(name, candidate))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+	public bool _g1300(string text, int position)
+	{
+		return _g1232._g1240(text, position, interfaceInfos._g2480);
+	}
+	public bool Copyright_LorriVik_g2566(
+		string text, string typeName, int position, string memberName, int argumentCount, 
+		IReadOnlyList<string> arguments, string context, out string result, out string resultType, bool flag)
+	{
+		return _g2557.Copyright_LorriVik_g2566(false, 
+			text, typeName, position, 
+			memberName, argumentCount, 
+			arguments, context, out result, out resultType, flag, 
+			interfaceInfos._g2480);
+	}
+	public bool _g2567(string text, string typeName, int position, out string result, bool flag)
+	{
+		return _g2557._g2567(false, text, typeName, position, out result, flag, interfaceInfos._g2480);
+	}
+	protected override void _g162(_g279 typeInfo)
+	{
+		if (typeInfo._g283 == _g350.EnumType)
+		{
+			_g194(typeInfo.Copyright_LorriVik_g286, typeInfo._g287);
+		}
+		else if (typeInfo._g283 == _g350.DotNetStructType)
+		{
+			_g193(typeInfo.Copyright_LorriVik_g286, typeInfo._g287);
+			_g190(typeInfo);
+		}
+		else if (typeInfo._g283 == _g350._g600)
+		{
+			typeNamesByKey.Copyright_LorriVik_g2481(typeInfo._g287, typeInfo.Copyright_LorriVik_g286);
+			MethodInfo invokeMethod = typeInfo._type.GetMethod("Invoke");
+			if (invokeMethod != null)
+			{
+				List<_g2837> parameters = new List<_g2837>();
+				ParameterInfo[] parameterInfos = invokeMethod.GetParameters();
+				int requiredCount = 0;
+				bool hasReturnValue = invokeMethod.ReturnType.Name != "Void";
+				int parameterCount = parameterInfos != null ? parameterInfos.Length : 0;
+				if (parameterInfos != null)
+				{
+					foreach (ParameterInfo parameter in parameterInfos)
+					{
+						if (!parameter.IsOptional)
+						{
+							requiredCount++;
+						}
+						_g590._g603(parameter.ParameterType, out string typeName, out string typeSuffix, out string typeText);
+						parameters.Add(new _g2837(parameter.Name, _g2557._g2563(typeName), typeText, typeSuffix, "", false, false, new _g738(), false));
+					}
+				}
+				string genericSuffix = "";
+				if (typeInfo._g285 > 0)
+				{
+					genericSuffix += "<";
+					foreach (Type genericArgument in typeInfo._g284)
+					{
+						if (genericSuffix != "<")
+						{
+							genericSuffix += ", ";
+						}
+						genericSuffix += genericArgument.Name;
+					}
+					genericSuffix += ">";
+				}
+				_g198(typeInfo._g287, new _g2747(typeInfo.Copyright_LorriVik_g286, typeInfo._g285, hasReturnValue, genericSuffix, parameterCount, requiredCount, parameters));
+			}
+		}
+		else if (typeInfo._g283 == _g350.InterfaceType || typeInfo._g283 == _g350._g368)
+		{
+			if (typeInfo._g288 != Copyright_LorriVik_g136.SystemString)
+			{
+				typeNamesByKey.Copyright_LorriVik_g2481(typeInfo._g287, typeInfo.Copyright_LorriVik_g286);
+				_g190(typeInfo);
+				if (typeInfo._g283 == _g350._g368)
+				{
+					Type[] nestedTypes = typeInfo._type.GetNestedTypes(BindingFlags.Public);
+					if (nestedTypes != null)
+					{
+						_g279 classInfo;
+						if (typeInfo._type.IsGenericType)
+						{
+							classInfo = Copyright_LorriVik_g186(typeInfo.Copyright_LorriVik_g286, typeInfo._g285);
+						}
+						else
+						{
+							classInfo = Copyright_LorriVik_g186(typeInfo.Copyright_LorriVik_g286, 0);
+						}
+						if (classInfo != null)
+						{
+							foreach (Type nestedType in nestedTypes)
+							{
+								if (!nestedType.IsNotPublic && !nestedType.IsNestedPrivate)
+								{
+									classInfo._g292(nestedType.Name);
+								}
+							}
+						}
+					}
+				}
+				{
+					EventInfo[] events = typeInfo._type.GetEvents(_g590._g638);
+					if (events != null && events.Length > 0)
+					{
+						foreach (EventInfo eventInfo in events)
+						{
+							if (eventInfo.AddMethod == null || eventInfo.AddMethod.IsPublic || eventInfo.AddMethod.IsFamily || eventInfo.AddMethod.IsFamilyOrAssembly)
+							{
+								_g590._g603(eventInfo.EventHandlerType, out string handlerTypeName, out string handlerTypeSuffix, out string handlerTypeText);
+								Copyright_LorriVik_g696 eventEntry = new Copyright_LorriVik_g696(eventInfo.Name, typeInfo.Copyright_LorriVik_g286, handlerTypeName, handlerTypeSuffix);
+								Copyright_LorriVik_g181(typeInfo._g287, eventEntry);
+							}
+						}
+					}
+				}
+			}
+		}
+	}
+	protected override void _g163(Type type, _g279 typeInfo, string typeName, string qualifiedName, Type[] genericArguments, int genericCount, bool skipInterface)
+	{
+		if (typeInfo._g283 != _g350.InterfaceType && typeInfo._g283 != _g350.EnumType)
+		{
+			AddConstructors(type, qualifiedName, typeName, genericCount, genericArguments);
+		}
+		if (typeInfo._g283 != _g350.EnumType)
+		{
+			AddProperties(type, qualifiedName, typeName, genericCount, typeInfo);
+		}
+		if (typeInfo._g283 != _g350.EnumType)
+		{
+			AddMethods(type, qualifiedName, typeName, genericCount, genericArguments, typeInfo);
+		}
+		if (typeInfo._g283 != _g350.InterfaceType)
+		{
+			AddFields(type, qualifiedName, typeName, genericCount, typeInfo);
+		}
+		if (typeInfo._g283 == _g350.InterfaceType && !skipInterface)
+		{
+			AddInterface(qualifiedName, typeName, genericCount, type, genericArguments);
+		}
+	}
+	private void AddConstructors(Type type, string qualifiedName, string typeName, int genericCount, Type[] genericArguments)
+	{
+		List<_g2597> overloads = null;
+		ConstructorInfo[] constructors = type.GetConstructors();
+		foreach (ConstructorInfo constructor in constructors)
+		{
+			try
+			{
+				ParameterInfo[] parameterInfos = constructor.GetParameters();
+				if (parameterInfos.Length == 0)
+				{
+					continue;
+				}
+				IReadOnlyList<_g2837> parameters = _g590._g637(parameterInfos, genericArguments, null, out int requiredCount, out bool hasParamArray);
+				_g2597 constructorEntry = new _g2597(_g347.Methods, typeName, typeName, false, constructor.IsStatic, typeName, qualifiedName, genericCount, false, false, "", "", parameters, requiredCount, null, false, _g145, false, false);
+				if (constructorEntry._g268.Copyright_LorriVik_g366 > 0)
+				{
+					if (overloads == null)
+					{
+						overloads = new List<_g2597>();
+					}
+					else
+					{
+						constructorEntry._g275(overloads);
+					}
+					overloads.Add(constructorEntry);
+				}
+				_g158.Copyright_LorriVik_g2481(typeName, constructorEntry);
+			}
+			catch (Exception)
+			{
+				// do nothing
+			}
+		}
+	}
+	private void AddProperties(Type type, string qualifiedName, string typeName, int genericCount, _g279 typeInfo)
+	{
+		bool isStringType = typeInfo._g288 == Copyright_LorriVik_g136.SystemString;
+		HashSet<string> indexerCandidates = _g590.Copyright_LorriVik_g636(type);
+		PropertyInfo[] properties = type.GetProperties(_g590._g638);
+		foreach (PropertyInfo property in properties)
+		{
+			if (indexerCandidates.Contains(property.Name))
+			{
+				if (!indexParametersCache.TryGetValue(property, out ParameterInfo[] indexParameters))
+				{
+					indexParameters = property.GetIndexParameters();
+					_ = indexParametersCache.TryAdd(property, indexParameters);
+				}
+				if (indexParameters.Length != 0)
+				{
+					continue;
+				}
+			}
+			if (!_g145 && _g137._g195(property.Name))
+			{
+				continue;
+			}
+			_g590.Copyright_LorriVik_g616(property, out bool canRead, out bool canWrite, out bool isStatic, out bool isProtected, out bool isAbstract);
+			if (!canRead && !canWrite)
+			{
+				continue;
+			}
+			string propertyName;
+			if (Copyright_LorriVik_g1601._g1630(property.Name))
+			{
+				propertyName = "@" + property.Name;
+			}
+			else
+			{
+				propertyName = property.Name;
+			}
+			Type propertyType = property.PropertyType;
+			_g590._g603(propertyType, out string propertyTypeName, out string propertyTypeSuffix, out string propertyTypeText);
+			_g738 typeParameterInfo = new _g738(propertyType.IsGenericParameter ? propertyType.GenericParameterPosition : -1, -1);
+			_g2597 propertyEntry = new _g2597(_g347.Properties, propertyName, propertyTypeName, isProtected, isStatic, typeName, qualifiedName, genericCount, canRead, canWrite, propertyTypeSuffix, propertyTypeText, null, 0, typeParameterInfo, false, _g145, isAbstract, false);
+			if (!isAbstract)
+			{
+				_g177(typeName, propertyEntry);
+			}
+			if (isProtected)
+			{
+				continue;
+			}
+			_g175(propertyEntry);
+			if (isStatic)
+			{
+				typeInfo._g294(propertyName, propertyTypeText, _g145 ? Copyright_LorriVik_g346.Method : Copyright_LorriVik_g346.Property);
+			}
+			if (!isStringType)
+			{
+				_g155.Copyright_LorriVik_g2481(qualifiedName, propertyEntry);
+			}
+		}
+	}
+	private void AddMethods(Type type, string qualifiedName, string typeName, int genericCount, Type[] genericArguments, _g279 typeInfo)
+	{
+		List<_g2597> overloads = null;
+		bool isConvertType = typeInfo._g288 == Copyright_LorriVik_g136.SystemConvert;
+		MethodInfo[] methods = type.GetMethods(_g590._g638);
+		foreach (MethodInfo method in methods)
+		{
+			if (!method.IsPublic && !method.IsFamily && !method.IsFamilyOrAssembly)
+			{
+				continue;
+			}
+			if (_g137._g195(method.Name) || method.IsSpecialName)
+			{
+				continue;
+			}
+			bool isExcludedName = _g1404._g1408.Contains(method.Name);
+			if (isExcludedName && (!isConvertType || !(method.Name == "ToString")))
+			{
+				continue;
+			}
+			string methodName;
+			if (Copyright_LorriVik_g1601._g1630(method.Name))
+			{
+				methodName = "@" + method.Name;
+			}
+			else
+			{
+				methodName = method.Name;
+			}
+			bool isProtected = method.IsFamily;
+			Type returnType = method.ReturnType;
+			bool hasReturnValue = returnType.Name != "Void";
+			string returnTypeName, returnTypeSuffix, returnTypeText;
+			if (hasReturnValue)
+			{
+				_g590._g603(returnType, out returnTypeName, out returnTypeSuffix, out returnTypeText);
+			}
+			else
+			{
+				returnTypeName = "";
+				returnTypeSuffix = "";
+				returnTypeText = "";
+			}
+			ParameterInfo[] parameterInfos = method.GetParameters();
+			Type[] methodGenericArguments = method.GetGenericArguments();
+			_g738 returnTypeInfo;
+			if (hasReturnValue)
+			{
+				returnTypeInfo = _g590._g594(genericArguments, methodGenericArguments, returnTypeName, returnTypeSuffix, returnTypeText);
+			}
+			else
+			{
+				returnTypeInfo = null;
+			}
+			List<_g2837> parameters;
+			int requiredCount;
+			bool hasParamArray;
+			if (parameterInfos == null || parameterInfos.Length == 0)
+			{
+				parameters = null;
+				requiredCount = 0;
+				hasParamArray = false;
+			}
+			else
+			{
+				parameters = _g590._g637(parameterInfos, methodGenericArguments, genericArguments, out requiredCount, out hasParamArray);
+			}
+			int parameterCount = parameters == null ? 0 : parameters.Count;
+			bool isGeneric = methodGenericArguments != null && methodGenericArguments.Length > 0;
+			bool isAbstract = method.IsAbstract;
+			_g2597 methodEntry = new _g2597(_g347.Methods, methodName, returnTypeName, isProtected, method.IsStatic, typeName, qualifiedName, genericCount, false, false, returnTypeSuffix, returnTypeText, parameters, requiredCount, returnTypeInfo, hasReturnValue, _g145, isAbstract, isGeneric);
+			if (methodEntry._g268.Copyright_LorriVik_g366 > 0)
+			{
+				if (overloads == null)
+				{
+					overloads = new List<_g2597>();
+				}
+				else
+				{
+					methodEntry._g275(overloads);
+				}
+				overloads.Add(methodEntry);
+			}
+			if (!isAbstract)
+			{
+				_g178(typeName, methodEntry);
+			}
+			if (isProtected)
+			{
+				continue;
+			}
+			if (hasReturnValue && (!isExcludedName || methodName != "ToString"))
+			{
+				_g175(methodEntry);
+			}
+			if (methodEntry.Copyright_LorriVik_g261)
+			{
+				typeInfo._g293(methodName, hasReturnValue, parameterCount, requiredCount, returnTypeText, _g145 ? Copyright_LorriVik_g346.Method : Copyright_LorriVik_g346.Property, isGeneric);
+			}
+			if (hasReturnValue)
+			{
+				Copyright_LorriVik_g156.Copyright_LorriVik_g2481(qualifiedName, methodEntry);
+			}
+			if (parameterCount > 0 && (!isConvertType || !_g815._g822(methodName, "To")))
+			{
+				_g157.Copyright_LorriVik_g2481(qualifiedName, methodEntry);
+			}
+		}
+	}
+	private void AddFields(Type type, string qualifiedName, string typeName, int genericCount, _g279 typeInfo)
+	{
+		bool isStringType = typeInfo._g288 == Copyright_LorriVik_g136.SystemString;
+		foreach (FieldInfo field in type.GetFields(_g590._g638))
+		{
+			if (field.IsSpecialName || (!field.IsPublic && !field.IsFamily && !field.IsFamilyOrAssembly) || !_g145 && _g137._g195(field.Name))
+			{
+				continue;
+			}
+			string fieldName;
+			if (Copyright_LorriVik_g1601._g1630(field.Name))
+			{
+				fieldName = "@" + field.Name;
+			}
+			else
+			{
+				fieldName = field.Name;
+			}
+			Type fieldType = field.FieldType;
+			_g590._g603(fieldType, out string fieldTypeName, out string fieldTypeSuffix, out string fieldTypeText);
+			bool isProtected = field.IsFamily;
+			_g738 typeParameterInfo = new _g738(fieldType.IsGenericParameter ? fieldType.GenericParameterPosition : -1, -1);
+			_g2597 fieldEntry = new _g2597(_g347.Fields, fieldName, fieldTypeName, isProtected, field.IsStatic, typeName, qualifiedName, genericCount, false, false, fieldTypeSuffix, fieldTypeText, null, 0, typeParameterInfo, false, _g145, false, false);
+			Copyright_LorriVik_g176(typeName, fieldEntry);
+			if (isProtected)
+			{
+				continue;
+			}
+			_g175(fieldEntry);
+			if (fieldEntry.Copyright_LorriVik_g261)
+			{
+				typeInfo._g295(fieldName, fieldTypeText, _g145 ? Copyright_LorriVik_g346.Method : Copyright_LorriVik_g346.Property);
+			}
+			if (!isStringType)
+			{
+				_g154.Copyright_LorriVik_g2481(qualifiedName, fieldEntry);
+			}
+		}
+	}
+	private void AddInterface(string qualifiedName, string typeName, int genericCount, Type type, Type[] genericArguments)
+	{
+		Type[] typeArguments = _g590.Copyright_LorriVik_g626(type);
+		List<_g2749> typeParameters = new List<_g2749>();
+		for (int index = 0; index < typeArguments.Length; index++)
+		{
+			string suffixText, argumentName, argumentSuffix, argumentText;
+			_g590._g603(typeArguments[index], out argumentName, out argumentSuffix, out argumentText);
+			if (argumentSuffix.Length > 0)
+			{
+				suffixText = _g1512._g1527(argumentSuffix);
+			}
+			else
+			{
+				suffixText = "";
+			}
+			string baseName;
+			if (typeArguments[index].IsGenericType)
+			{
+				baseName = _g590._g605(argumentName);
+			}
+			else
+			{
+				baseName = argumentName;
+			}
+			int level = _g1512.Copyright_LorriVik_g1521(argumentSuffix);
+			typeParameters.Add(new _g2749(baseName, suffixText, level));
+		}
+		_g2754 interfaceInfo = new _g2754(qualifiedName, typeParameters, genericCount);
+		EventInfo[] events = type.GetEvents(_g590._g638);
+		foreach (EventInfo eventInfo in events)
+		{
+			interfaceInfo.Copyright_LorriVik_g2756(eventInfo.Name);
+		}
+		MethodInfo[] methods = type.GetMethods(_g590._g638);
+		foreach (MethodInfo method in methods)
+		{
+			if (!method.IsPublic && !method.IsFamily && !method.IsFamilyOrAssembly)
+			{
+				continue;
+			}
+			if (method.IsSpecialName)
+			{
+				continue;
+			}
+			string memberName;
+			if (Copyright_LorriVik_g1601._g1630(method.Name))
+			{
+				memberName = "@" + method.Name;
+			}
+			else
+			{
+				memberName = method.Name;
+			}
+			int parameterCount;
+			List<string> parameterTypes = null;
+			ParameterInfo[] parameterInfos = method.GetParameters();
+			string returnTypeName;
+			if (parameterInfos == null)
+			{
+				parameterCount = 0;
+			}
+			else
+			{
+				Type[] methodGenericArguments = method.GetGenericArguments();
+				parameterCount = parameterInfos.Length;
+				for (int index = 0; index < parameterInfos.Length; index++)
+				{
+					_g590._g603(parameterInfos[index].ParameterType, out string parameterTypeName, out string parameterTypeSuffix, out string parameterTypeText);
+					bool isGenericParameter = _g590._g634(parameterInfos[index], parameterTypeName, parameterTypeSuffix, parameterTypeText, methodGenericArguments, genericArguments, out int typeIndex, out int methodIndex, out int elementTypeIndex, out int elementMethodIndex);
+					int typeParameterIndex = -1;
+					int methodParameterIndex = -1;
+					if (isGenericParameter)
+					{
+						if (typeIndex > -1)
+						{
+							typeParameterIndex = typeIndex;
+						}
+						else if (methodIndex > -1)
+						{
+							methodParameterIndex = methodIndex;
+						}
+						else if (elementTypeIndex > -1)
+						{
+							typeParameterIndex = elementTypeIndex;
+						}
+						else if (elementMethodIndex > -1)
+						{
+							methodParameterIndex = elementMethodIndex;
+						}
+					}
+					parameterTypes ??= new List<string>();
+					parameterTypes.Add(_g1232._g1292(parameterTypeName, parameterTypeSuffix, parameterTypeText, isGenericParameter, typeParameterIndex, methodParameterIndex));
+				}
+			}
+			if (method.ReturnType.IsGenericParameter)
+			{
+				returnTypeName = "T" + method.ReturnType.GenericParameterPosition.ToString();
+			}
+			else
+			{
+				returnTypeName = method.ReturnType.Name;
+				int tickIndex = returnTypeName.IndexOf('`');
+				if (tickIndex > -1 && tickIndex != returnTypeName.Length - 1)
+				{
+					returnTypeName = returnTypeName.Substring(0, tickIndex).Trim() + "`";
+				}
+			}
+			interfaceInfo._g2757(memberName, parameterCount, parameterTypes, returnTypeName);
+		}
+		PropertyInfo[] properties = type.GetProperties(_g590._g638);
+		foreach (PropertyInfo property in properties)
+		{
+			_g590.Copyright_LorriVik_g616(property, out bool canRead, out bool canWrite, out bool isStatic, out bool isProtected, out bool isAbstract);
+			if (!canRead && !canWrite)
+			{
+				continue;
+			}
+			string propertyTypeName;
+			if (property.PropertyType.IsGenericParameter)
+			{
+				propertyTypeName = "T" + property.PropertyType.GenericParameterPosition.ToString();
+			}
+			else
+			{
+				propertyTypeName = property.PropertyType.Name;
+				int tickIndex = propertyTypeName.IndexOf('`');
+				if (tickIndex > -1 && tickIndex != propertyTypeName.Length - 1)
+				{
+					propertyTypeName = propertyTypeName.Substring(0, tickIndex).Trim() + "`";
+				}
+			}
+			interfaceInfo._g2757(property.Name, 0, null, propertyTypeName);
+		}
+		interfaceInfos.Copyright_LorriVik_g2481(typeName, interfaceInfo);
+	}
+	public bool _g2592(ref string line, List<string> lines, int lineIndex, Copyright_LorriVik_g2661 state, string typeName, string text, int position)
+	{
+		if (_g158.TryGetValue(typeName, out List<_g2597> constructors))
+		{
+			foreach (_g2597 constructor in constructors)
+			{
+				int nameIndex = _g815.Copyright_LorriVik_g831(line, typeName, position);
+				if (constructor._g2604(ref line, nameIndex, text, position, state._g2679, lines, lineIndex, state._g2678.Count, state))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+	public bool _g2593(ref string line, _g373 expression, bool flag, string text, string declaringName, int position, Copyright_LorriVik_g2661 state, List<string> lines, int lineIndex, bool requireFlag)
+	{
+		if (_g157.TryGetValue(expression._g353, out List<_g2597> entries))
+		{
+			foreach (_g2597 entry in entries)
+			{
+				if (requireFlag)
+				{
+					if (!entry.Copyright_LorriVik_g261)
+					{
+						continue;
+					}
+				}
+				else if (entry.Copyright_LorriVik_g261)
+				{
+					continue;
+				}
+				if (!(entry._g260 != declaringName) && entry._g2605(ref line, position, text, flag, state._g2679, lines, lineIndex, _g145, state._g2678.Count, state))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+	public bool _g2594(ref string line, _g373 expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
+	{
+		if (Copyright_LorriVik_g156.TryGetValue(expression._g353, out List<_g2597> entries))
+		{
+			foreach (_g2597 entry in entries)
+			{
+				if (requireFlag)
+				{
+					if (!entry.Copyright_LorriVik_g261)
+					{
+						continue;
+					}
+				}
+				else if (entry.Copyright_LorriVik_g261)
+				{
+					continue;
+				}
+				if (!(entry._g260 != declaringName) && entry._g2594(ref line, flag, _g145, text, output, lines, lineIndex, ref position, ref offset, state))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+	public bool _g2595(ref string line, _g373 expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
+	{
+		if (_g154.TryGetValue(expression._g353, out List<_g2597> entries))
+		{
+			foreach (_g2597 entry in entries)
+			{
+				if (requireFlag)
+				{
+					if (!entry.Copyright_LorriVik_g261)
+					{
+						continue;
+					}
+				}
+				else if (entry.Copyright_LorriVik_g261)
+				{
+					continue;
+				}
+				if (!(entry._g260 != declaringName) && entry._g2595(ref line, flag, _g145, text, output, lines, lineIndex, ref position, ref offset, state))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+	public bool Copyright_LorriVik_g2596(ref string line, _g373 expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
+	{
+		if (_g155.TryGetValue(expression._g353, out List<_g2597> entries))
+		{
+			foreach (_g2597 entry in entries)
+			{
+				if (requireFlag)
+				{
+					if (!entry.Copyright_LorriVik_g261)
+					{
+						continue;
+					}
+				}
+				else if (entry.Copyright_LorriVik_g261)
+				{
+					continue;
+				}
+				if (!(entry._g260 != declaringName) && entry.Copyright_LorriVik_g2596(ref line, flag, _g145, text, output, lines, lineIndex, ref position, ref offset, state))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+}
+}
