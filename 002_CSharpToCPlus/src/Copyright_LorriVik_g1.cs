@@ -13,7 +13,7 @@ public static class SourceInfoPass
 	// This pass acquires type information from source code and writes it to DB's.
 	public static void AcquireSourceInfo(string source, FileTypes fileType, bool startsInMethodBody, string filePath, string projectName)
 	{
-		bool profile = Profiler.IsEnabled;
+		bool profile = ConversionDiagnostics.IsTraceModeGetter;
 		int startTicks = 0;
 		if (profile)
 		{
@@ -74,7 +74,7 @@ public static class SourceInfoPass
 
 					if (profile)
 					{
-						Profiler.TraceLine(line, "AcquireSourceInfoPass(" + fileType.ToString() + ")", filePath, false);
+						ConversionDiagnostics.AddTrace(line, "AcquireSourceInfoPass(" + fileType.ToString() + ")", filePath, false);
 					}
 
 					if (string.IsNullOrWhiteSpace(line) || TextUtil.StartsWithToken(line, 0, CommentParser.DisabledLineMarker, true, true))
@@ -102,7 +102,7 @@ public static class SourceInfoPass
 					{
 						bool hasFlags = TextUtil.IndexOfWord(trimmed, "Flags", 0, true) > -1 || TextUtil.IndexOfWord(trimmed, "FlagsAttribute", 0, true) > -1;
 
-						Replacements.RemoveAttributes(ref line);
+						CSharpToCPlusHelpers.RemoveAttributes(ref line);
 						trimmed = line.Trim();
 
 						if (trimmed.Length == 0)
@@ -211,18 +211,18 @@ public static class SourceInfoPass
 
 #region Replacements
 
-					Replacements.ApplyGeneral(ref line);
+					Copyright_LorriVik_g1426._g1454(ref line);
 
-					Replacements.ApplyAliases(ref line, usingAliases);
-					Replacements.ApplyAliases(ref line, namespaceAliases);
-					Replacements.ApplyAliases(ref line, staticClasses);
+					CSharpToCPlusHelpers.ApplyTypeAliases(ref line, usingAliases);
+					CSharpToCPlusHelpers.ApplyTypeAliases(ref line, namespaceAliases);
+					CSharpToCPlusHelpers.ApplyTypeAliases(ref line, staticClasses);
 
 					if (Language.IsVB || Language.IsCpp || Language.IsJava)
 					{
-						Replacements.ApplyAliases(ref line, typeAliases);
+						CSharpToCPlusHelpers.ApplyTypeAliases(ref line, typeAliases);
 					}
 
-					Replacements.ApplyApiReplacements(ref line, lines, lineIndex, ref comment); // make dotNET API replacements
+					CSharpToCPlusHelpers.CollapseAccessorBlock(ref line, lines, lineIndex, ref comment); // make dotNET API replacements
 
 #endregion
 
@@ -230,7 +230,7 @@ public static class SourceInfoPass
 					{
 							if (fileType == FileTypes.Members && enumName.Length > 0 && !string.IsNullOrWhiteSpace(line) && line.Trim() != "{")
 							{
-								Replacements.PrepareEnumLine(ref line, out bool _);
+								CSharpToCPlusHelpers.RemoveCheckedExpressions(ref line, out bool _);
 
 								List<string> enumValues = TextUtil.SplitTopLevel(line.TrimEnd(',', ' '), ',', false);
 
@@ -244,7 +244,7 @@ public static class SourceInfoPass
 
 										if (enumValue.StartsWith('['))
 										{
-											AttributeParser.Extract(ref enumValue, out string attribute);
+											CSharpToCPlusHelpers.RemoveAttributes(ref enumValue, out List<string> attribute);
 										}
 
 										if (ScopeState.Instance.CurrentNamespace.Length > 0)
@@ -413,7 +413,7 @@ public static class SourceInfoPass
 								{
 									// If the property could be converted as a simple property, the accessors
 									// on this line no longer need to be looked for.
-									if (AutoPropertyHelper.TryConvert(ref line, ref kind, ScopeState.Instance.MemberScope))
+									if (VariableConversions.ConvertAutoPropertyToField(ref line, ref kind, ScopeState.Instance.MemberScope))
 									{
 										accessorsOnLine = false;
 									}
@@ -735,7 +735,7 @@ public static class SourceInfoPass
 
 										if (baseClass.Length > 0)
 										{
-											string translatedBaseClass = TypeTranslator.Translate(baseClass); // convert from fully-qualified dotNET to fully qualified C++, Java, Python
+											string translatedBaseClass = Copyright_LorriVik_g1426._g1445(baseClass); // convert from fully-qualified dotNET to fully qualified C++, Java, Python
 
 											MemberDatabase.Instance.AddMember(PseudoMembers.Base, true, className, translatedBaseClass, false, false, false, false, "", "", false, false, baseClass);
 										}
@@ -946,7 +946,7 @@ public static class SourceInfoPass
 								}
 								else
 								{
-									Replacements.JoinEventDeclaration(ref line, lines, lineIndex);
+									CSharpToCPlusHelpers.SplitMultipleDeclarations(ref line, lines, lineIndex);
 								}
 							}
 
@@ -965,11 +965,11 @@ public static class SourceInfoPass
 							if (fileType == FileTypes.Members) // if Options.FileTypes.Members
 							{
 								MemberDatabase.Instance.RecordReferences(line, namespaceAliases, filePath);
-								FieldInitializers.Process(ref line, true);
+								ProjectVariableOrFieldDeclarationConverter.ConvertFieldDeclaration(ref line, true);
 							}
 							break;
 						case LineKind.UsingDirective:
-							UsingParser.Parse(ref line, usingAliases, namespaceAliases, staticClasses, out bool _, out string _, out bool _, out string _);
+							_g2727._g2729(ref line, usingAliases, namespaceAliases, staticClasses, out bool _, out string _, out bool _, out string _);
 							break;
 						case LineKind.NamespaceStatement:
 							string namespaceName = DeclarationParser.GetNamespaceName(line);
@@ -1016,7 +1016,7 @@ public static class SourceInfoPass
 
 			if (profile)
 			{
-				Profiler.RecordElapsed(filePath, Environment.TickCount - startTicks, "ASIP");
+				ConversionDiagnostics.AddTiming(filePath, Environment.TickCount - startTicks, "ASIP");
 			}
 		}
 	}
@@ -1113,11 +1113,11 @@ public static class SourceInfoPass
         {
 			string propertyName = DeclarationParser.GetPropertyName(line);
 
-			CodeHelpers.SplitTypeName(DeclarationParser.GetTypeText(line), out string typeName, out string typePrefix, out string typeSuffix);
+			Copyright_LorriVik_g2121._g2163(DeclarationParser.GetTypeText(line), out string typeName, out string typePrefix, out string typeSuffix);
 
 			bool isStatic = TextUtil.IndexOfWord(line, "static", 0, true) > -1;
 
-			string translatedType = TypeTranslator.Translate(typeName); // convert from fully-qualified dotNET to fully qualified C++, Java, Python
+			string translatedType = Copyright_LorriVik_g1426._g1445(typeName); // convert from fully-qualified dotNET to fully qualified C++, Java, Python
 
 			MemberDatabase.Instance.AddMember(propertyName, true, ScopeState.Instance.CurrentTypeName(), translatedType, false, isStatic, false, false, typePrefix, typeSuffix, false, false, typeName);
         }

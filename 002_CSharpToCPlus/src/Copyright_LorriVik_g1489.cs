@@ -134,7 +134,7 @@ internal static class CppConversionHelpers
         return result;
     }
 
-    public static void BuildParameterLists(string typeParameters, IReadOnlyList<_g2837> parameters, string typeArguments, out string declarationList, out string argumentList)
+    public static void BuildParameterLists(string typeParameters, IReadOnlyList<ConvertedParameter> parameters, string typeArguments, out string declarationList, out string argumentList)
     {
         declarationList = "";
         argumentList = "";
@@ -159,7 +159,7 @@ internal static class CppConversionHelpers
                 if (parameters[i]._g2768 == null)
                     parameterType = parameters[i]._g353;
                 else
-                    parameterType = parameters[i]._g2768._g2829;
+                    parameterType = parameters[i]._g2768.ConvertedTypeName;
                 string typeSuffix = parameters[i].Copyright_LorriVik_g691;
                 if (argumentNames != null && parameterNames != null && argumentNames.Count == parameterNames.Count)
                 {
@@ -250,15 +250,15 @@ internal static class CppConversionHelpers
     public static void AppendDefaultTemplateArguments(ref string name, out bool hasNoTypeParameters)
     {
         hasNoTypeParameters = false;
-        int argumentCount = _g2872._g2570.Copyright_LorriVik_g2916(_g2843._g2570._g1917);
-        if (argumentCount > _g2843._g2570._g1899)
+        int argumentCount = MemberRegistry.Instance.GetMaxTypeParameterCount(ScopeStack.Instance._g1917);
+        if (argumentCount > ScopeStack.Instance._g1899)
         {
             string arguments = "";
-            if (_g2843._g2570._g1899 == 0)
+            if (ScopeStack.Instance._g1899 == 0)
                 hasNoTypeParameters = true;
             else
             {
-                IReadOnlyList<string> typeParameters = _g2843._g2570._g1898;
+                IReadOnlyList<string> typeParameters = ScopeStack.Instance._g1898;
                 if (typeParameters != null)
                 {
                     foreach (string typeParameter in typeParameters)
@@ -271,12 +271,12 @@ internal static class CppConversionHelpers
             }
             if (arguments.Length > 0)
                 arguments += ", ";
-            arguments += _g1963._g2024(argumentCount - _g2843._g2570._g1899, "void, ").TrimEnd(',', ' ');
+            arguments += _g1963._g2024(argumentCount - ScopeStack.Instance._g1899, "void, ").TrimEnd(',', ' ');
             name += "<" + arguments + ">";
         }
     }
 
-    public static string CurrentTypeParameterText => _g1963.Copyright_LorriVik_g2026(_g2843._g2570._g1904);
+    public static string CurrentTypeParameterText => _g1963.Copyright_LorriVik_g2026(ScopeStack.Instance._g1904);
 
     public static void RemoveRedundantInitializerTypes(ref string line, List<string> lines, int lineIndex)
     {

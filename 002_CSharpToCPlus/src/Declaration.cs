@@ -93,7 +93,7 @@ sealed class VariableDeclaration
         if (extern_)
             useSmartPointers = false;
 
-        string mappedValue = TypeMapper.MapType(value);
+        string mappedValue = TypeConversion.GetPrimitiveTypeEquivalent(value);
 
         return new VariableDeclaration(property.Name, ownerClassName, ConversionState.Instance.ScopeName, mappedValue, 0, 
             false, property.IsStatic, false, standardAttribute, semicolonAttribute, false, false, false, false, false, property.IsInternal, useSmartPointers, value, false, 
@@ -112,7 +112,7 @@ sealed class VariableDeclaration
         NewName = Options.Naming.GetConvertedName(Name, isMemberName, NamingFlags.None);
     }
 
-    public bool ConvertGlobalReference(ref string line, ref int index, string className, bool isStaticContext, List<string> pendingLines, int lineNumber, ref int insertIndex, ConversionContext context)
+    public bool ConvertGlobalReference(ref string line, ref int index, string className, bool isStaticContext, List<string> pendingLines, int lineNumber, ref int insertIndex, LineContext context)
     {
         if (OwnerClassName.Length > 0)
         {
@@ -131,13 +131,13 @@ sealed class VariableDeclaration
         return false;
     }
 
-    public void ConvertClassLevelReferences(ref string line, string className, bool isStaticContext, List<string> pendingLines, int lineNumber, ref int insertIndex, ConversionContext context)
+    public void ConvertClassLevelReferences(ref string line, string className, bool isStaticContext, List<string> pendingLines, int lineNumber, ref int insertIndex, LineContext context)
     {
         if (TextUtils.FindToken(line, Name, 0) > -1)
             ConvertUsages(ref line, ReferenceScope.ClassLevel, className, isStaticContext, pendingLines, lineNumber, ref insertIndex, context);
     }
 
-    public void ConvertMemberReferences(ref string line, string className, string globalClassName, bool isStaticContext, List<string> pendingLines, int lineNumber, ref int insertIndex, ConversionContext context)
+    public void ConvertMemberReferences(ref string line, string className, string globalClassName, bool isStaticContext, List<string> pendingLines, int lineNumber, ref int insertIndex, LineContext context)
     {
         if (IsStatic)
         {
@@ -151,7 +151,7 @@ sealed class VariableDeclaration
         }
     }
 
-    public void ConvertLocalReferences(ref string line, string className, bool isStaticContext, string methodName, List<string> pendingLines, int lineNumber, ref int insertIndex, ConversionContext context)
+    public void ConvertLocalReferences(ref string line, string className, bool isStaticContext, string methodName, List<string> pendingLines, int lineNumber, ref int insertIndex, LineContext context)
     {
         if (TextUtils.FindWord(line, Name, 0) == -1)
             return;
@@ -159,7 +159,7 @@ sealed class VariableDeclaration
         ConvertUsages(ref line, ReferenceScope.Local, className, isStaticContext, pendingLines, lineNumber, ref insertIndex, context);
     }
 
-    bool ConvertDelegateInvocation(ref string line, ConversionContext context, ReferenceScope scope, string className, bool isStaticContext, ref int index)
+    bool ConvertDelegateInvocation(ref string line, LineContext context, ReferenceScope scope, string className, bool isStaticContext, ref int index)
     {
         if (_delegateMethod is not null)
         {
@@ -184,7 +184,7 @@ sealed class VariableDeclaration
         return false;
     }
 
-    void ConvertUsages(ref string line, ReferenceScope scope, string className, bool isStaticContext, List<string> pendingLines, int lineNumber, ref int insertIndex, ConversionContext context)
+    void ConvertUsages(ref string line, ReferenceScope scope, string className, bool isStaticContext, List<string> pendingLines, int lineNumber, ref int insertIndex, LineContext context)
     {
         int index = -1;
 
@@ -230,7 +230,7 @@ sealed class VariableDeclaration
         }
     }
 
-    void ConvertUsage(ref string line, string typeArgs, ConversionContext context, List<string> pendingLines, int lineNumber, ref int insertIndex, ref int startIndex, ref int index, ref int endIndex, bool isStaticContext)
+    void ConvertUsage(ref string line, string typeArgs, LineContext context, List<string> pendingLines, int lineNumber, ref int insertIndex, ref int startIndex, ref int index, ref int endIndex, bool isStaticContext)
     {
         if (Usages is not null)
             Usages.RecordUsage(line, Name, startIndex, endIndex, DeclarationIndex, isStaticContext);
@@ -242,7 +242,7 @@ sealed class VariableDeclaration
 
         if (GenericsHelper.SubstituteTypeArguments("", VariableType.GenericParameter, typeArgs, ref standardAttribute, ref semicolonAttribute, ref value))
         {
-            string mappedValue = TypeMapper.MapType(standardAttribute);
+            string mappedValue = TypeConversion.GetPrimitiveTypeEquivalent(standardAttribute);
             typeInfo = new ConvertedType(standardAttribute, mappedValue, semicolonAttribute, value, false, false, false, false, new TypeDetails(), false, false);
         }
         else
@@ -251,7 +251,7 @@ sealed class VariableDeclaration
         }
 
         int startPos = startIndex;
-        ConvertedType.ConvertReference(typeInfo, ref line, ref startIndex, ref endIndex, pendingLines, lineNumber, ref insertIndex, context.Settings, context);
+        ConvertedType.ConvertReference(typeInfo, ref line, ref startIndex, ref endIndex, pendingLines, lineNumber, ref insertIndex, context);
         index += startIndex - startPos;
 
         if (index < line.Length && TextUtils.IsMatchAt(line, index, Name, false, true))
@@ -305,9 +305,35 @@ sealed class VariableDeclaration
             if (result.Length > 0)
             {
                 TypeParser.SplitTypeDeclaration(result, out string standardAttribute, out string semicolonAttribute, out string value);
-                string mappedValue = TypeMapper.MapType(standardAttribute);
+                string mappedValue = TypeConversion.GetPrimitiveTypeEquivalent(standardAttribute);
                 VariableType = new ConvertedType(standardAttribute, mappedValue, semicolonAttribute, value, false, false, false, false, new TypeDetails(), false, false);
             }
         }
+    }
+
+    // MemberRegistry's names (VariableSymbol)
+    public string _name => Name;
+    public string _g2929 => NewName;
+    public ConvertedType _g2927 => VariableType;
+    public UsageTracker Usage => Usages ?? new UsageTracker();
+    public bool IsCaptured { get; set; }
+    public string InitialValue => OwnerClassName;
+    public string _g263 => VariableType.TypeName;
+    public int _g264 => VariableType.LeadingText.Length > 0 ? _g1512.Copyright_LorriVik_g1521(VariableType.LeadingText) : 0;
+
+    public void ConvertReferences(ref string line, string className, bool isStaticContext, List<string> pendingLines, int lineNumber, ref int insertIndex, LineContext context)
+        => ConvertClassLevelReferences(ref line, className, isStaticContext, pendingLines, lineNumber, ref insertIndex, context);
+
+    public void ConvertOuterReferences(ref string line, string className, string globalClassName, bool isStaticContext, List<string> pendingLines, int lineNumber, ref int insertIndex, LineContext context)
+        => ConvertMemberReferences(ref line, className, globalClassName, isStaticContext, pendingLines, lineNumber, ref insertIndex, context);
+
+    public bool ConvertQualifiedReference(ref string line, ref int index, string className, bool isStaticContext, List<string> pendingLines, int lineNumber, ref int insertIndex, LineContext context)
+        => ConvertGlobalReference(ref line, ref index, className, isStaticContext, pendingLines, lineNumber, ref insertIndex, context);
+
+    public static VariableDeclaration FromParsed(CSharpToCPlusLogic.Handlers.Symbols.ParsedMember member, string typeName, bool isInherited)
+    {
+        return new VariableDeclaration(member.Name, "", ScopeStack.Instance.CurrentTypeFullName, member.ReturnType.TypeName, 0, false, member.IsStatic, false,
+            member.ReturnType.GenericArguments, member.ReturnType.IsArray ? "[]" : "", false, false, member.ReturnType.IsArray, false, member.IsPublic, false, false,
+            member.ReturnType.TypeName, false, RenameReason.None, "", false, true, false);
     }
 }

@@ -77,7 +77,7 @@ public static class MainPass
 		Stack<ConverterData> directiveData = new Stack<ConverterData>();
 		Stack<TypeScope> directiveScopes = new Stack<TypeScope>();
 		List<string> lines = StringUtilities.SplitLines(code);
-		LineContext lineContext = new LineContext();
+		_g1929 lineContext = new _g1929();
 
 		if (!isNested)
 		{
@@ -87,6 +87,7 @@ public static class MainPass
 			IncludeManager.Reset();
 			IncludeManager.Initialize();
 			IncludeManager.Attach(instanceData.OutputCode, 0);
+			CSToJavaDelegates.Reset();
 			SymbolCollector.Collect(lines);
 		}
 
@@ -114,7 +115,7 @@ public static class MainPass
 		}
 
 		if (!isNested)
-			ClassFinalizer.Complete(instanceData.ClassInfo, instanceData.OutputCode);
+			CppConversionHelpers.AppendAssemblyInfoClass(instanceData.ClassInfo, instanceData.OutputCode);
 
 		string includes = "";
 		string headerIncludes = "";
@@ -144,6 +145,8 @@ public static class MainPass
 
 		if (!isNested)
 			OutputState.PendingHeaderText = "";
+		if (!isNested)
+			CoreTypeNames.Replace(ref sourceOutput, ref headerOutput);
 
 		if (logging)
 			ConversionLog.LogTiming(fileName, Environment.TickCount - startTime, "MP");

@@ -34,36 +34,37 @@ namespace CSharpToCPlusConsole
             ConversionState.IsConverting = true;
             try
             {
-                string code = CodeFileConversionLogic.CodeInUsingDirectiveScopes(SnippetCode, out _, true, _isFragment, _projectNamespace, false);
+                ConversionPipeline.BeginConversion(true);
+                string code = Cleaner.Clean(SnippetCode, out _, true, _isFragment, ConversionState.CurrentCodeFilePath ?? "", false);
                 if (AppCore.Stopped || code.Length == 0)
                     return;
 
-                bool hasTopLevelStatements = PassConverter.HasTopLevelStatements(code);
+                bool hasTopLevelStatements = SourceInfoPass.IsStatementSnippet(code);
 
-                ConversionPass[] passes = [ConversionPass.First, ConversionPass.Second, ConversionPass.Third, ConversionPass.Fourth];
-                foreach (ConversionPass pass in passes)
+                FileTypes[] passes = [FileTypes.Declarations, FileTypes.BaseClasses, FileTypes.Members, FileTypes.UserBaseClassMembers];
+                foreach (FileTypes pass in passes)
                 {
-                    PassConverter.Process(code, pass, hasTopLevelStatements, _projectNamespace, _namespaceBodyIndentation);
+                    SourceInfoPass.AcquireSourceInfo(code, pass, hasTopLevelStatements, ConversionState.CurrentCodeFilePath ?? "", _projectNamespace);
                     if (AppCore.Stopped)
                         return;
                 }
 
-                FinalCleanupConverter.Process(code, false, false, hasTopLevelStatements, _separateHeaderFiles,
-                    out string convertedCode, out string convertedHeaderCode, _projectNamespace, _namespaceBodyIndentation);
+                MainPass.Execute(code, false, false, hasTopLevelStatements, _separateHeaderFiles,
+                    out string convertedCode, out string convertedHeaderCode, ConversionState.CurrentCodeFilePath ?? "", "");
                 code = convertedCode;
                 if (AppCore.Stopped)
                     return;
 
-                string cleanedCode = CommentCleanupConverter.Process(code, false, _projectNamespace, _isFragment).TrimStart(charSeparators).TrimEnd();
+                string cleanedCode = FinalPass.Execute(code, false, "", false).TrimStart(charSeparators).TrimEnd();
                 if (AppCore.Stopped)
                     return;
 
-                ConversionPostProcessor.FixUpSnippetCode(ref cleanedCode);
+                HelperClassLookup.AppendEnabledText(ref cleanedCode);
                 ConvertedCode = cleanedCode;
 
                 if (_separateHeaderFiles)
                 {
-                    ConvertedHeaderCode = CommentCleanupConverter.Process(convertedHeaderCode, true, _projectNamespace, false).TrimStart(charSeparators).TrimEnd();
+                    ConvertedHeaderCode = FinalPass.Execute(convertedHeaderCode, true, "", false).TrimStart(charSeparators).TrimEnd();
                 }
             }
             finally

@@ -9,6 +9,23 @@ global using System.Linq;
 global using System.Runtime.CompilerServices;
 global using System.Runtime.InteropServices;
 global using System.Text.RegularExpressions;
+global using CSharpToCPlus;
+global using CSharpToCPlusLogic;
+global using CSharpToCPlusLogic.Conversions;
+global using CSharpToCPlusLogic.Generators.Classes;
+global using CSharpToCPlusLogic.Generators.Delegates;
+global using CSharpToCPlusLogic.Generators.Enums;
+global using CSharpToCPlusLogic.Generators.Ns;
+global using CSharpToCPlusLogic.Generators.Variables;
+global using CSharpToCPlusLogic.Handlers;
+global using CSharpToCPlusLogic.Handlers.Errors;
+global using CSharpToCPlusLogic.Handlers.Symbols;
+global using CSharpToCPlusLogic.Services;
+global using CSharpToCPlusPlus;
+global using Copyright_LorriVik;
+global using ICSharpCode.CodeConverter.Util.Completion;
+global using LorriVik_Conversion_Logic;
+global using Types;
 
 internal sealed class NodeLevelTracker() {
 	private sealed class NodeLevel {
@@ -169,10 +186,10 @@ public static class TypeLookup
 	}
 	}
 
-	public static bool IsNotConverted { get { return _g2569._g2570._g105._g227 || _g2569._g2570._g104._g227; } }
+	public static bool IsNotConverted { get { return _g2569._g2570.ReferenceLibrarySet._g227 || _g2569._g2570.ProjectLibrarySet._g227; } }
 
-	public static bool IsOptionUnsetOrOverridden { get { return (!_g2864._g2570._g649 || _g2864._g2570._g644); } }
-	public static bool IsOptionSetAndNotOverridden { get { return (_g2864._g2570._g649 && !_g2864._g2570._g644); } }
+	public static bool IsOptionUnsetOrOverridden { get { return (!SpecialTypeMapper.Instance._g649 || SpecialTypeMapper.Instance._g644); } }
+	public static bool IsOptionSetAndNotOverridden { get { return (SpecialTypeMapper.Instance._g649 && !SpecialTypeMapper.Instance._g644); } }
 
 	internal static bool IsEnumValueUsage(string text, string enumName, int index)
 	{
@@ -207,14 +224,14 @@ public static class TypeLookup
 	{
 		try {
 			string typeName = (namespaceName.Length > 0 ? namespaceName + '.' : "") + name;
-			_g2943 enumDeclaration = _g2872._g2570.Copyright_LorriVik_g2051(typeName, index);
+			_g2943 enumDeclaration = MemberRegistry.Instance.Copyright_LorriVik_g2051(typeName, index);
 			if (enumDeclaration != null)
 				return enumDeclaration._g280;
 
-			if (_g2569._g2570._g117(typeName, index, out List<Copyright_LorriVik_g1941> enumUsage))
+			if (_g2569._g2570.TryGetReferenceTypeMembers(typeName, index, out List<Copyright_LorriVik_g1941> enumUsage))
 				return enumUsage;
 
-			if (_g2569._g2570._g118(typeName, index, out List<Copyright_LorriVik_g1941> memberUsage))
+			if (_g2569._g2570.TryGetProjectTypeMembers(typeName, index, out List<Copyright_LorriVik_g1941> memberUsage))
 				return memberUsage;
 		}
 		catch {
@@ -224,12 +241,12 @@ public static class TypeLookup
 
 	internal static bool TryGetEnumIsNumber(string typeName, out bool isNumeric)
 	{
-		if (_g2872._g2570.Copyright_LorriVik_g131(typeName, out bool isNumber)) {
+		if (MemberRegistry.Instance.Copyright_LorriVik_g131(typeName, out bool isNumber)) {
 			isNumeric = isNumber;
 			return true;
 		}
 
-		if (_g2569._g2570.Copyright_LorriVik_g131(typeName, out bool isNumber2)) {
+		if (_g2569._g2570.IsKnownProperty(typeName, out bool isNumber2)) {
 			isNumeric = isNumber2;
 			return true;
 		}
@@ -252,10 +269,10 @@ public static class TypeLookup
 			_g1512._g1522(ref fullTypeName);
 		string typeName = Copyright_LorriVik_g2121._g2170(fullTypeName);
 
-		if (!IsNotConverted && _g2872._g2570._g119(fullTypeName, typeName, index))
+		if (!IsNotConverted && MemberRegistry.Instance._g119(fullTypeName, typeName, index))
 			return true;
 
-		if (_g2569._g2570._g119(fullTypeName, typeName, index))
+		if (_g2569._g2570.HasMember(fullTypeName, typeName, index))
 			return true;
 
 		return false;
@@ -273,11 +290,11 @@ public static class TypeLookup
 			_g1512._g1522(ref fullTypeName);
 		string typeName = Copyright_LorriVik_g2121._g2170(fullTypeName);
 
-		var attributes = _g2872._g2570._g120(fullTypeName, typeName, index);
+		var attributes = MemberRegistry.Instance._g120(fullTypeName, typeName, index);
 		if (attributes != null)
 			return attributes;
 
-		var usages = _g2569._g2570._g120(fullTypeName, typeName, index);
+		var usages = _g2569._g2570.GetMembers(fullTypeName, typeName, index);
 		if (usages != null)
 			return usages;
 
@@ -306,10 +323,10 @@ public static class TypeLookup
 	internal static bool IsKnownQualifiedMember(string name)
 	{
 		name = name.Replace("::", ".");
-		if (!IsNotConverted && _g2872._g2570._g127(name))
+		if (!IsNotConverted && MemberRegistry.Instance._g127(name))
 			return true;
 
-		if (_g2569._g2570._g127(name))
+		if (_g2569._g2570.IsKnownType(name))
 			return true;
 
 		return false;
@@ -318,10 +335,10 @@ public static class TypeLookup
 	internal static bool IsKnownQualifiedType(string name)
 	{
 		name = name.Replace("::", ".");
-		if (!IsNotConverted && _g2872._g2570._g124(name))
+		if (!IsNotConverted && MemberRegistry.Instance._g124(name))
 			return true;
 
-		if (_g2569._g2570._g124(name))
+		if (_g2569._g2570.IsEnumType(name))
 			return true;
 
 		return false;
@@ -330,10 +347,10 @@ public static class TypeLookup
 	internal static bool IsKnownQualifiedType(string name, out string resolvedName)
 	{
 		name = name.Replace("::", ".");
-		if (!IsNotConverted && _g2872._g2570._g124(name, out resolvedName))
+		if (!IsNotConverted && MemberRegistry.Instance._g124(name, out resolvedName))
 			return true;
 
-		if (_g2569._g2570._g124(name, out resolvedName))
+		if (_g2569._g2570.IsEnumType(name, out resolvedName))
 			return true;
 
 		return false;
@@ -434,7 +451,7 @@ public static class TypeLookup
 
 	internal static void ApplyInterfaceParameterNames(string text, string methodName, string attributes)
 	{
-		_g2943 currentDeclaration = _g2872._g2570._g2048;
+		_g2943 currentDeclaration = MemberRegistry.Instance.CurrentType;
 		if (currentDeclaration == null || currentDeclaration._g283 != _g350.InterfaceType)
 			return;
 
@@ -442,14 +459,14 @@ public static class TypeLookup
 			return;
 
 		var indexAfterAttributes = (attributes.Length > 0 ? _g1512.Copyright_LorriVik_g1521(attributes) : 0);
-		_g2943 unconvertedClass = _g2872._g2570._g2050(text, indexAfterAttributes);
+		_g2943 unconvertedClass = MemberRegistry.Instance.FindType(text, indexAfterAttributes);
 		if (unconvertedClass == null)
 			return;
 
-		string parameters = _g2843._g2570._g1914;
-		string convertedNames = _g2843._g2570.Copyright_LorriVik_g1911;
-		_g2872._g2570._g2877(unconvertedClass.Copyright_LorriVik_g286, parameters, convertedNames, currentDeclaration._g452);
-		_g2872._g2570._g132(unconvertedClass.Copyright_LorriVik_g286, null, currentDeclaration._g452, currentDeclaration._g285, convertedNames, parameters);
+		string parameters = ScopeStack.Instance._g1914;
+		string convertedNames = ScopeStack.Instance.Copyright_LorriVik_g1911;
+		MemberRegistry.Instance.InheritEvents(unconvertedClass.Copyright_LorriVik_g286, parameters, convertedNames, currentDeclaration._g452);
+		MemberRegistry.Instance._g132(unconvertedClass.Copyright_LorriVik_g286, null, currentDeclaration._g452, currentDeclaration._g285, convertedNames, parameters);
 	}
 
 	internal static void ApplyBaseParameterNames(_g2943 declaration)
@@ -458,7 +475,7 @@ public static class TypeLookup
 			return;
 
 		bool isFirst = true;
-		foreach (_g2943 baseDeclaration in _g2872._g2570._g2118(declaration)) {
+		foreach (_g2943 baseDeclaration in MemberRegistry.Instance._g2118(declaration)) {
 			IReadOnlyList<string>? parameters;
 			if (isFirst) {
 				parameters = baseDeclaration._g803;
@@ -467,7 +484,39 @@ public static class TypeLookup
 			else
 				parameters = null;
 
-			_g2872._g2570._g132(baseDeclaration.Copyright_LorriVik_g286, parameters, declaration._g452, declaration._g285, _g2843._g2570.Copyright_LorriVik_g1911, _g2843._g2570._g1914);
+			MemberRegistry.Instance._g132(baseDeclaration.Copyright_LorriVik_g286, parameters, declaration._g452, declaration._g285, ScopeStack.Instance.Copyright_LorriVik_g1911, ScopeStack.Instance._g1914);
 		}
+	}
+
+	// The colon that starts the base list of a type declaration line ("class A<T> : B"), or -1.
+	internal static int FindBaseListColon(string line)
+	{
+		int depth = 0;
+		for (int i = 0; i < line.Length; i++) {
+			char c = line[i];
+			if (c == '"' || c == '\'' || (c == '/' && i + 1 < line.Length && line[i + 1] == '/'))
+				return -1;
+			if (c == '<' || c == '(' || c == '[')
+				depth++;
+			else if (c == '>' || c == ')' || c == ']')
+				depth--;
+			else if (c == ':' && depth == 0) {
+				if ((i + 1 < line.Length && line[i + 1] == ':') || (i > 0 && line[i - 1] == ':'))
+					continue;
+				return i;
+			}
+		}
+		return -1;
+	}
+
+	// Is the named type an interface of the project or of the .NET library?
+	internal static bool IsInterface(string name, int typeArgumentCount)
+	{
+		if (!IsNotConverted) {
+			_g2943 projectType = MemberRegistry.Instance.FindType(name, typeArgumentCount);
+			if (projectType != null)
+				return projectType._g283 == _g350.InterfaceType;
+		}
+		return _g2569._g2570.IsInterface(name, typeArgumentCount);
 	}
 }

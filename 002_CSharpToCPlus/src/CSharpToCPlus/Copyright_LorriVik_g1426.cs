@@ -51,16 +51,16 @@ internal static class Copyright_LorriVik_g1426
 
 	public static void _g1434(string pattern, string replacement, bool ignoreCase)
 	{
-		CustomReplacements.Add(new Copyright_LorriVik_g451(replacement, "", "", pattern, "", ignoreCase, null));
+		CustomReplacements.Add(new TypeIncludeInfo(replacement, "", "", pattern, "", ignoreCase, null));
 	}
 
-	private static readonly List<Copyright_LorriVik_g451> CustomReplacements = new List<Copyright_LorriVik_g451>();
+	private static readonly List<TypeIncludeInfo> CustomReplacements = new List<TypeIncludeInfo>();
 
 	public static string _g1435(string text, out bool found)
 	{
-		foreach (Copyright_LorriVik_g451 replacement in CustomReplacements)
+		foreach (TypeIncludeInfo replacement in CustomReplacements)
 		{
-			string result = replacement._g465(text, out found);
+			string result = replacement.GetMatchingQualifier(text, out found);
 
 			if (found)
 				return result;
@@ -303,7 +303,7 @@ internal static class Copyright_LorriVik_g1426
 
 				string assignment = "x = " + condition + ";";
 
-				assignment = _g2655._g2659(assignment, true, null, false);
+				assignment = MainPass.ConvertFragment(assignment, true, null, false);
 
 				int equalsIndex = assignment.IndexOf('=');
 				if (equalsIndex <= -1)
@@ -328,7 +328,7 @@ internal static class Copyright_LorriVik_g1426
 
 				string assignment = "x = " + condition + ";";
 
-				assignment = _g2655._g2659(assignment, true, null, false);
+				assignment = MainPass.ConvertFragment(assignment, true, null, false);
 
 				int equalsIndex = assignment.IndexOf('=');
 				if (equalsIndex <= -1)
@@ -613,7 +613,7 @@ internal static class Copyright_LorriVik_g1426
 		}
 
 		if (usesFileSystem)
-			_g2628.Copyright_LorriVik_g2641(_g2627.FileSystem);
+			HelperClassLookup.EnableInsertion(HelperClassKind.FileSystem);
 	}
 
 	public static void _g1447(ref string line)
@@ -629,7 +629,7 @@ internal static class Copyright_LorriVik_g1426
 		if (_g1963._g2005(line, "string.IsNullOrWhiteSpace", 0, true) > -1)
 		{
 			line = _g1963._g1998(line, "string.IsNullOrWhiteSpace", DotNetToCPlusHelperClasses.StringHelperClassName + "::isEmptyOrWhiteSpace", true, true);
-			_g2628.Copyright_LorriVik_g2641(_g2627.StringHelper);
+			HelperClassLookup.EnableInsertion(HelperClassKind.StringHelper);
 		}
 
 		for (int index = -1; (index = _g1963._g2005(line, "string.Format(", index + 1, true)) > 0;)
@@ -798,9 +798,9 @@ internal static class Copyright_LorriVik_g1426
 							closeParen += "this.".Length;
 						}
 
-						if (_g2872._g2570.Copyright_LorriVik_g2116(qualifier + ".ReferenceEquals") == null)
+						if (MemberRegistry.Instance.Copyright_LorriVik_g2116(qualifier + ".ReferenceEquals") == null)
 						{
-							if (_g2357._g133(arguments[0].Trim(), out string baseType, out _, out _, false, false) && _g2557._g2562(baseType))
+							if (_g2357._g133(arguments[0].Trim(), out string baseType, out _, out _, false, false) && TypeConversion.IsExcludedFromFormatSpecifiers(baseType))
 								_g1720._g1742(Copyright_LorriVik_g381.ReferenceEqualsNotConverted);
 							else
 							{
@@ -849,7 +849,7 @@ internal static class Copyright_LorriVik_g1426
 							closeParen += "this.".Length;
 						}
 
-						if (_g2357._g2428(qualifier) != _g349.String && _g2872._g2570.Copyright_LorriVik_g2116(qualifier + ".Equals") == null)
+						if (_g2357._g2428(qualifier) != _g349.String && MemberRegistry.Instance.Copyright_LorriVik_g2116(qualifier + ".Equals") == null)
 						{
 							int qualifierIndex = _g815.Copyright_LorriVik_g831(line, qualifier, index);
 
@@ -897,7 +897,7 @@ internal static class Copyright_LorriVik_g1426
 
 				string originalPlaceholder = placeholder;
 
-				_g1404._g1420(placeholder, out bool notConvertible, out int argumentIndex, out string width, out string precision, out bool leftAligned, out char specifier);
+				TypeLookup.ParseFormatSpecifier(placeholder, out bool notConvertible, out int argumentIndex, out string width, out string precision, out bool leftAligned, out char specifier);
 
 				char cplusSpecifier;
 
@@ -1520,7 +1520,7 @@ internal static class Copyright_LorriVik_g1426
 					List<string> arguments = _g1963._g1999(argumentList, ',', false);
 					if (arguments.Count == 1 || arguments.Count == 2)
 					{
-						_g2628.Copyright_LorriVik_g2641(_g2627.VectorHelper);
+						HelperClassLookup.EnableInsertion(HelperClassKind.VectorHelper);
 
 						if (arguments.Count == 1)
 						{
@@ -1551,7 +1551,7 @@ internal static class Copyright_LorriVik_g1426
 					List<string> arguments = _g1963._g1999(argumentList, ',', false);
 					if (arguments.Count == 1 || arguments.Count == 2)
 					{
-						_g2628.Copyright_LorriVik_g2641(_g2627.VectorHelper);
+						HelperClassLookup.EnableInsertion(HelperClassKind.VectorHelper);
 
 						if (arguments.Count == 1)
 						{
@@ -1686,7 +1686,7 @@ internal static class Copyright_LorriVik_g1426
 			{
 				line = line.Remove(end, ".Current".Length);
 
-				if (enumeratedType == _g953.None)
+				if (enumeratedType == _g953.OtherType)
 					line = line.Insert(end, "TangibleEnumeratorListItem");
 				else if (enumeratedType == _g953.DictionaryType)
 				{
@@ -2111,7 +2111,7 @@ internal static class Copyright_LorriVik_g1426
 
 				end = start + name.Length;
 
-				_g2628.Copyright_LorriVik_g2641(_g2627.StringHelper);
+				HelperClassLookup.EnableInsertion(HelperClassKind.StringHelper);
 			}
 
 			return;
@@ -2132,7 +2132,7 @@ internal static class Copyright_LorriVik_g1426
 
 				end = start + name.Length;
 
-				_g2628.Copyright_LorriVik_g2641(_g2627.StringHelper);
+				HelperClassLookup.EnableInsertion(HelperClassKind.StringHelper);
 			}
 
 			return;
@@ -2156,7 +2156,7 @@ internal static class Copyright_LorriVik_g1426
 
 					end = start + name.Length;
 
-					_g2628.Copyright_LorriVik_g2641(_g2627.StringHelper);
+					HelperClassLookup.EnableInsertion(HelperClassKind.StringHelper);
 				}
 			}
 
@@ -2185,7 +2185,7 @@ internal static class Copyright_LorriVik_g1426
 						start = _g1963._g2005(line, name, start, true);
 						end = start + name.Length;
 
-						_g2628.Copyright_LorriVik_g2641(_g2627.StringHelper);
+						HelperClassLookup.EnableInsertion(HelperClassKind.StringHelper);
 					}
 				}
 
@@ -2215,7 +2215,7 @@ internal static class Copyright_LorriVik_g1426
 						start = _g1963._g2005(line, name, start, true);
 						end = start + name.Length;
 
-						_g2628.Copyright_LorriVik_g2641(_g2627.StringHelper);
+						HelperClassLookup.EnableInsertion(HelperClassKind.StringHelper);
 					}
 				}
 
@@ -2244,7 +2244,7 @@ internal static class Copyright_LorriVik_g1426
 
 						end = start + name.Length;
 
-						_g2628.Copyright_LorriVik_g2641(_g2627.StringHelper);
+						HelperClassLookup.EnableInsertion(HelperClassKind.StringHelper);
 
 						return;
 					}
@@ -2269,7 +2269,7 @@ internal static class Copyright_LorriVik_g1426
 
 							end = start + name.Length;
 
-							_g2628.Copyright_LorriVik_g2641(_g2627.StringHelper);
+							HelperClassLookup.EnableInsertion(HelperClassKind.StringHelper);
 
 							return;
 						}
@@ -2305,7 +2305,7 @@ internal static class Copyright_LorriVik_g1426
 
 							end = start + name.Length;
 
-							_g2628.Copyright_LorriVik_g2641(_g2627.StringHelper);
+							HelperClassLookup.EnableInsertion(HelperClassKind.StringHelper);
 						}
 					}
 				}
@@ -2329,7 +2329,7 @@ internal static class Copyright_LorriVik_g1426
 					start = _g1963._g2005(line, name, start, true);
 					end = start + name.Length;
 
-					_g2628.Copyright_LorriVik_g2641(_g2627.StringHelper);
+					HelperClassLookup.EnableInsertion(HelperClassKind.StringHelper);
 				}
 			}
 
@@ -2702,7 +2702,7 @@ internal static class Copyright_LorriVik_g1426
 							{
 								line = _g815._g820(line, index, 1 + closeParen - index, DotNetToCPlusHelperClasses.BankersRoundingHelperClassName + "::round(" + arguments[0].Trim() + ")");
 
-								_g2628.Copyright_LorriVik_g2641(_g2627.BankersRounding);
+								HelperClassLookup.EnableInsertion(HelperClassKind.BankersRounding);
 							}
 							else if (arguments.Count == 2)
 							{
@@ -3628,7 +3628,7 @@ internal static class Copyright_LorriVik_g1426
 
 											line = _g815._g820(line, index, openParen - index, DotNetToCPlusHelperClasses.StringHelperClassName + "::toString");
 
-											_g2628.Copyright_LorriVik_g2641(_g2627.StringHelper);
+											HelperClassLookup.EnableInsertion(HelperClassKind.StringHelper);
 										}
 									}
 									else if (argumentType == _g349.String)
@@ -3669,7 +3669,7 @@ internal static class Copyright_LorriVik_g1426
 
 											line = _g815._g820(line, index, openParen - index, DotNetToCPlusHelperClasses.StringHelperClassName + "::fromString<" + targetType + ">");
 
-											_g2628.Copyright_LorriVik_g2641(_g2627.StringHelper);
+											HelperClassLookup.EnableInsertion(HelperClassKind.StringHelper);
 										}
 									}
 									else if (argumentType == _g349.Double || argumentType == _g349.Float || argumentType == _g349.Decimal)
@@ -3711,7 +3711,7 @@ internal static class Copyright_LorriVik_g1426
 										}
 										if (helperMethod.Length > 0)
 										{
-											_g2628.Copyright_LorriVik_g2641(_g2627.FloatingPointToIntegerHelper);
+											HelperClassLookup.EnableInsertion(HelperClassKind.FloatingPointToIntegerHelper);
 
 											converted = true;
 
@@ -3770,7 +3770,7 @@ internal static class Copyright_LorriVik_g1426
 					{
 						line = _g815._g820(line, targetStart, 1 + closeParen - targetStart, DotNetToCPlusHelperClasses.StringHelperClassName + "::toString(" + target + ")");
 
-						_g2628.Copyright_LorriVik_g2641(_g2627.StringHelper);
+						HelperClassLookup.EnableInsertion(HelperClassKind.StringHelper);
 					}
 				}
 			}
@@ -4022,9 +4022,9 @@ internal static class Copyright_LorriVik_g1426
 
 				int originalStart = start;
 
-				_g2767 converter = new _g2767(typeName, _g2557._g2563(typeName), "", "", false, false, false, false, new _g738(), false, false);
+				_g2767 converter = new _g2767(typeName, TypeConversion.GetPrimitiveTypeEquivalent(typeName), "", "", false, false, false, false, new _g738(), false, false);
 				int unusedIndex = -1;
-				_g2767._g2819(converter, ref line, ref start, ref afterCall, null, -1, ref unusedIndex, null, null);
+				TypeName.ConvertMemberAccess(converter, ref line, ref start, ref afterCall, null, -1, ref unusedIndex, null, null);
 
 				end = end + (start - originalStart);
 			}

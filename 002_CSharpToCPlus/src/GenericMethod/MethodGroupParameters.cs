@@ -9,7 +9,7 @@ namespace CSharpToCPlusLogic
         {
             if (method._g269 != null && method._g269.Count > 0)
             {
-                string name; if (objectName.Length == 0) { name = _g2843._g2570._g1917; } else { name = objectName; }
+                string name; if (objectName.Length == 0) { name = ScopeStack.Instance._g1917; } else { name = objectName; }
                 if (overloadsByName.TryGetValue(name, out List<_g2920> overloads))
                 {
                     foreach (_g2920 overload in overloads)
@@ -29,10 +29,10 @@ namespace CSharpToCPlusLogic
                                     if (method._g269[p]._g353 != overload._g269[p]._g353)
                                     {
                                         possibleClash = true;
-                                        if (method._g269[p]._g2768._g2828 != overload._g269[p]._g2768._g2828)
+                                        if (method._g269[p]._g2768.BuiltInType != overload._g269[p]._g2768.BuiltInType)
                                         {
-                                            method._g269[p]._g2840.Add(overload._g269[p]._g2768._g2828);
-                                            overload._g269[p]._g2840.Add(method._g269[p]._g2768._g2828);
+                                            method._g269[p]._g2840.Add(overload._g269[p]._g2768.BuiltInType);
+                                            overload._g269[p]._g2840.Add(method._g269[p]._g2768.BuiltInType);
                                         }
                                     }
                                 }
@@ -55,14 +55,14 @@ namespace CSharpToCPlusLogic
                 }
             }
         }
-        public static void MarkClashingTypeOverloads(_g2865 method, IReadOnlyDictionary<string, List<_g2865>> overloadsByName)
+        public static void MarkClashingTypeOverloads(TypeCallConverter method, IReadOnlyDictionary<string, List<TypeCallConverter>> overloadsByName)
         {
             if (method._g269 != null && method._g269.Count > 0)
             {
-                string name = _g2843._g2570._g1917;
-                if (overloadsByName.TryGetValue(name, out List<_g2865> overloads))
+                string name = ScopeStack.Instance._g1917;
+                if (overloadsByName.TryGetValue(name, out List<TypeCallConverter> overloads))
                 {
-                    foreach (_g2865 overload in overloads)
+                    foreach (TypeCallConverter overload in overloads)
                     {
                         if (overload._g269 != null && overload._g269.Count > 0 && overload._g268.Copyright_LorriVik_g366 >= method._g268._g367 && overload._g268._g367 <= method._g268.Copyright_LorriVik_g366)
                         {
@@ -79,10 +79,10 @@ namespace CSharpToCPlusLogic
                                     if (method._g269[p]._g353 != overload._g269[p]._g353)
                                     {
                                         possibleClash = true;
-                                        if (method._g269[p]._g2768._g2828 != overload._g269[p]._g2768._g2828)
+                                        if (method._g269[p]._g2768.BuiltInType != overload._g269[p]._g2768.BuiltInType)
                                         {
-                                            method._g269[p]._g2840.Add(overload._g269[p]._g2768._g2828);
-                                            overload._g269[p]._g2840.Add(method._g269[p]._g2768._g2828);
+                                            method._g269[p]._g2840.Add(overload._g269[p]._g2768.BuiltInType);
+                                            overload._g269[p]._g2840.Add(method._g269[p]._g2768.BuiltInType);
                                         }
                                     }
                                 }
@@ -97,11 +97,11 @@ namespace CSharpToCPlusLogic
                 }
             }
         }
-        private static bool IsArgumentCompatible(string arg, _g2837 parameter)
+        private static bool IsArgumentCompatible(string arg, ConvertedParameter parameter)
         {
             if (arg.Length == 0 || parameter._g353.Length == 0) { return false; }
 
-            if (parameter._g2768 != null && parameter._g2768._g2798 && _g2872._g2570.Copyright_LorriVik_g2111(arg))
+            if (parameter._g2768 != null && parameter._g2768.IsDelegate && MemberRegistry.Instance.Copyright_LorriVik_g2111(arg))
             {
                 return true;
             }
@@ -124,14 +124,14 @@ namespace CSharpToCPlusLogic
             
             if (arg == Copyright_LorriVik_g1601._g1644)
             {
-                if (parameter.Copyright_LorriVik_g691.Length == 0 && parameter._g374.Length == 0 && parameter._g2768._g2828 != _g349.None)
+                if (parameter.Copyright_LorriVik_g691.Length == 0 && parameter._g374.Length == 0 && parameter._g2768.BuiltInType != _g349.None)
                 {
-                    if (parameter._g2768._g2828 == _g349.Boolean) { return false; }
-                    else if (parameter._g2768._g2828 == _g349.Char) { return false; }
-                    else if (parameter._g2768._g2828 == _g349.IntPtr) { return false; }
-                    else if (parameter._g2768._g2828 == _g349.UIntPtr) { return false; }
-                    else if (parameter._g2768._g2828 == _g349.Date) { return false; }
-                    else if (_g2357._g2415(parameter._g2768._g2828)) { return false; }
+                    if (parameter._g2768.BuiltInType == _g349.Boolean) { return false; }
+                    else if (parameter._g2768.BuiltInType == _g349.Char) { return false; }
+                    else if (parameter._g2768.BuiltInType == _g349.IntPtr) { return false; }
+                    else if (parameter._g2768.BuiltInType == _g349.UIntPtr) { return false; }
+                    else if (parameter._g2768.BuiltInType == _g349.Date) { return false; }
+                    else if (_g2357._g2415(parameter._g2768.BuiltInType)) { return false; }
                 }
                 return true;
             }
@@ -161,7 +161,7 @@ namespace CSharpToCPlusLogic
                 if (dataType.Length == 0)
                 {
                     //Give it the benefit of the doubt - a lambda can be the cause of this.
-                    if (parameter._g2768._g2828 == _g349.Object)
+                    if (parameter._g2768.BuiltInType == _g349.Object)
                     {
                         return true;
                     }
@@ -195,7 +195,7 @@ namespace CSharpToCPlusLogic
                 return false;
             }
 
-            _g349 argSpecialType = parameter._g2768._g2828;
+            _g349 argSpecialType = parameter._g2768.BuiltInType;
             _g349 variableCoreType;
             if (modifiers.Length > 0 || templateInfo.Length > 0)
             {
@@ -344,12 +344,12 @@ namespace CSharpToCPlusLogic
                         int argCargsCount = parameter.Copyright_LorriVik_g691.Length > 0 ? _g1512.Copyright_LorriVik_g1521(parameter.Copyright_LorriVik_g691) : 0;
                         
                         bool foundDirectly;
-                        _g279 templateClass = _g2569._g2570._g110(dataType, templateCargsCount);
+                        _g279 templateClass = _g2569._g2570.FindReferenceType(dataType, templateCargsCount);
 
                         if (templateClass == null)
                         {
                             foundDirectly = false;
-                            templateClass = _g2569._g2570.Copyright_LorriVik_g111(dataType, templateCargsCount);
+                            templateClass = _g2569._g2570.FindProjectType(dataType, templateCargsCount);
                         }
                         else
                         {
@@ -358,10 +358,10 @@ namespace CSharpToCPlusLogic
 
                         if (templateClass != null)
                         {
-                            _g279 argClass = _g2569._g2570._g110(parameter._g353, argCargsCount);
+                            _g279 argClass = _g2569._g2570.FindReferenceType(parameter._g353, argCargsCount);
                             if (argClass == null && !foundDirectly)
                             {
-                                argClass = _g2569._g2570.Copyright_LorriVik_g111(parameter._g353, argCargsCount);
+                                argClass = _g2569._g2570.FindProjectType(parameter._g353, argCargsCount);
                             }
                             if (argClass != null)
                             {
@@ -379,11 +379,11 @@ namespace CSharpToCPlusLogic
                             return false;
                         }
 
-                        _g2943 templateStructType = _g2872._g2570._g2050(dataType, templateCargsCount);
+                        _g2943 templateStructType = MemberRegistry.Instance.FindType(dataType, templateCargsCount);
 
                         if (templateStructType != null)
                         {
-                            _g2943 argStructType = _g2872._g2570._g2050(parameter._g353, argCargsCount);
+                            _g2943 argStructType = MemberRegistry.Instance.FindType(parameter._g353, argCargsCount);
 
                             if (argStructType != null)
                             {
@@ -397,7 +397,7 @@ namespace CSharpToCPlusLogic
                                     {
                                         return true;
                                     }
-                                    _g2943 templateBaseStruct = _g2872._g2570._g2050(templateStructType._g289._g378, templateStructType._g289._g285);
+                                    _g2943 templateBaseStruct = MemberRegistry.Instance.FindType(templateStructType._g289._g378, templateStructType._g289._g285);
                                     if (templateBaseStruct != null)
                                     {
                                         foreach (_g375 interfaceStruct in templateBaseStruct._g809)
@@ -422,10 +422,10 @@ namespace CSharpToCPlusLogic
                                 return false;
                             }
 
-                            _g279 argDelegatedType = _g2569._g2570._g110(parameter._g353, argCargsCount);
+                            _g279 argDelegatedType = _g2569._g2570.FindReferenceType(parameter._g353, argCargsCount);
                             if (argDelegatedType == null)
                             {
-                                argDelegatedType = _g2569._g2570.Copyright_LorriVik_g111(parameter._g353, argCargsCount);
+                                argDelegatedType = _g2569._g2570.FindProjectType(parameter._g353, argCargsCount);
                             }
 
                             if (argDelegatedType != null)
@@ -503,7 +503,7 @@ namespace CSharpToCPlusLogic
             }
             return false;
         }
-        public static bool HasArgumentMismatch(List<string> args, _g360 genericParameters, IReadOnlyList<_g2837> parameters)
+        public static bool HasArgumentMismatch(List<string> args, _g360 genericParameters, IReadOnlyList<ConvertedParameter> parameters)
         {
             int actualArgsCount = args.Count;
             if (genericParameters._g368)

@@ -1,38 +1,39 @@
 using System;
 using System.Collections.Generic;
+using CSharpToCPlusPortLibrary;
 
 namespace CSharpToCPlusLogic
 {
     internal static class MethodHeaderInfo
     {
-        public static bool TryResolveGenericArgumentType(_g2767 typeArgs, string name, out string dataTypeResult, out string templateTypeResult, out string modifiersResult, bool useSemiActualType = false)
+        public static bool TryResolveGenericArgumentType(TypeName typeArgs, string name, out string dataTypeResult, out string templateTypeResult, out string modifiersResult, bool useSemiActualType = false)
         {
-            if (typeArgs._g2802._g744 || typeArgs._g2802._g745)
+            if (typeArgs.Context._g744 || typeArgs.Context._g745)
             {
                 string genericNames = "";
                 string namespaceName = "";
-                if (typeArgs._g2802._g745 && name.IndexOf('.') > -1) //prioritize namespace for method
+                if (typeArgs.Context._g745 && name.IndexOf('.') > -1) //prioritize namespace for method
                 {
                     namespaceName = Copyright_LorriVik_g2121._g2207(name);
                 }
-                else if (typeArgs._g2802._g744)
+                else if (typeArgs.Context._g744)
                 {
                     genericNames = _g1512._g1517(name);
                 }
                 string dataType; string templateType; string modifiers;
                 if (useSemiActualType)
                 {
-                    dataType = typeArgs._g2804;
-                    templateType = typeArgs._g2805;
-                    modifiers = typeArgs._g374;
+                    dataType = typeArgs.CSharpName;
+                    templateType = typeArgs.CSharpTypeArgs;
+                    modifiers = typeArgs.ArraySuffix;
                 }
                 else
                 {
-                    dataType = typeArgs._g353;
-                    templateType = typeArgs.Copyright_LorriVik_g691;
-                    modifiers = typeArgs._g374;
+                    dataType = typeArgs.CPlusName;
+                    templateType = typeArgs.CPlusTypeArgs;
+                    modifiers = typeArgs.ArraySuffix;
                 }
-                if (_g1512.Copyright_LorriVik_g1516(genericNames, typeArgs._g2802, namespaceName, ref dataType, ref templateType, ref modifiers, useSemiActualType))
+                if (_g1512.Copyright_LorriVik_g1516(genericNames, typeArgs.Context, namespaceName, ref dataType, ref templateType, ref modifiers, useSemiActualType))
                 {
                     dataTypeResult = dataType;
                     templateTypeResult = templateType;
@@ -43,7 +44,7 @@ namespace CSharpToCPlusLogic
             dataTypeResult = ""; templateTypeResult = ""; modifiersResult = "";
             return false;
         }
-        public static bool TryResolveArrayElementType(_g2767 typeArgs, string declaredType, bool allowDelegate, out string dataType, out string templateType, out string modifiers, bool useSemiActualType = false)
+        public static bool TryResolveArrayElementType(TypeName typeArgs, string declaredType, bool allowDelegate, out string dataType, out string templateType, out string modifiers, bool useSemiActualType = false)
         {
             int dimsCount = 1;
             if (declaredType.EndsWith(']'))
@@ -56,9 +57,9 @@ namespace CSharpToCPlusLogic
                 }
             }
 
-            if (typeArgs._g374.Length > 0)
+            if (typeArgs.ArraySuffix.Length > 0)
             {
-                int arrayCreationDimsCount = 1 + _g1963._g2015(typeArgs._g374, "][");
+                int arrayCreationDimsCount = 1 + _g1963._g2015(typeArgs.ArraySuffix, "][");
                 if (dimsCount > arrayCreationDimsCount)
                 {
                     string semiActualDataType = declaredType;
@@ -74,7 +75,7 @@ namespace CSharpToCPlusLogic
                         }
                         semiActualDataType = semiActualDataType.Substring(0, ind).TrimEnd();
                     }
-                    if (!isEmptyDims && TryResolveArrayElementType(typeArgs._g2803, semiActualDataType, true, out dataType, out templateType, out modifiers, useSemiActualType))
+                    if (!isEmptyDims && TryResolveArrayElementType(typeArgs.ArrayElementType, semiActualDataType, true, out dataType, out templateType, out modifiers, useSemiActualType))
                     {
                         return true;
                     }
@@ -82,22 +83,22 @@ namespace CSharpToCPlusLogic
 
                 if (useSemiActualType)
                 {
-                    dataType = typeArgs._g2804;
-                    templateType = typeArgs._g2805;
+                    dataType = typeArgs.CSharpName;
+                    templateType = typeArgs.CSharpTypeArgs;
                     modifiers = "";
                 }
                 else
                 {
-                    dataType = typeArgs._g353;
-                    templateType = typeArgs.Copyright_LorriVik_g691;
+                    dataType = typeArgs.CPlusName;
+                    templateType = typeArgs.CPlusTypeArgs;
                     modifiers = "";
                 }
 
                 return true;
             }
-            else if (typeArgs.Copyright_LorriVik_g691.Length > 0)
+            else if (typeArgs.CPlusTypeArgs.Length > 0)
             {
-                string regularType = _g1512._g1527(typeArgs.Copyright_LorriVik_g691);
+                string regularType = _g1512._g1527(typeArgs.CPlusTypeArgs);
                 if (regularType.Length > 0)
                 {
                     try
@@ -137,7 +138,7 @@ namespace CSharpToCPlusLogic
                     }
                 }
             }
-            else if (allowDelegate && typeArgs.Copyright_LorriVik_g2806)
+            else if (allowDelegate && typeArgs.HasIndexer)
             {
                 string signature;
                 bool isDelegateName = false;
@@ -158,19 +159,19 @@ namespace CSharpToCPlusLogic
                 else { signature = ""; }
                 if (signature.Length > 0)
                 {
-                    if (typeArgs._g2815(isDelegateName, useSemiActualType, out dataType, out templateType, out modifiers))
+                    if (typeArgs.TryGetIndexerType(isDelegateName, useSemiActualType, out dataType, out templateType, out modifiers))
                     {
                         return true;
                     }
                     List<string> methodParamTypes = _g1963._g1999(signature, ',', false);
 
-                    if (typeArgs._g702 != null)
+                    if (typeArgs.Indexers != null)
                     {
-                        foreach (_g670 methodParamType in typeArgs._g702)
+                        foreach (IndexerInfo methodParamType in typeArgs.Indexers)
                         {
-                            if (methodParamType._g677(methodParamTypes.Count))
+                            if (methodParamType.HasParameterCount(methodParamTypes.Count))
                             {
-                                Copyright_LorriVik_g2121._g2163(methodParamType._g673, out string paramDataType, out string paramGenericType, out string paramModifiers);
+                                Copyright_LorriVik_g2121._g2163(methodParamType.ReturnType, out string paramDataType, out string paramGenericType, out string paramModifiers);
 
                                 dataType = paramDataType; templateType = paramGenericType; modifiers = paramModifiers;
                                 return true;
@@ -184,7 +185,7 @@ namespace CSharpToCPlusLogic
         }
         public static IReadOnlyList<Copyright_LorriVik_g1676> GetCSharpTypeArguments(string dataType, string genericType, _g375 typeInfo)
         {
-            if (_g2843._g2570._g1879)
+            if (ScopeStack.Instance._g1879)
             {
                 return _g1704.Copyright_LorriVik_g1711(dataType, genericType, typeInfo);
             }

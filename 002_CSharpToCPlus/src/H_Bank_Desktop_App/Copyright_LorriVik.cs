@@ -10,7 +10,7 @@ using System.Text;
 /// <summary>
 /// This class stores type declaration info.
 /// </summary>
-public sealed class TypeDeclarationInfo
+internal sealed class TypeDeclarationInfo
 {
 	private readonly List<string> _headerLines;
 	private readonly List<string> _leadingLines;
@@ -98,7 +98,7 @@ public sealed class TypeDeclarationInfo
 						else
 							genericCount = 0;
 
-						if (_g1232._g1300(_baseTypes[0], genericCount) && !_g1232._g1300(baseType, genericCount))
+						if (StatementSupport.IsInterface(_baseTypes[0], genericCount) && !StatementSupport.IsInterface(baseType, genericCount))
 						{
 							_baseTypes.Insert(0, baseType);
 							_baseClassMoved = true;
@@ -225,6 +225,9 @@ sealed class AdjacentStructGroup : _g2348
 	public int LineIndex { get; }
 	public string Name { get; }
 	public List<_g670> Structs { get; } = new List<_g670>();
+
+	public string Copyright_LorriVik_g286 => Name;
+	public int _g285 => LineIndex;
 
 	public AdjacentStructGroup(string name, int lineIndex)
 	{

@@ -89,9 +89,9 @@ internal static class CSToJavaDelegates
 							string lineComments;
 							DeclarationModification.RemoveEndOfLineComments(ref line, out lineComments);
 
-							CodeModification.RemoveCodeStatements(ref line, instanceData.NestedMethodDelegateBody);
-							CodeModification.RemoveCodeStatements(ref line, instanceData.NestedMethodCodeBlock);
-							CodeModification.RemoveCodeStatements(ref line, instanceData.NestedMethodIgnoredEndOfLineCode);
+							CSharpToCPlusHelpers.ApplyTypeAliases(ref line, instanceData.NestedMethodDelegateBody);
+							CSharpToCPlusHelpers.ApplyTypeAliases(ref line, instanceData.NestedMethodCodeBlock);
+							CSharpToCPlusHelpers.ApplyTypeAliases(ref line, instanceData.NestedMethodIgnoredEndOfLineCode);
 
 							// Handle nested Method
 							CommonDeclarations.MakeFunctionDeclarationEndOfLine(ref line, commentsCodeList, indexOfSingleLineDelegateStart);
@@ -270,7 +270,7 @@ internal static class CSToJavaDelegates
 					int parameterCount;
 					string unusedOutput;
 
-					parameters = ParameterConversion.ConvertParameters(CSharpParser.GetTextBetween(line, openParen), out parameterCount, false, false, false, false, false, null, null, true, "", true, instanceData.ConvertedLines.Count, false, out unusedOutput);
+					parameters = DeclarationLineConversion.ConvertParameters(CSharpParser.GetTextBetween(line, openParen), out parameterCount, false, false, false, false, false, null, null, true, "", true, instanceData.ConvertedLines.Count, false, out unusedOutput);
 					instanceData.IncludeTracker.Register(parameters);
 
 					if (StringUtilities.EndsWithToken(line, openParen - 1, Keywords.Static, true, true))
@@ -332,7 +332,7 @@ internal static class CSToJavaDelegates
 						{
 							VariableInfo variable = VariableScope.Current.FindVariable(variableName);
 
-							if (variable != null && variable.Type.IsDelegate)
+							if (variable != null && variable.VariableType.IsDelegate)
 							{
 								int closeBracket = line.IndexOf(']', assignPos + 1);
 
@@ -348,11 +348,11 @@ internal static class CSToJavaDelegates
 										if (parameterText.Length > 0)
 										{
 											List<string> parameterTypes = new List<string>();
-											string typeArguments = variable.Type.GenericArguments;
+											string typeArguments = variable.VariableType.GenericArguments;
 											List<string> lambdaParameters = StringUtilities.SplitOutsideBrackets(parameterText, ',', false);
 											DelegateSignature signature;
 
-											if (variable.Type.TryGetDelegateSignature(out signature))
+											if (variable.VariableType.TryGetDelegateSignature(out signature))
 											{
 												if (signature.MaxParameters >= lambdaParameters.Count && signature.MinParameters <= lambdaParameters.Count)
 												{

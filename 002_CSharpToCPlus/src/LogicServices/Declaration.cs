@@ -4,7 +4,7 @@ namespace LorriVik_Conversion_Logic;
 
 static class TypeDeclarationConverter
 {
-    public static void ConvertClassDeclaration(ref string line, string className, bool isNamespaceScope, out string baseClass, out bool isStatic, out bool isSealed, out string typeParameters, List<string> interfaces, out string baseList)
+    public static void ConvertClassDeclaration(ref string line, string className, bool isNamespaceScope, out string baseClass, out bool isStatic, out bool isAbstract, out string typeParameters, List<string> interfaces, out string baseList)
     {
         baseClass = "";
         baseList = "";
@@ -148,7 +148,7 @@ static class TypeDeclarationConverter
             line = declaration;
         }
 
-        bool isAbstract;
+        bool isSealed;
 
         if (isStatic)
         {
@@ -345,7 +345,7 @@ static class TypeDeclarationConverter
 
         if (colonIndex > -1)
         {
-            var mappedValue = TypeMapper.MapType(line.Substring(colonIndex + 1).Trim());
+            var mappedValue = TypeConversion.GetPrimitiveTypeEquivalent(line.Substring(colonIndex + 1).Trim());
             switch (TypeResolver.GetPrimitiveKind(mappedValue))
             {
                 case PrimitiveKind.SByte:

@@ -78,7 +78,7 @@ internal static class ProjectVariableOrFieldDeclarationConverter
             int posStart = StringParser.IndexOfOutsideStrings(varsAndArrayString, '<', 0);
             if (posStart > -1)
             {
-                int posEnd = BracketMatcher.FindClosingAngleBracket(varsAndArrayString, posStart);
+                int posEnd = Enclosures.GetClosingAngleIndex(varsAndArrayString, posStart);
 
                 int templateLength = 1 + posEnd - posStart;
                 templateTypes = varsAndArrayString.Substring(posStart, templateLength);
@@ -102,7 +102,7 @@ internal static class ProjectVariableOrFieldDeclarationConverter
         if (StringParser.ContainsOutsideStrings(varsAndArrayString, 0, '[', true))
         {
             int posStart = varsAndArrayString.IndexOf('[');
-            int posEnd = BracketMatcher.FindClosingSquareBracket(varsAndArrayString, posStart);
+            int posEnd = Enclosures.GetClosingIndex(varsAndArrayString, posStart);
 
             if (posEnd > -1)
             {
@@ -131,7 +131,7 @@ internal static class ProjectVariableOrFieldDeclarationConverter
         for (int i = 0; i < declarators.Count; i++)
         {
             string declarator = declarators[i].Trim();
-            string name = IdentifierParser.GetLeadingIdentifier(declarator, 0);
+            string name = Identifiers.GetNextWord(declarator, 0);
             if (name.Length == 0)
                 return false;
 
@@ -291,7 +291,7 @@ internal static class ProjectVariableOrFieldDeclarationConverter
                 if (valueStrings[j].Length > 0)
                 {
                     string temp = valueStrings[j];
-                    if (InitializerConverter.ConvertValue(ref temp, type, translatedTemplateTypes, arrayString))
+                    if (new TypeExpressionConverter(type, translatedTemplateTypes, arrayString).TryConvert(ref temp, false))
                         valueStrings[j] = temp;
 
                     if (valueStrings[j] != "new Object()" && valueStrings[j] != "new System.Object()")
@@ -301,8 +301,8 @@ internal static class ProjectVariableOrFieldDeclarationConverter
                     if (equalIndex > -1 && arrayString.Length > 0 && StringParser.NextNonSpaceChar(line, equalIndex + 1) == '{')
                     {
                         int index = line.IndexOf('{', equalIndex + 1);
-                        int endIndex = BracketMatcher.FindClosingCurlyBrace(line, index);
-                        InitializerConverter.ConvertBraceInitializer(ref line, type, InitializerKind.ArrayType, index, ref endIndex);
+                        int endIndex = Enclosures.GetClosingIndex(line, index);
+                        CSharpToCPlusHelpers.ConvertInitializerElements(ref line, type, _g345.ArrayType, index, ref endIndex);
                     }
                 }
 
@@ -319,7 +319,7 @@ internal static class ProjectVariableOrFieldDeclarationConverter
 
     public static void ConvertFieldDeclaration(ref string line, bool registerFields)
     {
-        InitializerConverter.RemoveExtraSpaces(ref line);
+        CodeText.CollapseSpaces(ref line);
         int volatileIndex = StringParser.IndexOfWord(line, "volatile ", 0, true);
         if (volatileIndex > -1)
         {
@@ -419,7 +419,7 @@ internal static class ProjectVariableOrFieldDeclarationConverter
 
             if (!registerFields && arrayString.Length == 0 && templateTypes.Length == 0 && Options.Current.ConvertLockObjectsToMutex && TypeClassifier.GetFrameworkType(type) == FrameworkType.Object && variableNames.Count == 1 && GeneralConverter.IsLockObject(variableNames[0]))
             {
-                string accessModifiers = ModifierConverter.GetAccessModifiers(line);
+                string accessModifiers = DeclarationParser.GetAccessModifier(line);
                 line = StringParser.GetIndentation(line) + (accessModifiers.Length > 0 ? accessModifiers + " " : "") + (isStatic ? Keyword.static_ + " " : "") + "std::mutex " + variableNames[0] + ";";
                 return;
             }
@@ -518,7 +518,7 @@ internal static class ProjectVariableOrFieldDeclarationConverter
                     valueStrings[j] = valueStrings[j].Replace("new Object()", Keyword.emptyObject_);
                     valueStrings[j] = valueStrings[j].Replace("new System.Object()", Keyword.emptyObject_);
                     string temp = valueStrings[j];
-                    if (InitializerConverter.ConvertValue(ref temp, type, translatedTemplateTypes, arrayString))
+                    if (new TypeExpressionConverter(type, translatedTemplateTypes, arrayString).TryConvert(ref temp, false))
                         valueStrings[j] = temp;
 
                     if (isConstexpr)
@@ -527,7 +527,7 @@ internal static class ProjectVariableOrFieldDeclarationConverter
                         line = line + " = " + valueStrings[j];
                     else if ((isConst || (isReadOnly && isStatic)) && arrayString.Length == 0 && GeneralConverter.IsIntegralType(type))
                         line = line + " = " + valueStrings[j];
-                    else if (ProjectClassTracker.Instance.GetCurrentClassName().Length <= 0 || isStatic || isConst)
+                    else if (ScopeStack.Instance.GetCurrentTypeName().Length <= 0 || isStatic || isConst)
                     {
                         if (!registerFields)
                         {
@@ -553,7 +553,7 @@ internal static class ProjectVariableOrFieldDeclarationConverter
                     else
                         isProtectedOnly = StringParser.IndexOfWord(line, Keyword.protected_, 0, true) > -1 && StringParser.IndexOfWord(line, Keyword.internal_, 0, true) == -1;
 
-                    ProjectStorage.Instance.AddField(variableNames[j], isPrivate, ProjectClassTracker.Instance.GetCurrentClassName(), type, isConst, isStatic, hadNewModifier, isReadOnly, templateTypes, arrayString, hasArray, isProtectedOnly, fullTypeName);
+                    ProjectStorage.Instance.AddField(variableNames[j], isPrivate, ScopeStack.Instance.GetCurrentTypeName(), type, isConst, isStatic, hadNewModifier, isReadOnly, templateTypes, arrayString, hasArray, isProtectedOnly, fullTypeName);
 
                     if (isStatic)
                     {
@@ -577,7 +577,7 @@ internal static class ProjectVariableOrFieldDeclarationConverter
     private static void AppendArrayPointerType(ref string line, string arrayString, string type, string templateTypes, ref string initializer, ref string refOrPointer, bool suppressWarning)
     {
         bool isCollection = TypeNameHelper.IsCollection(type);
-        int squareCount = BracketMatcher.CountBrackets(arrayString, BracketType.Square);
+        int squareCount = Enclosures.CountEnclosures(arrayString, EnclosureKind.Square);
 
         int commaCount = StringParser.CountOutsideStrings(arrayString, ',');
 

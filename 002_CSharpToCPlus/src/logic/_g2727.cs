@@ -8,7 +8,7 @@ namespace CSharpToCPlusLogic;
 
 internal static class _g2727
 {
-    public static string _g2728(ref string line, string arguments, IReadOnlyList<_g2837> parameterInfos, Copyright_LorriVik_g2661 methodContext, List<string> lines, int lineIndex, _g360 methodInfo, string containingTypeName, string namespaceName, out bool addedLine, ref bool changed)
+    public static string _g2728(ref string line, string arguments, IReadOnlyList<ConvertedParameter> parameterInfos, Copyright_LorriVik_g2661 methodContext, List<string> lines, int lineIndex, _g360 methodInfo, string containingTypeName, string namespaceName, out bool addedLine, ref bool changed)
     {
         addedLine = false;
 
@@ -43,12 +43,12 @@ internal static class _g2727
 
                     string newVariableName = splitOut[2].Trim();
                     int newIncrementor;
-                    if (_g1232._g1278(line))
+                    if (StatementSupport.IsBlockStatementHeader(line))
                         newIncrementor = methodContext._g2678.Count - 1;
                     else
                         newIncrementor = methodContext._g2678.Count;
 
-                    _g2957 outParam = _g2872._g2570._g2878(newVariableName, typeNameBeginning, false, newIncrementor, false, typeNameMiddle, typeNameEnd, false, false, false, false, typeNameBeginning, false, false);
+                    _g2957 outParam = MemberRegistry.Instance.AddLocalVariable(newVariableName, typeNameBeginning, false, newIncrementor, false, typeNameMiddle, typeNameEnd, false, false, false, false, typeNameBeginning, false, false);
 
                     newVariableName = outParam._g2929.Length > 0 ? outParam._g2929 : newVariableName;
 
@@ -58,7 +58,7 @@ internal static class _g2727
                     _g2120 controlStatementType = Copyright_LorriVik_g2121._g2203(line);
 
                     string newLine = newTypeName + " " + newVariableName + ";";
-                    newLine = _g2655._g2659(newLine, true, null, false);
+                    newLine = MainPass.ConvertFragment(newLine, true, null, false);
                     Copyright_LorriVik_g2121._g2204(ref line, controlStatementType, methodContext._g2679, newLine, lines, lineIndex, out bool lineAdded, methodContext, "", "");
 
                     if (lineAdded)
@@ -91,14 +91,14 @@ internal static class _g2727
                     changed = true;
                 }
 
-                _g2822 paramArrayConversion = new _g2822(parameterInfos[methodInfo._g367]._g353, parameterInfos[methodInfo._g367].Copyright_LorriVik_g691, "");
+                TypeExpressionConverter paramArrayConversion = new TypeExpressionConverter(parameterInfos[methodInfo._g367]._g353, parameterInfos[methodInfo._g367].Copyright_LorriVik_g691, "");
                 for (int j = i; j < parameters.Count; j++)
                 {
                     if (j > i)
                         output += ", ";
 
                     string argument = parameters[j].Trim();
-                    paramArrayConversion._g2830(ref argument, false);
+                    paramArrayConversion.TryConvert(ref argument, false);
                     output += argument;
                 }
 
@@ -117,18 +117,18 @@ internal static class _g2727
             string typeName = parameterInfos[i]._g353;
             string argumentTypeMiddle = parameterInfos[i].Copyright_LorriVik_g691;
             string argumentTypeEnd = parameterInfos[i]._g374;
-            _g2822 argumentConverter;
+            TypeExpressionConverter argumentConverter;
             if (_g1512.Copyright_LorriVik_g1516(namespaceName, parameterInfos[i]._g2802, containingTypeName, ref typeName, ref argumentTypeMiddle, ref argumentTypeEnd, false))
             {
                 if (Options._g1064._g1115 && argumentTypeEnd.Length > 0)
                     _g954._g1027(ref argumentTypeEnd, ref typeName, ref argumentTypeMiddle);
 
-                argumentConverter = new _g2822(typeName, argumentTypeMiddle, argumentTypeEnd);
+                argumentConverter = new TypeExpressionConverter(typeName, argumentTypeMiddle, argumentTypeEnd);
             }
             else
                 argumentConverter = parameterInfos[i]._g2768;
 
-            if (argumentConverter is not null && argumentConverter._g2830(ref param, false))
+            if (argumentConverter is not null && argumentConverter.TryConvert(ref param, false))
                 changed = true;
 
             output += param;
@@ -176,11 +176,11 @@ internal static class _g2727
             alias = "";
         }
 
-        _g477._g484(item, aliasDirective, out bool isUsingNamespace, out bool isNamespace, out isUsingType, out string typeName);
+        ImportTracker.AddImport(item, aliasDirective, out bool isUsingNamespace, out bool isNamespace, out isUsingType, out string typeName);
 
         if (staticUsingDirective)
         {
-            if (!_g1489._g1509(line))
+            if (!CppConversionHelpers.IsSystemUsing(line))
             {
                 _g1720._g1742(Copyright_LorriVik_g381.UsingStaticCannotBeConverted);
                 line = _g330.Copyright_LorriVik_g341(line);
@@ -283,7 +283,7 @@ internal static class _g2727
 
                 if (convertedTypeArgs.IndexOfAny(new char[] { '&', '|', '+', '-', '=', '*', '/' }) == -1)
                 {
-                    string convertedTypeArgsAsType = _g1489._g1495(convertedTypeArgs);
+                    string convertedTypeArgsAsType = CppConversionHelpers.ConvertGenericArguments(convertedTypeArgs);
 
                     line = _g815._g820(line, pos, length, convertedTypeArgsAsType);
                 }
@@ -298,7 +298,7 @@ internal static class _g2727
     {
         Copyright_LorriVik_g1426._g1472(ref line);
 
-        line = _g2557._g2559(line);
+        line = TypeConversion.ReplaceTypeNames(line);
     }
 
     private static void ConvertConditionalDirective(ref string line)
@@ -571,7 +571,7 @@ internal static class _g2727
             {
                 int posBeforeTempVariable = line.IndexOf('(');
 
-                newLine = _g2655._g2659(newLine, true, null, false);
+                newLine = MainPass.ConvertFragment(newLine, true, null, false);
                 Copyright_LorriVik_g2121._g2204(ref line, controlStatementType, precedingCode, newLine, lines, lineIndex, out bool lineAdded, methodContext, newLine, "");
 
                 if (lineAdded)
@@ -612,10 +612,10 @@ internal static class _g2727
     {
         int providedAmount = _g1512.Copyright_LorriVik_g1521(typeArguments);
 
-        _g2943 delegateData = _g2872._g2570._g2050(delegateName, providedAmount);
+        _g2943 delegateData = MemberRegistry.Instance.FindType(delegateName, providedAmount);
         if (delegateData is not null)
         {
-            int returnTypeArgumentCount = _g2872._g2570.Copyright_LorriVik_g2916(delegateData.Copyright_LorriVik_g286);
+            int returnTypeArgumentCount = MemberRegistry.Instance.GetMaxTypeParameterCount(delegateData.Copyright_LorriVik_g286);
 
             if (returnTypeArgumentCount > providedAmount)
             {
@@ -658,7 +658,7 @@ internal sealed class _g2739
         _g2743 = thirdFlag;
         
         int argumentCount = _g1512.Copyright_LorriVik_g1521(arguments);
-        _g2740 = _g2872._g2570._g2919(callChain, argumentCount);
+        _g2740 = MemberRegistry.Instance.GetDelegate(callChain, argumentCount);
         if (_g2740 is not null)
         {
             _g700 = new _g360(name, _g2740.Copyright_LorriVik_g361, false, false, _g2740.Copyright_LorriVik_g366, _g2740._g367, false, _g364, false);
@@ -693,8 +693,20 @@ internal sealed class _g2739
 
     public static _g2739 Copyright_LorriVik_g2746(Copyright_LorriVik_g696 source)
     {
-        return new _g2739(source._name, _g2843._g2570._g1917, false, source._g698, source._g699, false, false) { _g2744 = { source._g697 } };
+        return new _g2739(source._name, ScopeStack.Instance._g1917, false, source._g698, source._g699, false, false) { _g2744 = { source._g697 } };
     }
+
+    // MemberRegistry's names (EventSymbol)
+    public string DeclaringTypeName => _g263;
+    public bool IsStatic => _g364;
+    public string DelegateType => _g698;
+    public string TypeArguments => _g2742;
+    public bool IsPrivate => _g553;
+    public bool IsExplicit => _g2743;
+    public _g2747 Delegate => _g2740;
+    public _g2747 DeclaredDelegate => Copyright_LorriVik_g2741;
+    public static _g2739 Inherit(_g2739 source, string typeName, string parameter) => _g2745(source, typeName, parameter);
+    public static _g2739 FromParsed(Copyright_LorriVik_g696 source) => Copyright_LorriVik_g2746(source);
 }
 
 internal sealed class _g2747 : _g2348
@@ -703,11 +715,11 @@ internal sealed class _g2747 : _g2348
     public string _g2748 { get; }
     public int Copyright_LorriVik_g366 { get; }
     public int _g367 { get; }
-    public IReadOnlyList<_g2837> _g269 { get; }
+    public IReadOnlyList<ConvertedParameter> _g269 { get; }
     public string Copyright_LorriVik_g286 { get; }
     public int _g285 { get; }
 
-    public _g2747(string name, int count, bool flag, string text, int paramsCount, int paramsIndex, IReadOnlyList<_g2837> parameters)
+    public _g2747(string name, int count, bool flag, string text, int paramsCount, int paramsIndex, IReadOnlyList<ConvertedParameter> parameters)
     {
         Copyright_LorriVik_g286 = name;
         _g285 = count;
@@ -717,6 +729,12 @@ internal sealed class _g2747 : _g2348
         _g367 = paramsIndex;
         _g269 = parameters;
     }
+
+    // MemberRegistry's names (DelegateSymbol)
+    public string QualifiedName => Copyright_LorriVik_g286;
+    public bool ReturnsValue => Copyright_LorriVik_g361;
+    public string GenericParameters => _g2748;
+    public IReadOnlyList<ConvertedParameter> Parameters => _g269;
 }
 
 internal sealed class _g2749
@@ -731,6 +749,10 @@ internal sealed class _g2749
         Copyright_LorriVik_g2751 = second;
         _g285 = count;
     }
+
+    public string ElvaLin_g2751 => Copyright_LorriVik_g2751;
+    public string _g378 => _g2750;
+    public string Copyright_LorriVik_g286 => _g2750;
 }
 
 internal sealed class _g2752
@@ -768,9 +790,18 @@ internal sealed class _g2754 : _g2348
 
     public void _g2757(string name, int count, IReadOnlyList<string> typeArguments, string suffix)
     {
-        string newName = _g2557._g2568(name, count, typeArguments, suffix);
+        string newName = TypeConversion.BuildArgumentSignature(name, count, typeArguments, suffix);
         this.Copyright_LorriVik_g156.TryAdd(newName, new _g2752(name, count));
     }
+
+    public Dictionary<string, _g2752> ElvaLin_g156 => Copyright_LorriVik_g156;
+    public string ElvaLin_g286 => Copyright_LorriVik_g286;
+
+    // MemberRegistry's and StatementSupport's names (InterfaceSymbol, KnownType)
+    public string FullName => Copyright_LorriVik_g286;
+    public int Arity => _g285;
+    public void AddProperty(string value) => Copyright_LorriVik_g2756(value);
+    public void AddMethod(string name, int count, IReadOnlyList<string> typeArguments, string suffix) => _g2757(name, count, typeArguments, suffix);
 }
 
 internal sealed class _g2758

@@ -75,7 +75,7 @@ namespace CSharpToCPlusConsole
             {
                 Console.Write("> ");
                 string input = Console.ReadLine();
-                if (input == null) continue;
+                if (input == null) break;
 
                 if (input == "h" || input == "help")
                 {

@@ -61,6 +61,7 @@ namespace CSharpToCPlusConsole
                         return convertSnippetResult;
 
                     convertSnippetResult.ConvertedCode = CombineCodeAndHeaderCode(conversionLogic.ConvertedCode, conversionLogic.ConvertedHeaderCode);
+                    (convertSnippetResult.Code, convertSnippetResult.HeaderCode) = (conversionLogic.ConvertedCode, conversionLogic.ConvertedHeaderCode);
                 }
                 finally
                 {
@@ -98,6 +99,7 @@ namespace CSharpToCPlusConsole
         {
             public string ConvertedCode = "";
             public string Message = "";
+            public string Code = "", HeaderCode = "";
         }
     }
 }

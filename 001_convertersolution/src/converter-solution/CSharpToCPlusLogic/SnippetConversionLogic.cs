@@ -89,6 +89,7 @@ namespace CSharpToCPlusLogic
             ConversionState.IsConverting = true;
             try
             {
+                ConversionPipeline.BeginConversion(false);
                 int passNumber = 0;
                 _progress.Report(ProductText.GetPassDescription(++passNumber));
 
@@ -100,13 +101,13 @@ namespace CSharpToCPlusLogic
 
                     ConversionState.CurrentCodeFilePath = codeFile.SnippetCodeFilePath;
 
-                    string wholeFileCode = CodeFileConversionLogic.CodeInUsingDirectiveScopes(codeFile.Content, out int addedLinesCount, false, false, codeFile.SourceNamespace, false);
+                    string wholeFileCode = Cleaner.Clean(codeFile.Content, out int addedLinesCount, false, false, ConversionState.CurrentCodeFilePath, false);
                     LinesOfCodeCount += addedLinesCount;
                     codeFile.SetContent(wholeFileCode, "");
                 }
 
                 // second pass: namespaces that need their own files are collected by name
-                Dictionary<string, NamespaceCodeData> namespacesCode = [];
+                Dictionary<string, TypeDeclarationInfo> namespacesCode = [];
                 bool hasMovedNamespaces = false;
                 List<GeneratedCodeFileData> codeFilesToRemove = [];
                 bool codeFileHasMovedNamespaces = false;
@@ -115,8 +116,8 @@ namespace CSharpToCPlusLogic
                 foreach (GeneratedCodeFileData codeFile in _generatedCodeFilesData)
                 {
                     string code = codeFile.Content;
-                    NamespaceSplitter.Split(ref code, Path.GetDirectoryName(codeFile.GeneratedFilePath), codeFile.TargetFolder, namespacesCode,
-                        ref codeFileHasMovedNamespaces, ref codeFileIsToBeRemoved);
+                    PartialTypeCollector.CollectPartialTypes(ref code, Path.GetDirectoryName(codeFile.GeneratedFilePath), codeFile.Encoding, namespacesCode,
+                        out codeFileHasMovedNamespaces, out codeFileIsToBeRemoved);
 
                     if (AppCore.Stopped)
                         return;
@@ -142,7 +143,7 @@ namespace CSharpToCPlusLogic
                     Encoding encoding = null;
                     foreach (string namespaceName in namespacesCode.Keys)
                     {
-                        string namespaceCode = namespacesCode[namespaceName].BuildCode(namespaceName, ref subFolder, ref encoding);
+                        string namespaceCode = namespacesCode[namespaceName].Build(namespaceName, out subFolder, out encoding);
 
                         string extension = ConversionOptions.UsingCPlusPlusPlusFileExtension ? Options.Current.CPlusPlusPlusHeaderFileExtension : ".h";
                         string filename = namespaceName + extension;
@@ -167,8 +168,8 @@ namespace CSharpToCPlusLogic
                 namespacesCode.Clear();
 
                 // conversion passes
-                ConversionPass[] passes = [ConversionPass.First, ConversionPass.Second, ConversionPass.Third, ConversionPass.Fourth];
-                foreach (ConversionPass pass in passes)
+                FileTypes[] passes = [FileTypes.Declarations, FileTypes.BaseClasses, FileTypes.Members, FileTypes.UserBaseClassMembers];
+                foreach (FileTypes pass in passes)
                 {
                     _progress.Report(ProductText.GetPassDescription(++passNumber));
 
@@ -178,11 +179,11 @@ namespace CSharpToCPlusLogic
                             return;
 
                         ConversionState.CurrentCodeFilePath = codeFile.SnippetCodeFilePath;
-                        PassConverter.Process(codeFile.Content, pass, false, codeFile.ProjectNamespace, codeFile.NamespaceBodyIndentation);
+                        SourceInfoPass.AcquireSourceInfo(codeFile.Content, pass, false, ConversionState.CurrentCodeFilePath, codeFile.ProjectNamespace);
                     }
                 }
 
-                ConversionPostProcessor.Reset();
+                HelperClassLookup.Clear();
 
                 _progress.Report(ProductText.GetPassDescription(++passNumber));
 
@@ -195,9 +196,10 @@ namespace CSharpToCPlusLogic
 
                     await Task.Delay(5);
 
-                    FinalCleanupConverter.Process(codeFile.Content, false, false, false, _separateHeaderFiles,
-                        out string convertedFileCode, out string convertedHeaderFileCode, codeFile.ProjectNamespace, codeFile.NamespaceBodyIndentation);
+                    MainPass.Execute(codeFile.Content, false, false, false, _separateHeaderFiles,
+                        out string convertedFileCode, out string convertedHeaderFileCode, ConversionState.CurrentCodeFilePath, codeFile.GeneratedFilePath);
                     codeFile.SetContent(convertedFileCode, convertedHeaderFileCode);
+                    HelperClassLookup.RemoveHelperClassUsing();
                 }
 
                 _progress.Report(ProductText.GetPassDescription(++passNumber));
@@ -210,15 +212,20 @@ namespace CSharpToCPlusLogic
 
                     ConversionState.CurrentCodeFilePath = codeFile.SnippetCodeFilePath;
 
-                    string convertedFileCode = CommentCleanupConverter.Process(codeFile.Content, false, codeFile.ProjectNamespace, false).TrimStart(charSeparators);
+                    string convertedFileCode = FinalPass.Execute(codeFile.Content, false, codeFile.GeneratedFilePath, false).TrimStart(charSeparators);
                     ConvertedCodeFilesData.Add(new(convertedFileCode, codeFile.TargetFolder, codeFile.GeneratedFilePath));
 
                     if (_separateHeaderFiles && codeFile.HeaderContent.Length > 0)
                     {
-                        string convertedHeaderFileCode = CommentCleanupConverter.Process(codeFile.HeaderContent, true, codeFile.ProjectNamespace, false).TrimStart(charSeparators);
+                        string convertedHeaderFileCode = FinalPass.Execute(codeFile.HeaderContent, true, codeFile.GeneratedHeaderFilePath, false).TrimStart(charSeparators);
                         ConvertedHeaderFilesData.Add(new(convertedHeaderFileCode, codeFile.TargetFolder, codeFile.GeneratedHeaderFilePath));
                     }
                 }
+
+                foreach (HelperClassLookup.HelperClassData helperClass in HelperClassLookup.GetHelperClassesWithText)
+                    ConvertedCodeFilesData.Add(new(helperClass.OutputText, _targetFolder, Path.Combine(_targetFolder, helperClass.OutputFileName)));
+                if (RectangularVectorsFileGenerator.Contents.Length > 0)
+                    ConvertedCodeFilesData.Add(new(Options.Current.UsePragmaOnce ? "#pragma once\r\n\r\n" + RectangularVectorsFileGenerator.Contents : cppConversion.AddIncludeGuards(RectangularVectorsFileGenerator.Contents, RectangularVectorsFileGenerator.IncludeFilename), _targetFolder, Path.Combine(_targetFolder, RectangularVectorsFileGenerator.IncludeFilename)));
             }
             finally
             {

@@ -1,7 +1,7 @@
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Reflection;
-using static CSharpToCPlusLogic.TypeLookup;
+using static TypeLookup;
 
 namespace CSharpToCPlusLogic;
 internal abstract class AssemblyTypeCatalog
@@ -191,7 +191,7 @@ internal abstract class AssemblyTypeCatalog
 			else
 				typeName = fullName;
 
-			UsingRegistry.AddType(typeNamespace, typeName);
+			ImportTracker.RegisterType(typeNamespace, typeName);
 
 			if (IsPackage)
 			{
@@ -599,14 +599,14 @@ internal abstract class AssemblyTypeCatalog
 	private void AddIndexersForType(Type type, string shortName, string fullName,
 		Type[]? genericArguments, int genericCount)
 	{
-		HashSet<string> indexerNames = ReflectionHelper.GetIndexerNames(type);
+		HashSet<string> indexerNames = ReflectionHelper.GetDefaultMemberNames(type);
 		if (indexerNames.Count > 0)
 		{
-			foreach (PropertyInfo property in type.GetProperties(ReflectionHelper.MemberFlags))
+			foreach (PropertyInfo property in type.GetProperties(ReflectionHelper.AllMembersBindingFlags))
 			{
 				if (indexerNames.Contains(property.Name))
 				{
-					ReflectionHelper.GetPropertyAccess(property, out bool hasGetter,
+					ReflectionHelper.GetPropertyAccessors(property, out bool hasGetter,
 						out bool hasSetter, out bool isExcluded, out bool isStatic,
 						out bool isVirtual);
 					if (hasGetter || hasSetter)
@@ -616,7 +616,7 @@ internal abstract class AssemblyTypeCatalog
 							ParameterInfo[] indexParameters = property.GetIndexParameters();
 							if (indexParameters != null && indexParameters.Length > 0)
 							{
-								ReflectionHelper.GetTypeNameParts(property.PropertyType, out string typePrefix,
+								ReflectionHelper.SplitTypeName(property.PropertyType, out string typePrefix,
 									out string typeName, out string typeSuffix);
 								string propertyTypeName = typePrefix + typeName +
 									typeSuffix;
@@ -626,7 +626,7 @@ internal abstract class AssemblyTypeCatalog
 								{
 									foreach (IndexerGroup item in existingGroups.ToArray())
 									{
-										if (item.GenericCount == genericCount && item.FullName == fullName)
+										if (item.LineIndex == genericCount && item.Name == fullName)
 										{
 											indexerGroup = item;
 											break;
@@ -645,11 +645,11 @@ internal abstract class AssemblyTypeCatalog
 									? property.PropertyType.GenericParameterPosition
 									: -1;
 								int inputCount = indexParameters.Length;
-								_ = ReflectionHelper.CountParameters(indexParameters, null, genericArguments,
+								_ = ReflectionHelper.ConvertParameters(indexParameters, null, genericArguments,
 									out int optionalCount, out bool isVariadic);
 								if (optionalCount == 0)
 									optionalCount = 1;
-								indexerGroup.AddIndexer(new IndexerSignature(name: property.Name,
+								indexerGroup.AddStruct(new IndexerSignature(name: property.Name,
 									inputs: inputCount, optionals: optionalCount,
 									type: propertyTypeName, index: genericPosition,
 									variadic: isVariadic, _reference: false));
@@ -675,7 +675,7 @@ internal abstract class AssemblyTypeCatalog
 			IndexerGroup? indexerGroup = NameMatcher.FindMatch(typeName,  genericCount,
 				groups);
 			if (indexerGroup is not null)
-				return indexerGroup.Indexers;
+				return indexerGroup.Structs;
 		}
 
 		return null;
@@ -689,7 +689,7 @@ internal abstract class AssemblyTypeCatalog
 			IndexerGroup? indexerGroup = NameMatcher.FindMatch(typeName,  genericCount,
 				groups);
 			if (indexerGroup is not null)
-				return indexerGroup.Indexers;
+				return indexerGroup.Structs;
 		}
 
 		return null;
@@ -988,7 +988,7 @@ internal abstract class AssemblyTypeCatalog
 	protected void AddNamespaceType(string key, NamespaceType namespaceType)
 	{
 		_namespaceTypes.AddValue(key, namespaceType);
-		_ = _namespaceTypeNames.TryAdd(namespaceType.FullName, 0);
+		_ = _namespaceTypeNames.TryAdd(namespaceType.Copyright_LorriVik_g286, 0);
 	}
 
 	public string GetAliasMemberType(string typeName, string memberName)
@@ -1012,10 +1012,10 @@ internal abstract class AssemblyTypeCatalog
 		{
 			foreach (NamespaceType namespaceType in namespaceTypes)
 			{
-				if (namespaceType.GenericCount == genericCount)
+				if (namespaceType._g285 == genericCount)
 				{
-					if (namespaceType.FullName == typeName || NameMatcher.NamesMatch(typeName,
-						namespaceType.FullName))
+					if (namespaceType.Copyright_LorriVik_g286 == typeName || NameMatcher.NamesMatch(typeName,
+						namespaceType.Copyright_LorriVik_g286))
 					{
 						return namespaceType;
 					}
@@ -1037,12 +1037,12 @@ internal abstract class AssemblyTypeCatalog
 		{
 			foreach (NamespaceType namespaceType in namespaceTypes)
 			{
-				if (genericCount == -1 || namespaceType.GenericCount == genericCount)
+				if (genericCount == -1 || namespaceType._g285 == genericCount)
 				{
-					if (namespaceType.FullName == typeName || NameMatcher.NamesMatch(typeName,
-						    namespaceType.FullName))
+					if (namespaceType.Copyright_LorriVik_g286 == typeName || NameMatcher.NamesMatch(typeName,
+						    namespaceType.Copyright_LorriVik_g286))
 					{
-						fullName = namespaceType.FullName;
+						fullName = namespaceType.Copyright_LorriVik_g286;
 						return true;
 					}
 				}

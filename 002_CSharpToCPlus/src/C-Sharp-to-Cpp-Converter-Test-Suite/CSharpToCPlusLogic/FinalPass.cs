@@ -15,7 +15,7 @@ public static class FinalPass
 		var inputLines = stringHelper.SplitLines(input);
 		var outputCounter = 0;
 		bool inAccessSpecifier = false;
-		bool csTestingPhase = Timer.IsTestingPhase;
+		bool csTestingPhase = Timer.IsTraceModeGetter || Timer.IsOutfittingEnabled;
 		bool requiresStringLiterals = false;
 		int lineNumber = -1;
 		while (lineNumber < inputLines.Count - 1)
@@ -33,7 +33,7 @@ public static class FinalPass
 			}
 			if (csTestingPhase)
 			{
-				Timer.Start(oldLine, "FinalPass.Execute", currentlyOutputtingPath, false);
+				Timer.AddTrace(oldLine, "FinalPass.Execute", currentlyOutputtingPath, false);
 			}
 			OutputCommentGenerator.Clear();
 			bool continuesPreviousLine = false;
@@ -48,7 +48,7 @@ public static class FinalPass
 					bool isReflectionType = false;
 					if (oldLine.Trim().Length > 1)
 					{
-						csBaggage.Accept(ref oldLine);
+						ConversionBypass.RemoveBypassMarkers(ref oldLine);
 						if (tempFirstConvertedTypeKeywordIsAuto)
 						{
 							continuesPreviousLine = true;
@@ -285,7 +285,7 @@ public static class FinalPass
 
 		if (csTestingPhase)
 		{
-			Timer.Stop(currentlyOutputtingPath, Environment.TickCount - startTicks, "FP");
+			Timer.AddTiming(currentlyOutputtingPath, Environment.TickCount - startTicks, "FP");
 		}
 
 		if (!isSecondHalfOfTwoPassConversion && Options.ManuallyConvertedTypes.TypeDeclarationLines.Length > 0)

@@ -319,7 +319,7 @@ public static class Cleaner
                             {
                                 if (braceIndex + 1 < line.Length && line[braceIndex + 1] == '{')
                                     braceIndex++;
-                                else if (InterpolatedStrings.GetHoleEnd(line, braceIndex) == -1)
+                                else if (StringInterpolationConverter.FindClosingBrace(line, braceIndex) == -1)
                                 {
                                     hasOpenInterpolation = true;
                                     break;
@@ -440,6 +440,7 @@ public static class Cleaner
         int startTicks = Environment.TickCount;
         codeLineCount = 0;
         UserReplacements.Prepare(ref code);
+        ConversionBypass.InsertBypassMarkers(ref code);
         List<string> codeLines = CodeText.SplitLines(code);
         bool usesSystemCollections = TextUtil.IndexOf(code, "using System.Collections;") > -1;
 
@@ -469,7 +470,7 @@ public static class Cleaner
         bool insideEnum = false;
         int linesToSkipSplit = 0;
         bool hasTypeDeclarations = false;
-        bool traceEnabled = Diagnostics.TraceEnabled;
+        bool traceEnabled = ConversionDiagnostics.IsTraceModeGetter;
         int index = -1;
 
         while (index < codeLines.Count - 1)
@@ -491,7 +492,7 @@ public static class Cleaner
                     line = line.Substring(0, line.Length - 1);
 
                 if (traceEnabled)
-                    Diagnostics.TraceLine(line, "CleanupPass", fileName, false);
+                    ConversionDiagnostics.AddTrace(line, "CleanupPass", fileName, false);
 
                 Formatting.NormalizeLine(ref line);
 
@@ -579,7 +580,7 @@ public static class Cleaner
                     }
 
                     if (!skipSplit)
-                        InterpolatedStrings.Convert(ref line, codeLines, index);
+                        StringInterpolationConverter.ConvertInterpolatedStrings(ref line, codeLines, index);
 
                     Comments.ExtractTrailingComment(ref line, out trailingComment);
 
@@ -1109,7 +1110,7 @@ public static class Cleaner
 
         LineState.OriginalLine = "";
         if (traceEnabled)
-            Diagnostics.RecordElapsed(fileName, Environment.TickCount - startTicks, "CP");
+            ConversionDiagnostics.AddTiming(fileName, Environment.TickCount - startTicks, "CP");
 
         return output.ToString();
     }
@@ -2543,7 +2544,7 @@ public static class Cleaner
 
                             if (resultDeclaration.Length == 0 && TypeInference.TryInferType(armValue, out string typeName, out string typeArguments, out string arraySuffix, true, false))
                             {
-                                string mappedType = TypeMapper.Map(typeName);
+                                string mappedType = TypeConversion.GetPrimitiveTypeEquivalent(typeName);
                                 if (mappedType.Length > 0)
                                     typeName = mappedType;
                                 resultDeclaration = leadingWhitespace + typeName + typeArguments + arraySuffix + " " + resultName + ";";

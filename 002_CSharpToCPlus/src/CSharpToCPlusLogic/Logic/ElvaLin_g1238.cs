@@ -2,7 +2,7 @@ internal static class AccessModifierConverter
 {
 	public static void AdjustAccessModifier(ref string line, bool isClass)
 	{
-		if (_g1232._g1268(line)) // if there is an access modifier
+		if (StatementSupport.HasAccessModifier(line)) // if there is an access modifier
 		{
 			if (_g1963._g2005(line, _g517._g553 + " " + _g517._g265, 0, true) > -1)
 			{
@@ -25,7 +25,7 @@ internal static class AccessModifierConverter
 	{
 		isInternal = false;
 
-		string accessModifier = _g1232._g1267(line);
+		string accessModifier = StatementSupport.GetAccessModifier(line);
 
 		if (isTypeDeclaration)
 		{

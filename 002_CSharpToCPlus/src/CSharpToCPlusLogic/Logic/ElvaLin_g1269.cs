@@ -82,7 +82,7 @@ internal static class TypeConversion
 			}
 			else if (KeyValuePair.Key != KeyValuePair.Value) // if not the same, and not a namespace qualified type
 			{
-				if (ElvaLin_g1601._g1622(KeyValuePair.Key))
+				if (Copyright_LorriVik_g1601._g1622(KeyValuePair.Key))
 				{
 					code = _g1963._g1998(code, KeyValuePair.Key, KeyValuePair.Value, true, true);
 				}
@@ -132,11 +132,11 @@ internal static class TypeConversion
 				{
 					return false;
 				}
-				else if (!_g1404._g1410 && _g2872._g2570._g2052(typeName, out _g2943 projectType))
+				else if (!TypeLookup.IsNotConverted && MemberRegistry.Instance.TryFindType(typeName, out _g2943 projectType))
 				{
 					return projectType._g283 == _g350.EnumType || projectType._g283 == _g350.InterfaceType;
 				}
-				else if (_g2569._g2570.ElvaLin_g2571(typeName))
+				else if (_g2569._g2570.Copyright_LorriVik_g2571(typeName))
 				{
 					return true;
 				}
@@ -154,7 +154,7 @@ internal static class TypeConversion
 
 	public static bool IsExcludedFromFormatSpecifiers(string typeName)
 	{
-		if (_g1155._g1158(typeName))
+		if (NativeTypeNames.Exists(typeName))
 		{
 			return true;
 		}
@@ -183,7 +183,7 @@ internal static class TypeConversion
 			}
 		}
 
-		if (_g2843._g2570._g1895(typeName) || _g2843._g2570._g1893(typeName))
+		if (ScopeStack.Instance._g1895(typeName) || ScopeStack.Instance._g1893(typeName))
 		{
 			return true;
 		}
@@ -195,11 +195,11 @@ internal static class TypeConversion
 		{
 			return false;
 		}
-		else if (_g2569._g2570._g124(typeName) || _g2569._g2570._g127(typeName))
+		else if (_g2569._g2570.IsEnumType(typeName) || _g2569._g2570.IsKnownType(typeName))
 		{
 			return true;
 		}
-		else if (!_g1404._g1410 && (_g2872._g2570._g124(typeName) || _g2872._g2570._g127(typeName)))
+		else if (!TypeLookup.IsNotConverted && (MemberRegistry.Instance._g124(typeName) || MemberRegistry.Instance._g127(typeName)))
 		{
 			return true;
 		}
@@ -211,11 +211,11 @@ internal static class TypeConversion
 
 	public static bool TryFindType(string typeName, int typeParameterCount)
 	{
-		if (!_g1404._g1410 && _g2872._g2570._g2918(typeName, typeParameterCount))
+		if (!TypeLookup.IsNotConverted && MemberRegistry.Instance.IsDelegate(typeName, typeParameterCount))
 		{
 			return true;
 		}
-		else if (_g2569._g2570.ElvaLin_g201(typeName, typeParameterCount))
+		else if (_g2569._g2570.Copyright_LorriVik_g201(typeName, typeParameterCount))
 		{
 			return true;
 		}
@@ -227,11 +227,11 @@ internal static class TypeConversion
 
 	public static bool TryFindType(string typeName, int typeParameterCount, out string foundTypeName)
 	{
-		if (!_g1404._g1410 && _g2872._g2570._g2918(typeName, typeParameterCount, out foundTypeName))
+		if (!TypeLookup.IsNotConverted && MemberRegistry.Instance.IsDelegate(typeName, typeParameterCount, out foundTypeName))
 		{
 			return true;
 		}
-		else if (_g2569._g2570.ElvaLin_g201(typeName, typeParameterCount, out foundTypeName))
+		else if (_g2569._g2570.Copyright_LorriVik_g201(typeName, typeParameterCount, out foundTypeName))
 		{
 			return true;
 		}
@@ -243,7 +243,7 @@ internal static class TypeConversion
 
 	public static bool TryFindType(string typeName, int typeParameterCount, out string foundTypeName, out bool isProjectType)
 	{
-		if (!_g1404._g1410 && _g2872._g2570._g2918(typeName, typeParameterCount, out foundTypeName))
+		if (!TypeLookup.IsNotConverted && MemberRegistry.Instance.IsDelegate(typeName, typeParameterCount, out foundTypeName))
 		{
 			isProjectType = true;
 			return true;
@@ -251,7 +251,7 @@ internal static class TypeConversion
 
 		isProjectType = false;
 
-		if (_g2569._g2570.ElvaLin_g201(typeName, typeParameterCount, out foundTypeName))
+		if (_g2569._g2570.Copyright_LorriVik_g201(typeName, typeParameterCount, out foundTypeName))
 		{
 			return true;
 		}
@@ -274,7 +274,7 @@ internal static class TypeConversion
 		}
 		else
 		{
-			string customConversion = ElvaLin_g1426._g1445(typeName);
+			string customConversion = Copyright_LorriVik_g1426._g1445(typeName);
 			if (customConversion.Length > 0) // if any custom conversions
 			{
 				primitiveTypeEquivalent = customConversion;
@@ -283,7 +283,7 @@ internal static class TypeConversion
 
 		if (primitiveTypeEquivalent.Length == 0)
 		{
-			if (!_g1404._g1410 && typeName.IndexOf('.') == -1 && _g2872._g2570.ElvaLin_g2086(typeName)) // if enum type wasn't namespace qualified
+			if (!TypeLookup.IsNotConverted && typeName.IndexOf('.') == -1 && MemberRegistry.Instance.HasOwnMethod(typeName)) // if enum type wasn't namespace qualified
 			{
 				string completeNamespace = _g954._g465(typeName, true, out bool namespaceFound);
 				if (namespaceFound && completeNamespace.Length > 0)
@@ -307,13 +307,13 @@ internal static class TypeConversion
 
 	public static _g2754 FindExactMethodDefinition(string typeName, int typeParameterCount, IReadOnlyDictionary<string, List<_g2754>> methodDefinitions)
 	{
-		string assemblyLevelName = ElvaLin_g2121._g2170(typeName);
+		string assemblyLevelName = Copyright_LorriVik_g2121._g2170(typeName);
 
 		if (methodDefinitions.ContainsKey(assemblyLevelName))
 		{
 			foreach (_g2754 methodDefinition in methodDefinitions[assemblyLevelName])
 			{
-				if (methodDefinition._g285 == typeParameterCount && methodDefinition.ElvaLin_g286 == typeName)
+				if (methodDefinition._g285 == typeParameterCount && methodDefinition.Copyright_LorriVik_g286 == typeName)
 				{
 					return methodDefinition;
 				}
@@ -325,7 +325,7 @@ internal static class TypeConversion
 
 	public static _g2754 FindMethodDefinition(string typeName, int typeParameterCount, IReadOnlyDictionary<string, List<_g2754>> methodDefinitions)
 	{
-		string assemblyLevelName = ElvaLin_g2121._g2170(typeName);
+		string assemblyLevelName = Copyright_LorriVik_g2121._g2170(typeName);
 		if (methodDefinitions.ContainsKey(assemblyLevelName))
 		{
 			return _g2357.ElvaLin_g2456<_g2754>(typeName, typeParameterCount, methodDefinitions[assemblyLevelName]);
@@ -347,7 +347,7 @@ internal static class TypeConversion
 		string argumentSignature = BuildArgumentSignature(methodName, argumentCount, argumentTypes, returnTypeName);
 
 		string matchedSignature = "";
-		if (targetDefinition.ElvaLin_g156.ContainsKey(argumentSignature))
+		if (targetDefinition.Copyright_LorriVik_g156.ContainsKey(argumentSignature))
 		{
 			matchedSignature = argumentSignature;
 		}
@@ -358,20 +358,20 @@ internal static class TypeConversion
 			if (!string.IsNullOrWhiteSpace(typeArguments))
 			{
 				targetTypeList = new List<string>();
-				string[] typeArgumentItems = _g1963._g1999(typeArguments, ',', false);
+				List<string> typeArgumentItems = _g1963._g1999(typeArguments, ',', false);
 				foreach (string typeArgumentItem in typeArgumentItems)
 				{
 					string argumentType, typeAfterConversions, parameterDirection;
-					ElvaLin_g2121._g2163(typeArgumentItem.Trim(), out argumentType, out parameterDirection, out typeAfterConversions);
-					targetTypeList.Add(_g1232.ElvaLin_g1291(argumentType) + (parameterDirection.Length > 0 ? "`" : ""));
+					Copyright_LorriVik_g2121._g2163(typeArgumentItem.Trim(), out argumentType, out parameterDirection, out typeAfterConversions);
+					targetTypeList.Add(StatementSupport.ToFrameworkTypeName(argumentType) + (parameterDirection.Length > 0 ? "`" : ""));
 				}
 			}
 
 			if (targetTypeList != null && targetTypeList.Count > 0)
 			{
-				foreach (string candidateSignature in targetDefinition.ElvaLin_g156.Keys)
+				foreach (string candidateSignature in targetDefinition.Copyright_LorriVik_g156.Keys)
 				{
-					if (targetDefinition.ElvaLin_g156[candidateSignature].ElvaLin_g366 == argumentCount && targetDefinition.ElvaLin_g156[candidateSignature]._g2753 == methodName)
+					if (targetDefinition.Copyright_LorriVik_g156[candidateSignature].Copyright_LorriVik_g366 == argumentCount && targetDefinition.Copyright_LorriVik_g156[candidateSignature]._g2753 == methodName)
 					{
 						string ParameterSignatureToCompareTo = candidateSignature;
 
@@ -393,9 +393,9 @@ internal static class TypeConversion
 			}
 		}
 
-		if (matchedSignature.Length > 0 && targetDefinition.ElvaLin_g156.ContainsKey(matchedSignature))
+		if (matchedSignature.Length > 0 && targetDefinition.Copyright_LorriVik_g156.ContainsKey(matchedSignature))
 		{
-			declaringTypeName = targetDefinition.ElvaLin_g286;
+			declaringTypeName = targetDefinition.Copyright_LorriVik_g286;
 			declaringTypeArguments = "";
 			return true;
 		}
@@ -410,9 +410,9 @@ internal static class TypeConversion
 			if (!isNestedCall || !(typeName == expectedParent._g2750 && typeParameterCount == expectedParent._g285)) // don't allow recursive calls
 			{
 				string derivedArgumentList;
-				if (expectedParent.ElvaLin_g2751.Length > 0)
+				if (expectedParent.Copyright_LorriVik_g2751.Length > 0)
 				{
-					derivedArgumentList = expectedParent.ElvaLin_g2751;
+					derivedArgumentList = expectedParent.Copyright_LorriVik_g2751;
 
 					// check case of derived parent class using a generic type parameter as the type argument list
 					if (typeArguments.Length > 0)
@@ -437,9 +437,9 @@ internal static class TypeConversion
 					derivedArgumentList = typeArguments;
 				}
 
-				if (searchProjectTypes && _g2872._g2570.ElvaLin_g2566(expectedParent._g2750, derivedArgumentList, expectedParent._g285, methodName, argumentCount, argumentTypes, returnTypeName, out declaringTypeName, out declaringTypeArguments, true))
+				if (searchProjectTypes && MemberRegistry.Instance.TryResolveInterfaceMember(expectedParent._g2750, derivedArgumentList, expectedParent._g285, methodName, argumentCount, argumentTypes, returnTypeName, out declaringTypeName, out declaringTypeArguments, true))
 				{
-					declaringTypeArguments = expectedParent.ElvaLin_g2751;
+					declaringTypeArguments = expectedParent.Copyright_LorriVik_g2751;
 
 					// check case of derived parent class using a generic type parameter as the type argument list
 					if (typeArguments.Length > 0 && declaringTypeArguments.Length > 0)
@@ -463,7 +463,7 @@ internal static class TypeConversion
 				}
 				else if (_g2569._g2570._g2579(expectedParent._g2750, derivedArgumentList, expectedParent._g285, methodName, argumentCount, argumentTypes, returnTypeName, out declaringTypeName, out declaringTypeArguments, true) || _g2569._g2570._g2578(expectedParent._g2750, derivedArgumentList, expectedParent._g285, methodName, argumentCount, argumentTypes, returnTypeName, out declaringTypeName, out declaringTypeArguments, true))
 				{
-					declaringTypeArguments = expectedParent.ElvaLin_g2751;
+					declaringTypeArguments = expectedParent.Copyright_LorriVik_g2751;
 
 					// check case of derived parent class using a generic type parameter as the type argument list
 					if (typeArguments.Length > 0 && declaringTypeArguments.Length > 0)
@@ -505,7 +505,7 @@ internal static class TypeConversion
 		// search this type and its ancestors for the same member signature
 		if (targetDefinition._g2755.Contains(memberSignature))
 		{
-			declaringTypeName = targetDefinition.ElvaLin_g286;
+			declaringTypeName = targetDefinition.Copyright_LorriVik_g286;
 			return true;
 		}
 
@@ -518,11 +518,11 @@ internal static class TypeConversion
 
 			if (!isNestedCall || !(typeName == expectedParent._g2750 && typeParameterCount == expectedParent._g285)) // don't allow recursive calls
 			{
-				if (searchProjectTypes && _g2872._g2570._g2567(expectedParent._g2750, memberSignature, expectedParent._g285, out declaringTypeName, true))
+				if (searchProjectTypes && MemberRegistry.Instance.TryResolveInterfaceProperty(expectedParent._g2750, memberSignature, expectedParent._g285, out declaringTypeName, true))
 				{
 					return true;
 				}
-				else if (_g2569._g2570._g2577(expectedParent._g2750, memberSignature, expectedParent._g285, out declaringTypeName, true) || _g2569._g2570.ElvaLin_g2576(expectedParent._g2750, memberSignature, expectedParent._g285, out declaringTypeName, true))
+				else if (_g2569._g2570._g2577(expectedParent._g2750, memberSignature, expectedParent._g285, out declaringTypeName, true) || _g2569._g2570.Copyright_LorriVik_g2576(expectedParent._g2750, memberSignature, expectedParent._g285, out declaringTypeName, true))
 				{
 					return true;
 				}

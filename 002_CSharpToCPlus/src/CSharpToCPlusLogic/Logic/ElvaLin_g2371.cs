@@ -4,7 +4,7 @@ internal static class ConversionMessages
 	{
 		_g1720._g1728(messages);
 		_g1309._g952(messages);
-		ElvaLin_g951._g952(messages);
+		CppConversionMessages.AddMessages(messages);
 		ElvaLin_g1511._g952(messages);
 		messages.Add(ElvaLin_g381.PartialEvents, new _g382("Partial events are not converted by " + AppCore.CurrentProductName + ":", _g1719.Task, true));
 		messages.Add(ElvaLin_g381.ConsoleMethod, new _g382("The following Console ... method could not be converted to C++:", _g1719.Task, false));

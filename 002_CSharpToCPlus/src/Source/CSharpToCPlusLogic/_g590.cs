@@ -252,7 +252,7 @@ public static class ReflectionHelper
 	/// Gets the interface name without the leading underscore.
 	/// </summary>
 	
-	internal static bool TryGetInterfaceName(Type type, string typeName,
+	internal static bool TryGetAliasNames(Type type, string typeName,
 		string typeFullName, out string interfaceName, out string interfaceFullName)
 	{
 		if (type.IsInterface && typeName.StartsWith('_'))
@@ -986,7 +986,7 @@ public static class ReflectionHelper
 
 	internal static HashSet<string> GetDefaultMemberNames(Type type)
 	{
-		if (!_g1404._g1410 && _defaultMembersCache.TryGetValue(type, out var cached))
+		if (!TypeLookup.IsNotConverted && _defaultMembersCache.TryGetValue(type, out var cached))
 			return cached;
 		var defaultPropNames = new HashSet<string>();
 		// Check if this type or any base type has a DefaultMemberAttribute
@@ -1036,7 +1036,7 @@ public static class ReflectionHelper
 		}
 		catch (Exception) { }
 
-		if (!_g1404._g1410)
+		if (!TypeLookup.IsNotConverted)
 			_defaultMembersCache.TryAdd(type, defaultPropNames);
 		return defaultPropNames;
 	}
@@ -1045,7 +1045,7 @@ public static class ReflectionHelper
 	/// Converts reflected parameters into parameter descriptions.
 	/// </summary>
 	
-	internal static List<_g2837> ConvertParameters(
+	internal static List<ConvertedParameter> ConvertParameters(
 		ParameterInfo[] parameters,
 		Type[] methodTypeArgs,
 		Type[] typeTypeArgs,
@@ -1056,7 +1056,7 @@ public static class ReflectionHelper
 		hasParamArray = false;
 		if (parameters == null || parameters.Length == 0)
 			return null;
-		var newParams = new List<_g2837>();
+		var newParams = new List<ConvertedParameter>();
 		foreach (var p in parameters)
 		{
 			var runtimeType = p.ParameterType;
@@ -1095,7 +1095,7 @@ public static class ReflectionHelper
 
 			try
 			{
-				var item = new _g2837(p.Name, _g2557._g2563(asStr), asStrAssembly, asStrGenerics, defaultVal,
+				var item = new ConvertedParameter(p.Name, TypeConversion.GetPrimitiveTypeEquivalent(asStr), asStrAssembly, asStrGenerics, defaultVal,
 					isReadOnlyByRef, isWriteOnlyByRef, typeParamIndexesParameters, isParamArray);
 				newParams.Add(item);
 			}

@@ -8,7 +8,7 @@ using System.Text;
 
 namespace Copyright_LorriVik
 {
-internal sealed class _g2583 : _g137
+internal sealed class _g2583 : AssemblyTypeCatalog
 {
 	private static readonly ConcurrentDictionary<PropertyInfo, ParameterInfo[]> indexParametersCache = new ConcurrentDictionary<PropertyInfo, ParameterInfo[]>();
 
@@ -44,13 +44,13 @@ internal sealed class _g2583 : _g137
 	}
 	public bool _g1300(string text, int position)
 	{
-		return _g1232._g1240(text, position, interfaceInfos._g2480);
+		return StatementSupport.IsKnownType(text, position, interfaceInfos._g2480);
 	}
 	public bool Copyright_LorriVik_g2566(
 		string text, string typeName, int position, string memberName, int argumentCount, 
 		IReadOnlyList<string> arguments, string context, out string result, out string resultType, bool flag)
 	{
-		return _g2557.Copyright_LorriVik_g2566(false, 
+		return TypeConversion.TryFindMethodInHierarchy(false, 
 			text, typeName, position, 
 			memberName, argumentCount, 
 			arguments, context, out result, out resultType, flag, 
@@ -58,18 +58,18 @@ internal sealed class _g2583 : _g137
 	}
 	public bool _g2567(string text, string typeName, int position, out string result, bool flag)
 	{
-		return _g2557._g2567(false, text, typeName, position, out result, flag, interfaceInfos._g2480);
+		return TypeConversion.TryFindMemberInHierarchy(false, text, typeName, position, out result, flag, interfaceInfos._g2480);
 	}
-	protected override void _g162(_g279 typeInfo)
+	protected override void OnTypeAdded(_g279 typeInfo)
 	{
 		if (typeInfo._g283 == _g350.EnumType)
 		{
-			_g194(typeInfo.Copyright_LorriVik_g286, typeInfo._g287);
+			AddAliasName(typeInfo.Copyright_LorriVik_g286, typeInfo._g287);
 		}
 		else if (typeInfo._g283 == _g350.DotNetStructType)
 		{
-			_g193(typeInfo.Copyright_LorriVik_g286, typeInfo._g287);
-			_g190(typeInfo);
+			AddDeclaredName(typeInfo.Copyright_LorriVik_g286, typeInfo._g287);
+			AddIndexers(typeInfo);
 		}
 		else if (typeInfo._g283 == _g350._g600)
 		{
@@ -77,7 +77,7 @@ internal sealed class _g2583 : _g137
 			MethodInfo invokeMethod = typeInfo._type.GetMethod("Invoke");
 			if (invokeMethod != null)
 			{
-				List<_g2837> parameters = new List<_g2837>();
+				List<ConvertedParameter> parameters = new List<ConvertedParameter>();
 				ParameterInfo[] parameterInfos = invokeMethod.GetParameters();
 				int requiredCount = 0;
 				bool hasReturnValue = invokeMethod.ReturnType.Name != "Void";
@@ -90,8 +90,8 @@ internal sealed class _g2583 : _g137
 						{
 							requiredCount++;
 						}
-						_g590._g603(parameter.ParameterType, out string typeName, out string typeSuffix, out string typeText);
-						parameters.Add(new _g2837(parameter.Name, _g2557._g2563(typeName), typeText, typeSuffix, "", false, false, new _g738(), false));
+						ReflectionHelper.SplitTypeName(parameter.ParameterType, out string typeName, out string typeSuffix, out string typeText);
+						parameters.Add(new ConvertedParameter(parameter.Name, TypeConversion.GetPrimitiveTypeEquivalent(typeName), typeText, typeSuffix, "", false, false, new _g738(), false));
 					}
 				}
 				string genericSuffix = "";
@@ -108,7 +108,7 @@ internal sealed class _g2583 : _g137
 					}
 					genericSuffix += ">";
 				}
-				_g198(typeInfo._g287, new _g2747(typeInfo.Copyright_LorriVik_g286, typeInfo._g285, hasReturnValue, genericSuffix, parameterCount, requiredCount, parameters));
+				AddNamespaceType(typeInfo._g287, new _g2747(typeInfo.Copyright_LorriVik_g286, typeInfo._g285, hasReturnValue, genericSuffix, parameterCount, requiredCount, parameters));
 			}
 		}
 		else if (typeInfo._g283 == _g350.InterfaceType || typeInfo._g283 == _g350._g368)
@@ -116,7 +116,7 @@ internal sealed class _g2583 : _g137
 			if (typeInfo._g288 != Copyright_LorriVik_g136.SystemString)
 			{
 				typeNamesByKey.Copyright_LorriVik_g2481(typeInfo._g287, typeInfo.Copyright_LorriVik_g286);
-				_g190(typeInfo);
+				AddIndexers(typeInfo);
 				if (typeInfo._g283 == _g350._g368)
 				{
 					Type[] nestedTypes = typeInfo._type.GetNestedTypes(BindingFlags.Public);
@@ -125,11 +125,11 @@ internal sealed class _g2583 : _g137
 						_g279 classInfo;
 						if (typeInfo._type.IsGenericType)
 						{
-							classInfo = Copyright_LorriVik_g186(typeInfo.Copyright_LorriVik_g286, typeInfo._g285);
+							classInfo = FindTypeByFullName(typeInfo.Copyright_LorriVik_g286, typeInfo._g285);
 						}
 						else
 						{
-							classInfo = Copyright_LorriVik_g186(typeInfo.Copyright_LorriVik_g286, 0);
+							classInfo = FindTypeByFullName(typeInfo.Copyright_LorriVik_g286, 0);
 						}
 						if (classInfo != null)
 						{
@@ -144,16 +144,16 @@ internal sealed class _g2583 : _g137
 					}
 				}
 				{
-					EventInfo[] events = typeInfo._type.GetEvents(_g590._g638);
+					EventInfo[] events = typeInfo._type.GetEvents(ReflectionHelper.AllMembersBindingFlags);
 					if (events != null && events.Length > 0)
 					{
 						foreach (EventInfo eventInfo in events)
 						{
 							if (eventInfo.AddMethod == null || eventInfo.AddMethod.IsPublic || eventInfo.AddMethod.IsFamily || eventInfo.AddMethod.IsFamilyOrAssembly)
 							{
-								_g590._g603(eventInfo.EventHandlerType, out string handlerTypeName, out string handlerTypeSuffix, out string handlerTypeText);
+								ReflectionHelper.SplitTypeName(eventInfo.EventHandlerType, out string handlerTypeName, out string handlerTypeSuffix, out string handlerTypeText);
 								Copyright_LorriVik_g696 eventEntry = new Copyright_LorriVik_g696(eventInfo.Name, typeInfo.Copyright_LorriVik_g286, handlerTypeName, handlerTypeSuffix);
-								Copyright_LorriVik_g181(typeInfo._g287, eventEntry);
+								AddAliasMember(typeInfo._g287, eventEntry);
 							}
 						}
 					}
@@ -161,7 +161,7 @@ internal sealed class _g2583 : _g137
 			}
 		}
 	}
-	protected override void _g163(Type type, _g279 typeInfo, string typeName, string qualifiedName, Type[] genericArguments, int genericCount, bool skipInterface)
+	protected override void AddTypeMembers(Type type, _g279 typeInfo, string typeName, string qualifiedName, Type[] genericArguments, int genericCount, bool skipInterface)
 	{
 		if (typeInfo._g283 != _g350.InterfaceType && typeInfo._g283 != _g350.EnumType)
 		{
@@ -197,8 +197,8 @@ internal sealed class _g2583 : _g137
 				{
 					continue;
 				}
-				IReadOnlyList<_g2837> parameters = _g590._g637(parameterInfos, genericArguments, null, out int requiredCount, out bool hasParamArray);
-				_g2597 constructorEntry = new _g2597(_g347.Methods, typeName, typeName, false, constructor.IsStatic, typeName, qualifiedName, genericCount, false, false, "", "", parameters, requiredCount, null, false, _g145, false, false);
+				IReadOnlyList<ConvertedParameter> parameters = ReflectionHelper.ConvertParameters(parameterInfos, genericArguments, null, out int requiredCount, out bool hasParamArray);
+				_g2597 constructorEntry = new _g2597(_g347.Methods, typeName, typeName, false, constructor.IsStatic, typeName, qualifiedName, genericCount, false, false, "", "", parameters, requiredCount, null, false, IsPackage, false, false);
 				if (constructorEntry._g268.Copyright_LorriVik_g366 > 0)
 				{
 					if (overloads == null)
@@ -211,7 +211,7 @@ internal sealed class _g2583 : _g137
 					}
 					overloads.Add(constructorEntry);
 				}
-				_g158.Copyright_LorriVik_g2481(typeName, constructorEntry);
+				InstanceFunctionMembers.AddValue(typeName, constructorEntry);
 			}
 			catch (Exception)
 			{
@@ -222,8 +222,8 @@ internal sealed class _g2583 : _g137
 	private void AddProperties(Type type, string qualifiedName, string typeName, int genericCount, _g279 typeInfo)
 	{
 		bool isStringType = typeInfo._g288 == Copyright_LorriVik_g136.SystemString;
-		HashSet<string> indexerCandidates = _g590.Copyright_LorriVik_g636(type);
-		PropertyInfo[] properties = type.GetProperties(_g590._g638);
+		HashSet<string> indexerCandidates = ReflectionHelper.GetDefaultMemberNames(type);
+		PropertyInfo[] properties = type.GetProperties(ReflectionHelper.AllMembersBindingFlags);
 		foreach (PropertyInfo property in properties)
 		{
 			if (indexerCandidates.Contains(property.Name))
@@ -238,11 +238,11 @@ internal sealed class _g2583 : _g137
 					continue;
 				}
 			}
-			if (!_g145 && _g137._g195(property.Name))
+			if (!IsPackage && AssemblyTypeCatalog.IsCompilerGeneratedName(property.Name))
 			{
 				continue;
 			}
-			_g590.Copyright_LorriVik_g616(property, out bool canRead, out bool canWrite, out bool isStatic, out bool isProtected, out bool isAbstract);
+			ReflectionHelper.GetPropertyAccessors(property, out bool canRead, out bool canWrite, out bool isStatic, out bool isProtected, out bool isAbstract);
 			if (!canRead && !canWrite)
 			{
 				continue;
@@ -257,25 +257,25 @@ internal sealed class _g2583 : _g137
 				propertyName = property.Name;
 			}
 			Type propertyType = property.PropertyType;
-			_g590._g603(propertyType, out string propertyTypeName, out string propertyTypeSuffix, out string propertyTypeText);
+			ReflectionHelper.SplitTypeName(propertyType, out string propertyTypeName, out string propertyTypeSuffix, out string propertyTypeText);
 			_g738 typeParameterInfo = new _g738(propertyType.IsGenericParameter ? propertyType.GenericParameterPosition : -1, -1);
-			_g2597 propertyEntry = new _g2597(_g347.Properties, propertyName, propertyTypeName, isProtected, isStatic, typeName, qualifiedName, genericCount, canRead, canWrite, propertyTypeSuffix, propertyTypeText, null, 0, typeParameterInfo, false, _g145, isAbstract, false);
+			_g2597 propertyEntry = new _g2597(_g347.Properties, propertyName, propertyTypeName, isProtected, isStatic, typeName, qualifiedName, genericCount, canRead, canWrite, propertyTypeSuffix, propertyTypeText, null, 0, typeParameterInfo, false, IsPackage, isAbstract, false);
 			if (!isAbstract)
 			{
-				_g177(typeName, propertyEntry);
+				AddStaticFunction(typeName, propertyEntry);
 			}
 			if (isProtected)
 			{
 				continue;
 			}
-			_g175(propertyEntry);
+			AddMember(propertyEntry);
 			if (isStatic)
 			{
-				typeInfo._g294(propertyName, propertyTypeText, _g145 ? Copyright_LorriVik_g346.Method : Copyright_LorriVik_g346.Property);
+				typeInfo._g294(propertyName, propertyTypeText, IsPackage ? Copyright_LorriVik_g346.Method : Copyright_LorriVik_g346.Property);
 			}
 			if (!isStringType)
 			{
-				_g155.Copyright_LorriVik_g2481(qualifiedName, propertyEntry);
+				ExceptionMembers.AddValue(qualifiedName, propertyEntry);
 			}
 		}
 	}
@@ -283,18 +283,18 @@ internal sealed class _g2583 : _g137
 	{
 		List<_g2597> overloads = null;
 		bool isConvertType = typeInfo._g288 == Copyright_LorriVik_g136.SystemConvert;
-		MethodInfo[] methods = type.GetMethods(_g590._g638);
+		MethodInfo[] methods = type.GetMethods(ReflectionHelper.AllMembersBindingFlags);
 		foreach (MethodInfo method in methods)
 		{
 			if (!method.IsPublic && !method.IsFamily && !method.IsFamilyOrAssembly)
 			{
 				continue;
 			}
-			if (_g137._g195(method.Name) || method.IsSpecialName)
+			if (AssemblyTypeCatalog.IsCompilerGeneratedName(method.Name) || method.IsSpecialName)
 			{
 				continue;
 			}
-			bool isExcludedName = _g1404._g1408.Contains(method.Name);
+			bool isExcludedName = TypeLookup.ObjectMethodNames.Contains(method.Name);
 			if (isExcludedName && (!isConvertType || !(method.Name == "ToString")))
 			{
 				continue;
@@ -314,7 +314,7 @@ internal sealed class _g2583 : _g137
 			string returnTypeName, returnTypeSuffix, returnTypeText;
 			if (hasReturnValue)
 			{
-				_g590._g603(returnType, out returnTypeName, out returnTypeSuffix, out returnTypeText);
+				ReflectionHelper.SplitTypeName(returnType, out returnTypeName, out returnTypeSuffix, out returnTypeText);
 			}
 			else
 			{
@@ -327,13 +327,13 @@ internal sealed class _g2583 : _g137
 			_g738 returnTypeInfo;
 			if (hasReturnValue)
 			{
-				returnTypeInfo = _g590._g594(genericArguments, methodGenericArguments, returnTypeName, returnTypeSuffix, returnTypeText);
+				returnTypeInfo = ReflectionHelper.GetTypeParameters(genericArguments, methodGenericArguments, returnTypeName, returnTypeSuffix, returnTypeText);
 			}
 			else
 			{
 				returnTypeInfo = null;
 			}
-			List<_g2837> parameters;
+			List<ConvertedParameter> parameters;
 			int requiredCount;
 			bool hasParamArray;
 			if (parameterInfos == null || parameterInfos.Length == 0)
@@ -344,12 +344,12 @@ internal sealed class _g2583 : _g137
 			}
 			else
 			{
-				parameters = _g590._g637(parameterInfos, methodGenericArguments, genericArguments, out requiredCount, out hasParamArray);
+				parameters = ReflectionHelper.ConvertParameters(parameterInfos, methodGenericArguments, genericArguments, out requiredCount, out hasParamArray);
 			}
 			int parameterCount = parameters == null ? 0 : parameters.Count;
 			bool isGeneric = methodGenericArguments != null && methodGenericArguments.Length > 0;
 			bool isAbstract = method.IsAbstract;
-			_g2597 methodEntry = new _g2597(_g347.Methods, methodName, returnTypeName, isProtected, method.IsStatic, typeName, qualifiedName, genericCount, false, false, returnTypeSuffix, returnTypeText, parameters, requiredCount, returnTypeInfo, hasReturnValue, _g145, isAbstract, isGeneric);
+			_g2597 methodEntry = new _g2597(_g347.Methods, methodName, returnTypeName, isProtected, method.IsStatic, typeName, qualifiedName, genericCount, false, false, returnTypeSuffix, returnTypeText, parameters, requiredCount, returnTypeInfo, hasReturnValue, IsPackage, isAbstract, isGeneric);
 			if (methodEntry._g268.Copyright_LorriVik_g366 > 0)
 			{
 				if (overloads == null)
@@ -364,7 +364,7 @@ internal sealed class _g2583 : _g137
 			}
 			if (!isAbstract)
 			{
-				_g178(typeName, methodEntry);
+				AddInstanceFunction(typeName, methodEntry);
 			}
 			if (isProtected)
 			{
@@ -372,28 +372,28 @@ internal sealed class _g2583 : _g137
 			}
 			if (hasReturnValue && (!isExcludedName || methodName != "ToString"))
 			{
-				_g175(methodEntry);
+				AddMember(methodEntry);
 			}
 			if (methodEntry.Copyright_LorriVik_g261)
 			{
-				typeInfo._g293(methodName, hasReturnValue, parameterCount, requiredCount, returnTypeText, _g145 ? Copyright_LorriVik_g346.Method : Copyright_LorriVik_g346.Property, isGeneric);
+				typeInfo._g293(methodName, hasReturnValue, parameterCount, requiredCount, returnTypeText, IsPackage ? Copyright_LorriVik_g346.Method : Copyright_LorriVik_g346.Property, isGeneric);
 			}
 			if (hasReturnValue)
 			{
-				Copyright_LorriVik_g156.Copyright_LorriVik_g2481(qualifiedName, methodEntry);
+				FunctionMembers.AddValue(qualifiedName, methodEntry);
 			}
 			if (parameterCount > 0 && (!isConvertType || !_g815._g822(methodName, "To")))
 			{
-				_g157.Copyright_LorriVik_g2481(qualifiedName, methodEntry);
+				StaticFunctionMembers.AddValue(qualifiedName, methodEntry);
 			}
 		}
 	}
 	private void AddFields(Type type, string qualifiedName, string typeName, int genericCount, _g279 typeInfo)
 	{
 		bool isStringType = typeInfo._g288 == Copyright_LorriVik_g136.SystemString;
-		foreach (FieldInfo field in type.GetFields(_g590._g638))
+		foreach (FieldInfo field in type.GetFields(ReflectionHelper.AllMembersBindingFlags))
 		{
-			if (field.IsSpecialName || (!field.IsPublic && !field.IsFamily && !field.IsFamilyOrAssembly) || !_g145 && _g137._g195(field.Name))
+			if (field.IsSpecialName || (!field.IsPublic && !field.IsFamily && !field.IsFamilyOrAssembly) || !IsPackage && AssemblyTypeCatalog.IsCompilerGeneratedName(field.Name))
 			{
 				continue;
 			}
@@ -407,34 +407,34 @@ internal sealed class _g2583 : _g137
 				fieldName = field.Name;
 			}
 			Type fieldType = field.FieldType;
-			_g590._g603(fieldType, out string fieldTypeName, out string fieldTypeSuffix, out string fieldTypeText);
+			ReflectionHelper.SplitTypeName(fieldType, out string fieldTypeName, out string fieldTypeSuffix, out string fieldTypeText);
 			bool isProtected = field.IsFamily;
 			_g738 typeParameterInfo = new _g738(fieldType.IsGenericParameter ? fieldType.GenericParameterPosition : -1, -1);
-			_g2597 fieldEntry = new _g2597(_g347.Fields, fieldName, fieldTypeName, isProtected, field.IsStatic, typeName, qualifiedName, genericCount, false, false, fieldTypeSuffix, fieldTypeText, null, 0, typeParameterInfo, false, _g145, false, false);
-			Copyright_LorriVik_g176(typeName, fieldEntry);
+			_g2597 fieldEntry = new _g2597(_g347.Fields, fieldName, fieldTypeName, isProtected, field.IsStatic, typeName, qualifiedName, genericCount, false, false, fieldTypeSuffix, fieldTypeText, null, 0, typeParameterInfo, false, IsPackage, false, false);
+			AddField(typeName, fieldEntry);
 			if (isProtected)
 			{
 				continue;
 			}
-			_g175(fieldEntry);
+			AddMember(fieldEntry);
 			if (fieldEntry.Copyright_LorriVik_g261)
 			{
-				typeInfo._g295(fieldName, fieldTypeText, _g145 ? Copyright_LorriVik_g346.Method : Copyright_LorriVik_g346.Property);
+				typeInfo._g295(fieldName, fieldTypeText, IsPackage ? Copyright_LorriVik_g346.Method : Copyright_LorriVik_g346.Property);
 			}
 			if (!isStringType)
 			{
-				_g154.Copyright_LorriVik_g2481(qualifiedName, fieldEntry);
+				ExcludedExceptionMembers.AddValue(qualifiedName, fieldEntry);
 			}
 		}
 	}
 	private void AddInterface(string qualifiedName, string typeName, int genericCount, Type type, Type[] genericArguments)
 	{
-		Type[] typeArguments = _g590.Copyright_LorriVik_g626(type);
+		Type[] typeArguments = ReflectionHelper.GetGenericArguments(type);
 		List<_g2749> typeParameters = new List<_g2749>();
 		for (int index = 0; index < typeArguments.Length; index++)
 		{
 			string suffixText, argumentName, argumentSuffix, argumentText;
-			_g590._g603(typeArguments[index], out argumentName, out argumentSuffix, out argumentText);
+			ReflectionHelper.SplitTypeName(typeArguments[index], out argumentName, out argumentSuffix, out argumentText);
 			if (argumentSuffix.Length > 0)
 			{
 				suffixText = _g1512._g1527(argumentSuffix);
@@ -446,7 +446,7 @@ internal sealed class _g2583 : _g137
 			string baseName;
 			if (typeArguments[index].IsGenericType)
 			{
-				baseName = _g590._g605(argumentName);
+				baseName = ReflectionHelper.StripGenericArity(argumentName);
 			}
 			else
 			{
@@ -456,12 +456,12 @@ internal sealed class _g2583 : _g137
 			typeParameters.Add(new _g2749(baseName, suffixText, level));
 		}
 		_g2754 interfaceInfo = new _g2754(qualifiedName, typeParameters, genericCount);
-		EventInfo[] events = type.GetEvents(_g590._g638);
+		EventInfo[] events = type.GetEvents(ReflectionHelper.AllMembersBindingFlags);
 		foreach (EventInfo eventInfo in events)
 		{
 			interfaceInfo.Copyright_LorriVik_g2756(eventInfo.Name);
 		}
-		MethodInfo[] methods = type.GetMethods(_g590._g638);
+		MethodInfo[] methods = type.GetMethods(ReflectionHelper.AllMembersBindingFlags);
 		foreach (MethodInfo method in methods)
 		{
 			if (!method.IsPublic && !method.IsFamily && !method.IsFamilyOrAssembly)
@@ -495,8 +495,8 @@ internal sealed class _g2583 : _g137
 				parameterCount = parameterInfos.Length;
 				for (int index = 0; index < parameterInfos.Length; index++)
 				{
-					_g590._g603(parameterInfos[index].ParameterType, out string parameterTypeName, out string parameterTypeSuffix, out string parameterTypeText);
-					bool isGenericParameter = _g590._g634(parameterInfos[index], parameterTypeName, parameterTypeSuffix, parameterTypeText, methodGenericArguments, genericArguments, out int typeIndex, out int methodIndex, out int elementTypeIndex, out int elementMethodIndex);
+					ReflectionHelper.SplitTypeName(parameterInfos[index].ParameterType, out string parameterTypeName, out string parameterTypeSuffix, out string parameterTypeText);
+					bool isGenericParameter = ReflectionHelper.GetParameterTypeParameters(parameterInfos[index], parameterTypeName, parameterTypeSuffix, parameterTypeText, methodGenericArguments, genericArguments, out int typeIndex, out int methodIndex, out int elementTypeIndex, out int elementMethodIndex);
 					int typeParameterIndex = -1;
 					int methodParameterIndex = -1;
 					if (isGenericParameter)
@@ -519,7 +519,7 @@ internal sealed class _g2583 : _g137
 						}
 					}
 					parameterTypes ??= new List<string>();
-					parameterTypes.Add(_g1232._g1292(parameterTypeName, parameterTypeSuffix, parameterTypeText, isGenericParameter, typeParameterIndex, methodParameterIndex));
+					parameterTypes.Add(StatementSupport.GetSignatureTypeName(parameterTypeName, parameterTypeSuffix, parameterTypeText, isGenericParameter, typeParameterIndex, methodParameterIndex));
 				}
 			}
 			if (method.ReturnType.IsGenericParameter)
@@ -537,10 +537,10 @@ internal sealed class _g2583 : _g137
 			}
 			interfaceInfo._g2757(memberName, parameterCount, parameterTypes, returnTypeName);
 		}
-		PropertyInfo[] properties = type.GetProperties(_g590._g638);
+		PropertyInfo[] properties = type.GetProperties(ReflectionHelper.AllMembersBindingFlags);
 		foreach (PropertyInfo property in properties)
 		{
-			_g590.Copyright_LorriVik_g616(property, out bool canRead, out bool canWrite, out bool isStatic, out bool isProtected, out bool isAbstract);
+			ReflectionHelper.GetPropertyAccessors(property, out bool canRead, out bool canWrite, out bool isStatic, out bool isProtected, out bool isAbstract);
 			if (!canRead && !canWrite)
 			{
 				continue;
@@ -565,12 +565,12 @@ internal sealed class _g2583 : _g137
 	}
 	public bool _g2592(ref string line, List<string> lines, int lineIndex, Copyright_LorriVik_g2661 state, string typeName, string text, int position)
 	{
-		if (_g158.TryGetValue(typeName, out List<_g2597> constructors))
+		if (InstanceFunctionMembers.TryGetValue(typeName, out List<_g2597> constructors))
 		{
 			foreach (_g2597 constructor in constructors)
 			{
 				int nameIndex = _g815.Copyright_LorriVik_g831(line, typeName, position);
-				if (constructor._g2604(ref line, nameIndex, text, position, state._g2679, lines, lineIndex, state._g2678.Count, state))
+				if (constructor.TryConvertEventInvocation(ref line, nameIndex, text, position, state._g2679, lines, lineIndex, state._g2678.Count, state))
 				{
 					return true;
 				}
@@ -580,7 +580,7 @@ internal sealed class _g2583 : _g137
 	}
 	public bool _g2593(ref string line, _g373 expression, bool flag, string text, string declaringName, int position, Copyright_LorriVik_g2661 state, List<string> lines, int lineIndex, bool requireFlag)
 	{
-		if (_g157.TryGetValue(expression._g353, out List<_g2597> entries))
+		if (StaticFunctionMembers.TryGetValue(expression._g353, out List<_g2597> entries))
 		{
 			foreach (_g2597 entry in entries)
 			{
@@ -595,7 +595,7 @@ internal sealed class _g2583 : _g137
 				{
 					continue;
 				}
-				if (!(entry._g260 != declaringName) && entry._g2605(ref line, position, text, flag, state._g2679, lines, lineIndex, _g145, state._g2678.Count, state))
+				if (!(entry._g260 != declaringName) && entry.TryConvertCall(ref line, position, text, flag, state._g2679, lines, lineIndex, IsPackage, state._g2678.Count, state))
 				{
 					return true;
 				}
@@ -605,7 +605,7 @@ internal sealed class _g2583 : _g137
 	}
 	public bool _g2594(ref string line, _g373 expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
 	{
-		if (Copyright_LorriVik_g156.TryGetValue(expression._g353, out List<_g2597> entries))
+		if (FunctionMembers.TryGetValue(expression._g353, out List<_g2597> entries))
 		{
 			foreach (_g2597 entry in entries)
 			{
@@ -620,7 +620,7 @@ internal sealed class _g2583 : _g137
 				{
 					continue;
 				}
-				if (!(entry._g260 != declaringName) && entry._g2594(ref line, flag, _g145, text, output, lines, lineIndex, ref position, ref offset, state))
+				if (!(entry._g260 != declaringName) && entry.TryConvertMethod(ref line, flag, IsPackage, text, output, lines, lineIndex, ref position, ref offset, state))
 				{
 					return true;
 				}
@@ -630,7 +630,7 @@ internal sealed class _g2583 : _g137
 	}
 	public bool _g2595(ref string line, _g373 expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
 	{
-		if (_g154.TryGetValue(expression._g353, out List<_g2597> entries))
+		if (ExcludedExceptionMembers.TryGetValue(expression._g353, out List<_g2597> entries))
 		{
 			foreach (_g2597 entry in entries)
 			{
@@ -645,7 +645,7 @@ internal sealed class _g2583 : _g137
 				{
 					continue;
 				}
-				if (!(entry._g260 != declaringName) && entry._g2595(ref line, flag, _g145, text, output, lines, lineIndex, ref position, ref offset, state))
+				if (!(entry._g260 != declaringName) && entry.TryConvertSpecialMethod(ref line, flag, IsPackage, text, output, lines, lineIndex, ref position, ref offset, state))
 				{
 					return true;
 				}
@@ -655,7 +655,7 @@ internal sealed class _g2583 : _g137
 	}
 	public bool Copyright_LorriVik_g2596(ref string line, _g373 expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
 	{
-		if (_g155.TryGetValue(expression._g353, out List<_g2597> entries))
+		if (ExceptionMembers.TryGetValue(expression._g353, out List<_g2597> entries))
 		{
 			foreach (_g2597 entry in entries)
 			{
@@ -670,7 +670,7 @@ internal sealed class _g2583 : _g137
 				{
 					continue;
 				}
-				if (!(entry._g260 != declaringName) && entry.Copyright_LorriVik_g2596(ref line, flag, _g145, text, output, lines, lineIndex, ref position, ref offset, state))
+				if (!(entry._g260 != declaringName) && entry.TryConvertConstructor(ref line, flag, IsPackage, text, output, lines, lineIndex, ref position, ref offset, state))
 				{
 					return true;
 				}

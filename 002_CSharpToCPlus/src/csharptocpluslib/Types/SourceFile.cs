@@ -243,7 +243,7 @@ internal sealed class SourceFile : SourceFileBase
                 arguments[l] = arguments[l].Trim();
             }
             if (isEvent && IsDelegate && Signature.MaxArguments > 0
-                && EventArgumentChecker.RequiresInvoke(arguments, Signature, Parameters))
+                && MethodGroupParameters.HasArgumentMismatch(arguments, Signature, Parameters))
                 return false;
         }
         else
@@ -288,7 +288,7 @@ internal sealed class SourceFile : SourceFileBase
                         declaringString = StatementConverter.ConvertStatement(declaringString, true, null, false);
                         LineAnalyzer.InsertDeclaration(ref line, insertionPoint, convertedCode, declaringString, remainingLines,
                             numberOfLines, out bool lineWasSplit, dvrAnalysis, "", "");
-                        VariableRegistry.Instance.AddVariable(varName, typeName, false, i, false, typeQualifier, typeSuffix,
+                        MemberRegistry.Instance.AddLocalVariable(varName, typeName, false, i, false, typeQualifier, typeSuffix,
                             false, false, false, false, typeName, false, false);
 
                         if (lineWasSplit)

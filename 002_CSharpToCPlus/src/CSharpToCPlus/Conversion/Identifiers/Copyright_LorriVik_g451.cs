@@ -246,7 +246,7 @@ internal sealed class TypeIncludeInfo
     }
 }
 
-public static class ConversionSettings
+public static partial class ConversionSettings
 {
     public static bool IncludeByHeaderName = false;
     public static string FirstTextOption = "", SecondTextOption = "";

@@ -117,7 +117,7 @@ internal static class ImportTracker
                 if (_namespaceTypes[namespaceName].Contains(shortName))
                 {
                     int genericCount = genericPart.Length > 0 ? _g1512.Copyright_LorriVik_g1521(genericPart) : 0;
-                    _g753 staticImport = new _g753(shortName, genericPart, _g1404._g1414(namespaceName, genericCount, shortName), GetStaticMemberNames(namespaceName, genericCount, shortName), namespaceName, checkOnly);
+                    _g753 staticImport = new _g753(shortName, genericPart, TypeLookup.GetEnumMembers(namespaceName, genericCount, shortName), GetStaticMemberNames(namespaceName, genericCount, shortName), namespaceName, checkOnly);
                     if (staticImport.Copyright_LorriVik_g756)
                         _staticImports.Add(staticImport);
                     return true;
@@ -130,9 +130,9 @@ internal static class ImportTracker
             if (!_g815._g822(typeName, "System"))
             {
                 int genericCount = genericPart.Length > 0 ? _g1512.Copyright_LorriVik_g1521(genericPart) : 0;
-                if (_g2872._g2570._g2052(typeName, genericCount) || (genericCount == 0 && _g2357._g2418(typeName)))
+                if (MemberRegistry.Instance.TryFindType(typeName, genericCount) || (genericCount == 0 && _g2357._g2418(typeName)))
                 {
-                    _g753 staticImport = new _g753(typeName, genericPart, _g1404._g1414("", genericCount, typeName), GetStaticMemberNames("", genericCount, typeName), "", checkOnly);
+                    _g753 staticImport = new _g753(typeName, genericPart, TypeLookup.GetEnumMembers("", genericCount, typeName), GetStaticMemberNames("", genericCount, typeName), "", checkOnly);
                     if (staticImport.Copyright_LorriVik_g756)
                         _staticImports.Add(staticImport);
                     return true;
@@ -148,7 +148,7 @@ internal static class ImportTracker
         List<string> memberNames;
         string fullName = (namespaceName.Length > 0 ? namespaceName + "." : "") + typeName;
 
-        _g2943 typeInfo = _g2872._g2570.Copyright_LorriVik_g2051(fullName, genericCount);
+        _g2943 typeInfo = MemberRegistry.Instance.Copyright_LorriVik_g2051(fullName, genericCount);
         if (typeInfo != null)
         {
             if (typeInfo.Copyright_LorriVik_g811(out memberNames))
@@ -157,9 +157,9 @@ internal static class ImportTracker
                 return null;
         }
 
-        if (_g2569._g2570._g108(fullName, genericCount, out memberNames))
+        if (_g2569._g2570.TryGetProjectNameList(fullName, genericCount, out memberNames))
             return memberNames;
-        else if (_g2569._g2570._g107(fullName, genericCount, out memberNames))
+        else if (_g2569._g2570.TryGetReferenceNameList(fullName, genericCount, out memberNames))
             return memberNames;
         else
             return null;

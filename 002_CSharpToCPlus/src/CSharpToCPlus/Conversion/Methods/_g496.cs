@@ -1,6 +1,6 @@
-public static class PartialTypeCollector
+internal static class PartialTypeCollector
 {
-    public static void CollectPartialTypes(ref string code, string filePath, System.Text.Encoding encoding, System.Collections.Generic.Dictionary<string, Copyright_LorriVik_g681> partialTypes, out bool foundPartialTypes, out bool onlyPartialTypes)
+    public static void CollectPartialTypes(ref string code, string filePath, System.Text.Encoding encoding, System.Collections.Generic.Dictionary<string, TypeDeclarationInfo> partialTypes, out bool foundPartialTypes, out bool onlyPartialTypes)
     {
         foundPartialTypes = false;
         onlyPartialTypes = false;
@@ -80,7 +80,7 @@ public static class PartialTypeCollector
                         }
                     }
                 }
-                else if (_g1232._g1254(line) || _g1232._g1252(line))
+                else if (StatementSupport.IsDelegateLine(line) || StatementSupport.IsEnumHeader(line))
                 {
                     hasOtherTypes = true;
                     afterFirstDeclaration = true;
@@ -89,7 +89,7 @@ public static class PartialTypeCollector
                 {
                     if (_g1963._g1979(line, 0, _g517._g545 + " ", true, true))
                     {
-                        namespaces.Push(_g1232.Copyright_LorriVik_g1286(line));
+                        namespaces.Push(StatementSupport.GetNamespaceName(line));
                         braceCounter._g1342();
                         afterFirstDeclaration = true;
                     }
@@ -97,11 +97,11 @@ public static class PartialTypeCollector
                     {
                         bool isClass = false, isStruct = false, isInterface = false;
 
-                        if (_g1232._g1248(line))
+                        if (StatementSupport.IsClassHeader(line))
                             isClass = true;
-                        else if (_g1232._g1249(line))
+                        else if (StatementSupport.IsStructHeader(line))
                             isStruct = true;
-                        else if (_g1232.Copyright_LorriVik_g1251(line))
+                        else if (StatementSupport.IsInterfaceHeader(line))
                             isInterface = true;
 
                         if (isClass || isStruct || isInterface)
@@ -119,21 +119,21 @@ public static class PartialTypeCollector
 
                                 if (isClass)
                                 {
-                                    typeName = _g1232._g1272(line);
+                                    typeName = StatementSupport.GetClassName(line);
                                     typeKind = _g350.ClassType;
                                 }
                                 else if (isStruct)
                                 {
-                                    typeName = _g1232._g1273(line);
+                                    typeName = StatementSupport.GetStructName(line);
                                     typeKind = _g350.DotNetStructType;
                                 }
                                 else
                                 {
-                                    typeName = _g1232._g1274(line);
+                                    typeName = StatementSupport.GetInterfaceName(line);
                                     typeKind = _g350.InterfaceType;
                                 }
 
-                                _g1232._g1289(line, out string declarationStart, out string genericParameters, out string inheritance, out string constraints);
+                                StatementSupport.SplitTypeHeader(line, out string declarationStart, out string genericParameters, out string inheritance, out string constraints);
 
                                 string key;
                                 if (namespaceName.Length > 0)
@@ -158,9 +158,9 @@ public static class PartialTypeCollector
                                 Copyright_LorriVik_g501._g515(lines, lineIndex, bodyLines);
 
                                 if (partialTypes.ContainsKey(key))
-                                    partialTypes[key]._g694(declarationStart, genericParameters, constraints, leadingLines, pendingComments, inheritance, bodyLines);
+                                    partialTypes[key].Merge(declarationStart, genericParameters, constraints, leadingLines, pendingComments, inheritance, bodyLines);
                                 else
-                                    partialTypes.Add(key, new Copyright_LorriVik_g681(typeKind, declarationStart, genericParameters, constraints, leadingLines, pendingComments, inheritance, bodyLines, namespaces, filePath, encoding));
+                                    partialTypes.Add(key, new TypeDeclarationInfo(typeKind, declarationStart, genericParameters, constraints, leadingLines, pendingComments, inheritance, bodyLines, namespaces, filePath, encoding));
 
                                 pendingComments.Clear();
                                 bodyLines.Clear();

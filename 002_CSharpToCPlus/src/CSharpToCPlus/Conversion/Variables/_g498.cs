@@ -20,7 +20,7 @@ internal static class VariableConversions
                     Copyright_LorriVik_g2121._g2162(baseType, out var baseTypeName, out var genericPart);
 
                     IReadOnlyList<_g2920> members =
-                        _g2872._g2570._g2909(baseTypeName,
+                        MemberRegistry.Instance.GetInterfaceMethods(baseTypeName,
                         _g1512
                             .Copyright_LorriVik_g1521(genericPart));
 
@@ -63,7 +63,7 @@ internal static class VariableConversions
 
             if (isReadOnly && _g815.Copyright_LorriVik_g826(line, "readonly") == -1)
             {
-                string accessModifier = _g1232._g1267(line);
+                string accessModifier = StatementSupport.GetAccessModifier(line);
 
                 if (accessModifier.Length > 0)
                     line = _g1963._g1998(line, accessModifier, accessModifier + " readonly", false, true);
@@ -108,9 +108,9 @@ internal static class VariableConversions
                                     else
                                         elementType = valueType;
 
-                                    isReferenceType = _g2872._g2570.Copyright_LorriVik_g131(elementType) || _g2872._g2570._g2884(elementType);
+                                    isReferenceType = MemberRegistry.Instance.Copyright_LorriVik_g131(elementType) || MemberRegistry.Instance.IsVariableAssigned(elementType);
                                 }
-                                else if (_g1404._g1415(valueType, out var isReference))
+                                else if (TypeLookup.TryGetEnumIsNumber(valueType, out var isReference))
                                     isReferenceType = isReference;
 
                                 if (isReferenceType)

@@ -77,9 +77,9 @@ internal sealed class TypeExpressionConverter
 
                 int index = GenericPart.Length > 0 ? _g1512.Copyright_LorriVik_g1521(GenericPart) : 0;
 
-                if (!_g1404._g1410)
+                if (!TypeLookup.IsNotConverted)
                 {
-                    _localDelegate = _g2872._g2570._g2919(ScopeName, index);
+                    _localDelegate = MemberRegistry.Instance.GetDelegate(ScopeName, index);
 
                     if (_localDelegate != null)
                     {
@@ -315,6 +315,11 @@ internal sealed class TypeExpressionConverter
         return false;
     }
 
+    // TypeName's names for the two conversions (TypeNameReplacement = TypeExpressionConverter)
+    public bool TryConvertArgument(ref string expression, bool isOperand) => TryConvert(ref expression, isOperand);
+
+    public void ReplaceTypeName(ref string line, ref int startIndex, ref int endIndex) => ConvertAdjacentExpression(ref line, ref startIndex, ref endIndex);
+
     public void ConvertAdjacentExpression(ref string line, ref int startIndex, ref int endIndex)
     {
         if (startIndex > 0 && _g1963._g2020(line, startIndex - 1) == ')')
@@ -378,7 +383,7 @@ internal sealed class TypeExpressionConverter
 
     public static string ConvertDelegateExpression(string expression, bool asLambda, string delegateTypeName, string parameterTypes, bool returnsValue, IReadOnlyList<ConvertedParameter> parameters, string genericPart)
     {
-        genericPart = _g1489._g1495(genericPart);
+        genericPart = CppConversionHelpers.ConvertGenericArguments(genericPart);
 
         if (delegateTypeName == "EventHandler" || delegateTypeName.Replace("::", ".") == "System.EventHandler")
         {
@@ -421,7 +426,7 @@ internal sealed class TypeExpressionConverter
         {
             _g2920 method = null;
 
-            if (_g815._g822(_name, "AnonymousMethod") || _g2872._g2570.Copyright_LorriVik_g2111(_name, out method))
+            if (_g815._g822(_name, "AnonymousMethod") || MemberRegistry.Instance.Copyright_LorriVik_g2111(_name, out method))
             {
                 bool separated;
                 string memberName;
@@ -457,7 +462,7 @@ internal sealed class TypeExpressionConverter
 
                 if (asLambda)
                 {
-                    _g1489.Copyright_LorriVik_g1496(parameterTypes, parameters, genericPart, out string ParameterTypesUntupled, out string ParametersFormatted);
+                    CppConversionHelpers.BuildParameterLists(parameterTypes, parameters, genericPart, out string ParameterTypesUntupled, out string ParametersFormatted);
 
                     return "[&] (" + ParameterTypesUntupled + ") { " + (returnsValue ? "return " : "") + _name + "(" + ParametersFormatted + "); }";
                 }

@@ -20,7 +20,7 @@ internal sealed class ConvertedParameter
 
     public ConvertedParameter(string name, string typeScopeName, string afterScopeName, string genericPart, string rawTypeName, bool isRef, bool isOut, _g738 typeScope, bool isParams)
     {
-        if (_g1404._g1410)
+        if (TypeLookup.IsNotConverted)
         {
             ScopeName = typeScopeName;
         }
@@ -32,7 +32,7 @@ internal sealed class ConvertedParameter
         {
             int selectedIndex = genericPart.Length > 0 ? _g1512.Copyright_LorriVik_g1521(genericPart) : 0;
 
-            if (_g2872._g2570._g2052(typeScopeName, selectedIndex, out _g2943 typeAlias))
+            if (MemberRegistry.Instance.TryFindType(typeScopeName, selectedIndex, out _g2943 typeAlias))
             {
                 ScopeName = typeAlias.Copyright_LorriVik_g286;
             }
@@ -109,4 +109,25 @@ internal sealed class ConvertedParameter
 
         Converter = new TypeExpressionConverter(convertedRawTypeScopeName, scopeNameForGenerics, convertedRawTypeNameForScopeDefinition);
     }
+
+    // the names other parts use (numbered as on TypeName, readable as MemberRegistry and SourceFile call them)
+    public string _name => Name;
+    public bool Copyright_LorriVik_g556 => IsRef;
+    public bool _g550 => IsOut;
+    public string GenericArguments => GenericPart;
+    public string _g2838 => RawTypeName;
+    public bool _g2839 => IsParams;
+    public HashSet<_g349> _g2840 => BuiltInTypes;
+    public string _g353 => ScopeName;
+    public string Copyright_LorriVik_g691 => GenericPart;
+    public string _g374 => AfterScopeName;
+    public TypeExpressionConverter _g2768 => Converter;
+    public _g738 _g2802 => TypeScope;
+    public _g738 DeclaredType => TypeScope;
+    public string TypeName => ScopeName;
+    public string TypeQualifier => GenericPart;
+    public string TypeSuffix => AfterScopeName;
+    public string OriginalName => RawTypeName;
+    public ArgumentData ArgumentData => new ArgumentData(ScopeName, GenericPart, AfterScopeName);
+
 }

@@ -202,6 +202,19 @@ internal sealed class ScopeStack : _g779
         ((TypeScopeContext)_g1877.Peek()).PendingItems.AddRange(items);
     }
 
+    public static ScopeStack Current => Instance;
+
+    public static string CurrentClassName => Instance._g1908();
+
+    public ScopeStack Snapshot => Clone;
+
+    public static void RestoreSnapshot(Stack<ScopeStack> stack) => Restore(stack);
+
+    public void BeginType(string name, IReadOnlyList<string> genericParameters, IReadOnlyDictionary<string, List<string>> constraints, _g350 kind, IReadOnlyList<string> typeParameters)
+    {
+        PushType(name, typeParameters ?? genericParameters, constraints, kind, false, false, null, kind == _g350.DotNetStructType, "");
+    }
+
     private sealed class TypeScopeContext : _g779.Copyright_LorriVik_g781
     {
         public bool IsStdBaseType { get; private set; }
@@ -229,7 +242,7 @@ internal sealed class ScopeStack : _g779
         {
             if (_g378.Length > 0)
             {
-                IsStdBaseType = _g815._g822(_g2557._g2563(_g378), "std::");
+                IsStdBaseType = _g815._g822(TypeConversion.GetPrimitiveTypeEquivalent(_g378), "std::");
             }
         }
 

@@ -68,7 +68,7 @@ internal sealed class TypeCallConverter
             {
                 bool isTypeInteger = false;
 
-                if (_g1203._g1224(ref genericTypes, TypeInfo.Copyright_LorriVik_g366, Parameters, out List<int> _, out bool failed))
+                if (CSharpToCPlusHelpers.ReorderNamedArguments(ref genericTypes, TypeInfo.Copyright_LorriVik_g366, Parameters, out List<int> _, out bool failed))
                 {
                     isTypeInteger = true;
                 }
@@ -105,4 +105,20 @@ internal sealed class TypeCallConverter
 
         return true;
     }
+
+    // MemberRegistry's names (ConstructorSymbol)
+    public _g360 Signature => TypeInfo;
+    public _g360 _g268 => TypeInfo;
+    public IReadOnlyList<ConvertedParameter> _g269 => Parameters;
+    public bool IsPrivate { get; set; }
+    public void Copyright_LorriVik_g2866() => Mark();
+
+    public bool ConvertThisCall(ref string line, int index, bool isDeclaration, List<string> genericNames, int depth, Copyright_LorriVik_g2661 context)
+        => TryConvertThisReference(ref line, index, isDeclaration, genericNames, depth, context);
+
+    public bool ConvertBaseCall(ref string line, int index, string declaringType, bool isDeclaration, List<string> genericNames, int depth, Copyright_LorriVik_g2661 context)
+        => TryConvertOwnTypeReference(ref line, index, declaringType, isDeclaration, genericNames, depth, context);
+
+    public bool ConvertCreation(ref string line, string keyword, int startSearch, bool isDeclaration, List<string> genericNames, int depth, Copyright_LorriVik_g2661 context)
+        => TryConvertNamedReference(ref line, keyword, startSearch, isDeclaration, genericNames, depth, context);
 }

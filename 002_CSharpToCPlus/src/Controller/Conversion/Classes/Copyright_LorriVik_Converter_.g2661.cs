@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-sealed class Copyright_LorriVik_g2661
+sealed partial class Copyright_LorriVik_g2661
 {
     private int switchCounter;
     private int catchVariableCounter;
@@ -11,7 +11,7 @@ sealed class Copyright_LorriVik_g2661
     private List<string> declaredTypeNames = new List<string>();
     private String currentNamespace = "";
     private bool isStaticMember = false;
-    private _g2822 currentReturnType = null;
+    private TypeExpressionConverter currentReturnType = null;
     private bool inConstructor = false;
     private bool inEnum = false;
     private bool inInitializeComponent = false;
@@ -51,7 +51,7 @@ sealed class Copyright_LorriVik_g2661
         get
         {
             var copy = (Copyright_LorriVik_g2661)this.MemberwiseClone();
-            copy._g2678 = _g852._g742<Copyright_LorriVik_g2611>(_g2678, (block) => { return block._g742; });
+            copy._g2678 = _g852._g742<Copyright_LorriVik_g2611>(_g2678, (block) => { return block.Clone; });
             copy._g2680 = _g852._g742<string, string>(_g2680);
             copy.Copyright_LorriVik_g2681 = _g852._g742<string, string>(Copyright_LorriVik_g2681);
             copy._g2689 = _g852._g742<string>(_g2689);
@@ -151,9 +151,9 @@ sealed class Copyright_LorriVik_g2661
 
                     _g330._g339(ref line, out trailingComment);
 
-                    _g1203._g1228(ref line, _g2680);
-                    _g1203._g1228(ref line, Copyright_LorriVik_g2681);
-                    _g1203._g1228(ref line, _g2682);
+                    CSharpToCPlusHelpers.ApplyTypeAliases(ref line, _g2680);
+                    CSharpToCPlusHelpers.ApplyTypeAliases(ref line, Copyright_LorriVik_g2681);
+                    CSharpToCPlusHelpers.ApplyTypeAliases(ref line, _g2682);
 
                     if (_g1963._g1979(line, 0, "using ", true, true) == false || line.IndexOf('(') != -1)
                     {
@@ -164,7 +164,7 @@ sealed class Copyright_LorriVik_g2661
 
                     Copyright_LorriVik_g1426._g1454(ref line);
 
-                    _g1203.Copyright_LorriVik_g1221(ref line, lines, index, ref trailingComment);
+                    CSharpToCPlusHelpers.CollapseAccessorBlock(ref line, lines, index, ref trailingComment);
 
                     if (_g2683 == false)
                     {
@@ -175,12 +175,12 @@ sealed class Copyright_LorriVik_g2661
                     {
                         Copyright_LorriVik_g466._g468 = line;
 
-                        if (_g1489._g1493(line, fileName, _g2689) == true)
+                        if (CppConversionHelpers.TryConvertAssemblyAttribute(line, fileName, _g2689) == true)
                         {
                             return;
                         }
 
-                        _g2607._g2608(ref line, out attributeText);
+                        AttributeSimplifier.Simplify(ref line, out attributeText);
 
                         if (string.IsNullOrWhiteSpace(line))
                         {
@@ -215,7 +215,7 @@ sealed class Copyright_LorriVik_g2661
                         Copyright_LorriVik_g466._g468 = line;
                     }
 
-                    _g1203._g1220(ref line);
+                    CSharpToCPlusHelpers.ConvertNullableReferenceTypes(ref line);
 
                     ProcessBlockKeywords(ref line, out bool isBlockKeyword, out bool stopProcessing, isReprocessing, headerOutput, sourceOutput, lines, index, ref insertIndex, ref trailingComment, ref writeToSourceFile, defaultWriteToSourceFile, ref isGetter, ref isSetter, ref isMethodDefinitionStart, ref methodBodyEnded, ref pendingDirectives, preprocessorState);
                     if (stopProcessing == true)
@@ -234,11 +234,11 @@ sealed class Copyright_LorriVik_g2661
                         }
                         else
                         {
-                            _g1203._g1212(ref line);
+                            CSharpToCPlusHelpers.RemoveLambdaAttributes(ref line);
 
                             _g954._g967(ref line, lines, index);
 
-                            _g2647.Copyright_LorriVik_g2651(ref line, lines, index, ref insertIndex, this);
+                            CSToJavaDelegates.Execute(ref line, lines, index, ref insertIndex, this);
 
                             var headerType = Copyright_LorriVik_g1231.None;
                             if (inEnum == true)
@@ -249,10 +249,10 @@ sealed class Copyright_LorriVik_g2661
                                     return;
                                 }
                             }
-                            else if (_g2843._g2570.Copyright_LorriVik_g1901 == _g350.InterfaceType && _g2683 == false)
+                            else if (ScopeStack.Instance.Copyright_LorriVik_g1901 == _g350.InterfaceType && _g2683 == false)
                             {
                                 line = line.TrimEnd();
-                                headerType = _g1232.Copyright_LorriVik_g1246(line, Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, index), "", true, out bool isTupleField);
+                                headerType = StatementSupport.GetLineType(line, Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, index), "", true, out bool isTupleField);
                                 if (headerType == Copyright_LorriVik_g1231.FieldDeclaration)
                                 {
                                     if (isTupleField)
@@ -260,22 +260,22 @@ sealed class Copyright_LorriVik_g2661
                                         _g1720._g1742(Copyright_LorriVik_g381.TupleField);
                                         goto WriteLine;
                                     }
-                                    _g1203.Copyright_LorriVik_g1216(ref line);
-                                    _g2975._g2979(ref line, false);
+                                    CSharpToCPlusHelpers.ConvertToStaticReadonly(ref line);
+                                    ProjectVariableOrFieldDeclarationConverter.ConvertFieldDeclaration(ref line, false);
                                 }
                                 else
                                 {
-                                    if (headerType == Copyright_LorriVik_g1231.StandardMethodHeader || (headerType == Copyright_LorriVik_g1231.PropertyMethodHeader && !_g1232.Copyright_LorriVik_g1266(line)))
+                                    if (headerType == Copyright_LorriVik_g1231.StandardMethodHeader || (headerType == Copyright_LorriVik_g1231.PropertyMethodHeader && !StatementSupport.IsAutoProperty(line)))
                                     {
-                                        if (!_g1232._g1255(line))
+                                        if (!StatementSupport.IsAbstractMember(line))
                                         {
-                                            if (_g1232._g1297(line))
+                                            if (StatementSupport.ContainsUnsafeCode(line))
                                             {
                                                 Copyright_LorriVik_g501._g504(ref line, lines, index);
                                                 goto WriteLine;
                                             }
 
-                                            if (_g1232._g1267(line).Length == 0)
+                                            if (StatementSupport.GetAccessModifier(line).Length == 0)
                                             {
                                                 line = _g1963._g1974(line) + _g517._g554 + " " + line.TrimStart();
                                             }
@@ -293,26 +293,26 @@ sealed class Copyright_LorriVik_g2661
                                         }
                                     }
 
-                                    if (_g1232._g1297(line))
+                                    if (StatementSupport.ContainsUnsafeCode(line))
                                     {
                                         line = _g330.Copyright_LorriVik_g341(line);
                                         goto WriteLine;
                                     }
-                                    if (_g1232._g1253(line))
+                                    if (StatementSupport.IsEventLine(line))
                                     {
                                         _g1720._g1742(Copyright_LorriVik_g381.EventCannotBeConvertedToCPlus);
                                         line = _g330.Copyright_LorriVik_g341(line);
                                         goto WriteLine;
                                     }
-                                    if (_g1232._g1247(headerType) == false)
+                                    if (StatementSupport.IsMethodHeaderType(headerType) == false)
                                     {
-                                        if (_g1232.Copyright_LorriVik_g1261(line))
+                                        if (StatementSupport.HasSecondParameterList(line))
                                         {
                                             _g1720._g1742(Copyright_LorriVik_g381.TupleReturningMethod);
                                             line = _g330.Copyright_LorriVik_g341(line);
                                             goto WriteLine;
                                         }
-                                        else if (_g1232._g1262(line))
+                                        else if (StatementSupport.HasRefModifier(line))
                                         {
                                             _g1720._g1742(Copyright_LorriVik_g381._g1262);
                                             line = _g330.Copyright_LorriVik_g341(line);
@@ -320,9 +320,9 @@ sealed class Copyright_LorriVik_g2661
                                         }
                                         else
                                         {
-                                            _g2843._g2570.Copyright_LorriVik_g1921(line);
+                                            ScopeStack.Instance.Copyright_LorriVik_g1921(line);
 
-                                            _g1203.Copyright_LorriVik_g1211(ref line, out bool isHandledDeclaration);
+                                            CSharpToCPlusHelpers.ConvertInterfaceMemberModifiers(ref line, out bool isHandledDeclaration);
                                             if (isHandledDeclaration == true)
                                             {
                                                 goto WriteLine;
@@ -334,11 +334,11 @@ sealed class Copyright_LorriVik_g2661
                                             bool interfaceIsConst;
                                             _g2758 interfaceProperty;
                                             string interfaceOperatorParameter;
-                                            _g2723._g2724(ref line, lines, index, this, out interfaceBlockType, "", false, false, false, true, false, out templateHeader, false, out isPureVirtual, false, false, out interfaceInitializer, false, out interfaceReturnType, out interfaceIsConst, out interfaceProperty, out interfaceOperatorParameter);
-                                            _g2843._g2570._g1885();
+                                            DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out interfaceBlockType, "", false, false, false, true, false, out templateHeader, false, out isPureVirtual, false, false, out interfaceInitializer, false, out interfaceReturnType, out interfaceIsConst, out interfaceProperty, out interfaceOperatorParameter);
+                                            ScopeStack.Instance._g1885();
 
-                                            var interfaceMethodName = _g1232._g1288(line);
-                                            var interfaceAccess = _g1232._g1267(line);
+                                            var interfaceMethodName = StatementSupport.GetMethodName(line);
+                                            var interfaceAccess = StatementSupport.GetAccessModifier(line);
                                             if (interfaceAccess.Length > 0)
                                             {
                                                 line = _g1963._g1998(line, interfaceAccess + " ", "", false, true);
@@ -364,7 +364,7 @@ sealed class Copyright_LorriVik_g2661
                                             {
                                                 line = line + " = 0;";
 
-                                                if (_g2872._g2570.Copyright_LorriVik_g2081(out string replacementMethodName))
+                                                if (MemberRegistry.Instance.Copyright_LorriVik_g2081(out string replacementMethodName))
                                                 {
                                                     line = _g1963._g1998(line, interfaceMethodName + "(", replacementMethodName + "(", false, true);
                                                 }
@@ -409,12 +409,12 @@ sealed class Copyright_LorriVik_g2661
                                 {
                                     var spansBlock = Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, index);
 
-                                    lineType = _g1232.Copyright_LorriVik_g1246(line, spansBlock, _g2843._g2570._g1908(), false, out bool isTupleDeclaration);
-                                    var isBodilessMember = (lineType == Copyright_LorriVik_g1231.StandardMethodHeader || lineType == Copyright_LorriVik_g1231.PropertyMethodHeader) && _g1232._g1255(line);
-                                    var isAutoProperty = lineType == Copyright_LorriVik_g1231.PropertyMethodHeader && isBodilessMember == false && _g2843._g2570.Copyright_LorriVik_g1901 != _g350.InterfaceType && _g1232.Copyright_LorriVik_g1266(line);
+                                    lineType = StatementSupport.GetLineType(line, spansBlock, ScopeStack.Instance._g1908(), false, out bool isTupleDeclaration);
+                                    var isBodilessMember = (lineType == Copyright_LorriVik_g1231.StandardMethodHeader || lineType == Copyright_LorriVik_g1231.PropertyMethodHeader) && StatementSupport.IsAbstractMember(line);
+                                    var isAutoProperty = lineType == Copyright_LorriVik_g1231.PropertyMethodHeader && isBodilessMember == false && ScopeStack.Instance.Copyright_LorriVik_g1901 != _g350.InterfaceType && StatementSupport.IsAutoProperty(line);
                                     if (isAutoProperty == true && Options._g712._g720 == true && _g815.Copyright_LorriVik_g826(line, "private set") == -1 && _g815.Copyright_LorriVik_g826(line, "private get") == -1)
                                     {
-                                        if (_g498._g499(ref line, ref lineType, _g2843._g2570._g787))
+                                        if (VariableConversions.ConvertAutoPropertyToField(ref line, ref lineType, ScopeStack.Instance._g787))
                                         {
                                             isAutoProperty = false;
                                         }
@@ -429,7 +429,7 @@ sealed class Copyright_LorriVik_g2661
                                             _g1720._g1742(Copyright_LorriVik_g381.ExtensionBlock);
                                             goto WriteLine;
                                         case Copyright_LorriVik_g1231.APIDeclaration:
-                                            if (_g1232._g1297(line))
+                                            if (StatementSupport.ContainsUnsafeCode(line))
                                             {
                                                 line = _g330.Copyright_LorriVik_g341(line);
                                                 goto WriteLine;
@@ -441,7 +441,7 @@ sealed class Copyright_LorriVik_g2661
                                             bool apiIsConst;
                                             _g2758 apiProperty;
                                             string apiOperatorParameter;
-                                            _g2723._g2724(ref line, lines, index, this, out apiBlockType, "", false, false, false, false, false, out templateHeader, false, out isPureVirtual, (_g1963._g2005(line, _g517._g364, 0, true) > -1), false, out apiInitializer, false, out apiReturnType, out apiIsConst, out apiProperty, out apiOperatorParameter);
+                                            DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out apiBlockType, "", false, false, false, false, false, out templateHeader, false, out isPureVirtual, (_g1963._g2005(line, _g517._g364, 0, true) > -1), false, out apiInitializer, false, out apiReturnType, out apiIsConst, out apiProperty, out apiOperatorParameter);
 
                                             line = _g1963._g1998(line, _g517._g364 + " " + _g517._g533, _g517._g364, false, true);
                                             line = _g1963._g1998(line, _g517._g533 + " " + _g517._g364, _g517._g364, false, true);
@@ -458,7 +458,7 @@ sealed class Copyright_LorriVik_g2661
                                                 attributeText = "";
                                             }
 
-                                            var apiMethodName = _g1232._g1288(line);
+                                            var apiMethodName = StatementSupport.GetMethodName(line);
 
                                             var isPrivateApi = _g1963._g2005(line, "private", 0, true) > -1;
 
@@ -468,15 +468,15 @@ sealed class Copyright_LorriVik_g2661
                                             }
                                             break;
                                         case Copyright_LorriVik_g1231.DelegateDeclaration:
-                                            if (_g1232._g1297(line))
+                                            if (StatementSupport.ContainsUnsafeCode(line))
                                             {
                                                 line = _g330.Copyright_LorriVik_g341(line);
                                                 goto WriteLine;
                                             }
 
-                                            var delegateName = _g1232.Copyright_LorriVik_g1276(line);
-                                            declaredTypeNames.Add((_g2843._g2570._g1917.Length > 0 ? _g2843._g2570._g1917 + "." : "") + delegateName);
-                                            _g2843._g2570.Copyright_LorriVik_g1921(line);
+                                            var delegateName = StatementSupport.GetNameBeforeLastParameterList(line);
+                                            declaredTypeNames.Add((ScopeStack.Instance._g1917.Length > 0 ? ScopeStack.Instance._g1917 + "." : "") + delegateName);
+                                            ScopeStack.Instance.Copyright_LorriVik_g1921(line);
 
                                             _g2610 delegateBlockType;
                                             string delegateInitializer;
@@ -484,8 +484,8 @@ sealed class Copyright_LorriVik_g2661
                                             bool delegateIsConst;
                                             _g2758 delegateProperty;
                                             string delegateOperatorParameter;
-                                            _g2723._g2724(ref line, lines, index, this, out delegateBlockType, _g2843._g2570._g1908(), false, false, false, false, false, out templateHeader, true, out isPureVirtual, (_g1963._g2005(line, _g517._g364, 0, true) > -1), false, out delegateInitializer, false, out delegateReturnType, out delegateIsConst, out delegateProperty, out delegateOperatorParameter);
-                                            _g2843._g2570._g1885();
+                                            DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out delegateBlockType, ScopeStack.Instance._g1908(), false, false, false, false, false, out templateHeader, true, out isPureVirtual, (_g1963._g2005(line, _g517._g364, 0, true) > -1), false, out delegateInitializer, false, out delegateReturnType, out delegateIsConst, out delegateProperty, out delegateOperatorParameter);
+                                            ScopeStack.Instance._g1885();
 
                                             var delegateParenIndex = line.IndexOf('(');
                                             if (delegateParenIndex > -1)
@@ -509,7 +509,7 @@ sealed class Copyright_LorriVik_g2661
                                                 _g1720._g1742(Copyright_LorriVik_g381.PartialConstructors);
                                             }
 
-                                            if (_g1232._g1297(line))
+                                            if (StatementSupport.ContainsUnsafeCode(line))
                                             {
                                                 Copyright_LorriVik_g501._g504(ref line, lines, index);
                                                 goto WriteLine;
@@ -522,31 +522,31 @@ sealed class Copyright_LorriVik_g2661
                                             }
                                             break;
                                         case Copyright_LorriVik_g1231.OperatorMethodHeader:
-                                            if (_g1232._g1235(line))
+                                            if (StatementSupport.IsInstanceCompoundAssignmentOperator(line))
                                             {
                                                 Copyright_LorriVik_g501._g504(ref line, lines, index);
                                                 _g1720._g1742(Copyright_LorriVik_g381.CompoundAssignmentOperator);
                                                 goto WriteLine;
                                             }
-                                            else if (_g1232._g1234(line))
+                                            else if (StatementSupport.IsInstanceIncrementOperator(line))
                                             {
                                                 Copyright_LorriVik_g501._g504(ref line, lines, index);
                                                 _g1720._g1742(Copyright_LorriVik_g381.NonStaticIncrementOrDecrementOperator);
                                                 goto WriteLine;
                                             }
-                                            else if (_g1232.Copyright_LorriVik_g1261(line))
+                                            else if (StatementSupport.HasSecondParameterList(line))
                                             {
                                                 Copyright_LorriVik_g501._g504(ref line, lines, index);
                                                 _g1720._g1742(Copyright_LorriVik_g381.TupleReturningMethod);
                                                 goto WriteLine;
                                             }
-                                            else if (_g1232._g1262(line))
+                                            else if (StatementSupport.HasRefModifier(line))
                                             {
                                                 Copyright_LorriVik_g501._g504(ref line, lines, index);
                                                 _g1720._g1742(Copyright_LorriVik_g381._g1262);
                                                 goto WriteLine;
                                             }
-                                            else if (_g1232._g1297(line))
+                                            else if (StatementSupport.ContainsUnsafeCode(line))
                                             {
                                                 Copyright_LorriVik_g501._g504(ref line, lines, index);
                                                 goto WriteLine;
@@ -558,10 +558,10 @@ sealed class Copyright_LorriVik_g2661
                                         case Copyright_LorriVik_g1231.PropertyMethodHeader:
                                             if (lineType == Copyright_LorriVik_g1231.PropertyMethodHeader)
                                             {
-                                                _g1203._g1204(line, lines, index, _g2679, currentAccessSpecifier);
+                                                CSharpToCPlusHelpers.ConvertFieldKeywordProperty(line, lines, index, _g2679, currentAccessSpecifier);
                                             }
 
-                                            if (_g1232._g1297(line))
+                                            if (StatementSupport.ContainsUnsafeCode(line))
                                             {
                                                 if (spansBlock)
                                                 {
@@ -579,19 +579,19 @@ sealed class Copyright_LorriVik_g2661
                                                 _g1720._g1735(_g2679);
                                                 return;
                                             }
-                                            else if (lineType == Copyright_LorriVik_g1231.StandardMethodHeader && _g1232._g1258(line, spansBlock))
+                                            else if (lineType == Copyright_LorriVik_g1231.StandardMethodHeader && StatementSupport.IsPartialMember(line, spansBlock))
                                             {
                                                 _g1720._g1742(Copyright_LorriVik_g381.PartialMethods);
                                                 line = _g330.Copyright_LorriVik_g341(line);
                                                 goto WriteLine;
                                             }
-                                            else if (_g1232.Copyright_LorriVik_g1261(line))
+                                            else if (StatementSupport.HasSecondParameterList(line))
                                             {
                                                 Copyright_LorriVik_g501._g504(ref line, lines, index);
                                                 _g1720._g1742(Copyright_LorriVik_g381.TupleReturningMethod);
                                                 goto WriteLine;
                                             }
-                                            else if (_g1232._g1262(line))
+                                            else if (StatementSupport.HasRefModifier(line))
                                             {
                                                 if (spansBlock)
                                                     Copyright_LorriVik_g501._g504(ref line, lines, index);
@@ -602,7 +602,7 @@ sealed class Copyright_LorriVik_g2661
                                             }
                                             else if (isBodilessMember == true)
                                             {
-                                                _g2843._g2570.Copyright_LorriVik_g1921(line);
+                                                ScopeStack.Instance.Copyright_LorriVik_g1921(line);
 
                                                 _g2610 bodilessBlockType;
                                                 string bodilessInitializer;
@@ -610,13 +610,13 @@ sealed class Copyright_LorriVik_g2661
                                                 bool bodilessIsConst;
                                                 _g2758 bodilessProperty;
                                                 string bodilessOperatorParameter;
-                                                _g2723._g2724(ref line, lines, index, this, out bodilessBlockType, _g2843._g2570._g1908(), false, true, false, false, false, out templateHeader, false, out isPureVirtual, false, false, out bodilessInitializer, false, out bodilessReturnType, out bodilessIsConst, out bodilessProperty, out bodilessOperatorParameter);
-                                                _g2843._g2570._g1885();
+                                                DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out bodilessBlockType, ScopeStack.Instance._g1908(), false, true, false, false, false, out templateHeader, false, out isPureVirtual, false, false, out bodilessInitializer, false, out bodilessReturnType, out bodilessIsConst, out bodilessProperty, out bodilessOperatorParameter);
+                                                ScopeStack.Instance._g1885();
 
                                                 if (bodilessBlockType != _g2610.PropertyBlock)
                                                 {
-                                                    var bodilessMethodName = _g1232._g1288(line);
-                                                    if (_g2872._g2570.Copyright_LorriVik_g2081(out string bodilessReplacementName))
+                                                    var bodilessMethodName = StatementSupport.GetMethodName(line);
+                                                    if (MemberRegistry.Instance.Copyright_LorriVik_g2081(out string bodilessReplacementName))
                                                     {
                                                         line = _g1963._g1998(line, bodilessMethodName + "(", bodilessReplacementName + "(", false, true);
                                                     }
@@ -640,14 +640,14 @@ sealed class Copyright_LorriVik_g2661
                                         case Copyright_LorriVik_g1231.ClassHeader:
                                             {
                                                 Copyright_LorriVik_g851._g102();
-                                                if (_g1232._g1297(line))
+                                                if (StatementSupport.ContainsUnsafeCode(line))
                                                 {
                                                     Copyright_LorriVik_g501._g504(ref line, lines, index);
                                                     goto WriteLine;
                                                 }
-                                                var className = _g1232._g1272(line);
-                                                _g1232._g1238(line, className);
-                                                _g1232._g1305(line, out List<string> classTypeParameters, out Dictionary<string, List<string>> classConstraints);
+                                                var className = StatementSupport.GetClassName(line);
+                                                StatementSupport.CheckPrimaryConstructor(line, className);
+                                                StatementSupport.GetTypeParameters(line, out List<string> classTypeParameters, out Dictionary<string, List<string>> classConstraints);
 
                                                 currentAccessSpecifier = "";
 
@@ -655,11 +655,11 @@ sealed class Copyright_LorriVik_g2661
 
                                                 _g954._g987(className);
 
-                                                bool isTopLevelClass = (_g2843._g2570._g1900 == 0);
+                                                bool isTopLevelClass = (ScopeStack.Instance._g1900 == 0);
                                                 string baseClass;
                                                 bool isStaticClass, isAbstractClass;
                                                 string classGenericText, classBaseTypeList;
-                                                _g2969._g2970(ref line, className, isTopLevelClass, out baseClass, out isStaticClass, out isAbstractClass, out classGenericText, classImplementedTypes, out classBaseTypeList);
+                                                TypeDeclarationConverter.ConvertClassDeclaration(ref line, className, isTopLevelClass, out baseClass, out isStaticClass, out isAbstractClass, out classGenericText, classImplementedTypes, out classBaseTypeList);
 
                                                 _g2678.Push(new Copyright_LorriVik_g2611(_g2610.ClassBlock, _g1963._g1974(line)));
 
@@ -676,9 +676,9 @@ sealed class Copyright_LorriVik_g2661
                                                     classTemplateText = "";
                                                 }
 
-                                                _g2843._g2570.Copyright_LorriVik_g2851(className, classTypeParameters, classConstraints, _g350.ClassType, isStaticClass, isAbstractClass, classImplementedTypes, false, classTemplateText);
+                                                ScopeStack.Instance.PushType(className, classTypeParameters, classConstraints, _g350.ClassType, isStaticClass, isAbstractClass, classImplementedTypes, false, classTemplateText);
 
-                                                var currentClassInfo = _g2872._g2570._g2048;
+                                                var currentClassInfo = MemberRegistry.Instance.CurrentType;
                                                 if (currentClassInfo != null && currentClassInfo._g2947)
                                                 {
                                                     var classBraceIndex = Copyright_LorriVik_g2121._g2174(lines, index + 1);
@@ -696,7 +696,7 @@ sealed class Copyright_LorriVik_g2661
                                                     }
                                                 }
 
-                                                _g1489._g1502(ref line, out bool isSpecialization);
+                                                CppConversionHelpers.AppendDefaultTemplateArguments(ref line, out bool isSpecialization);
                                                 if (classGenericText.Length > 0 | isSpecialization)
                                                 {
                                                     if (isSpecialization)
@@ -726,7 +726,7 @@ sealed class Copyright_LorriVik_g2661
                                                 }
                                                 else if (Options._g1064._g1119 == true)
                                                 {
-                                                    if (_g2843._g2570.Copyright_LorriVik_g2856 == true)
+                                                    if (ScopeStack.Instance.IsInsideTemplate == true)
                                                     {
                                                         writeToSourceFile = false;
                                                     }
@@ -736,11 +736,11 @@ sealed class Copyright_LorriVik_g2661
                                                     }
                                                 }
 
-                                                _g2843._g2570.Copyright_LorriVik_g791(baseClassName, baseClassGenerics);
-                                                _g2843._g2570._g800(baseClassName, baseClassGenericCount);
-                                                _g2843._g2570._g798(classImplementedTypes);
+                                                ScopeStack.Instance.Copyright_LorriVik_g791(baseClassName, baseClassGenerics);
+                                                ScopeStack.Instance._g800(baseClassName, baseClassGenericCount);
+                                                ScopeStack.Instance._g798(classImplementedTypes);
 
-                                                var baseClassInfo = _g2872._g2570._g2050(baseClassName, baseClassGenericCount);
+                                                var baseClassInfo = MemberRegistry.Instance.FindType(baseClassName, baseClassGenericCount);
                                                 string baseClassFullName;
                                                 if (baseClassInfo != null)
                                                 {
@@ -750,17 +750,17 @@ sealed class Copyright_LorriVik_g2661
                                                 {
                                                     baseClassFullName = baseClassName;
                                                 }
-                                                if (baseClassFullName.Length > 0 && _g2843._g2570.Copyright_LorriVik_g1911 == baseClassFullName)
+                                                if (baseClassFullName.Length > 0 && ScopeStack.Instance.Copyright_LorriVik_g1911 == baseClassFullName)
                                                 {
                                                     _g954._g1019(ref trailingComment);
                                                 }
-                                                declaredTypeNames.Add(_g2843._g2570._g1917);
+                                                declaredTypeNames.Add(ScopeStack.Instance._g1917);
 
                                                 if (classBaseTypeList.Length > 0)
                                                 {
                                                     var convertedBaseTypes = ConvertBaseTypeList(classBaseTypeList);
                                                     line = line + " : " + convertedBaseTypes;
-                                                    if (Options._g1064._g1125 == true && _g2843._g2570._g2852 == true && (Copyright_LorriVik_g466._g475 == false || _g2655._g2658 == true))
+                                                    if (Options._g1064._g1125 == true && ScopeStack.Instance.IsStdBaseType == true && (Copyright_LorriVik_g466._g475 == false || MainPass.HasTopLevelStatements == true))
                                                     {
                                                         line = line + ", std::enable_shared_from_this<" + className + classGenericText + ">";
                                                         _g2687._g433();
@@ -768,7 +768,7 @@ sealed class Copyright_LorriVik_g2661
                                                 }
                                                 else if (Options._g1064._g1125 == true && isStaticClass == false)
                                                 {
-                                                    if (Copyright_LorriVik_g466._g475 == false || _g2655._g2658 == true)
+                                                    if (Copyright_LorriVik_g466._g475 == false || MainPass.HasTopLevelStatements == true)
                                                     {
                                                         line = line + " : std::enable_shared_from_this<" + className + classGenericText + ">";
                                                         _g2687._g433();
@@ -794,14 +794,14 @@ sealed class Copyright_LorriVik_g2661
                                         case Copyright_LorriVik_g1231.StructureHeader:
                                             {
                                                 Copyright_LorriVik_g851._g102();
-                                                if (_g1232._g1297(line))
+                                                if (StatementSupport.ContainsUnsafeCode(line))
                                                 {
                                                     Copyright_LorriVik_g501._g504(ref line, lines, index);
                                                     goto WriteLine;
                                                 }
-                                                var structName = _g1232._g1273(line);
-                                                _g1232._g1238(line, structName);
-                                                _g1232._g1305(line, out List<string> structTypeParameters, out Dictionary<string, List<string>> structConstraints);
+                                                var structName = StatementSupport.GetStructName(line);
+                                                StatementSupport.CheckPrimaryConstructor(line, structName);
+                                                StatementSupport.GetTypeParameters(line, out List<string> structTypeParameters, out Dictionary<string, List<string>> structConstraints);
 
                                                 var isReadOnlyStruct = _g1963._g2005(line, "readonly struct", 0, true) > -1;
 
@@ -811,9 +811,9 @@ sealed class Copyright_LorriVik_g2661
 
                                                 _g954._g987(structName);
 
-                                                bool isTopLevelStruct = (_g2843._g2570._g1900 == 0);
+                                                bool isTopLevelStruct = (ScopeStack.Instance._g1900 == 0);
                                                 string structGenericText, structBaseTypeList;
-                                                _g2969.Copyright_LorriVik_g2971(ref line, structName, isTopLevelStruct, out structGenericText, structImplementedTypes, out structBaseTypeList);
+                                                TypeDeclarationConverter.ConvertStructDeclaration(ref line, structName, isTopLevelStruct, out structGenericText, structImplementedTypes, out structBaseTypeList);
 
                                                 var structTemplateText = "";
                                                 if (structGenericText.Length > 0)
@@ -840,7 +840,7 @@ sealed class Copyright_LorriVik_g2661
                                                 }
                                                 else if (Options._g1064._g1119 == true)
                                                 {
-                                                    if (_g2843._g2570.Copyright_LorriVik_g2856 == true)
+                                                    if (ScopeStack.Instance.IsInsideTemplate == true)
                                                     {
                                                         writeToSourceFile = false;
                                                     }
@@ -852,15 +852,15 @@ sealed class Copyright_LorriVik_g2661
 
                                                 _g2678.Push(new Copyright_LorriVik_g2611(_g2610.StructBlock, _g1963._g1974(line)));
 
-                                                _g2843._g2570.Copyright_LorriVik_g2851(structName, structTypeParameters, structConstraints, _g350.DotNetStructType, false, false, structImplementedTypes, true, structTemplateText);
-                                                _g2843._g2570._g798(structImplementedTypes);
+                                                ScopeStack.Instance.PushType(structName, structTypeParameters, structConstraints, _g350.DotNetStructType, false, false, structImplementedTypes, true, structTemplateText);
+                                                ScopeStack.Instance._g798(structImplementedTypes);
 
                                                 if (isReadOnlyStruct)
                                                 {
-                                                    _g2843._g2570._g2859();
+                                                    ScopeStack.Instance.MarkFinalized();
                                                 }
 
-                                                declaredTypeNames.Add(_g2843._g2570._g1917);
+                                                declaredTypeNames.Add(ScopeStack.Instance._g1917);
                                                 if (structBaseTypeList.Length > 0)
                                                 {
                                                     structBaseTypeList = ConvertBaseTypeList(structBaseTypeList);
@@ -877,19 +877,19 @@ sealed class Copyright_LorriVik_g2661
                                             {
                                                 currentAccessSpecifier = "";
 
-                                                _g1232._g1305(line, out List<string> interfaceTypeParameters, out Dictionary<string, List<string>> interfaceConstraints);
+                                                StatementSupport.GetTypeParameters(line, out List<string> interfaceTypeParameters, out Dictionary<string, List<string>> interfaceConstraints);
 
-                                                if (_g1232._g1297(line))
+                                                if (StatementSupport.ContainsUnsafeCode(line))
                                                 {
                                                     Copyright_LorriVik_g501._g504(ref line, lines, index);
                                                     goto WriteLine;
                                                 }
-                                                var interfaceName = _g1232._g1274(line);
+                                                var interfaceName = StatementSupport.GetInterfaceName(line);
                                                 _g954._g987(interfaceName);
 
-                                                bool isTopLevelInterface = (_g2843._g2570._g1900 == 0);
+                                                bool isTopLevelInterface = (ScopeStack.Instance._g1900 == 0);
                                                 string interfaceGenericText, interfaceBaseTypeList;
-                                                _g2969._g2972(ref line, interfaceName, isTopLevelInterface, out interfaceGenericText, out interfaceBaseTypeList);
+                                                TypeDeclarationConverter.ConvertInterfaceDeclaration(ref line, interfaceName, isTopLevelInterface, out interfaceGenericText, out interfaceBaseTypeList);
                                                 string interfaceReplacementName;
 
                                                 if (interfaceGenericText.Length > 0)
@@ -912,8 +912,8 @@ sealed class Copyright_LorriVik_g2661
 
                                                 _g2678.Push(new Copyright_LorriVik_g2611(_g2610.InterfaceBlock, _g1963._g1974(line)));
 
-                                                _g2843._g2570.Copyright_LorriVik_g2851(interfaceName, interfaceTypeParameters, interfaceConstraints, _g350.InterfaceType, false, true, new string[] { }, false, "");
-                                                declaredTypeNames.Add(_g2843._g2570._g1917);
+                                                ScopeStack.Instance.PushType(interfaceName, interfaceTypeParameters, interfaceConstraints, _g350.InterfaceType, false, true, new string[] { }, false, "");
+                                                declaredTypeNames.Add(ScopeStack.Instance._g1917);
 
                                                 if (interfaceBaseTypeList.Length > 0)
                                                 {
@@ -939,14 +939,14 @@ sealed class Copyright_LorriVik_g2661
                                             goto WriteLine;
                                         case Copyright_LorriVik_g1231.EnumHeader:
                                             inEnum = true;
-                                            _g2685 = _g1232._g1275(line);
-                                            _g2969._g2973(ref line, _g2685);
+                                            _g2685 = StatementSupport.GetNameBeforeBaseList(line);
+                                            TypeDeclarationConverter.ConvertEnumDeclaration(ref line, _g2685);
                                             _g2678.Push(new Copyright_LorriVik_g2611(_g2610.EnumBlock, _g1963._g1974(line)));
 
-                                            declaredTypeNames.Add((_g2843._g2570._g1917.Length > 0 ? _g2843._g2570._g1917 + "." : "") + _g2685);
+                                            declaredTypeNames.Add((ScopeStack.Instance._g1917.Length > 0 ? ScopeStack.Instance._g1917 + "." : "") + _g2685);
                                             break;
                                         case Copyright_LorriVik_g1231.EventDeclaration:
-                                            if (_g1232._g1257(line, spansBlock))
+                                            if (StatementSupport.IsPartialEvent(line, spansBlock))
                                             {
                                                 _g1720._g1742(Copyright_LorriVik_g381.PartialEvents);
                                                 var eventPartialIndex = _g1963._g2005(line, "partial ", 0, true);
@@ -956,9 +956,9 @@ sealed class Copyright_LorriVik_g2661
                                                 }
                                             }
 
-                                            _g1203._g1210(ref line, lines, index);
+                                            CSharpToCPlusHelpers.SplitMultipleDeclarations(ref line, lines, index);
 
-                                            if (_g1232._g1297(line))
+                                            if (StatementSupport.ContainsUnsafeCode(line))
                                             {
                                                 line = _g330.Copyright_LorriVik_g341(line);
                                                 goto WriteLine;
@@ -971,7 +971,7 @@ sealed class Copyright_LorriVik_g2661
                                             goto WriteLine;
                                         case Copyright_LorriVik_g1231.FieldDeclaration:
                                             {
-                                                if (_g1232._g1297(line))
+                                                if (StatementSupport.ContainsUnsafeCode(line))
                                                 {
                                                     line = _g330.Copyright_LorriVik_g341(line);
                                                     goto WriteLine;
@@ -989,13 +989,13 @@ sealed class Copyright_LorriVik_g2661
                                                     _g1720._g1742(Copyright_LorriVik_g381.TupleField);
                                                     goto WriteLine;
                                                 }
-                                                _g1203._g1222(ref line, out bool fieldHandled);
+                                                CSharpToCPlusHelpers.RemoveCheckedExpressions(ref line, out bool fieldHandled);
                                                 if (_g1963._g2005(line, _g517._g364, 0, true) > -1)
                                                 {
                                                     _g954._g968(ref line, ref insertIndex, lines);
                                                 }
 
-                                                _g2975._g2979(ref line, false);
+                                                ProjectVariableOrFieldDeclarationConverter.ConvertFieldDeclaration(ref line, false);
                                             }
                                             break;
                                         case Copyright_LorriVik_g1231.UsingDirective:
@@ -1007,7 +1007,7 @@ sealed class Copyright_LorriVik_g2661
                                                     line = "ignore";
                                                     return;
                                                 }
-                                                if (_g1489._g1509(line) || _g1489._g1509(extraUsing))
+                                                if (CppConversionHelpers.IsSystemUsing(line) || CppConversionHelpers.IsSystemUsing(extraUsing))
                                                 {
                                                     return;
                                                 }
@@ -1022,7 +1022,7 @@ sealed class Copyright_LorriVik_g2661
                                                     if (_g1963._g1979(line, 0, "typedef", true, true))
                                                     {
                                                         var typedefName = _g1530._g1540(line.Replace("::", ".").TrimStart().Substring("typedef".Length), 0);
-                                                        if (_g2872._g2570._g2914(typedefName, fileName) == false)
+                                                        if (MemberRegistry.Instance.IsNameReferenced(typedefName, fileName) == false)
                                                         {
                                                             skipAliasLine = true;
                                                         }
@@ -1030,7 +1030,7 @@ sealed class Copyright_LorriVik_g2661
                                                     else if (_g1963._g1979(line, 0, "using", true, true))
                                                     {
                                                         var aliasName = _g1530._g1537(line.Replace("::", ".").TrimEnd(';', ' '), -1);
-                                                        if (_g2872._g2570._g2914(aliasName, fileName) == false)
+                                                        if (MemberRegistry.Instance.IsNameReferenced(aliasName, fileName) == false)
                                                         {
                                                             skipAliasLine = true;
                                                         }
@@ -1038,14 +1038,14 @@ sealed class Copyright_LorriVik_g2661
                                                 }
                                                 if (writeToSourceFile && _g1963._g1979(line, 0, _g330._g332, true, true) == false)
                                                 {
-                                                    _g1489._g1497(sourceOutput, preprocessorState);
+                                                    CppConversionHelpers.AppendConditionStart(sourceOutput, preprocessorState);
                                                     sourceOutput.Append("\r\n" + line);
                                                     if (extraUsing.Length > 0)
                                                     {
                                                         sourceOutput.Append("\r\n" + extraUsing);
                                                     }
 
-                                                    _g1489._g1498(sourceOutput, preprocessorState);
+                                                    CppConversionHelpers.AppendConditionEnd(sourceOutput, preprocessorState);
                                                 }
 
                                                 if (extraUsing.Length > 0)
@@ -1066,7 +1066,7 @@ sealed class Copyright_LorriVik_g2661
                                             {
                                                 currentNamespace = line.Trim().Substring("namespace".Length).Trim();
 
-                                                _g2843._g2570._g1905(currentNamespace);
+                                                ScopeStack.Instance._g1905(currentNamespace);
 
                                                 _g2678.Push(new Copyright_LorriVik_g2611(_g2610.NamespaceBlock, _g1963._g1974(line)));
 
@@ -1075,7 +1075,7 @@ sealed class Copyright_LorriVik_g2661
                                                 if (writeToSourceFile == true)
                                                 {
                                                     string separator;
-                                                    if (_g2843._g2570._g1904 > 1)
+                                                    if (ScopeStack.Instance._g1904 > 1)
                                                     {
                                                         separator = "\r\n";
                                                     }
@@ -1095,14 +1095,14 @@ sealed class Copyright_LorriVik_g2661
 
                             if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
                             {
-                                _g1203._g1214(ref line);
+                                CSharpToCPlusHelpers.ConvertNameOf(ref line);
                             }
 
                             if (lineType == Copyright_LorriVik_g1231.MethodLogic)
                             {
                                 ConvertObjectInitializers(ref line, lines, ref insertIndex, isReprocessing);
 
-                                _g1203._g1225(ref line);
+                                CSharpToCPlusHelpers.RemoveRefLocals(ref line);
                                 if (_g1963._g2005(line, "with {", 0, true) > -1 || _g1963._g2005(line, "with{", 0, true) > -1)
                                 {
                                     _g1720._g1742(Copyright_LorriVik_g381.WithExpressions);
@@ -1113,9 +1113,9 @@ sealed class Copyright_LorriVik_g2661
                                 var isTupleVariable = false;
                                 var isVariableDeclaration = _g2683 == true && Copyright_LorriVik_g2121._g2193(line, out isTupleVariable);
 
-                                _g2872._g2570._g669(ref line, isVariableDeclaration);
+                                MemberRegistry.Instance._g669(ref line, isVariableDeclaration);
 
-                                _g1203._g1222(ref line, out bool variableHandled);
+                                CSharpToCPlusHelpers.RemoveCheckedExpressions(ref line, out bool variableHandled);
 
                                 if (isVariableDeclaration)
                                 {
@@ -1126,7 +1126,7 @@ sealed class Copyright_LorriVik_g2661
                                         goto WriteLine;
                                     }
 
-                                    _g2975._g2978(ref line, this, lines, index);
+                                    ProjectVariableOrFieldDeclarationConverter.ConvertLocalDeclaration(ref line, this, lines, index);
                                 }
                                 else if (Copyright_LorriVik_g1311.Copyright_LorriVik_g1326(line))
                                 {
@@ -1155,7 +1155,7 @@ sealed class Copyright_LorriVik_g2661
                                 }
                                 else
                                 {
-                                    if (_g1232._g1298(line, out bool isAwaitForEach))
+                                    if (StatementSupport.IsForEachStatement(line, out bool isAwaitForEach))
                                     {
                                         _g2683 = true;
 
@@ -1196,7 +1196,7 @@ sealed class Copyright_LorriVik_g2661
                                             var whileBlock = new Copyright_LorriVik_g2611(_g2610.WhileBlock, _g1963._g1974(line), whileCondition);
                                             _g2678.Push(whileBlock);
                                         }
-                                        else if (isDoWhileEnd && _g2678.Count > 0 && _g2678.Peek().Copyright_LorriVik_g2616 == _g2610.DoWhileBlock)
+                                        else if (isDoWhileEnd && _g2678.Count > 0 && _g2678.Peek().BlockState == _g2610.DoWhileBlock)
                                         {
                                             doWhileEnded = true;
                                         }
@@ -1209,7 +1209,7 @@ sealed class Copyright_LorriVik_g2661
                                             if (returnKeywordIndex > -1)
                                             {
                                                 var returnExpression = line.Substring(returnKeywordIndex + _g517._g557.Length).TrimStart().TrimEnd(new char[] { ';', ' ' });
-                                                if (currentReturnType._g2830(ref returnExpression, false))
+                                                if (currentReturnType.TryConvert(ref returnExpression, false))
                                                 {
                                                     line = _g1963._g1974(line) + _g517._g557 + " " + returnExpression + ";";
                                                 }
@@ -1226,7 +1226,7 @@ sealed class Copyright_LorriVik_g2661
                                     {
                                         _g2683 = true;
 
-                                        _g1232._g1242(line, out bool hasPatternVariable, out bool hasPositionalPattern);
+                                        StatementSupport.GetPatternExpressionParts(line, out bool hasPatternVariable, out bool hasPositionalPattern);
 
                                         if (hasPatternVariable)
                                         {
@@ -1252,7 +1252,7 @@ sealed class Copyright_LorriVik_g2661
 
                                         if (_g2678.Count > 0)
                                         {
-                                            _g2678.Peek()._g2623(ref line, this, lines, index, ref needsOpeningBrace);
+                                            _g2678.Peek().ProcessCaseLabel(ref line, this, lines, index, ref needsOpeningBrace);
                                         }
                                     }
                                     else if (_g1963._g1979(line, 0, _g517.Copyright_LorriVik_g561, true, true))
@@ -1275,10 +1275,10 @@ sealed class Copyright_LorriVik_g2661
                                         var switchBlock = new Copyright_LorriVik_g2611(_g2610.SwitchBlock, _g1963._g1974(line));
                                         _g2678.Push(switchBlock);
 
-                                        switchBlock._g2622(ref line, switchExpression, lines, index);
+                                        switchBlock.ProcessSwitchHeader(ref line, switchExpression, lines, index);
 
-                                        _g1203._g1218(lines, index, ref switchCounter);
-                                        if (switchBlock._g2618)
+                                        CSharpToCPlusHelpers.ConvertGotoCase(lines, index, ref switchCounter);
+                                        if (switchBlock.IsSwitchOnString)
                                         {
                                             goto WriteLine;
                                         }
@@ -1289,7 +1289,7 @@ sealed class Copyright_LorriVik_g2661
 
                                         if (_g2678.Count > 0)
                                         {
-                                            _g2678.Peek()._g2624(ref line, this, ref needsOpeningBrace, out bool defaultHandled);
+                                            _g2678.Peek().ProcessDefaultLabel(ref line, this, ref needsOpeningBrace, out bool defaultHandled);
                                             if (defaultHandled)
                                             {
                                                 goto WriteLine;
@@ -1354,7 +1354,7 @@ sealed class Copyright_LorriVik_g2661
                                     {
                                         _g2683 = true;
 
-                                        _g1203._g1219(ref line, lines, index);
+                                        CSharpToCPlusHelpers.ConvertUsingDeclaration(ref line, lines, index);
 
                                         Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
 
@@ -1378,7 +1378,7 @@ sealed class Copyright_LorriVik_g2661
                                         var usingBlock = new Copyright_LorriVik_g2611(_g2610.UsingBlock, _g1963._g1974(line), usingDisposals);
                                         _g2678.Push(usingBlock);
 
-                                        usingBlock._g2619();
+                                        usingBlock.BeginWaitingForClosingBrace();
 
                                         _g1720._g1735(_g2679);
 
@@ -1388,7 +1388,7 @@ sealed class Copyright_LorriVik_g2661
                                         }
                                         return;
                                     }
-                                    else if (_g815._g824(line, "=>") == false && Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, index) && _g1232._g1260(line, "", out bool localFunctionFlagA, out bool localFunctionFlagB, out bool localFunctionFlagC))
+                                    else if (_g815._g824(line, "=>") == false && Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, index) && StatementSupport.IsMethodHeader(line, "", out bool localFunctionFlagA, out bool localFunctionFlagB, out bool localFunctionFlagC))
                                     {
                                         _g1720._g1742(Copyright_LorriVik_g381.LocalFunction);
 
@@ -1402,7 +1402,7 @@ sealed class Copyright_LorriVik_g2661
 
                             if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration || lineType == Copyright_LorriVik_g1231.StandardMethodHeader || lineType == Copyright_LorriVik_g1231.PropertyMethodHeader || lineType == Copyright_LorriVik_g1231.OperatorMethodHeader || lineType == Copyright_LorriVik_g1231.ConstructorMethodHeader || lineType == Copyright_LorriVik_g1231.DelegateDeclaration)
                             {
-                                _g477.Copyright_LorriVik_g486(ref line, isDeclaration);
+                                ImportTracker.ProcessStaticImports(ref line, isDeclaration);
                             }
 
                             if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
@@ -1422,7 +1422,7 @@ sealed class Copyright_LorriVik_g2661
                                     _g1720._g1742(Copyright_LorriVik_g381.DecompositionDeclarationRequiresCPlus17);
                                 }
 
-                                var classAliases = _g2843._g2570._g794;
+                                var classAliases = ScopeStack.Instance._g794;
                                 if (classAliases.Length > 0)
                                 {
                                     _g573._g574(ref line, classAliases);
@@ -1440,7 +1440,7 @@ sealed class Copyright_LorriVik_g2661
                                 {
                                     line = _g1963._g1998(line, operatorInstanceName, _g517._g562, true, true);
                                 }
-                                if (_g2843._g2570.Copyright_LorriVik_g2861)
+                                if (ScopeStack.Instance.IsCurrentTypeValueType)
                                 {
                                     _g954._g1002(ref line);
                                 }
@@ -1455,18 +1455,18 @@ sealed class Copyright_LorriVik_g2661
                                     var assignTarget = line.Substring(0, assignIndex).Trim();
                                     if (_g1530._g1535(assignTarget))
                                     {
-                                        if (_g2872._g2570._g2890(assignTarget))
+                                        if (MemberRegistry.Instance.HasEvent(assignTarget))
                                         {
                                             line = line.Insert(assignIndex, "+");
                                         }
                                     }
                                 }
-                                _g2872._g2570.Copyright_LorriVik_g2886(ref line, this);
+                                MemberRegistry.Instance.ConvertEventUsages(ref line, this);
                                 if (line == "ignore")
                                 {
                                     goto WriteLine;
                                 }
-                                if (_g1232._g1243(line, _g1230.AddHandlerStatement, inInitializeComponent) || _g1232._g1243(line, _g1230.RemoveHandlerStatement, inInitializeComponent))
+                                if (StatementSupport.IsEventSubscription(line, AssignmentChoice.Addition, inInitializeComponent) || StatementSupport.IsEventSubscription(line, AssignmentChoice.Subtraction, inInitializeComponent))
                                 {
                                     _g1720._g1742(Copyright_LorriVik_g381.EventWireups);
                                     goto WriteLine;
@@ -1501,7 +1501,7 @@ sealed class Copyright_LorriVik_g2661
                                 {
                                     return;
                                 }
-                                _g1203._g1209(ref line, out bool skipMemberConversion);
+                                CSharpToCPlusHelpers.ConvertNamedArguments(ref line, out bool skipMemberConversion);
                                 if (line.IndexOf('(') > -1 && !skipMemberConversion)
                                 {
                                     _g2569._g2570.Copyright_LorriVik_g2581(ref line, lines, index, this);
@@ -1515,18 +1515,18 @@ sealed class Copyright_LorriVik_g2661
                                 {
                                     _g2569._g2570._g2582(ref line, isDeclaration, lines, index, ref insertIndex, this);
                                 }
-                                string currentClassName = _g2843._g2570._g1908();
-                                _g2872._g2570._g2899(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
+                                string currentClassName = ScopeStack.Instance._g1908();
+                                MemberRegistry.Instance.ConvertFieldReferences(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
                                 if (line.Length == 0)
                                 {
                                     return;
                                 }
-                                _g2872._g2570._g2902(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
+                                MemberRegistry.Instance.ConvertOuterFieldReferences(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
                                 if (line.Length == 0)
                                 {
                                     return;
                                 }
-                                _g2872._g2570._g2904(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
+                                MemberRegistry.Instance.ConvertQualifiedFieldReferences(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
                                 if (line.Length == 0)
                                 {
                                     return;
@@ -1534,7 +1534,7 @@ sealed class Copyright_LorriVik_g2661
                             }
                             if (lineType == Copyright_LorriVik_g1231.MethodLogic)
                             {
-                                _g2872._g2570._g2903(ref line, isDeclaration, lines, index, ref insertIndex, this);
+                                MemberRegistry.Instance.ConvertLocalVariableReferences(ref line, isDeclaration, lines, index, ref insertIndex, this);
                                 if (line.Length == 0)
                                 {
                                     return;
@@ -1542,20 +1542,20 @@ sealed class Copyright_LorriVik_g2661
                             }
                             else if (lineType == Copyright_LorriVik_g1231.StandardMethodHeader || lineType == Copyright_LorriVik_g1231.ConstructorMethodHeader || lineType == Copyright_LorriVik_g1231.OperatorMethodHeader)
                             {
-                                _g2872._g2570._g2904(ref line, _g2843._g2570._g1908(), isDeclaration, lines, index, ref insertIndex, this);
+                                MemberRegistry.Instance.ConvertQualifiedFieldReferences(ref line, ScopeStack.Instance._g1908(), isDeclaration, lines, index, ref insertIndex, this);
                             }
 
                             if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
                             {
-                                _g1232._g1263(line);
+                                StatementSupport.CheckThrowExpression(line);
 
                                 Copyright_LorriVik_g1426.Copyright_LorriVik_g1436(ref line);
-                                _g498._g500(ref line, lines, index, ref insertIndex, isDeclaration);
-                                var currentClassName = _g2843._g2570._g1908();
-                                _g2872._g2570._g2895(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
-                                _g2872._g2570.Copyright_LorriVik_g2896(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
-                                _g2872._g2570._g2897(ref line, isDeclaration, lines, index, this);
-                                _g2872._g2570._g2898(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
+                                VariableConversions.SplitChainedAssignment(ref line, lines, index, ref insertIndex, isDeclaration);
+                                var currentClassName = ScopeStack.Instance._g1908();
+                                MemberRegistry.Instance.ConvertMethodCalls(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
+                                MemberRegistry.Instance.ConvertOuterMethodCalls(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
+                                MemberRegistry.Instance.ConvertConstructorCalls(ref line, isDeclaration, lines, index, this);
+                                MemberRegistry.Instance.ConvertQualifiedMethodCalls(ref line, currentClassName, isDeclaration, lines, index, ref insertIndex, this);
                                 AddImplicitArrayElementType(ref line);
                                 Copyright_LorriVik_g1426._g1437(ref line);
                             }
@@ -1569,7 +1569,7 @@ sealed class Copyright_LorriVik_g2661
 
                             if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
                             {
-                                _g1203.Copyright_LorriVik_g1226(ref line);
+                                CSharpToCPlusHelpers.ConvertArrayInitializers(ref line);
 
                                 ConvertNewExpressions(ref line);
                                 Copyright_LorriVik_g1426._g1487(ref line);
@@ -1595,9 +1595,9 @@ sealed class Copyright_LorriVik_g2661
                                 }
                             }
 
-                            _g1203._g1229(ref line, Copyright_LorriVik_g2681);
+                            CSharpToCPlusHelpers.RestoreTypeAliases(ref line, Copyright_LorriVik_g2681);
 
-                            _g1203._g1229(ref line, _g2680);
+                            CSharpToCPlusHelpers.RestoreTypeAliases(ref line, _g2680);
 
                             _g1543._g1600(ref line);
 
@@ -1618,7 +1618,7 @@ sealed class Copyright_LorriVik_g2661
                             {
                                 ConvertOutDeclarations(ref line, lines, index);
 
-                                _g1203._g1205(ref line);
+                                CSharpToCPlusHelpers.ConvertIndexFromEnd(ref line);
                             }
 
                             _g954._g990(ref line);
@@ -1654,7 +1654,7 @@ sealed class Copyright_LorriVik_g2661
                 }
 
                 var isTypeHeader = (lineType == Copyright_LorriVik_g1231.ClassHeader || lineType == Copyright_LorriVik_g1231.StructureHeader);
-                _g954.Copyright_LorriVik_g1011(ref line, _g1232._g1247(lineType), isTypeHeader, lineType == Copyright_LorriVik_g1231.DelegateDeclaration, isSetter | isGetter, false, _g2679, ref currentAccessSpecifier);
+                _g954.Copyright_LorriVik_g1011(ref line, StatementSupport.IsMethodHeaderType(lineType), isTypeHeader, lineType == Copyright_LorriVik_g1231.DelegateDeclaration, isSetter | isGetter, false, _g2679, ref currentAccessSpecifier);
             }
 
             if (isReprocessing == false)
@@ -1674,7 +1674,7 @@ sealed class Copyright_LorriVik_g2661
                 }
             }
 
-            if (_g2647._g2652(ref line, this, writeToSourceFile) == false)
+            if (CSToJavaDelegates.InsertLambdaBodies(ref line, this, writeToSourceFile) == false)
             {
                 if (_g2679.Length == 0)
                 {
@@ -1695,12 +1695,12 @@ sealed class Copyright_LorriVik_g2661
             }
             if (needsOpeningBrace == true && _g2678.Count > 0)
             {
-                _g2679.Append("\r\n" + _g2678.Peek()._g2615 + "{");
+                _g2679.Append("\r\n" + _g2678.Peek().Whitespace + "{");
             }
             if (doWhileEnded == true && _g2678.Count > 0)
             {
                 PopBlock(lines, index, false, out bool classEnded, out bool structEnded, out bool memberEnded, out bool getterEnded, out bool setterEnded, out bool enumEnded, out bool interfaceEnded, out bool namespaceEnded, out methodBodyEnded, out bool keepBrace);
-                _g2872._g2570._g502(_g2678.Count + 1, _g2679);
+                MemberRegistry.Instance.WriteDeclarations(_g2678.Count + 1, _g2679);
             }
         }
         catch (Exception ex)
@@ -1720,7 +1720,7 @@ sealed class Copyright_LorriVik_g2661
             {
                 _g2679 = headerOutput;
 
-                _g1489._g1500(ref pendingDirectives, headerOutput, preprocessorState);
+                CppConversionHelpers.RestoreCondition(ref pendingDirectives, headerOutput, preprocessorState);
             }
         }
     }
@@ -1742,7 +1742,7 @@ sealed class Copyright_LorriVik_g2661
 
         Copyright_LorriVik_g851._g209(_g2679, _g2678.Count + 1);
 
-        _g2843._g2570._g1885();
+        ScopeStack.Instance._g1885();
     }
 
     private void ConvertMethodHeader(ref string line, List<string> lines, int index, bool isInline, out string templateHeader, out bool isPureVirtual, ref bool writeToSourceFile, bool defaultWriteToSourceFile, ref bool isMethodDefinitionStart)
@@ -1750,7 +1750,7 @@ sealed class Copyright_LorriVik_g2661
         templateHeader = "";
         isPureVirtual = false;
 
-        _g1232.Copyright_LorriVik_g1281(line, _g1232._g1264(line), out int nameIndex, out int nameEnd);
+        StatementSupport.GetOriginalParamCounts(line, StatementSupport.ContainsIndexerAccess(line), out int nameIndex, out int nameEnd);
         line = _g1963._g1998(line, _g517._g533 + " ", "", false, true);
 
         _g2683 = true;
@@ -1778,7 +1778,7 @@ sealed class Copyright_LorriVik_g2661
 
                     int insertAt = braceIndex;
 
-                    var deleteStatements = _g2872._g2570._g972;
+                    var deleteStatements = MemberRegistry.Instance.FieldDeclarations;
                     if (deleteStatements != null)
                     {
                         var disposeCalls = new List<string>();
@@ -1807,19 +1807,19 @@ sealed class Copyright_LorriVik_g2661
             }
         }
 
-        if (_g2843._g2570._g2854 == false && _g954.Copyright_LorriVik_g976(_g2679, ref currentAccessSpecifier, _g1963._g1974(line)))
+        if (ScopeStack.Instance.IsProcessed == false && _g954.Copyright_LorriVik_g976(_g2679, ref currentAccessSpecifier, _g1963._g1974(line)))
         {
-            _g2843._g2570._g2855();
+            ScopeStack.Instance.MarkProcessed();
         }
 
-        if (_g2843._g2570._g2854 == false)
+        if (ScopeStack.Instance.IsProcessed == false)
         {
-            _g2843._g2570._g2855();
+            ScopeStack.Instance.MarkProcessed();
         }
 
-        _g2843._g2570.Copyright_LorriVik_g1921(line);
+        ScopeStack.Instance.Copyright_LorriVik_g1921(line);
 
-        _g2723._g2724(ref line, lines, index, this, out _g2610 blockType, _g2843._g2570._g1908(), false, false, false, false, true, out templateHeader, false, out isPureVirtual, isStaticMember, isDispose, out string initializer, false, out _g373 returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
+        DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, ScopeStack.Instance._g1908(), false, false, false, false, true, out templateHeader, false, out isPureVirtual, isStaticMember, isDispose, out string initializer, false, out _g373 returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
 
         currentProperty = property;
 
@@ -1829,7 +1829,7 @@ sealed class Copyright_LorriVik_g2661
             {
                 writeToSourceFile = false;
             }
-            else if (Options._g1064._g1119 == true && _g2843._g2570.Copyright_LorriVik_g2856 == true)
+            else if (Options._g1064._g1119 == true && ScopeStack.Instance.IsInsideTemplate == true)
             {
                 writeToSourceFile = false;
             }
@@ -1839,11 +1839,11 @@ sealed class Copyright_LorriVik_g2661
             }
         }
 
-        _g2684 = _g1232._g1288(line);
+        _g2684 = StatementSupport.GetMethodName(line);
 
         bool isEntryPoint = false;
 
-        if (_g2843._g2570.Copyright_LorriVik_g1901 != _g350.InterfaceType && isStaticMember && _g2684 == "Main")
+        if (ScopeStack.Instance.Copyright_LorriVik_g1901 != _g350.InterfaceType && isStaticMember && _g2684 == "Main")
         {
             if (line.Contains("public static void Main(") || line.Contains("public static int Main("))
             {
@@ -1882,11 +1882,11 @@ sealed class Copyright_LorriVik_g2661
             line = line + " " + _g517.Copyright_LorriVik_g551;
         }
 
-        if (isEntryPoint == false && blockType != _g2610.PropertyBlock && _g2872._g2570.Copyright_LorriVik_g2081(out string replacementName, out Copyright_LorriVik_g2871 replacementKind))
+        if (isEntryPoint == false && blockType != _g2610.PropertyBlock && MemberRegistry.Instance.Copyright_LorriVik_g2081(out string replacementName, out NameConflictKind replacementKind))
         {
             if (replacementKind != default)
             {
-                _g2872._g2570.Copyright_LorriVik_g2911(_g2684, replacementKind);
+                MemberRegistry.Instance.OnNameConflict(_g2684, replacementKind);
             }
 
             line = _g1963._g1998(line, _g2684, replacementName, false, true);
@@ -1902,7 +1902,7 @@ sealed class Copyright_LorriVik_g2661
             {
                 _g954._g1027(ref returnArray, ref returnTypeName, ref returnGenerics);
             }
-            currentReturnType = new _g2822(returnTypeName, returnGenerics, returnArray);
+            currentReturnType = new TypeExpressionConverter(returnTypeName, returnGenerics, returnArray);
         }
         else
         {
@@ -1930,7 +1930,7 @@ sealed class Copyright_LorriVik_g2661
         _g834._g850(ref line, ref methodName, nameIndex, isStaticMember == false);
         _g2684 = methodName;
 
-        if (_g2843._g2570._g2858 | isConstMethod == true)
+        if (ScopeStack.Instance.IsFinalized | isConstMethod == true)
         {
             if (isStaticMember == false && blockType != _g2610.PropertyBlock && _g815._g824(line, " const") == false)
             {
@@ -1963,7 +1963,7 @@ sealed class Copyright_LorriVik_g2661
     {
         templateHeader = "";
 
-        _g1232.Copyright_LorriVik_g1281(line, _g1232._g1264(line), out int nameIndex, out int nameEnd);
+        StatementSupport.GetOriginalParamCounts(line, StatementSupport.ContainsIndexerAccess(line), out int nameIndex, out int nameEnd);
         line = _g1963._g1998(line, _g517._g533 + " ", "", false, true);
 
         _g2683 = true;
@@ -1972,7 +1972,7 @@ sealed class Copyright_LorriVik_g2661
 
         inConstructor = true;
 
-        _g2684 = _g1232._g1287(line);
+        _g2684 = StatementSupport.GetNameBeforeParenthesis(line);
 
         currentReturnType = null;
         currentProperty = null;
@@ -1982,22 +1982,22 @@ sealed class Copyright_LorriVik_g2661
         catchVariableCounter = 0;
         switchCounter = 0;
 
-        if (_g2843._g2570._g2854 == false && _g954.Copyright_LorriVik_g976(_g2679, ref currentAccessSpecifier, _g1963._g1974(line)))
+        if (ScopeStack.Instance.IsProcessed == false && _g954.Copyright_LorriVik_g976(_g2679, ref currentAccessSpecifier, _g1963._g1974(line)))
         {
-            _g2843._g2570._g2855();
+            ScopeStack.Instance.MarkProcessed();
         }
-        if (_g2843._g2570._g2854 == false)
+        if (ScopeStack.Instance.IsProcessed == false)
         {
-            _g2843._g2570._g2855();
+            ScopeStack.Instance.MarkProcessed();
         }
 
-        _g2843._g2570.Copyright_LorriVik_g1921(line);
+        ScopeStack.Instance.Copyright_LorriVik_g1921(line);
 
         bool callsOtherConstructor = (_g1963._g2005(line, "this(", 0, true) > -1 || _g1963._g2005(line, "this (", 0, true) > -1);
 
-        var className = _g2843._g2570._g1908();
+        var className = ScopeStack.Instance._g1908();
 
-        _g2723._g2724(ref line, lines, index, this, out _g2610 blockType, className, false, false, false, false, true, out templateHeader, false, out bool isPureVirtual, isStaticMember, false, out string initializer, true, out _g373 returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
+        DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, className, false, false, false, false, true, out templateHeader, false, out bool isPureVirtual, isStaticMember, false, out string initializer, true, out _g373 returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
 
         if (Options._g1064.Copyright_LorriVik_g1121 == true)
         {
@@ -2005,7 +2005,7 @@ sealed class Copyright_LorriVik_g2661
             {
                 writeToSourceFile = false;
             }
-            else if (Options._g1064._g1119 == true && _g2843._g2570.Copyright_LorriVik_g2856 == true)
+            else if (Options._g1064._g1119 == true && ScopeStack.Instance.IsInsideTemplate == true)
             {
                 writeToSourceFile = false;
             }
@@ -2035,7 +2035,7 @@ sealed class Copyright_LorriVik_g2661
             var callsThis = false;
             if (_g815._g822(initializer, _g517._g520))
             {
-                if (_g2843._g2570._g793.Length == 0)
+                if (ScopeStack.Instance._g793.Length == 0)
                 {
                     _g1720._g1742(Copyright_LorriVik_g381.NoBaseClassDetermined);
                 }
@@ -2055,7 +2055,7 @@ sealed class Copyright_LorriVik_g2661
 
             if ((callsBase || callsThis) && initializer.IndexOf('(') > -1)
             {
-                var convertedInitializer = _g2655._g2659(initializer, true, this, false);
+                var convertedInitializer = MainPass.ConvertFragment(initializer, true, this, false);
                 var closeParen = convertedInitializer.LastIndexOf(')');
                 var openParen = _g304._g310(convertedInitializer, closeParen);
                 if (openParen > -1)
@@ -2063,7 +2063,7 @@ sealed class Copyright_LorriVik_g2661
                     var arguments = _g304.Copyright_LorriVik_g306(convertedInitializer, openParen);
                     if (callsBase)
                     {
-                        initializer = _g2843._g2570._g792.Replace(".", "::") + "(" + arguments + ")";
+                        initializer = ScopeStack.Instance._g792.Replace(".", "::") + "(" + arguments + ")";
                     }
                     else if (callsThis)
                     {
@@ -2080,7 +2080,7 @@ sealed class Copyright_LorriVik_g2661
             line = _g1963._g1998(line, _g517._g570 + " ", "", false, true);
         }
 
-        if (_g2843._g2570._g1900 > 0 && isStaticMember == false)
+        if (ScopeStack.Instance._g1900 > 0 && isStaticMember == false)
         {
             int closeBraceIndex = Copyright_LorriVik_g501._g507(lines, index);
             if (closeBraceIndex > -1 && callsOtherConstructor == false)
@@ -2139,25 +2139,25 @@ sealed class Copyright_LorriVik_g2661
 
         currentProperty = null;
 
-        _g1232.Copyright_LorriVik_g1281(line, _g1232._g1264(line), out int nameIndex, out int nameEnd);
+        StatementSupport.GetOriginalParamCounts(line, StatementSupport.ContainsIndexerAccess(line), out int nameIndex, out int nameEnd);
         line = _g1963._g1998(line, _g517._g533 + " ", "", false, true);
 
-        if (_g2843._g2570._g2854 == false && _g954.Copyright_LorriVik_g976(_g2679, ref currentAccessSpecifier, _g1963._g1974(line)))
+        if (ScopeStack.Instance.IsProcessed == false && _g954.Copyright_LorriVik_g976(_g2679, ref currentAccessSpecifier, _g1963._g1974(line)))
         {
-            _g2843._g2570._g2855();
+            ScopeStack.Instance.MarkProcessed();
         }
-        if (_g2843._g2570._g2854 == false)
+        if (ScopeStack.Instance.IsProcessed == false)
         {
-            _g2843._g2570._g2855();
+            ScopeStack.Instance.MarkProcessed();
         }
 
-        _g2723._g2724(ref line, lines, index, this, out _g2610 blockType, _g2843._g2570._g1908(), true, false, false, false, true, out string templateHeader, false, out bool isPureVirtual, isStaticMember, false, out string initializer, false, out _g373 returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
+        DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, ScopeStack.Instance._g1908(), true, false, false, false, true, out string templateHeader, false, out bool isPureVirtual, isStaticMember, false, out string initializer, false, out _g373 returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
 
         operatorInstanceName = operatorParameter;
 
         if (Options._g1064.Copyright_LorriVik_g1121 == true)
         {
-            if (Options._g1064._g1119 == true && _g2843._g2570.Copyright_LorriVik_g2856 == true)
+            if (Options._g1064._g1119 == true && ScopeStack.Instance.IsInsideTemplate == true)
             {
                 writeToSourceFile = false;
             }
@@ -2167,7 +2167,7 @@ sealed class Copyright_LorriVik_g2661
             }
         }
 
-        _g2684 = _g1232._g1288(line);
+        _g2684 = StatementSupport.GetMethodName(line);
 
         if (returnType != null)
         {
@@ -2178,7 +2178,7 @@ sealed class Copyright_LorriVik_g2661
             {
                 _g954._g1027(ref returnArray, ref returnTypeName, ref returnGenerics);
             }
-            currentReturnType = new _g2822(returnTypeName, returnGenerics, returnArray);
+            currentReturnType = new TypeExpressionConverter(returnTypeName, returnGenerics, returnArray);
         }
         else
         {
@@ -2211,7 +2211,7 @@ sealed class Copyright_LorriVik_g2661
         var openBrace = line.IndexOf('{');
         var closeBrace = _g304._g309(line, openBrace);
 
-        _g1232._g1283(line.Substring(openBrace, 1 + closeBrace - openBrace), out bool hasGetter, out bool hasSetter);
+        StatementSupport.HasAccessorDeclarations(line.Substring(openBrace, 1 + closeBrace - openBrace), out bool hasGetter, out bool hasSetter);
 
         var propertyHeader = line.Substring(0, openBrace).TrimEnd();
 
@@ -2226,7 +2226,7 @@ sealed class Copyright_LorriVik_g2661
             line = _g1963._g1998(line, propertyName, shortName, false, true);
             propertyHeader = _g1963._g1998(propertyHeader, propertyName, shortName, false, true);
             propertyName = shortName;
-            if (_g1232._g1268(line))
+            if (StatementSupport.HasAccessModifier(line))
             {
                 line = _g1963._g1998(line, _g517._g553, _g517._g554, false, true);
                 propertyHeader = _g1963._g1998(propertyHeader, _g517._g553, _g517._g554, false, true);
@@ -2260,10 +2260,10 @@ sealed class Copyright_LorriVik_g2661
 
         var indent = _g1963._g1974(line);
 
-        if (_g2843._g2570._g1917.Length == 0)
+        if (ScopeStack.Instance._g1917.Length == 0)
         {
             insertIndex = insertIndex + 1;
-            lines.Insert(insertIndex, _g2872._g2570._g2915(line, hasGetter && !hasSetter));
+            lines.Insert(insertIndex, MemberRegistry.Instance.ConvertAutoProperty(line, hasGetter && !hasSetter));
         }
 
         insertIndex = insertIndex + 1;
@@ -2346,19 +2346,19 @@ sealed class Copyright_LorriVik_g2661
 
         _g954.Copyright_LorriVik_g986(ref line);
 
-        string qualifier = _g2843._g2570._g2857;
+        string qualifier = ScopeStack.Instance.QualifiedScopePrefix;
 
         if (line.StartsWith('~'))
         {
             line = qualifier + line;
         }
-        else if (_g2678.Count > 0 && _g2678.Peek().Copyright_LorriVik_g2616 == _g2610.OperatorBlock)
+        else if (_g2678.Count > 0 && _g2678.Peek().BlockState == _g2610.OperatorBlock)
         {
             line = _g1963._g1998(line, _g517._g549, qualifier + _g517._g549, false, true);
         }
         else
         {
-            if (_g1963._g1979(line, 0, _g2843._g2570._g1908() + "(", true, true) == false)
+            if (_g1963._g1979(line, 0, ScopeStack.Instance._g1908() + "(", true, true) == false)
             {
                 _g954._g995(ref line);
             }
@@ -2383,7 +2383,7 @@ sealed class Copyright_LorriVik_g2661
             var openParen = line.IndexOf('(');
             if (openParen > -1)
             {
-                _g1489.Copyright_LorriVik_g1501(ref line, openParen);
+                CppConversionHelpers.RemoveDefaultParameterValues(ref line, openParen);
 
                 var methodName = _g1530._g1537(line, openParen - 1);
                 line = _g1963._g1998(line, methodName + "(", qualifier + methodName + "(", false, true);
@@ -2406,11 +2406,11 @@ sealed class Copyright_LorriVik_g2661
         }
 
         sourceOutput.Append("\r\n");
-        _g1489._g1499(ref pendingDirectives, sourceOutput, preprocessorState);
+        CppConversionHelpers.SwitchCondition(ref pendingDirectives, sourceOutput, preprocessorState);
 
-        if (_g2843._g2570._g2853.Length > 0)
+        if (ScopeStack.Instance.CurrentTemplateDeclaration.Length > 0)
         {
-            sourceOutput.Append("\r\n" + _g2843._g2570._g2853);
+            sourceOutput.Append("\r\n" + ScopeStack.Instance.CurrentTemplateDeclaration);
         }
 
         if (templateHeader.Length > 0)
@@ -2420,9 +2420,9 @@ sealed class Copyright_LorriVik_g2661
 
         _g1720._g1735(sourceOutput);
 
-        if (_g2843._g2570._g1904 > 0)
+        if (ScopeStack.Instance._g1904 > 0)
         {
-            sourceOutput.Append("\r\n" + _g1489._g1503 + line);
+            sourceOutput.Append("\r\n" + CppConversionHelpers.CurrentTypeParameterText + line);
         }
         else
         {
@@ -2536,7 +2536,7 @@ sealed class Copyright_LorriVik_g2661
         }
         else
         {
-            _g1232._g1245(line, inEnum, out isBlockKeyword, out isTry, out isCatchAll, out isFinally, out isElse, out isDo, out isChecked, out isUnchecked, out isUnsafe, out isOpeningBrace, out isClosingBrace, out isBreak, out isOtherKeyword);
+            StatementSupport.GetStatementParts(line, inEnum, out isBlockKeyword, out isTry, out isCatchAll, out isFinally, out isElse, out isDo, out isChecked, out isUnchecked, out isUnsafe, out isOpeningBrace, out isClosingBrace, out isBreak, out isOtherKeyword);
         }
 
         if (isBlockKeyword)
@@ -2545,7 +2545,7 @@ sealed class Copyright_LorriVik_g2661
 
             if (isGetter || isSetter)
             {
-                _g2552._g2553(ref line, false);
+                AccessModifierConverter.AdjustAccessModifier(ref line, false);
             }
 
             if (isGetter || isSetter || isAddAccessor || isRemoveAccessor)
@@ -2565,36 +2565,36 @@ sealed class Copyright_LorriVik_g2661
                 {
                     currentBlock = new Copyright_LorriVik_g2611(_g2610.UnknownBlock, "");
                 }
-                if (_g2678.Count > 0 && currentBlock._g2617 != _g1310.WaitingForClosingBrace)
+                if (_g2678.Count > 0 && currentBlock.BraceState != BraceState.WaitingForClosingBrace)
                 {
-                    if (currentBlock.Copyright_LorriVik_g2616 == _g2610.FixedBlock || currentBlock.Copyright_LorriVik_g2616 == _g2610.CheckedBlock || currentBlock.Copyright_LorriVik_g2616 == _g2610.UncheckedBlock)
+                    if (currentBlock.BlockState == _g2610.FixedBlock || currentBlock.BlockState == _g2610.CheckedBlock || currentBlock.BlockState == _g2610.UncheckedBlock)
                     {
-                        currentBlock._g2619();
+                        currentBlock.BeginWaitingForClosingBrace();
 
                         stopProcessing = true;
                         return;
                     }
                 }
 
-                if (_g2678.Count > 0 && currentBlock._g2617 != _g1310.WaitingForClosingBrace && currentBlock.Copyright_LorriVik_g2616 == _g2610.UsingBlock)
+                if (_g2678.Count > 0 && currentBlock.BraceState != BraceState.WaitingForClosingBrace && currentBlock.BlockState == _g2610.UsingBlock)
                 {
-                    currentBlock._g2619();
+                    currentBlock.BeginWaitingForClosingBrace();
 
                     stopProcessing = true;
                     return;
                 }
 
-                if (_g2678.Count == 0 || currentBlock._g2617 != _g1310.WaitingForOpeningBrace)
+                if (_g2678.Count == 0 || currentBlock.BraceState != BraceState.WaitingForOpeningBrace)
                 {
-                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.UnknownBlock, _g1310.WaitingForClosingBrace, _g1963._g1974(line)));
+                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.UnknownBlock, BraceState.WaitingForClosingBrace, _g1963._g1974(line)));
                 }
                 else
                 {
-                    currentBlock._g2619();
+                    currentBlock.BeginWaitingForClosingBrace();
 
-                    if (currentBlock.Copyright_LorriVik_g2616 == _g2610.ClassBlock || currentBlock.Copyright_LorriVik_g2616 == _g2610.StructBlock)
+                    if (currentBlock.BlockState == _g2610.ClassBlock || currentBlock.BlockState == _g2610.StructBlock)
                     {
-                        var classInfo = _g2872._g2570._g2048;
+                        var classInfo = MemberRegistry.Instance.CurrentType;
                         if (classInfo != null)
                         {
                             var pendingMembers = classInfo._g2952;
@@ -2620,18 +2620,18 @@ sealed class Copyright_LorriVik_g2661
                 if (_g2678.Count > 0)
                 {
                     var poppedBlock = PopBlock(lines, index, true, out bool classEnded, out bool structEnded, out bool memberEnded, out bool getterEnded, out bool setterEnded, out bool enumEnded, out bool interfaceEnded, out bool namespaceEnded, out methodBodyEnded, out bool keepBrace);
-                    if ((classEnded || structEnded) && _g2843._g2570._g2854 == false && _g954.Copyright_LorriVik_g976(_g2679, ref currentAccessSpecifier, _g1963._g1974(line) + _g2483._g2498))
+                    if ((classEnded || structEnded) && ScopeStack.Instance.IsProcessed == false && _g954.Copyright_LorriVik_g976(_g2679, ref currentAccessSpecifier, _g1963._g1974(line) + _g2483._g2498))
                     {
-                        _g2843._g2570._g2855();
+                        ScopeStack.Instance.MarkProcessed();
                     }
                     if (structEnded)
                     {
-                        var structInfo = _g2872._g2570._g2048;
+                        var structInfo = MemberRegistry.Instance.CurrentType;
                         if (structInfo != null)
                         {
                             if (structInfo._g2949 == true && structInfo._g2950 == false)
                             {
-                                var fields = _g2872._g2570._g2889;
+                                var fields = MemberRegistry.Instance.ReadOnlyInstanceFields;
                                 string memberInitializers = "";
                                 foreach (var field in fields)
                                 {
@@ -2649,11 +2649,11 @@ sealed class Copyright_LorriVik_g2661
 
                                 if (memberInitializers.Length > 0)
                                 {
-                                    _g2679.Append("\r\n\r\n" + _g1963._g1974(line) + _g2483._g2498 + _g2843._g2570._g1908() + "() : " + memberInitializers + "\r\n" + _g1963._g1974(line) + "{\r\n" + _g1963._g1974(line) + "}");
+                                    _g2679.Append("\r\n\r\n" + _g1963._g1974(line) + _g2483._g2498 + ScopeStack.Instance._g1908() + "() : " + memberInitializers + "\r\n" + _g1963._g1974(line) + "{\r\n" + _g1963._g1974(line) + "}");
                                 }
                                 else
                                 {
-                                    _g2679.Append("\r\n\r\n" + _g1963._g1974(line) + _g2483._g2498 + _g2843._g2570._g1908() + "() = default;");
+                                    _g2679.Append("\r\n\r\n" + _g1963._g1974(line) + _g2483._g2498 + ScopeStack.Instance._g1908() + "() = default;");
                                 }
                             }
                         }
@@ -2665,7 +2665,7 @@ sealed class Copyright_LorriVik_g2661
 
                         if (Options._g1064.Copyright_LorriVik_g1121)
                         {
-                            if (Options._g1064._g1119 && _g2843._g2570.Copyright_LorriVik_g2856)
+                            if (Options._g1064._g1119 && ScopeStack.Instance.IsInsideTemplate)
                             {
                                 writeToSourceFile = false;
                             }
@@ -2696,16 +2696,16 @@ sealed class Copyright_LorriVik_g2661
 
                     if (classEnded == true)
                     {
-                        if (Options._g1064._g1125 == true && _g2843._g2570._g792.Length > 0 && _g2843._g2570._g2852 == false)
+                        if (Options._g1064._g1125 == true && ScopeStack.Instance._g792.Length > 0 && ScopeStack.Instance.IsStdBaseType == false)
                         {
-                            if (Copyright_LorriVik_g466._g475 == false || _g2655._g2658 == true)
+                            if (Copyright_LorriVik_g466._g475 == false || MainPass.HasTopLevelStatements == true)
                             {
                                 _g2687._g433();
 
-                                var baseClassName = _g2843._g2570._g792;
+                                var baseClassName = ScopeStack.Instance._g792;
 
                                 _g2727.Copyright_LorriVik_g2731(ref baseClassName);
-                                _g954._g1037(_g1963._g1974(line), _g2679, _g2843._g2570._g1908(), baseClassName, lines, index);
+                                _g954._g1037(_g1963._g1974(line), _g2679, ScopeStack.Instance._g1908(), baseClassName, lines, index);
                             }
                         }
                     }
@@ -2721,20 +2721,20 @@ sealed class Copyright_LorriVik_g2661
                     }
                     else if (interfaceEnded)
                     {
-                        _g2843._g2570._g1903();
+                        ScopeStack.Instance._g1903();
                     }
-                    else if (namespaceEnded && _g2843._g2570._g1904 > 0)
+                    else if (namespaceEnded && ScopeStack.Instance._g1904 > 0)
                     {
                         if (writeToSourceFile)
                         {
                             sourceOutput.Append("\r\n" + line);
                         }
 
-                        _g2843._g2570.Copyright_LorriVik_g1906();
+                        ScopeStack.Instance.Copyright_LorriVik_g1906();
 
-                        if (_g2843._g2570._g1904 > 0)
+                        if (ScopeStack.Instance._g1904 > 0)
                         {
-                            currentNamespace = _g2843._g2570._g1913();
+                            currentNamespace = ScopeStack.Instance._g1913();
                         }
                         else
                         {
@@ -2747,20 +2747,20 @@ sealed class Copyright_LorriVik_g2661
                         _g1720._g1735(_g2679);
                     }
 
-                    _g2872._g2570._g502(_g2678.Count + 1, _g2679);
+                    MemberRegistry.Instance.WriteDeclarations(_g2678.Count + 1, _g2679);
 
                     if (poppedBlock != null)
                     {
-                        poppedBlock.Copyright_LorriVik_g2621(line, keepBrace, _g2679, ref trailingComment);
+                        poppedBlock.AppendHeader(line, keepBrace, _g2679, ref trailingComment);
                     }
 
                     if (classEnded || structEnded)
                     {
-                        _g2843._g2570._g1903();
+                        ScopeStack.Instance._g1903();
 
                         if (Options._g1064._g1119)
                         {
-                            if (_g2843._g2570.Copyright_LorriVik_g2856)
+                            if (ScopeStack.Instance.IsInsideTemplate)
                             {
                                 writeToSourceFile = false;
                             }
@@ -2777,8 +2777,8 @@ sealed class Copyright_LorriVik_g2661
                         {
                             _g2679 = headerOutput;
 
-                            _g1489._g1500(ref pendingDirectives, headerOutput, preprocessorState);
-                            _g1489._g1498(sourceOutput, preprocessorState);
+                            CppConversionHelpers.RestoreCondition(ref pendingDirectives, headerOutput, preprocessorState);
+                            CppConversionHelpers.AppendConditionEnd(sourceOutput, preprocessorState);
                         }
                     }
 
@@ -2786,7 +2786,7 @@ sealed class Copyright_LorriVik_g2661
                     return;
                 }
 
-                _g2872._g2570._g502(_g2678.Count + 1, _g2679);
+                MemberRegistry.Instance.WriteDeclarations(_g2678.Count + 1, _g2679);
                 return;
             }
             else
@@ -2797,13 +2797,13 @@ sealed class Copyright_LorriVik_g2661
                     var blocks = _g2678.ToArray();
                     for (int k = 0; k < blocks.Length; k++)
                     {
-                        if (blocks[k].Copyright_LorriVik_g2616 != _g2610.UnknownBlock)
+                        if (blocks[k].BlockState != _g2610.UnknownBlock)
                         {
                             firstKnownBlock = blocks[k];
                             break;
                         }
                     }
-                    if (firstKnownBlock != null && firstKnownBlock._g2618)
+                    if (firstKnownBlock != null && firstKnownBlock.IsSwitchOnString)
                     {
                         stopProcessing = true;
                         return;
@@ -2923,7 +2923,7 @@ sealed class Copyright_LorriVik_g2661
                                 line = line + " " + _g517.Copyright_LorriVik_g551;
                             }
 
-                            _g2872._g2570._g2878(_g517._g568, propertyType, false, _g2678.Count, false, propertyGenerics, propertyArray, false, false, false, false, originalType, false, false);
+                            MemberRegistry.Instance.AddLocalVariable(_g517._g568, propertyType, false, _g2678.Count, false, propertyGenerics, propertyArray, false, false, false, false, originalType, false, false);
                         }
                     }
                 }
@@ -3020,32 +3020,32 @@ sealed class Copyright_LorriVik_g2661
 
         if (statement == "return")
         {
-            _g2872._g2570.Copyright_LorriVik_g971(_g2678.Count, _g2679, (_g2655._g2657 == false), "", false);
+            MemberRegistry.Instance.WriteLocalDeclarations(_g2678.Count, _g2679, (MainPass.IsNestedConversion == false), "", false);
         }
         else if (_g1963._g1979(statement, 0, "return", false, true))
         {
             var returnValue = statement.Substring("return".Length).TrimStart();
-            _g2872._g2570.Copyright_LorriVik_g971(_g2678.Count, _g2679, _g2655._g2657 == false, returnValue, false);
+            MemberRegistry.Instance.WriteLocalDeclarations(_g2678.Count, _g2679, MainPass.IsNestedConversion == false, returnValue, false);
         }
         else if (statement == _g517._g563)
         {
-            _g2872._g2570.Copyright_LorriVik_g971(_g2678.Count, _g2679, _g2655._g2657 == false, "", false);
+            MemberRegistry.Instance.WriteLocalDeclarations(_g2678.Count, _g2679, MainPass.IsNestedConversion == false, "", false);
         }
         else if (_g1963._g1979(statement, 0, _g517._g563, false, true))
         {
             var thrownValue = statement.Substring(_g517._g563.Length).TrimStart();
-            _g2872._g2570.Copyright_LorriVik_g971(_g2678.Count, _g2679, _g2655._g2657 == false, thrownValue, false);
+            MemberRegistry.Instance.WriteLocalDeclarations(_g2678.Count, _g2679, MainPass.IsNestedConversion == false, thrownValue, false);
         }
         else if (statement == _g517.Copyright_LorriVik_g521 || statement == _g517.Copyright_LorriVik_g526)
         {
             var blocks = _g2678.ToArray();
             for (int depth = 0; depth < blocks.Length; depth++)
             {
-                if (blocks[depth].Copyright_LorriVik_g2616 == _g2610.DoWhileBlock || blocks[depth].Copyright_LorriVik_g2616 == _g2610.ForBlock || blocks[depth].Copyright_LorriVik_g2616 == _g2610.ForEachBlock || blocks[depth].Copyright_LorriVik_g2616 == _g2610.WhileBlock)
+                if (blocks[depth].BlockState == _g2610.DoWhileBlock || blocks[depth].BlockState == _g2610.ForBlock || blocks[depth].BlockState == _g2610.ForEachBlock || blocks[depth].BlockState == _g2610.WhileBlock)
                 {
                     var loopDepth = _g2678.Count - depth;
 
-                    _g2872._g2570.Copyright_LorriVik_g971(loopDepth, _g2679, false, "", true);
+                    MemberRegistry.Instance.WriteLocalDeclarations(loopDepth, _g2679, false, "", true);
                     break;
                 }
             }
@@ -3067,7 +3067,7 @@ sealed class Copyright_LorriVik_g2661
 
                 Copyright_LorriVik_g2121._g2163(exceptionDeclaration, out string typeName, out string typeGenerics, out string typeArray);
 
-                var cppType = _g2557._g2563(typeName);
+                var cppType = TypeConversion.GetPrimitiveTypeEquivalent(typeName);
 
                 var newDeclaration = _g517._g525 + " " + cppType + typeGenerics + typeArray + _g954._g998("&") + "e" + catchVariableCounter.ToString();
 
@@ -3081,7 +3081,7 @@ sealed class Copyright_LorriVik_g2661
 
                 Copyright_LorriVik_g2121._g2163(declaredType, out string typeName, out string typeGenerics, out string typeArray);
 
-                var cppType = _g2557._g2563(typeName);
+                var cppType = TypeConversion.GetPrimitiveTypeEquivalent(typeName);
 
                 var typePrefix = _g517._g525 + " " + cppType + typeGenerics + typeArray + _g954._g998("&");
 
@@ -3091,7 +3091,7 @@ sealed class Copyright_LorriVik_g2661
 
                 Copyright_LorriVik_g386._g392(ref line, cppType, _g2687, "");
 
-                _g2872._g2570._g2878(variableName, cppType, false, _g2678.Count + 1, false, typeGenerics, typeArray, false, false, false, false, typeName, false, false);
+                MemberRegistry.Instance.AddLocalVariable(variableName, cppType, false, _g2678.Count + 1, false, typeGenerics, typeArray, false, false, false, false, typeName, false, false);
 
                 var nextLineIndex = Copyright_LorriVik_g2121.Copyright_LorriVik_g2176(lines, index + 1, true);
                 if (nextLineIndex > -1)
@@ -3184,7 +3184,7 @@ sealed class Copyright_LorriVik_g2661
         var awaitIndex = -1;
         while ((awaitIndex = _g1963._g2005(line, "await", awaitIndex + 1, true)) > -1)
         {
-            if (_g1232._g1295(line, awaitIndex))
+            if (StatementSupport.AwaitCallIsGood(line, awaitIndex))
             {
                 _g1720._g1742(Copyright_LorriVik_g381.NoEquivalentToAwait);
                 break;
@@ -3319,7 +3319,7 @@ sealed class Copyright_LorriVik_g2661
                             newArguments = newArguments + outArgument;
 
                             int depth;
-                            if (_g1232._g1278(line))
+                            if (StatementSupport.IsBlockStatementHeader(line))
                             {
                                 depth = _g2678.Count - 1;
                             }
@@ -3329,9 +3329,9 @@ sealed class Copyright_LorriVik_g2661
                             }
 
                             var declaration = variableType + " " + variableName + ";";
-                            declaration = _g2655._g2659(declaration, true, null, false);
+                            declaration = MainPass.ConvertFragment(declaration, true, null, false);
 
-                            _g2872._g2570._g2878(variableName, variableType, false, depth, false, "", "", false, false, false, false, variableType, false, false);
+                            MemberRegistry.Instance.AddLocalVariable(variableName, variableType, false, depth, false, "", "", false, false, false, false, variableType, false, false);
 
                             var blockKind = Copyright_LorriVik_g2121._g2203(line);
                             Copyright_LorriVik_g2121._g2204(ref line, blockKind, _g2679, declaration, lines, index, out bool declarationInserted, this, "", "");
@@ -3372,7 +3372,7 @@ sealed class Copyright_LorriVik_g2661
                 attributeText = "";
             }
 
-            _g1203._g1222(ref line, out bool declarationHandled);
+            CSharpToCPlusHelpers.RemoveCheckedExpressions(ref line, out bool declarationHandled);
 
             var members = _g1963._g1999(line, ',', false);
 
@@ -3385,7 +3385,7 @@ sealed class Copyright_LorriVik_g2661
                     string memberAttribute;
                     if (member.StartsWith('['))
                     {
-                        _g2607._g2608(ref member, out memberAttribute);
+                        AttributeSimplifier.Simplify(ref member, out memberAttribute);
                     }
                     else
                     {
@@ -3406,11 +3406,11 @@ sealed class Copyright_LorriVik_g2661
                         _g2727.Copyright_LorriVik_g2731(ref member);
                     }
 
-                    if (_g1543._g1577 != _g1542.None)
+                    if (_g1543._g1577 != NamingConvention.None)
                     {
                         int unusedIndex = -1;
-                        _g2872._g2570._g2904(ref member, "", false, null, -1, ref unusedIndex, this);
-                        _g2872._g2570._g2900(ref member, this);
+                        MemberRegistry.Instance.ConvertQualifiedFieldReferences(ref member, "", false, null, -1, ref unusedIndex, this);
+                        MemberRegistry.Instance.ConvertPropertyFieldReferences(ref member, this);
                     }
 
                     if (memberAttribute.Length > 0)
@@ -3487,11 +3487,11 @@ sealed class Copyright_LorriVik_g2661
                 string convertedDeclaration;
                 if (previousType.Length > 0)
                 {
-                    convertedDeclaration = _g2655._g2659(indent + previousType + " " + resource + ";", true, null, false);
+                    convertedDeclaration = MainPass.ConvertFragment(indent + previousType + " " + resource + ";", true, null, false);
                 }
                 else
                 {
-                    convertedDeclaration = _g2655._g2659(indent + resource + ";", true, null, false);
+                    convertedDeclaration = MainPass.ConvertFragment(indent + resource + ";", true, null, false);
                 }
 
                 foreach (var declarationLine in _g1963._g1978(convertedDeclaration))
@@ -3541,7 +3541,7 @@ sealed class Copyright_LorriVik_g2661
 
                 _g954._g980(resourceName);
 
-                foreach (var declarationLine in _g1963._g1978(_g2655._g2659(declaration, true, null, false)))
+                foreach (var declarationLine in _g1963._g1978(MainPass.ConvertFragment(declaration, true, null, false)))
                 {
                     declarations = declarations + "\r\n" + _g2483._g2498 + declarationLine;
                 }
@@ -3655,7 +3655,7 @@ sealed class Copyright_LorriVik_g2661
                             tempVariable = _g2483.Copyright_LorriVik_g2511;
                             var tempAssignment = tempVariable + " = " + leftOperand + ";";
 
-                            var leftType = _g1232._g1303(leftOperand);
+                            var leftType = StatementSupport.GetFullTypeName(leftOperand);
 
                             string tempDeclaration;
                             if (leftType.Length > 0)
@@ -3667,7 +3667,7 @@ sealed class Copyright_LorriVik_g2661
                                 tempDeclaration = "var " + tempVariable + " = " + leftOperand + ";";
                             }
 
-                            var convertedDeclaration = _g2655._g2659(tempDeclaration, true, null, false);
+                            var convertedDeclaration = MainPass.ConvertFragment(tempDeclaration, true, null, false);
 
                             Copyright_LorriVik_g2121._g2204(ref line, blockKind, _g2679, convertedDeclaration, lines, index, out bool declarationInserted, this, tempAssignment, "");
                         }
@@ -3676,7 +3676,7 @@ sealed class Copyright_LorriVik_g2661
                     var isAfterColon = leftIndex > 0 && _g1963._g2020(line, leftIndex - 1) == ':';
 
                     string replacement;
-                    if (_g2357._g133(leftOperand, out string leftType2, out string leftGenerics, out string leftArray, false, false) && leftGenerics.Length > 0 && _g2557._g2562(leftType2) && _g2357._g2420(leftType2) != _g349.String)
+                    if (_g2357._g133(leftOperand, out string leftType2, out string leftGenerics, out string leftArray, false, false) && leftGenerics.Length > 0 && TypeConversion.IsExcludedFromFormatSpecifiers(leftType2) && _g2357._g2420(leftType2) != _g349.String)
                     {
                         if (tempVariable.Length > 0)
                         {
@@ -3722,13 +3722,13 @@ sealed class Copyright_LorriVik_g2661
             return;
         }
 
-        _g1232._g1299(line, out string eventName, out string delegateType);
+        StatementSupport.GetEventParts(line, out string eventName, out string delegateType);
 
         Copyright_LorriVik_g2121._g2162(delegateType, out string delegateName, out string delegateGenerics);
 
         var genericCount = delegateGenerics.Length > 0 ? _g1512.Copyright_LorriVik_g1521(delegateGenerics) : 0;
 
-        if (_g2557.Copyright_LorriVik_g201(delegateName, genericCount) == false)
+        if (TypeConversion.TryFindType(delegateName, genericCount) == false)
         {
             line = _g330.Copyright_LorriVik_g341(line);
             _g1720._g1742(Copyright_LorriVik_g381.EventCannotBeConvertedToCPlus);
@@ -3737,9 +3737,9 @@ sealed class Copyright_LorriVik_g2661
 
         var isStatic = _g1963._g2005(line, _g517._g364, 0, true) > -1;
 
-        _g2552._g2553(ref line, true);
+        AccessModifierConverter.AdjustAccessModifier(ref line, true);
 
-        var access = _g1232._g1267(line);
+        var access = StatementSupport.GetAccessModifier(line);
 
         if (Options._g1064._g1125)
         {
@@ -3750,12 +3750,12 @@ sealed class Copyright_LorriVik_g2661
             line = _g1963._g1974(line) + access + " " + (isStatic ? _g517._g364 + " " : "") + HelperClasses.EventSimulationClassName + "<" + delegateType + "> *" + eventName + " = new " + HelperClasses.EventSimulationClassName + "<" + delegateType + ">();";
         }
 
-        _g2628.Copyright_LorriVik_g2641(_g2627.EventSimulation);
+        HelperClassLookup.EnableInsertion(HelperClassKind.EventSimulation);
     }
 
     private void ConvertIsOperator(ref string line, List<string> lines, int index)
     {
-        _g1203.Copyright_LorriVik_g1206(ref line);
+        CSharpToCPlusHelpers.ConvertIsNotPatterns(ref line);
 
         int isIndex = line.Length;
 
@@ -3795,9 +3795,9 @@ sealed class Copyright_LorriVik_g2661
                 continue;
             }
 
-            if (_g1203._g1207(ref line, isIndex, pattern, isNegated) == false)
+            if (CSharpToCPlusHelpers.ConvertIsConstantPattern(ref line, isIndex, pattern, isNegated) == false)
             {
-                if (_g1232.Copyright_LorriVik_g1241(pattern))
+                if (StatementSupport.IsUnsupportedIsPattern(pattern))
                 {
                     if (isNegated)
                     {
@@ -3811,7 +3811,7 @@ sealed class Copyright_LorriVik_g2661
                     int typeIndex = _g815.Copyright_LorriVik_g826(line, typeName, afterIs);
                     var operand = Copyright_LorriVik_g2121._g2184(line, isIndex, _g2119.None);
 
-                    var operandType = _g2872._g2570._g2109(operand.Trim());
+                    var operandType = MemberRegistry.Instance._g2109(operand.Trim());
 
                     var castType = _g954._g1008(typeName.Trim());
 
@@ -3820,7 +3820,7 @@ sealed class Copyright_LorriVik_g2661
 
                     if (operandType.Length > 0)
                     {
-                        if (_g2843._g2570._g1895(operandType) || _g2843._g2570._g1893(operandType))
+                        if (ScopeStack.Instance._g1895(operandType) || ScopeStack.Instance._g1893(operandType))
                         {
                             castKind = "static_cast";
                         }
@@ -3893,7 +3893,7 @@ sealed class Copyright_LorriVik_g2661
                                     }
                                     else
                                     {
-                                        var dynamicDeclaration = _g2655._g2659(typeName + " " + patternVariable + " = dynamic_cast<" + castType + ">(" + operand.Trim() + ");", true, null, false);
+                                        var dynamicDeclaration = MainPass.ConvertFragment(typeName + " " + patternVariable + " = dynamic_cast<" + castType + ">(" + operand.Trim() + ");", true, null, false);
 
                                         Copyright_LorriVik_g2121._g2204(ref line, blockKind, _g2679, dynamicDeclaration, lines, index, out bool declarationInserted, this, "", "");
 
@@ -4064,8 +4064,8 @@ sealed class Copyright_LorriVik_g2661
                             memberNames.Add(memberName);
                             memberValues.Add(memberValue);
 
-                            var cppType = _g2557._g2563(valueType);
-                            _g2872._g2570._g2878(targetName + "." + memberName, cppType, false, _g2678.Count, false, valueGenerics, valueArray, false, false, false, false, valueType, false, false);
+                            var cppType = TypeConversion.GetPrimitiveTypeEquivalent(valueType);
+                            MemberRegistry.Instance.AddLocalVariable(targetName + "." + memberName, cppType, false, _g2678.Count, false, valueGenerics, valueArray, false, false, false, false, valueType, false, false);
                             memberTypes.Add(cppType + valueGenerics + valueArray);
                         }
                         else
@@ -4304,13 +4304,13 @@ sealed class Copyright_LorriVik_g2661
 
                         if (Copyright_LorriVik_g2121._g2179(ref line, ref newIndex, ref argsOpenIndex, out expressionStart, out expressionEnd))
                         {
-                            var cppType = _g2557._g2563(typeName);
+                            var cppType = TypeConversion.GetPrimitiveTypeEquivalent(typeName);
 
                             _g2767 memberChain = new _g2767(typeName, cppType, genericArgs, "", false, false, false, false, new _g738(), false, false);
                             int nextIndex = expressionEnd + 1;
                             int unusedIndex = -1;
 
-                            _g2767._g2819(memberChain, ref line, ref expressionStart, ref nextIndex, null, -1, ref unusedIndex, null, this);
+                            TypeName.ConvertMemberAccess(memberChain, ref line, ref expressionStart, ref nextIndex, null, -1, ref unusedIndex, null, this);
                         }
                     }
                 }
@@ -4345,7 +4345,7 @@ sealed class Copyright_LorriVik_g2661
 
             if (declaredType.Length > 0)
             {
-                if (_g2872._g2570._g2068(variableName) == false)
+                if (MemberRegistry.Instance._g2068(variableName) == false)
                 {
                     Copyright_LorriVik_g2121._g2163(declaredType, out string baseType, out string typeGenerics, out string typeArray);
 
@@ -4362,7 +4362,7 @@ sealed class Copyright_LorriVik_g2661
                             if (_g2357._g133(initializer.Substring(equalsIndex + 1).Trim(), out string inferredType, out string inferredGenerics, out string inferredArray, false, true))
                             {
                                 baseType = inferredType;
-                                cppType = _g2557._g2563(baseType);
+                                cppType = TypeConversion.GetPrimitiveTypeEquivalent(baseType);
                                 typeGenerics = inferredGenerics;
                                 typeArray = inferredArray;
                             }
@@ -4379,10 +4379,10 @@ sealed class Copyright_LorriVik_g2661
                     else
                     {
                         isVar = false;
-                        cppType = _g2557._g2563(baseType);
+                        cppType = TypeConversion.GetPrimitiveTypeEquivalent(baseType);
                     }
 
-                    _g2872._g2570._g2878(variableName, cppType, false, _g2678.Count + 1, false, typeGenerics, typeArray, false, false, false, false, baseType, false, false);
+                    MemberRegistry.Instance.AddLocalVariable(variableName, cppType, false, _g2678.Count + 1, false, typeGenerics, typeArray, false, false, false, false, baseType, false, false);
 
                     if (isVar)
                     {
@@ -4450,7 +4450,7 @@ sealed class Copyright_LorriVik_g2661
                 if (ltIndex > -1 && ltIndex < bracketIndex)
                 {
                     genericArgs = "<" + _g304.Copyright_LorriVik_g306(line, ltIndex) + ">";
-                    genericArgs = _g1489._g1495(genericArgs);
+                    genericArgs = CppConversionHelpers.ConvertGenericArguments(genericArgs);
                 }
                 else
                 {
@@ -4459,7 +4459,7 @@ sealed class Copyright_LorriVik_g2661
 
                 string convertedDimensions = dimensions;
                 bool dimensionsChanged = false;
-                _g1489._g1494(ref convertedDimensions);
+                CppConversionHelpers.SplitMultiDimensionalIndexers(ref convertedDimensions);
 
                 if (convertedDimensions != dimensions)
                 {
@@ -4573,7 +4573,7 @@ sealed class Copyright_LorriVik_g2661
                 continue;
             }
 
-            var cppType = _g2557._g2563(typeName);
+            var cppType = TypeConversion.GetPrimitiveTypeEquivalent(typeName);
             var genericText = "";
 
             if (parenIndex > -1 && _g1963._g2020(line, parenIndex - 1) == '>')
@@ -4583,7 +4583,7 @@ sealed class Copyright_LorriVik_g2661
                 if (genericStart > -1)
                 {
                     genericText = line.Substring(genericStart, 1 + gtIndex - genericStart);
-                    genericText = _g1489._g1495(genericText);
+                    genericText = CppConversionHelpers.ConvertGenericArguments(genericText);
 
                     if (gtIndex + 1 < line.Length && _g1963._g2018(line, gtIndex + 1) == '(')
                     {
@@ -4597,11 +4597,11 @@ sealed class Copyright_LorriVik_g2661
                                 var typeArguments = _g1512._g1520(genericText);
                                 if (typeArguments.Count == 1)
                                 {
-                                    _g1203._g1227(ref line, typeArguments[0].TrimEnd('*', ' '), _g345.ListType, openBrace, ref closeBrace);
+                                    CSharpToCPlusHelpers.ConvertInitializerElements(ref line, typeArguments[0].TrimEnd('*', ' '), _g345.ListType, openBrace, ref closeBrace);
                                 }
                                 else if (typeArguments.Count == 2)
                                 {
-                                    _g1203._g1227(ref line, typeArguments[1].TrimEnd('*', ' '), _g345.DictionaryType, openBrace, ref closeBrace);
+                                    CSharpToCPlusHelpers.ConvertInitializerElements(ref line, typeArguments[1].TrimEnd('*', ' '), _g345.DictionaryType, openBrace, ref closeBrace);
                                 }
                             }
                         }
@@ -4662,7 +4662,7 @@ sealed class Copyright_LorriVik_g2661
             {
                 line = line.Remove(newIndex, _g517.Copyright_LorriVik_g546.Length + 1);
             }
-            else if (_g2557._g2562(cppType) && _g1404._g124(cppType) == false)
+            else if (TypeConversion.IsExcludedFromFormatSpecifiers(cppType) && TypeLookup.IsKnownQualifiedType(cppType) == false)
             {
                 line = line.Remove(newIndex, _g517.Copyright_LorriVik_g546.Length + 1);
                 parenIndex = parenIndex - (_g517.Copyright_LorriVik_g546.Length + 1);
@@ -4733,7 +4733,7 @@ sealed class Copyright_LorriVik_g2661
                             var followingChar = _g1963._g2018(line, argumentsClose + 1);
                             if (followingChar == ',' || followingChar == ')')
                             {
-                                if (_g1232._g1278(line) == false || _g1963._g1979(line, 0, _g517.Copyright_LorriVik_g541, true, true) || _g1963._g1979(line, 0, _g517._g572, true, true))
+                                if (StatementSupport.IsBlockStatementHeader(line) == false || _g1963._g1979(line, 0, _g517.Copyright_LorriVik_g541, true, true) || _g1963._g1979(line, 0, _g517._g572, true, true))
                                 {
                                     _g954._g1025(ref line, ref newIndex, cppType, genericText, parenIndex, argumentsClose);
                                 }
@@ -4762,7 +4762,7 @@ sealed class Copyright_LorriVik_g2661
                 if (closeParen > -1)
                 {
                     var typeName = _g304.Copyright_LorriVik_g306(line, openParen, closeParen);
-                    if (_g2843._g2570._g1895(typeName) || _g2843._g2570._g1893(typeName))
+                    if (ScopeStack.Instance._g1895(typeName) || ScopeStack.Instance._g1893(typeName))
                     {
                         line = _g815._g820(line, typeOfIndex, "typeof".Length, "typeid");
                     }
@@ -4780,7 +4780,7 @@ sealed class Copyright_LorriVik_g2661
         var openParen = line.IndexOf('(');
         string declaration;
         int declarationEnd;
-        declaration = _g1232.Copyright_LorriVik_g1296(line, openParen, out declarationEnd);
+        declaration = StatementSupport.CaptureLHSVariableName(line, openParen, out declarationEnd);
 
         string variableName, collection, declarationText, elementType, cppElementType, elementArray;
         List<string> variableNames;
@@ -4789,7 +4789,7 @@ sealed class Copyright_LorriVik_g2661
         bool isPointer;
         string elementGenerics, elementSuffix;
         bool unusedFlagB, isVar;
-        if (_g2975.Copyright_LorriVik_g2976(declaration, false, out declarationText, out elementType, out cppElementType, out elementArray, out variableNames, out unusedFlagA, out unusedList, out isPointer, out elementGenerics, out elementSuffix, out unusedFlagB, out isVar))
+        if (ProjectVariableOrFieldDeclarationConverter.TryParseDeclaration(declaration, false, out declarationText, out elementType, out cppElementType, out elementArray, out variableNames, out unusedFlagA, out unusedList, out isPointer, out elementGenerics, out elementSuffix, out unusedFlagB, out isVar))
         {
             variableName = variableNames[0];
         }
@@ -4882,7 +4882,7 @@ sealed class Copyright_LorriVik_g2661
                     if (dictionaryGenerics.Length > 0)
                     {
                         elementType = _g1512._g1518(dictionaryGenerics, 0);
-                        cppElementType = _g2557._g2563(elementType);
+                        cppElementType = TypeConversion.GetPrimitiveTypeEquivalent(elementType);
                     }
                 }
             }
@@ -4903,7 +4903,7 @@ sealed class Copyright_LorriVik_g2661
                     if (dictionaryGenerics.Length > 0)
                     {
                         elementType = _g1512._g1518(dictionaryGenerics, 1);
-                        cppElementType = _g2557._g2563(elementType);
+                        cppElementType = TypeConversion.GetPrimitiveTypeEquivalent(elementType);
                     }
                 }
             }
@@ -4934,14 +4934,14 @@ sealed class Copyright_LorriVik_g2661
                     if (resolvedArray.Length > 0)
                     {
                         elementType = resolvedType;
-                        cppElementType = _g2557._g2563(elementType);
+                        cppElementType = TypeConversion.GetPrimitiveTypeEquivalent(elementType);
 
                         elementGenerics = resolvedGenerics;
                     }
                     else if (resolvedGenerics.Length == 0 && _g2357._g2420(collectionType) == _g349.String)
                     {
                         elementType = "char";
-                        cppElementType = _g2557._g2563(elementType);
+                        cppElementType = TypeConversion.GetPrimitiveTypeEquivalent(elementType);
                     }
                     else if (resolvedGenerics.Length > 0 && (collectionType == "IEnumerable" || collectionType == "System.Collections.Generic.IEnumerable"))
                     {
@@ -4949,7 +4949,7 @@ sealed class Copyright_LorriVik_g2661
                         Copyright_LorriVik_g2121._g2163(_g1512._g1527(resolvedGenerics), out itemType, out itemGenerics, out itemArray);
 
                         elementType = itemType;
-                        cppElementType = _g2557._g2563(elementType);
+                        cppElementType = TypeConversion.GetPrimitiveTypeEquivalent(elementType);
 
                         elementGenerics = itemGenerics;
                         elementArray = itemArray;
@@ -4960,7 +4960,7 @@ sealed class Copyright_LorriVik_g2661
                         if (_g2357._g133(collection + "[0]", out itemType, out itemGenerics, out itemArray, false, true))
                         {
                             elementType = itemType;
-                            cppElementType = _g2557._g2563(elementType);
+                            cppElementType = TypeConversion.GetPrimitiveTypeEquivalent(elementType);
 
                             elementGenerics = itemGenerics;
                             elementArray = itemArray;
@@ -4980,7 +4980,7 @@ sealed class Copyright_LorriVik_g2661
             var collectionName = _g1530._g1539(collection, 0);
             if (collectionName.Length > 0)
             {
-                var collectionVariable = _g2872._g2570._g2117(collectionName);
+                var collectionVariable = MemberRegistry.Instance._g2117(collectionName);
                 if (collectionVariable != null && collectionVariable._g2927._g2799)
                 {
                     dereference = "*";
@@ -5009,7 +5009,7 @@ sealed class Copyright_LorriVik_g2661
             line = _g1963._g1974(line) + _g517._g537 + " (auto " + variableName + " : " + dereference + collection + ")";
         }
 
-        _g2872._g2570._g2878(variableName, cppElementType, false, _g2678.Count + 1, false, elementGenerics, elementArray, true, iteratesKeys, iteratesValues, false, elementType, false, false);
+        MemberRegistry.Instance.AddLocalVariable(variableName, cppElementType, false, _g2678.Count + 1, false, elementGenerics, elementArray, true, iteratesKeys, iteratesValues, false, elementType, false, false);
     }
 
     private void ParenthesizeCastMemberAccess(ref string line)
@@ -5124,11 +5124,11 @@ sealed class Copyright_LorriVik_g2661
 
                 string typeName, typeGenerics, typeArray;
                 Copyright_LorriVik_g2121._g2163(castType, out typeName, out typeGenerics, out typeArray);
-                var cppType = _g2557._g2563(typeName);
+                var cppType = TypeConversion.GetPrimitiveTypeEquivalent(typeName);
 
                 _g2767 memberChain = new _g2767(typeName, cppType, typeGenerics, typeArray, false, false, false, false, new _g738(), false, false);
                 int unusedIndex = -1;
-                _g2767._g2819(memberChain, ref line, ref castIndex, ref memberIndex, null, -1, ref unusedIndex, null, this);
+                TypeName.ConvertMemberAccess(memberChain, ref line, ref castIndex, ref memberIndex, null, -1, ref unusedIndex, null, this);
             }
         }
     }
@@ -5211,12 +5211,12 @@ sealed class Copyright_LorriVik_g2661
 
         var block = _g2678.Pop();
 
-        if (requireClosingBrace && block._g2617 != _g1310.WaitingForClosingBrace)
+        if (requireClosingBrace && block.BraceState != BraceState.WaitingForClosingBrace)
         {
             return null;
         }
 
-        switch (block.Copyright_LorriVik_g2616)
+        switch (block.BlockState)
         {
             case _g2610.CheckedBlock:
                 _g1720._g1742(Copyright_LorriVik_g381.EndOfCheckedBlock);

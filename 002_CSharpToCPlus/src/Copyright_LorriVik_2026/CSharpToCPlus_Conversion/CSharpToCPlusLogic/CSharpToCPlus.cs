@@ -3,9 +3,9 @@ internal static class CSharpToCPlusHelpers
 public static void ConvertFieldKeywordProperty(string propertyLine, System.Collections.Generic.List<string> lines, int lineIndex, System.Text.StringBuilder declarations, string currentAccess)
 {
 	int openIndex, closeIndex, getterIndex;
-	if (_g1232.Copyright_LorriVik_g1236(lines, lineIndex, out openIndex, out closeIndex, out getterIndex))
+	if (StatementSupport.IsFieldBackedGetOnlyProperty(lines, lineIndex, out openIndex, out closeIndex, out getterIndex))
 	{
-	  string backingField = _g1232._g1233(propertyLine);
+	  string backingField = StatementSupport.GetPrivateName(propertyLine);
 	  if (getterIndex > -1)
 	  {
 		var getterLine = lines[getterIndex];
@@ -42,9 +42,9 @@ public static void ConvertFieldKeywordProperty(string propertyLine, System.Colle
 	  string typeName;
 	  string typePartA;
 	  string typePartB;
-	  Copyright_LorriVik_g2121._g2163(_g1232._g1285(propertyLine), out typeName, out typePartA, out typePartB);
+	  Copyright_LorriVik_g2121._g2163(StatementSupport.GetReturnType(propertyLine), out typeName, out typePartA, out typePartB);
 	  bool isStatic = _g1963._g2005(propertyLine, "static", 0, true) > -1;
-	  string convertedType = _g2557._g2563(typeName);
+	  string convertedType = TypeConversion.GetPrimitiveTypeEquivalent(typeName);
 	  string fieldDeclaration = _g1963._g1974(propertyLine) + (isStatic ? "static " : "") + convertedType + typePartA + typePartB + " " + backingField + ";";
 	  if (currentAccess == "private")
 	  {
@@ -154,7 +154,7 @@ if (Copyright_LorriVik_g1796._g1799(pattern))
 	  }
 	  return true;
 	}
-	if (_g2872._g2570.Copyright_LorriVik_g666(pattern))
+	if (MemberRegistry.Instance.Copyright_LorriVik_g666(pattern))
 	{
 	  if (negated)
 	  {
@@ -293,22 +293,22 @@ hasUnresolvedNamedArguments = false;
 		break;
 	  }
 
-	  _g2957 typeInfo = _g2872._g2570._g2117(qualifier);
+	  _g2957 typeInfo = MemberRegistry.Instance._g2117(qualifier);
 	  if (typeInfo == null)
 	  {
 		unresolved = true;
 		break;
 	  }
 
-	  _g279 typeEntry = _g2569._g2570._g110(typeInfo._g263, typeInfo._g264);
+	  _g279 typeEntry = _g2569._g2570.FindReferenceType(typeInfo._g263, typeInfo._g264);
 	  if (typeEntry == null)
 	  {
-		typeEntry = _g2569._g2570.Copyright_LorriVik_g111(typeInfo._g263, typeInfo._g264);
+		typeEntry = _g2569._g2570.FindProjectType(typeInfo._g263, typeInfo._g264);
 	  }
 
 	  if (typeEntry != null)
 	  {
-		var method = typeEntry._type.GetMethod(methodName, _g590._g638);
+		var method = typeEntry._type.GetMethod(methodName, ReflectionHelper.AllMembersBindingFlags);
 
 		  if (method is null || (!method.IsPublic && !method.IsFamily && !method.IsFamilyOrAssembly) || method.IsSpecialName)
 		  {
@@ -327,20 +327,20 @@ hasUnresolvedNamedArguments = false;
 		  continue;
 		}
 
-		System.Collections.Generic.List<_g2837> parameterInfos = new System.Collections.Generic.List<_g2837>();
+		System.Collections.Generic.List<ConvertedParameter> parameterInfos = new System.Collections.Generic.List<ConvertedParameter>();
 		for (int parameterIndex = 0; parameterIndex < parameters.Length; parameterIndex++)
 		{
 			string defaultValue;
 		  if (parameters[parameterIndex].IsOptional)
 		  {
-			defaultValue = _g590._g607(parameters[parameterIndex]);
+			defaultValue = ReflectionHelper.GetDefaultValueText(parameters[parameterIndex]);
 		  }
 		  else
 		  {
 			defaultValue = "";
 		  }
 
-		  parameterInfos.Add(new _g2837(parameters[parameterIndex].Name, "", "", "", defaultValue, false, false, new _g738(), false));
+		  parameterInfos.Add(new ConvertedParameter(parameters[parameterIndex].Name, "", "", "", defaultValue, false, false, new _g738(), false));
 		}
 
 		  int originalLength = arguments.Length;
@@ -477,7 +477,7 @@ if (line.IndexOf('(') == -1)
 		  if (escapedClose > -1)
 		  {
 			string escapedArgument = _g304.Copyright_LorriVik_g306(line, escapedOpen, escapedClose);
-			if (escapedArgument.Length > 0 && _g1963._g1999(escapedArgument, ',').Count == 1 && !_g2872._g2570.Copyright_LorriVik_g2086("nameof"))
+			if (escapedArgument.Length > 0 && _g1963._g1999(escapedArgument, ',').Count == 1 && !MemberRegistry.Instance.HasOwnMethod("nameof"))
 			{
 			  line = _g815._g820(line, escapedIndex, "@nameof".Length, "NameOf");
 			}
@@ -498,7 +498,7 @@ if (line.IndexOf('(') == -1)
 	  if (closeParen > -1)
 	  {
 		string argument = _g304.Copyright_LorriVik_g306(line, openParen, closeParen);
-		if (argument.Length > 0 && _g1963._g1999(argument, ',').Count == 1 && !_g2872._g2570.Copyright_LorriVik_g2086("nameof"))
+		if (argument.Length > 0 && _g1963._g1999(argument, ',').Count == 1 && !MemberRegistry.Instance.HasOwnMethod("nameof"))
 		{
 		  string name = Copyright_LorriVik_g2121._g2170(argument);
 		  if (name.Length > 0)
@@ -553,7 +553,7 @@ bool inserted = false;
 	return inserted;
 }public static void ConvertToStaticReadonly(ref string line)
 {
-if (_g1232._g1267(line).Length == 0)
+if (StatementSupport.GetAccessModifier(line).Length == 0)
 	{
 	  line = _g1963._g1974(line) + _g517._g554 + " " + line.TrimStart();
 	}
@@ -677,7 +677,7 @@ public static void ConvertUsingDeclaration(ref string line, System.Collections.G
 int matchIndex;
 	if (!_g815._g822(_g815._g819(line), _g517._g567 + "(") && !Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, lineIndex, out matchIndex))
 	{
-	  int scopeEnd = _g1232.Copyright_LorriVik_g1301(lines, lineIndex);
+	  int scopeEnd = StatementSupport.FindBlockEnd(lines, lineIndex);
 	  if (scopeEnd > -1)
 	  {
 		int resourceStart = _g815.Copyright_LorriVik_g826(line, "using ") + "using ".Length;
@@ -710,10 +710,10 @@ int nullableIndex = -1;
 		string typeArgument = _g304.Copyright_LorriVik_g306(line, openAngle, closeAngle);
 		string typeName, typePartA, typePartB;
 		Copyright_LorriVik_g2121._g2163(typeArgument, out typeName, out typePartA, out typePartB);
-		if (_g2557.Copyright_LorriVik_g2561(typeName))
+		if (TypeConversion.IsReferenceOrEnumType(typeName))
 		{
 		  line = _g815._g820(line, nullableIndex, 1 + closeAngle - nullableIndex, typeArgument);
-		  if (!_g2843._g2570._g1879)
+		  if (!ScopeStack.Instance._g1879)
 		  {
 			Copyright_LorriVik_g466._g468 = Copyright_LorriVik_g466._g468.Replace("System.Nullable<" + typeArgument + ">", typeArgument + "?");
 			_g1720._g1742(Copyright_LorriVik_g381.NullableReferenceType);
@@ -961,7 +961,7 @@ int readonlyIndex = _g1963._g2005(line, "readonly ", 0, true);
 	}
 
 	return false;
-}public static bool ReorderNamedArguments(ref string arguments, int parameterCount, System.Collections.Generic.IReadOnlyList<_g2837> parameters, out System.Collections.Generic.List<int> argumentPositions, out bool hasUnknownName)
+}public static bool ReorderNamedArguments(ref string arguments, int parameterCount, System.Collections.Generic.IReadOnlyList<ConvertedParameter> parameters, out System.Collections.Generic.List<int> argumentPositions, out bool hasUnknownName)
 {
 argumentPositions = null;
 hasUnknownName = false;
@@ -1144,7 +1144,7 @@ if (elementType.Length == 0)
 	string contents = _g304.Copyright_LorriVik_g306(line, openBrace);
 	if (contents.Length > 0)
 	{
-	  _g2822 elementConverter = new _g2822(elementType, "", "");
+	  TypeExpressionConverter elementConverter = new TypeExpressionConverter(elementType, "", "");
  System.Collections.Generic.List<string> elements = _g1963._g1999(contents, ',');
 
 	  string result = "";
@@ -1214,7 +1214,7 @@ if (elementType.Length == 0)
 			}
 		}
 
-		elementConverter._g2830(ref value);
+		elementConverter.TryConvert(ref value, false);
 
 		if (initializerKind == _g345.ObjectType || initializerKind == _g345.ArrayType)
 		{

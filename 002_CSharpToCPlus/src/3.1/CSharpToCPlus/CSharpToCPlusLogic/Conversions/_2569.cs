@@ -1,13 +1,8 @@
 namespace CSharpToCPlusLogic.Conversions;
 
-using CSharpToCPlusLogic.Strings;
-using CSharpToCPlusLogic.Types;
-using CSharpToCPlusLogic.Conversions.DataTypes;
-using CSharpToCPlusLogic.Validation;
-using CSharpToCPlusLogic.Methods;
 
 // Converts generics
-public sealed class _g2569 : _g88
+public sealed class _g2569 : TypesLibrary
 {
     private _g2569()
     {
@@ -22,11 +17,11 @@ public sealed class _g2569 : _g88
     {
         string cSharpSourceCodeForProcessing = Copyright_LorriVik_g2121._g2170(memberName);
 
-        foreach (_g2583 converter in _g89._g230)
+        foreach (_g2583 converter in ProjectLibraries._g230)
             if (converter.Copyright_LorriVik_g2571(memberName, cSharpSourceCodeForProcessing))
                 return true;
 
-        foreach (_g2583 converter in _g90._g230)
+        foreach (_g2583 converter in ReferenceLibraries._g230)
             if (converter.Copyright_LorriVik_g2571(memberName, cSharpSourceCodeForProcessing))
                 return true;
 
@@ -41,7 +36,7 @@ public sealed class _g2569 : _g88
     //============================================================
     internal bool _g2572(string cSharpSourceCodeAfterAllConversions, int fromPosition)
     {
-        foreach (_g2583 converter in _g90._g230)
+        foreach (_g2583 converter in ReferenceLibraries._g230)
             if (converter._g1300(cSharpSourceCodeAfterAllConversions, fromPosition))
                 return true;
 
@@ -56,7 +51,7 @@ public sealed class _g2569 : _g88
     //============================================================
     internal bool _g2573(string cSharpSourceCodeAfterAllConversions, int fromPosition)
     {
-        foreach (_g2583 converter in _g89._g230)
+        foreach (_g2583 converter in ProjectLibraries._g230)
             if (converter._g1300(cSharpSourceCodeAfterAllConversions, fromPosition))
                 return true;
 
@@ -75,12 +70,12 @@ public sealed class _g2569 : _g88
     internal bool Copyright_LorriVik_g201(string cSharpSourceCode, int position, out string unsupportedFeature)
     {
         unsupportedFeature = "";
-        foreach (_g2583 converter in _g89._g230)
-            if (converter.Copyright_LorriVik_g201(cSharpSourceCode, position, out unsupportedFeature))
+        foreach (_g2583 converter in ProjectLibraries._g230)
+            if (converter.IsNamespaceType(cSharpSourceCode, position, out unsupportedFeature))
                 return true;
 
-        foreach (_g2583 converter in _g90._g230)
-            if (converter.Copyright_LorriVik_g201(cSharpSourceCode, position, out unsupportedFeature))
+        foreach (_g2583 converter in ReferenceLibraries._g230)
+            if (converter.IsNamespaceType(cSharpSourceCode, position, out unsupportedFeature))
                 return true;
 
         return false;
@@ -96,16 +91,16 @@ public sealed class _g2569 : _g88
     //============================================================
     internal _g2747 _g200(string csharpSourceCode, int position)
     {
-        foreach (_g2583 converter in _g89._g230)
+        foreach (_g2583 converter in ProjectLibraries._g230)
         {
-            _g2747 coreType = converter._g200(csharpSourceCode, position);
+            _g2747 coreType = converter.FindNamespaceType(csharpSourceCode, position);
             if (coreType != null)
                 return coreType;
         }
 
-        foreach (_g2583 converter in _g90._g230)
+        foreach (_g2583 converter in ReferenceLibraries._g230)
         {
-            _g2747 coreType = converter._g200(csharpSourceCode, position);
+            _g2747 coreType = converter.FindNamespaceType(csharpSourceCode, position);
             if (coreType != null)
                 return coreType;
         }
@@ -123,9 +118,9 @@ public sealed class _g2569 : _g88
     //============================================================
     internal _g2747 _g2574(string csharpSourceCode, int position)
     {
-        foreach (_g2583 converter in _g90._g230)
+        foreach (_g2583 converter in ReferenceLibraries._g230)
         {
-            _g2747 coreType = converter._g200(csharpSourceCode, position);
+            _g2747 coreType = converter.FindNamespaceType(csharpSourceCode, position);
             if (coreType != null)
                 return coreType;
         }
@@ -143,9 +138,9 @@ public sealed class _g2569 : _g88
     //============================================================
     internal _g2747 _g2575(string csharpSourceCode, int position)
     {
-        foreach (_g2583 converter in _g89._g230)
+        foreach (_g2583 converter in ProjectLibraries._g230)
         {
-            _g2747 coreType = converter._g200(csharpSourceCode, position);
+            _g2747 coreType = converter.FindNamespaceType(csharpSourceCode, position);
             if (coreType != null)
                 return coreType;
         }
@@ -163,12 +158,12 @@ public sealed class _g2569 : _g88
     //============================================================
     internal bool Copyright_LorriVik_g201(string cSharpSourceCode, int position)
     {
-        foreach (_g2583 converter in _g89._g230)
-            if (converter.Copyright_LorriVik_g201(cSharpSourceCode, position))
+        foreach (_g2583 converter in ProjectLibraries._g230)
+            if (converter.IsNamespaceType(cSharpSourceCode, position))
                 return true;
 
-        foreach (_g2583 converter in _g90._g230)
-            if (converter.Copyright_LorriVik_g201(cSharpSourceCode, position))
+        foreach (_g2583 converter in ReferenceLibraries._g230)
+            if (converter.IsNamespaceType(cSharpSourceCode, position))
                 return true;
 
         return false;
@@ -187,7 +182,7 @@ public sealed class _g2569 : _g88
     //============================================================
     internal bool Copyright_LorriVik_g2576(string operand, string genericType, int startParseIndex, out string result, bool flag)
     {
-        foreach (_g2583 converter in _g89._g230)
+        foreach (_g2583 converter in ProjectLibraries._g230)
             if (converter._g2567(operand, genericType, startParseIndex,
                 out result, flag))
                 return true;
@@ -209,7 +204,7 @@ public sealed class _g2569 : _g88
     //============================================================
     internal bool _g2577(string operand, string genericType, int startParseIndex, out string result, bool flag)
     {
-        foreach (_g2583 converter in _g90._g230)
+        foreach (_g2583 converter in ReferenceLibraries._g230)
             if (converter._g2567(operand, genericType, startParseIndex,
                 out result, flag))
                 return true;
@@ -234,7 +229,7 @@ public sealed class _g2569 : _g88
     //============================================================
     internal bool _g2578(string operand, string @operator, int operatorPosition, string genericType, int genericTypePosition, System.Collections.Generic.IReadOnlyList<string> genericAssociatedTypes, string expression, out string result, out string extraResult, bool flag)
     {
-        foreach (_g2583 converter in _g89._g230)
+        foreach (_g2583 converter in ProjectLibraries._g230)
             if (converter.Copyright_LorriVik_g2566(operand, @operator, operatorPosition, genericType, genericTypePosition, genericAssociatedTypes, expression,
                 out result, out extraResult, flag))
                 return true;
@@ -260,7 +255,7 @@ public sealed class _g2569 : _g88
     //============================================================
     internal bool _g2579(string operand, string @operator, int operatorPosition, string genericType, int genericTypePosition, System.Collections.Generic.IReadOnlyList<string> genericAssociatedTypes, string expression, out string result, out string extraResult, bool flag)
     {
-        foreach (_g2583 converter in _g90._g230)
+        foreach (_g2583 converter in ReferenceLibraries._g230)
             if (converter.Copyright_LorriVik_g2566(operand, @operator, operatorPosition, genericType, genericTypePosition, genericAssociatedTypes, expression,
                 out result, out extraResult, flag))
                 return true;
@@ -281,7 +276,7 @@ public sealed class _g2569 : _g88
     //============================================================
     internal void _g2580(ref string cSharpSourceCode, bool flag, Copyright_LorriVik_g2661 context, System.Collections.Generic.List<string> lines, int rootLine)
     {
-        string unsupportedFeature = _g2843._g2570._g1908();
+        string unsupportedFeature = ScopeStack.Instance._g1908();
 
         int searchStartPosition = -1;
         while ((searchStartPosition = _g1963._g2002(cSharpSourceCode, '.', searchStartPosition + 1)) > -1)
@@ -318,7 +313,7 @@ public sealed class _g2569 : _g88
                 continue;
 
             bool wasConverted = false;
-            foreach (_g2583 converter in _g89._g230)
+            foreach (_g2583 converter in ProjectLibraries._g230)
             {
                 if (converter._g2593(ref cSharpSourceCode, genericAssociatedTypesWithExtras, flag, unsupportedFeature,
                     genericType, startGenericPos, context, lines, rootLine, isAssociatedTypesString))
@@ -332,7 +327,7 @@ public sealed class _g2569 : _g88
             if (wasConverted)
                 continue;
 
-            foreach (_g2583 converter in _g90._g230)
+            foreach (_g2583 converter in ReferenceLibraries._g230)
             {
                 if (converter._g2593(ref cSharpSourceCode, genericAssociatedTypesWithExtras, flag, unsupportedFeature,
                     genericType, startGenericPos, context, lines, rootLine, isAssociatedTypesString))
@@ -382,7 +377,7 @@ public sealed class _g2569 : _g88
             string genericTypeForComparison = Copyright_LorriVik_g2121._g2170(genericType);
 
             bool wasConverted = false;
-            foreach (_g2583 converter in _g89._g230)
+            foreach (_g2583 converter in ProjectLibraries._g230)
             {
                 if (converter._g2592(ref cSharpSourceCode, lines, rootLine, context,
                           genericTypeForComparison, genericType, searchStartPosition))
@@ -395,7 +390,7 @@ public sealed class _g2569 : _g88
             if (wasConverted)
                 continue;
 
-            foreach (_g2583 converter in _g90._g230)
+            foreach (_g2583 converter in ReferenceLibraries._g230)
             {
                 if (converter._g2592(ref cSharpSourceCode, lines, rootLine, context,
                           genericTypeForComparison, genericType, searchStartPosition))
@@ -416,7 +411,7 @@ public sealed class _g2569 : _g88
     //============================================================
     internal void _g2582(ref string cSharpSourceCode, bool flag, System.Collections.Generic.List<string> lines, int rootLine, ref int lineCount, Copyright_LorriVik_g2661 context)
     {
-        string unsupportedFeature = _g2843._g2570._g1908();
+        string unsupportedFeature = ScopeStack.Instance._g1908();
 
         int startGenericPos = cSharpSourceCode.Length;
         while ((startGenericPos = _g1963._g2007(cSharpSourceCode, '.', startGenericPos - 1)) > -1)
@@ -444,7 +439,7 @@ public sealed class _g2569 : _g88
                 continue;
 
             bool wasConverted = false;
-            foreach (_g2583 converter in _g89._g230)
+            foreach (_g2583 converter in ProjectLibraries._g230)
             {
                 if (converter._g2594(ref cSharpSourceCode, genericAssociatedTypesWithExtras, flag,
                           unsupportedFeature, context._g2679, lines, rootLine, ref lineCount, generic, ref operatorPos, context,
@@ -489,7 +484,7 @@ public sealed class _g2569 : _g88
             if (wasConverted)
                 continue;
 
-            foreach (_g2583 converter in _g90._g230)
+            foreach (_g2583 converter in ReferenceLibraries._g230)
             {
                 if (converter._g2594(ref cSharpSourceCode, genericAssociatedTypesWithExtras, flag,
                           unsupportedFeature, context._g2679, lines, rootLine, ref lineCount, generic, ref operatorPos, context,

@@ -2,14 +2,10 @@ namespace CSharpToCPlusLogic.Generators.Enums;
 
 using System;
 using CSharpToCPlusLogic.Generators.Classes;
-using CSharpToCPlusLogic.Generators.Comments;
 using CSharpToCPlusLogic.Generators.Delegates;
 using CSharpToCPlusLogic;
 using CSharpToCPlusLogic.Generators.Ns;
-using CSharpToCPlusLogic.Generators.Objects;
 using CSharpToCPlusLogic.Services;
-using CSharpToCPlusLogic.Generators.Strings;
-using CSharpToCPlusLogic.Generators.Using;
 using CSharpToCPlusLogic.Generators.Variables;
 using CSharpToCPlusLogic.Handlers;
 using CSharpToCPlusLogic.Handlers.Symbols;
@@ -17,12 +13,20 @@ using CSharpToCPlusLogic.Handlers.Errors;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using EventSymbol = CSharpToCPlusLogic._g2739;
+using DelegateSymbol = CSharpToCPlusLogic._g2747;
+using InterfaceSymbol = CSharpToCPlusLogic._g2754;
+using BaseTypeReference = CSharpToCPlusLogic._g2749;
+using ConstructorSymbol = CSharpToCPlusPlus.TypeCallConverter;
+using ParameterSymbol = CSharpToCPlusPlus.ConvertedParameter;
+using VariableSymbol = LorriVik_Conversion_Logic.VariableDeclaration;
+using ParsedEvent = CSharpToCPlusLogic.AliasMember;
 
 internal sealed class MemberRegistry : SymbolTableBase
 {
-    public const string EnumeratorListItemSuffix = "GeneratedEnumeratorListItem";
-    public const string EnumeratorKeySuffix = "GeneratedEnumeratorKey";
-    public const string EnumeratorValueSuffix = "GeneratedEnumeratorValue";
+    public const string EnumeratorListItemSuffix = "TangibleEnumeratorListItem";
+    public const string EnumeratorKeySuffix = "TangibleEnumeratorKey";
+    public const string EnumeratorValueSuffix = "TangibleEnumeratorValue";
 
 
     private readonly Dictionary<string, List<EventSymbol>> events = new Dictionary<string, List<EventSymbol>>();
@@ -206,7 +210,7 @@ internal sealed class MemberRegistry : SymbolTableBase
         Fields[enumName].Add(member);
     }
 
-    public void AddMethod(string line, DeclarationInfo declaration, IReadOnlyList<string> lines, int lineIndex,
+    public void AddMethod(string line, LineType declaration, IReadOnlyList<string> lines, int lineIndex,
         string externalTypeName, bool isExternal, bool isGenerated)
     {
         if (line.EndsWith(']'))
@@ -258,7 +262,7 @@ internal sealed class MemberRegistry : SymbolTableBase
         if (isMethod || isProperty)
         {
             TypeNames.SplitType(DeclarationParser.GetReturnType(line), out returnTypeName, out returnGenericPart, out returnTypeSuffix);
-            convertedReturnType = TypeMapper.ConvertType(returnTypeName);
+            convertedReturnType = TypeConversion.GetPrimitiveTypeEquivalent(returnTypeName);
         }
         else
         {
@@ -426,7 +430,7 @@ internal sealed class MemberRegistry : SymbolTableBase
                 else if (StringSearch.IndexOfWord(modifier, Keywords.Out, 0, true) > -1)
                     isOut = true;
 
-                parameters.Add(new ParameterSymbol(paramName, TypeMapper.ConvertType(typeName), typeSuffix, genericPart, declaredType,
+                parameters.Add(new ParameterSymbol(paramName, TypeConversion.GetPrimitiveTypeEquivalent(typeName), typeSuffix, genericPart, declaredType,
                     isRef, isOut, declaredTypeType, isParams));
             }
         }
@@ -649,13 +653,13 @@ internal sealed class MemberRegistry : SymbolTableBase
     public bool TryResolveInterfaceMember(string expression, string memberName, int position, string qualifier,
       int lineIndex, IReadOnlyList<string> lines, string typeName, out string result, out string resultType, bool isStatic)
     {
-        return TypeMapper.TryResolveInterfaceMember(true, expression, memberName, position, qualifier, lineIndex, lines, typeName, out result, out resultType, isStatic, interfaces);
+        return TypeConversion.TryFindMethodInHierarchy(true, expression, memberName, position, qualifier, lineIndex, lines, typeName, out result, out resultType, isStatic, interfaces);
     }
 
     public bool TryResolveInterfaceProperty(string expression, string memberName, int position, out string result,
         bool isStatic)
     {
-        return TypeMapper.TryResolveInterfaceProperty(true, expression, memberName, position, out result, isStatic, interfaces);
+        return TypeConversion.TryFindMemberInHierarchy(true, expression, memberName, position, out result, isStatic, interfaces);
     }
 
     public bool HasOwnMethod(string name)
@@ -745,7 +749,7 @@ internal sealed class MemberRegistry : SymbolTableBase
     public void AddInterfaceMethod(string line, string interfaceName, IReadOnlyList<string> genericParameters)
     {
         // could be generic version with same number of parameters so use class
-        var interfaceSymbol = TypeMapper.FindInterface(interfaceName, genericParameters.Count, interfaces);
+        var interfaceSymbol = TypeConversion.FindMethodDefinition(interfaceName, genericParameters.Count, interfaces);
         if (interfaceSymbol == null)
             return;
 
@@ -810,7 +814,7 @@ internal sealed class MemberRegistry : SymbolTableBase
 
     public void AddInterfaceProperty(string line, string interfaceName, int typeParameterCount)
     {
-        var interfaceSymbol = TypeMapper.FindInterface(interfaceName, typeParameterCount, interfaces);
+        var interfaceSymbol = TypeConversion.FindMethodDefinition(interfaceName, typeParameterCount, interfaces);
         if (interfaceSymbol != null)
         {
             string propertyType = DeclarationParser.GetPropertyType(line);
@@ -1320,13 +1324,13 @@ internal sealed class MemberRegistry : SymbolTableBase
         else if (name.StartsWith('@'))
         {
             if (ReservedNames.IsReserved(name.TrimStart('@')))
-                fieldName = "tempGeneratedPrivatePrefix" + Options.Identifiers.Escape(name.TrimStart('@'));
+                fieldName = "tempTangiblePrivatePrefix" + Options.Identifiers.Escape(name.TrimStart('@'));
             else
-                fieldName = "tempGeneratedPrivatePrefix" + name.TrimStart('@');
+                fieldName = "tempTangiblePrivatePrefix" + name.TrimStart('@');
         }
         else
         {
-            fieldName = "tempGeneratedPrivatePrefix" + name;
+            fieldName = "tempTangiblePrivatePrefix" + name;
         }
         string propertyType = DeclarationParser.GetReturnType(type);
         bool isStatic = StringSearch.IndexOfWord(line, Keywords.Static, 0, true) > -1;

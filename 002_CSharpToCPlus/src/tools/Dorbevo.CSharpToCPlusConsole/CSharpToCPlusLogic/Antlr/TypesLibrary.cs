@@ -40,7 +40,7 @@ public abstract class TypesLibrary
    }
    internal bool RegisterLibrary(_g2583 library)
    {
-      if (library._g145)
+      if (library.IsPackage)
       {
          return ReferenceLibraries.Copyright_LorriVik_g106(library);
       }
@@ -50,7 +50,7 @@ public abstract class TypesLibrary
    {
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         if (library._g179(name, arity, out names))
+         if (library.TryGetBaseNames(name, arity, out names))
          {
             return true;
          }
@@ -62,7 +62,7 @@ public abstract class TypesLibrary
    {
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         if (library._g179(name, arity, out names))
+         if (library.TryGetBaseNames(name, arity, out names))
          {
             return true;
          }
@@ -74,7 +74,7 @@ public abstract class TypesLibrary
    {
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         _g279 entry = library.Copyright_LorriVik_g186(name, arity);
+         _g279 entry = library.FindTypeByFullName(name, arity);
          if (entry != null)
          {
             return entry;
@@ -86,7 +86,7 @@ public abstract class TypesLibrary
    {
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         _g279 entry = library._g188(name, arity);
+         _g279 entry = library.LookupType(name, arity);
          if (entry != null)
          {
             return entry;
@@ -98,7 +98,7 @@ public abstract class TypesLibrary
    {
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         _g279 entry = library._g188(name, arity);
+         _g279 entry = library.LookupType(name, arity);
          if (entry != null)
          {
             return entry;
@@ -115,7 +115,7 @@ public abstract class TypesLibrary
       }
       foreach (_g2583 projectLibrary in ProjectLibraries._g230)
       {
-         string projectName = projectLibrary._g112(name, arity);
+         string projectName = projectLibrary.GetFullTypeName(name, arity);
          if (projectName.Length > 0)
          {
             typeNameCache.TryAdd(name, projectName);
@@ -124,7 +124,7 @@ public abstract class TypesLibrary
       }
       foreach (_g2583 referenceLibrary in ReferenceLibraries._g230)
       {
-         string referenceName = referenceLibrary._g112(name, arity);
+         string referenceName = referenceLibrary.GetFullTypeName(name, arity);
          if (referenceName.Length > 0)
          {
             typeNameCache.TryAdd(name, referenceName);
@@ -149,7 +149,7 @@ public abstract class TypesLibrary
       }
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         string resolvedName = library._g112(name, arity);
+         string resolvedName = library.GetFullTypeName(name, arity);
          if (resolvedName.Length > 0)
          {
             referenceTypeNameCache.TryAdd(name, resolvedName);
@@ -168,7 +168,7 @@ public abstract class TypesLibrary
       }
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         string resolvedName = library._g112(name, arity);
+         string resolvedName = library.GetFullTypeName(name, arity);
          if (resolvedName.Length > 0)
          {
             projectTypeNameCache.TryAdd(name, resolvedName);
@@ -199,7 +199,7 @@ public abstract class TypesLibrary
       }
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         if (library._g189(name, arity, out fullName))
+         if (library.IsKnownType(name, arity, out fullName))
          {
             referenceTypeCache.TryAdd(name, fullName);
             referenceTypeCache.TryAdd(fullName, fullName);
@@ -223,7 +223,7 @@ public abstract class TypesLibrary
       }
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         if (library._g189(name, arity, out fullName))
+         if (library.IsKnownType(name, arity, out fullName))
          {
             projectTypeCache.TryAdd(name, fullName);
             projectTypeCache.TryAdd(fullName, fullName);
@@ -238,7 +238,7 @@ public abstract class TypesLibrary
    {
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         if (library._g180(name, arity, out members))
+         if (library.TryGetBaseTypes(name, arity, out members))
          {
             return true;
          }
@@ -250,7 +250,7 @@ public abstract class TypesLibrary
    {
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         if (library._g180(name, arity, out members))
+         if (library.TryGetBaseTypes(name, arity, out members))
          {
             return true;
          }
@@ -262,14 +262,14 @@ public abstract class TypesLibrary
    {
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         if (library._g119(typeName, memberName, arity))
+         if (library.HasIndexers(typeName, memberName, arity))
          {
             return true;
          }
       }
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         if (library._g119(typeName, memberName, arity))
+         if (library.HasIndexers(typeName, memberName, arity))
          {
             return true;
          }
@@ -280,7 +280,7 @@ public abstract class TypesLibrary
    {
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         IReadOnlyList<_g670> members = library._g120(typeName, memberName, arity);
+         IReadOnlyList<_g670> members = library.GetIndexers(typeName, memberName, arity);
          if (members != null)
          {
             return members;
@@ -288,7 +288,7 @@ public abstract class TypesLibrary
       }
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         IReadOnlyList<_g670> members = library._g120(typeName, memberName, arity);
+         IReadOnlyList<_g670> members = library.GetIndexers(typeName, memberName, arity);
          if (members != null)
          {
             return members;
@@ -300,7 +300,7 @@ public abstract class TypesLibrary
    {
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         IReadOnlyList<_g670> members = library._g192(name, arity);
+         IReadOnlyList<_g670> members = library.GetIndexersByName(name, arity);
          if (members != null)
          {
             return members;
@@ -312,7 +312,7 @@ public abstract class TypesLibrary
    {
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         IReadOnlyList<_g670> members = library._g192(name, arity);
+         IReadOnlyList<_g670> members = library.GetIndexersByName(name, arity);
          if (members != null)
          {
             return members;
@@ -355,7 +355,7 @@ public abstract class TypesLibrary
       }
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         if (library._g123(expression, qualifier, memberName, qualifierType, hasSuffix, qualifierFlag))
+         if (library.IsStaticOrConstMember(expression, qualifier, memberName, qualifierType, hasSuffix, qualifierFlag))
          {
             memberAccessCache.TryAdd(originalExpression, true);
             return true;
@@ -363,7 +363,7 @@ public abstract class TypesLibrary
       }
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         if (library._g123(expression, qualifier, memberName, qualifierType, hasSuffix, qualifierFlag))
+         if (library.IsStaticOrConstMember(expression, qualifier, memberName, qualifierType, hasSuffix, qualifierFlag))
          {
             memberAccessCache.TryAdd(originalExpression, true);
             return true;
@@ -384,7 +384,7 @@ public abstract class TypesLibrary
       foreach (_g2583 library in ProjectLibraries._g230)
       {
          string fullName;
-         if (library._g124(name, normalizedName, out fullName))
+         if (library.TryFindAliasName(name, normalizedName, out fullName))
          {
             enumTypeCache.TryAdd(name, true);
             return true;
@@ -393,7 +393,7 @@ public abstract class TypesLibrary
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
          string fullName;
-         if (library._g124(name, normalizedName, out fullName))
+         if (library.TryFindAliasName(name, normalizedName, out fullName))
          {
             enumTypeCache.TryAdd(name, true);
             return true;
@@ -408,7 +408,7 @@ public abstract class TypesLibrary
       foreach (_g2583 library in ProjectLibraries._g230)
       {
          string foundName;
-         if (library._g124(name, normalizedName, out foundName))
+         if (library.TryFindAliasName(name, normalizedName, out foundName))
          {
             fullName = foundName;
             return true;
@@ -417,7 +417,7 @@ public abstract class TypesLibrary
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
          string foundName;
-         if (library._g124(name, normalizedName, out foundName))
+         if (library.TryFindAliasName(name, normalizedName, out foundName))
          {
             fullName = foundName;
             return true;
@@ -437,7 +437,7 @@ public abstract class TypesLibrary
       foreach (_g2583 library in ProjectLibraries._g230)
       {
          string fullName;
-         if (library._g124(name, normalizedName, out fullName))
+         if (library.TryFindAliasName(name, normalizedName, out fullName))
          {
             enumTypeCache.TryAdd(name, true);
             return true;
@@ -490,7 +490,7 @@ public abstract class TypesLibrary
       foreach (_g2583 library in ProjectLibraries._g230)
       {
          string projectName;
-         if (library._g127(name, normalizedName, out projectName))
+         if (library.TryFindDeclaredName(name, normalizedName, out projectName))
          {
             knownTypeCache.TryAdd(name, true);
             projectKnownTypes.TryAdd(projectName, true);
@@ -500,7 +500,7 @@ public abstract class TypesLibrary
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
          string referenceName;
-         if (library._g127(name, normalizedName, out referenceName))
+         if (library.TryFindDeclaredName(name, normalizedName, out referenceName))
          {
             knownTypeCache.TryAdd(name, true);
             referenceKnownTypes.TryAdd(referenceName, true);
@@ -514,7 +514,7 @@ public abstract class TypesLibrary
    {
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         System.Collections.Generic.HashSet<_g704> items = library._g185(name, arity);
+         System.Collections.Generic.HashSet<_g704> items = library.GetInterfaces(name, arity);
          if (items != null)
          {
             return items;
@@ -526,14 +526,14 @@ public abstract class TypesLibrary
    {
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         if (library._g129(typeName, arity, memberName))
+         if (library.ImplementsInterface(typeName, arity, memberName))
          {
             return true;
          }
       }
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         if (library._g129(typeName, arity, memberName))
+         if (library.ImplementsInterface(typeName, arity, memberName))
          {
             return true;
          }
@@ -564,14 +564,14 @@ public abstract class TypesLibrary
       }
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         if (library._g130(expression, qualifier, qualifierType, memberName, qualifierFlag))
+         if (library.HasMethod(expression, qualifier, qualifierType, memberName, qualifierFlag))
          {
             return true;
          }
       }
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         if (library._g130(expression, qualifier, qualifierType, memberName, qualifierFlag))
+         if (library.HasMethod(expression, qualifier, qualifierType, memberName, qualifierFlag))
          {
             return true;
          }
@@ -603,14 +603,14 @@ public abstract class TypesLibrary
       }
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         if (library.Copyright_LorriVik_g131(expression, qualifier, qualifierType, memberName, out memberFlag, qualifierFlag))
+         if (library.HasProperty(expression, qualifier, qualifierType, memberName, out memberFlag, qualifierFlag))
          {
             return true;
          }
       }
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         if (library.Copyright_LorriVik_g131(expression, qualifier, qualifierType, memberName, out memberFlag, qualifierFlag))
+         if (library.HasProperty(expression, qualifier, qualifierType, memberName, out memberFlag, qualifierFlag))
          {
             return true;
          }
@@ -621,14 +621,14 @@ public abstract class TypesLibrary
    {
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         if (library._g132(typeName, memberName, signature, arity))
+         if (library.RegisterMatchingMembers(typeName, memberName, signature, arity))
          {
             return true;
          }
       }
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         if (library._g132(typeName, memberName, signature, arity))
+         if (library.RegisterMatchingMembers(typeName, memberName, signature, arity))
          {
             return true;
          }
@@ -687,7 +687,7 @@ public abstract class TypesLibrary
       }
       _g2597 member;
       bool memberFlag;
-      member = library.Copyright_LorriVik_g196(expression, _g347.None, qualifier, qualifierType, memberName, hasSuffix, out memberFlag, qualifierFlag);
+      member = library.FindMember(expression, _g347.None, qualifier, qualifierType, memberName, hasSuffix, out memberFlag, qualifierFlag);
       if (member != null && member._g259)
       {
          string resultType, resultGeneric, resultArray;
@@ -817,4 +817,93 @@ public abstract class TypesLibrary
    private readonly ConcurrentDictionary<string, string> projectTypeNameCache = new ConcurrentDictionary<string, string>();
    private readonly ConcurrentDictionary<string, string> referenceTypeCache = new ConcurrentDictionary<string, string>();
    private readonly ConcurrentDictionary<string, string> projectTypeCache = new ConcurrentDictionary<string, string>();
+
+   internal bool IsInterface(string name, int arity)
+   {
+      foreach (_g2583 library in ProjectLibraries._g230)
+      {
+         if (library.LookupType(name, arity)?.Kind == TypeKind.InterfaceType)
+         {
+            return true;
+         }
+      }
+      foreach (_g2583 library in ReferenceLibraries._g230)
+      {
+         if (library.LookupType(name, arity)?.Kind == TypeKind.InterfaceType)
+         {
+            return true;
+         }
+      }
+      return false;
+   }
+   internal bool IsGenericInterface(string name, int arity)
+   {
+      return arity > 0 && IsInterface(name, arity);
+   }
+   // The library members a conversion used, by context (what RegisterMatchingMembers finds).
+   private readonly ConcurrentDictionary<string, CatalogMember> usedMembers = new ConcurrentDictionary<string, CatalogMember>();
+   private readonly ConcurrentDictionary<string, AliasMember> usedAliasMembers = new ConcurrentDictionary<string, AliasMember>();
+   internal void RegisterInstanceFunction(CatalogMember member, string context, bool isPackage)
+   {
+      usedMembers.TryAdd(context + "|" + member.OwnerName + "." + member.Name, member);
+   }
+   internal void RegisterStaticFunction(CatalogMember member, string context, bool isPackage)
+   {
+      usedMembers.TryAdd(context + "|" + member.OwnerName + "::" + member.Name, member);
+   }
+   internal void RegisterField(CatalogMember member, string context, bool isPackage)
+   {
+      usedMembers.TryAdd(context + "|" + member.OwnerName + "." + member.Name, member);
+   }
+   internal void RegisterAliasMember(AliasMember member)
+   {
+      usedAliasMembers.TryAdd(member.OwnerName + "." + member._name, member);
+   }
+   private static readonly object loadLock = new object();
+   private static bool runtimeLibrariesLoaded;
+   // Builds the .NET library catalogue once per run, by reflection over the running runtime's own assemblies,
+   // and registers each assembly's catalogue as a reference library.
+   public static void LoadRuntimeLibraries()
+   {
+      lock (loadLock)
+      {
+         if (runtimeLibrariesLoaded)
+         {
+            return;
+         }
+         runtimeLibrariesLoaded = true;
+      }
+      System.Reflection.Assembly[] assemblies =
+      {
+         typeof(object).Assembly,
+         typeof(LinkedList<>).Assembly,
+         typeof(ConcurrentBag<>).Assembly,
+         typeof(Console).Assembly,
+         typeof(System.Linq.Enumerable).Assembly,
+         typeof(System.Text.RegularExpressions.Regex).Assembly,
+         typeof(Uri).Assembly,
+         System.Reflection.Assembly.Load("System.Runtime")
+      };
+      _g2569 types = _g2569._g2570;
+      types.ReferenceLibrarySet._g227 = true;
+      try
+      {
+         foreach (System.Reflection.Assembly assembly in assemblies)
+         {
+            _g2583 library = new _g2583(assembly.GetName().Name);
+            if (!types.RegisterLibrary(library))
+            {
+               continue;
+            }
+            library.SetAssembly(assembly);
+            library.ScanTypesAsync().GetAwaiter().GetResult();
+            library.ScanMembersAsync().GetAwaiter().GetResult();
+         }
+      }
+      finally
+      {
+         types.ReferenceLibrarySet._g227 = false;
+         types.ClearLookupCaches();
+      }
+   }
 }

@@ -773,7 +773,7 @@ internal sealed class TypeName
         else if (typeName._isStringBuilder)
         {
           MemberConversions.ConvertStringBuilderMembers(ref text, variableName, ref start, ref end);
-          HelperClasses.Require(HelperClass.StringBuilderHelper);
+          HelperClassLookup.EnableInsertion(HelperClassKind.StringBuilderHelper);
         }
         else if (typeName._isObject)
           MemberConversions.ConvertObjectMembers(ref text, variableName, ref start, ref end);

@@ -1,0 +1,21 @@
+namespace CSharpToCPlusLogic
+{
+    // What every conversion (a snippet or a folder) does before its first pass: the per-conversion state is reset, the library types loaded once.
+    internal static class ConversionPipeline
+    {
+        public static void BeginConversion(bool isSnippet)
+        {
+            Copyright_LorriVik_g466._g475 = isSnippet;
+            CSharpToCPlusLogic.Handlers.Symbols.ConversionMode.IsSnippet = isSnippet;
+            TypesLibrary.LoadRuntimeLibraries();
+            MemberRegistry.Instance.Reset();
+            TypeDatabase.Reset();
+            ScopeStack.Instance.BeginFile(true, "");
+            ImportTracker.Reset();
+            ImportTracker.ClearUserNamespaces();
+            ConversionContext.Instance.Reset();
+            HelperClassLookup.Clear();
+            RectangularVectorsFileGenerator.Clear();
+        }
+    }
+}

@@ -1,0 +1,276 @@
+namespace CSharpToCPlusLogic.Handlers.Symbols;
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using ParameterSymbol = CSharpToCPlusPlus.ConvertedParameter;
+
+internal sealed record MemberModifiers(bool IsStatic, bool IsReadOnly);
+
+// A method or property of a project type, as MemberRegistry records it; renames and qualifies its calls.
+internal sealed class MethodSymbol
+{
+    public string Name { get; }
+    public string _g263 { get; private set; }
+    public string QualifiedTypeName { get; private set; }
+    public string ReturnType { get; }
+    public string ReturnGenericPart { get; }
+    public string ReturnTypeSuffix { get; }
+    public bool IsMethod { get; }
+    public bool IsProperty { get; }
+    public bool HasGetter { get; }
+    public bool HasSetter { get; }
+    public bool IsVirtual { get; }
+    public bool HasTypeParameters { get; }
+    public IReadOnlyList<ParameterSymbol> Parameters { get; }
+    public string OriginalReturnType { get; }
+    public NameConflictKind ConflictKind { get; }
+    public string FormattedName { get; }
+    public bool HidesMember { get; }
+    public bool IsExtern { get; }
+    public bool IsPartial { get; }
+    public bool IsInherited { get; private set; }
+    public bool IsGenerated { get; }
+    public _g360 Signature { get; }
+    public string ExtendedTypeName { get; private set; } = "";
+    public string ExtendedTypeArguments { get; private set; } = "";
+    public bool ExtendsArray { get; private set; }
+    public bool IsMarked { get; private set; }
+    public bool HasClashingOverload { get; private set; }
+
+    public MethodSymbol(string name, string typeName, string qualifiedTypeName, bool isStatic, bool isVirtual, string returnType, string returnGenericPart,
+        string returnTypeSuffix, bool isMethod, bool isProperty, bool hasGetter, bool hasSetter, bool hasStaticKeyword, bool hasTypeParameters,
+        int parameterCount, int requiredParameterCount, List<ParameterSymbol> parameters, bool hasParamsArray, bool isInherited, string originalReturnType,
+        NameConflictKind conflictKind, string formattedName, bool hidesMember, bool isExtern, bool isPartial, bool isAbstract, bool isGenerated)
+    {
+        Name = name;
+        _g263 = typeName;
+        QualifiedTypeName = qualifiedTypeName;
+        IsVirtual = isVirtual;
+        ReturnType = returnType;
+        ReturnGenericPart = returnGenericPart;
+        ReturnTypeSuffix = returnTypeSuffix;
+        IsMethod = isMethod;
+        IsProperty = isProperty;
+        HasGetter = hasGetter;
+        HasSetter = hasSetter;
+        HasTypeParameters = hasTypeParameters;
+        Parameters = parameters;
+        IsInherited = isInherited;
+        OriginalReturnType = originalReturnType;
+        ConflictKind = conflictKind;
+        FormattedName = formattedName ?? "";
+        HidesMember = hidesMember;
+        IsExtern = isExtern;
+        IsPartial = isPartial;
+        IsGenerated = isGenerated;
+        Signature = new _g360(name, originalReturnType.Length > 0 && originalReturnType != "void", false, isStatic || hasStaticKeyword, parameterCount, requiredParameterCount, hasParamsArray, isProperty, hasTypeParameters);
+        Modifiers = new MemberModifiers(isStatic || hasStaticKeyword, isProperty && hasGetter && !hasSetter);
+    }
+
+    public MemberModifiers Modifiers { get; }
+    public string DeclaringType => QualifiedTypeName;
+
+    public _g360 _g268 => Signature;
+    public IReadOnlyList<ParameterSymbol> _g269 => Parameters;
+
+    // overloads that clash in C++ are marked (MethodGroupParameters)
+    public void Copyright_LorriVik_g2866() => IsMarked = true;
+    public void _g2932() => HasClashingOverload = true;
+
+    public void SetExtendedType(string typeName, string typeArguments, bool isArray)
+    {
+        ExtendedTypeName = typeName;
+        ExtendedTypeArguments = typeArguments;
+        ExtendsArray = isArray;
+    }
+
+    // the same method seen from a derived type
+    public MethodSymbol Inherit(string derivedTypeName)
+    {
+        MethodSymbol copy = (MethodSymbol)MemberwiseClone();
+        copy.QualifiedTypeName = derivedTypeName;
+        copy.IsInherited = true;
+        return copy;
+    }
+
+    public static MethodSymbol FromParsedMethod(ParsedMember member, string typeName, bool isInherited)
+    {
+        List<ParameterSymbol> parameters = member.Parameters;
+        return new MethodSymbol(member.Name, typeName, ScopeStack.Instance.CurrentTypeFullName, member.IsStatic, member.Signature.IsVirtual,
+            member.ReturnType.TypeName, member.ReturnType.GenericArguments, member.ReturnType.IsArray ? "[]" : "", true, false, false, false,
+            member.IsStatic, member.HasTypeParameters, parameters?.Count ?? 0, member.RequiredParameterCount, parameters, member.HasParamsArray,
+            isInherited, member.Signature.ReturnsValue ? member.ReturnType.TypeName : "void", NameConflictKind.None, "", false, false, false,
+            member.Signature.IsAbstract, false);
+    }
+
+    public static MethodSymbol FromParsedProperty(ParsedMember member, string typeName, bool isInherited)
+    {
+        return new MethodSymbol(member.Name, typeName, ScopeStack.Instance.CurrentTypeFullName, member.IsStatic, member.Signature.IsVirtual,
+            member.ReturnType.TypeName, member.ReturnType.GenericArguments, member.ReturnType.IsArray ? "[]" : "", false, true, true, true,
+            member.IsStatic, false, 0, 0, null, false, isInherited, member.ReturnType.TypeName, NameConflictKind.None, "", false, false, false,
+            member.Signature.IsAbstract, false);
+    }
+
+    private bool IsRenamed => FormattedName.Length > 0 && FormattedName != Name;
+
+    private string CallPattern(string prefix) => prefix + @"(?<![\w.>:])" + Regex.Escape(Name) + @"(?=\s*(<[^()]*>)?\s*\()";
+
+    // unqualified (or this.) calls of the method from within its own type
+    public void ConvertCalls(ref string line, string qualifier, bool isStatic, List<string> lines, int lineIndex, ref int position, LineContext context)
+    {
+        if (!IsMethod || !IsRenamed || line.IndexOf(Name, StringComparison.Ordinal) == -1)
+            return;
+        line = ReplaceOutsideLiterals(line, new Regex(CallPattern(@"(?<=(^|[^\w.]|this\.|this->))")), FormattedName);
+    }
+
+    // calls of a static method of the enclosing type from a nested type: qualified with the outer type
+    public void ConvertOuterCalls(ref string line, string outerTypeName, string qualifier, bool isStatic, List<string> lines, int lineIndex, ref int position, LineContext context)
+    {
+        if (!IsMethod || !Modifiers.IsStatic || line.IndexOf(Name, StringComparison.Ordinal) == -1)
+            return;
+        string outerQualifier = outerTypeName.Substring(outerTypeName.LastIndexOf('.') + 1);
+        line = ReplaceOutsideLiterals(line, new Regex(CallPattern("")), outerQualifier + "::" + (IsRenamed ? FormattedName : Name));
+    }
+
+    // a call qualified by another project type or instance; afterDot is the index of the method name
+    public bool ConvertQualifiedCall(ref string line, ref int afterDot, string qualifier, bool isStatic, List<string> lines, int lineIndex, ref int position, LineContext context)
+    {
+        if (!IsMethod || afterDot + Name.Length > line.Length || string.CompareOrdinal(line, afterDot, Name, 0, Name.Length) != 0)
+            return false;
+        int after = afterDot + Name.Length;
+        if (after < line.Length && (char.IsLetterOrDigit(line[after]) || line[after] == '_'))
+            return false;
+        if (IsRenamed)
+        {
+            line = line.Remove(afterDot, Name.Length).Insert(afterDot, FormattedName);
+            afterDot += FormattedName.Length;
+        }
+        else
+        {
+            afterDot = after;
+        }
+        return true;
+    }
+
+    private static string ReplaceOutsideLiterals(string line, Regex pattern, string replacement)
+    {
+        return pattern.Replace(line, match => CodeText.IsInsideLiteral(line, match.Index) ? match.Value : replacement);
+    }
+}
+
+// The type a parameter or member is declared with; for generic members, where its type parameter sits.
+internal sealed class DeclaredType
+{
+    private int typeParameterIndex;
+    private int methodTypeParameterIndex;
+    private readonly int nextTypeParameterIndex;
+    private readonly int nextMethodTypeParameterIndex;
+
+    public string TypeName { get; } = "";
+    public string GenericArguments { get; } = "";
+    public bool IsArray { get; }
+
+    public DeclaredType() : this(-1, -1, -1, -1)
+    {
+    }
+
+    public DeclaredType(int typeParameterIndex, int methodTypeParameterIndex) : this(typeParameterIndex, methodTypeParameterIndex, -1, -1)
+    {
+    }
+
+    public DeclaredType(int typeParameterIndex, int methodTypeParameterIndex, int nextTypeParameterIndex, int nextMethodTypeParameterIndex)
+    {
+        this.typeParameterIndex = typeParameterIndex;
+        this.methodTypeParameterIndex = methodTypeParameterIndex;
+        this.nextTypeParameterIndex = nextTypeParameterIndex;
+        this.nextMethodTypeParameterIndex = nextMethodTypeParameterIndex;
+    }
+
+    public DeclaredType(string typeName, string genericArguments) : this(-1, -1, -1, -1)
+    {
+        TypeName = typeName;
+        GenericArguments = genericArguments;
+        IsArray = typeName.EndsWith(']');
+    }
+
+    // the type parameter of the declaring type that the type is, or -1
+    public int Copyright_LorriVik_g671 => typeParameterIndex;
+
+    public int Index => typeParameterIndex;
+    public int ParameterIndex => typeParameterIndex;
+
+    // an array declared as a List (std::vector) needs System.Collections.Generic imported
+    public void SetListUsingStatement() => ImportTracker.AddImport("System.Collections.Generic");
+
+    public DeclaredType _g742 => (DeclaredType)MemberwiseClone();
+
+    // move on to the type parameter one level down (the member's type parameter inside the type's)
+    public void _g743()
+    {
+        typeParameterIndex = nextTypeParameterIndex;
+        methodTypeParameterIndex = nextMethodTypeParameterIndex;
+    }
+
+    public bool _g744 => typeParameterIndex > -1;
+    public bool _g745 => methodTypeParameterIndex > -1;
+}
+
+// A member of a custom assembly's type, as the assembly reader hands it to MemberRegistry.
+internal sealed class ParsedMember
+{
+    internal sealed record MemberSignature(bool ReturnsValue, bool IsAbstract, bool IsVirtual, bool IsOverride);
+
+    public string Name { get; }
+    public bool IsPublic { get; }
+    public bool IsStatic { get; }
+    public bool HasTypeParameters { get; }
+    public bool HasParamsArray { get; }
+    public int RequiredParameterCount { get; }
+    public DeclaredType ReturnType { get; }
+    public MemberSignature Signature { get; }
+    public List<ParameterSymbol> Parameters { get; }
+
+    public ParsedMember(string name, bool isPublic, bool isStatic, DeclaredType returnType, MemberSignature signature, List<ParameterSymbol> parameters,
+        int requiredParameterCount, bool hasParamsArray, bool hasTypeParameters)
+    {
+        Name = name;
+        IsPublic = isPublic;
+        IsStatic = isStatic;
+        ReturnType = returnType;
+        Signature = signature;
+        Parameters = parameters;
+        RequiredParameterCount = requiredParameterCount;
+        HasParamsArray = hasParamsArray;
+        HasTypeParameters = hasTypeParameters;
+    }
+}
+
+// finds the overload of a delegate or constructor that fits the arguments
+internal static class Overloads
+{
+    public static CSharpToCPlusLogic._g2747 FindBestMatch(string name, int argumentCount, List<CSharpToCPlusLogic._g2747> candidates)
+    {
+        CSharpToCPlusLogic._g2747 best = null;
+        foreach (CSharpToCPlusLogic._g2747 candidate in candidates)
+        {
+            int parameterCount = candidate._g269?.Count ?? 0;
+            if (parameterCount == argumentCount || argumentCount == -1)
+                return candidate;
+            if (best == null && argumentCount >= candidate._g367 && argumentCount <= parameterCount)
+                best = candidate;
+        }
+        return best;
+    }
+
+    // a type named at a 'new' is the registered type when its qualification is a suffix of the registered name
+    public static bool IsAccessibleFrom(string typeText, string typeName)
+    {
+        string text = typeText.Replace("::", ".");
+        int angle = text.IndexOf('<');
+        if (angle > -1)
+            text = text.Substring(0, angle);
+        return typeName == text || typeName.EndsWith("." + text, StringComparison.Ordinal);
+    }
+}

@@ -1,0 +1,31 @@
+global using ConverterData = Copyright_LorriVik_g2661;
+global using LineContext = Copyright_LorriVik_g2661;
+global using ClassItem = Copyright_LorriVik_g2661;
+global using ProjectMethodBuilder = Copyright_LorriVik_g2661;
+global using AnalysisData = Copyright_LorriVik_g2661;
+using System.Collections.Generic;
+using System.Text;
+
+// The readable names under which MainPass, CSToJavaDelegates, MemberRegistry, DeclarationLineConversion,
+// ProjectVariableOrFieldDeclarationConverter and SwitchConversionState call the per-file converter.
+sealed partial class Copyright_LorriVik_g2661
+{
+    public void ProcessLine(ref string line, List<string> lines, ref int index, bool isReprocessing, bool resetIndent, StringBuilder sourceOutput, StringBuilder headerOutput, ref bool writeToSourceFile, bool defaultWriteToSourceFile, string fileName, _g1929 preprocessorState, ref string pendingDirectives, ref bool requiresHelper) => _g2692(ref line, lines, ref index, isReprocessing, resetIndent, sourceOutput, headerOutput, ref writeToSourceFile, defaultWriteToSourceFile, fileName, preprocessorState, ref pendingDirectives, ref requiresHelper);
+    public void Initialize(bool inMethodBody) => _g2690(inMethodBody);
+    public void SetOutput(StringBuilder output) => Copyright_LorriVik_g2691(output);
+    public Copyright_LorriVik_g2661 Owner => _g742;
+    public StringBuilder OutputCode => _g2679;
+    public StringBuilder PendingLines => _g2679;
+    public StringBuilder TemplateDeclarations => _g2679;
+    public StringBuilder TrailingText => _g2679;
+    public _g395 IncludeTracker => _g2687;
+    public List<string> ClassInfo => _g2689;
+    public Stack<Copyright_LorriVik_g2611> ConvertedLines => _g2678;
+    public Stack<Copyright_LorriVik_g2611> Scopes => _g2678;
+    public string Scope => _g2684;
+    public string PropertyName => _g2684;
+    public Dictionary<string, string> NestedMethodDelegateBody => _g2680;
+    public Dictionary<string, string> NestedMethodCodeBlock => Copyright_LorriVik_g2681;
+    public Dictionary<string, string> NestedMethodIgnoredEndOfLineCode => _g2682;
+    public List<string> LocalVariables => declaredTypeNames;
+}

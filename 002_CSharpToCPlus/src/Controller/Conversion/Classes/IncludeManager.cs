@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using System.Text;
+
+// Includes and forward declarations that the user types used in a file need (_g1128 in ConverterData).
+// The types come from SymbolCollector; includes are written where Attach points, forward declarations go
+// to the preamble (DeclarationHandler) and the includes that only the definitions (.cpp) need to HeaderBuilder.
+internal static class IncludeManager
+{
+    private static readonly List<TypeIncludeInfo> types = new List<TypeIncludeInfo>();
+    private static readonly HashSet<string> includes = new HashSet<string>();
+    private static readonly HashSet<string> deferredIncludes = new HashSet<string>();
+    private static readonly Dictionary<string, TypeIncludeInfo> forwardDeclarations = new Dictionary<string, TypeIncludeInfo>();
+    private static readonly HashSet<string> writtenIncludes = new HashSet<string>();
+    private static StringBuilder output;
+    private static int insertPosition;
+
+    public static void Reset()
+    {
+        types.Clear();
+        ExistenceChecker.Instance.Clear();
+        includes.Clear();
+        deferredIncludes.Clear();
+        forwardDeclarations.Clear();
+        writtenIncludes.Clear();
+        output = null;
+        insertPosition = 0;
+    }
+
+    public static void Initialize()
+    {
+        HeaderFileGenerator.Clear();
+    }
+
+    public static void Attach(StringBuilder code, int position)
+    {
+        output = code;
+        insertPosition = position;
+    }
+
+    public static void AddType(TypeIncludeInfo type)
+    {
+        types.Add(type);
+    }
+
+    // the forward declarations of the file's types that are used (by reference) before their declaration
+    public static string ForwardDeclarations
+    {
+        get
+        {
+            string text = "";
+            foreach (TypeIncludeInfo type in forwardDeclarations.Values)
+            {
+                text += type.ForwardDeclaration + "\r\n";
+            }
+            return text;
+        }
+    }
+
+    // the includes that only the definitions need
+    public static string DeferredIncludes
+    {
+        get
+        {
+            string text = "";
+            foreach (string include in deferredIncludes)
+            {
+                if (!includes.Contains(include))
+                {
+                    text += "#include \"" + include + "\"\r\n";
+                }
+            }
+            return text;
+        }
+    }
+
+    // a type that is created ('new') needs its full declaration, not a forward declaration
+    public static void _g1135(string typeName, int genericCount)
+    {
+        if (typeName.Length > 0)
+        {
+            HeaderFileGenerator.RemoveHeaderFile(typeName, 0);
+        }
+    }
+
+    public static void Copyright_LorriVik_g1136(string line, bool writeToSourceFile, bool isDefinition, List<string> declaredTypeNames, bool assumeReference)
+    {
+        if (types.Count == 0 || line.Length == 0)
+        {
+            return;
+        }
+
+        foreach (TypeIncludeInfo type in types)
+        {
+            type.ProcessLine(line, "", !isDefinition, writeToSourceFile && !isDefinition, declaredTypeNames, assumeReference, includes, deferredIncludes, forwardDeclarations);
+        }
+
+        if (output == null)
+        {
+            return;
+        }
+
+        foreach (string include in includes)
+        {
+            if (writtenIncludes.Add(include))
+            {
+                Insert("#include \"" + include + "\"");
+            }
+        }
+    }
+
+    private static void Insert(string text)
+    {
+        output.Insert(insertPosition, "\r\n" + text);
+        insertPosition += text.Length + 2;
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+
+// the text helpers (CodeText) under the names ProjectVariableOrFieldDeclarationConverter uses
+internal static class StringParser
+{
+    public static string GetIndentation(string line) => CodeText.GetLeadingWhitespace(line);
+    public static int IndexOfWord(string text, string word, int startIndex, bool caseSensitive) => CodeText.IndexOfWord(text, word, startIndex, caseSensitive);
+    public static int IndexOfOutsideStrings(string text, char value, int startIndex) => CodeText.IndexOfCode(text, value, startIndex);
+    public static bool ContainsOutsideStrings(string text, int startIndex, char value, bool caseSensitive) => CodeText.IndexOfCode(text, value.ToString(), startIndex, caseSensitive) > -1;
+    public static int CountOutsideStrings(string text, char value) => CodeText.CountCode(text, value);
+    public static char NextNonSpaceChar(string text, int index) => CodeText.NextChar(text, index);
+    public static string Repeat(int count, string text) => CodeText.Repeat(count, text);
+    public static string ReplaceWord(string text, string oldWord, string newWord, bool replaceAll, bool caseSensitive) => CodeText.ReplaceWord(text, oldWord, newWord, replaceAll, caseSensitive);
+    public static List<string> SplitOutsideBrackets(string text, char separator, bool trimParts) => CodeText.SplitTopLevel(text, separator, trimParts);
+}
