@@ -175,7 +175,7 @@ public static class SourceInfoPass
 							{
 								inInterface = true;
 								interfaceName = ScopeState.Instance.CurrentTypeName();
-								qualifiedInterfaceName = ScopeState.Instance.CurrentNamespace;
+								qualifiedInterfaceName = SourceScope.Path;
 							}
 							else
 							{
@@ -247,9 +247,9 @@ public static class SourceInfoPass
 											CSharpToCPlusHelpers.RemoveAttributes(ref enumValue, out List<string> attribute);
 										}
 
-										if (ScopeState.Instance.CurrentNamespace.Length > 0)
+										if (SourceScope.Path.Length > 0)
 										{
-											qualifiedEnumName = ScopeState.Instance.CurrentNamespace + "." + enumName;
+											qualifiedEnumName = SourceScope.Path + "." + enumName;
 										}
 										else
 										{
@@ -687,7 +687,7 @@ public static class SourceInfoPass
 										}
 									}
 
-                                    string currentNamespace = ScopeState.Instance.CurrentNamespace; // current namespace
+                                    string currentNamespace = SourceScope.Path; // current namespace
 
                                     if (fileType == FileTypes.Declarations)
 									{
@@ -763,7 +763,7 @@ public static class SourceInfoPass
 
 										MemberDatabase.Instance.RecordReferences(line, namespaceAliases, filePath);
 
-										string structNamespace = ScopeState.Instance.CurrentNamespace; // current namespace
+										string structNamespace = SourceScope.Path; // current namespace
 
 										string qualifiedStructName = (structNamespace.Length > 0 ? structNamespace + "." : "") + structName; // qualified struct name
 
@@ -824,7 +824,7 @@ public static class SourceInfoPass
 							interfaceName = DeclarationParser.GetInterfaceName(line);
 							if (interfaceName.Length > 0)
 							{
-								string interfaceNamespace = ScopeState.Instance.CurrentNamespace; // current namespace
+								string interfaceNamespace = SourceScope.Path; // current namespace
 								qualifiedInterfaceName = (interfaceNamespace.Length > 0 ? interfaceNamespace + "." : "") + interfaceName;
 
 								DeclarationParser.GetConstraints(line, out List<string> interfaceGenericParameters, out Dictionary<string, List<string>> interfaceConstraints); // gathers both types of generic constraints - the inline where clause and the subsequent line where clause
@@ -910,7 +910,7 @@ public static class SourceInfoPass
 							enumName = DeclarationParser.GetEnumName(line);
 							if (enumName.Length > 0 && fileType == FileTypes.Declarations)
 							{
-								string enumNamespace = ScopeState.Instance.CurrentNamespace; // current namespace
+								string enumNamespace = SourceScope.Path; // current namespace
 
 								string enumFullName;
 								if (enumNamespace.Length > 0)
@@ -957,7 +957,7 @@ public static class SourceInfoPass
 								if (eventName.Length > 0)
 								{
 									string accessModifier = DeclarationParser.GetAccessModifier(line);
-									MemberDatabase.Instance.AddEvent(eventName, ScopeState.Instance.CurrentNamespace, (TextUtil.IndexOfWord(line, Keywords.Static, 0, true) > -1), eventType, accessModifier == Keywords.Private || accessModifier.Length == 0, accessModifier == Keywords.Protected);
+									MemberDatabase.Instance.AddEvent(eventName, SourceScope.Path, (TextUtil.IndexOfWord(line, Keywords.Static, 0, true) > -1), eventType, accessModifier == Keywords.Private || accessModifier.Length == 0, accessModifier == Keywords.Protected);
 								}
 							}
 							break;

@@ -317,7 +317,7 @@ sealed class VariableDeclaration
     public ConvertedType _g2927 => VariableType;
     public UsageTracker Usage => Usages ?? new UsageTracker();
     public bool IsCaptured { get; set; }
-    public string InitialValue => OwnerClassName;
+    public string InitialValue { get; init; } = "";
     public string _g263 => VariableType.TypeName;
     public int _g264 => VariableType.LeadingText.Length > 0 ? _g1512.Copyright_LorriVik_g1521(VariableType.LeadingText) : 0;
 

@@ -73,6 +73,9 @@ sealed class ConvertedType
     // member access through a variable held by pointer is written with '->'
     public static void ConvertReference(ConvertedType type, ref string line, ref int startIndex, ref int endIndex, List<string> pendingLines, int lineNumber, ref int insertIndex, LineContext context)
     {
+        // the members of .NET types ("items.Add(x)" -> "items.push_back(x)"): ConvertedType is TypeName (_g2767) by shape
+        int unusedIndex = -1;
+        Types.TypeName.ConvertMemberAccess(new Types.TypeName(type.OriginalTypeName, type.TypeName, type.LeadingText, type.TrailingText, false, false, false, false, type.GenericParameter, false, false), ref line, ref startIndex, ref endIndex, null, -1, ref unusedIndex, null, context);
         if (endIndex >= line.Length || !(type.IsSmartPointer || type.IsPointer))
             return;
         int next = endIndex;
@@ -234,12 +237,15 @@ static class IdentifierMatcher
         if (scope == ReferenceScope.Global)
         {
             // reached through its type: Type.name
-            if (qualifier == null || !(qualifier == className || className.EndsWith("." + qualifier, StringComparison.Ordinal)))
+            if (qualifier == null || !(qualifier == className || className.EndsWith("." + qualifier, StringComparison.Ordinal) || scopeName == qualifier || scopeName.EndsWith("." + qualifier, StringComparison.Ordinal)))
                 return false;
             startIndex = index - qualifier.Length - 1;
             return true;
         }
         if (qualifier != null && qualifier != "this")
+            return false;
+        // a local of the same name hides the field (this.name stays as written)
+        if (scope == ReferenceScope.ClassLevel && MemberRegistry.Instance._g2068(name))
             return false;
         return !(isStaticContext && !isStatic && qualifier == "this");
     }

@@ -29,6 +29,10 @@ public sealed class _g1929
 
 	public void _g1940(string line)
 	{
+		// the condition as C++ writes it (#if DEBUG -> #if defined(DEBUG)), as the directive line itself is converted
+		if (_g1963._g1979(line, 0, "#if", true, true) || _g1963._g1979(line, 0, "#elif", true, true))
+			_g2727._g2733(ref line);
+
 		string directive = line.Trim().TrimStart('#').TrimStart();
 		int commentIndex = directive.IndexOf("//", StringComparison.Ordinal);
 		if (commentIndex > -1)

@@ -95,6 +95,13 @@ public static class PointerSuffix
 	}
 }
 
+// The scope the gathering pass is reading: the namespace and the types around the line ("A.B.Outer.Inner"); inside a type this
+// is the type's qualified name, which the pass records as the declaring type (ScopeStack.CurrentNamespace is the namespace alone).
+public static class SourceScope
+{
+	public static string Path => ScopeState.Instance.CurrentTypeFullName.Length > 0 ? ScopeState.Instance.CurrentTypeFullName : ScopeState.Instance.CurrentNamespace;
+}
+
 // The names of members that stand for the object itself and for its base part.
 public static class PseudoMembers
 {

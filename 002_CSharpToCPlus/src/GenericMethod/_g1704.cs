@@ -13,7 +13,8 @@ namespace CSharpToCPlusLogic
             return dataType == ScopeStack.Instance._g1908() || dataType == ScopeStack.Instance._g1917 ? ScopeStack.Instance.PendingItems : null;
         }
 
-        // "List< int >" -> "List<int>", "Dictionary<string,int>" -> "Dictionary<string, int>"
+        // "List< int >" -> "std::vector<int>", "Dictionary<string,int>" -> "std::unordered_map<string, int>":
+        // a generic .NET type (not a project type) takes its C++ name before the line is classified
         public static void _g1713(ref string line)
         {
             for (int openIndex = line.IndexOf('<'); openIndex > 0; openIndex = line.IndexOf('<', openIndex + 1))
@@ -24,6 +25,16 @@ namespace CSharpToCPlusLogic
                 int closeIndex = _g304._g327(line, openIndex);
                 if (closeIndex == -1)
                     continue;
+
+                string typeName = _g1530._g1537(line, openIndex - 1);
+                string cppName = Copyright_LorriVik_g1426._g1445(typeName);
+                int nameIndex = openIndex - typeName.Length;
+                if (cppName.Length > 0 && (nameIndex == 0 || line[nameIndex - 1] != '.') && !MemberRegistry.Instance.IsClass(typeName, -1) && !MemberRegistry.Instance.IsInterface(typeName, -1))
+                {
+                    line = line.Substring(0, nameIndex) + cppName + line.Substring(openIndex);
+                    openIndex += cppName.Length - typeName.Length;
+                    closeIndex += cppName.Length - typeName.Length;
+                }
 
                 List<string> arguments = _g1963._g1999(line.Substring(openIndex + 1, closeIndex - openIndex - 1), ',', false);
                 string normalised = "<" + string.Join(", ", arguments.ConvertAll(argument => argument.Trim())) + ">";

@@ -327,7 +327,7 @@ internal static class StringInterpolationConverter
 					}
 					else
 					{
-						argument = colonParts[0].Trim();
+						argument = _g1963._g1999(colonParts[0], ',', false)[0].Trim();
 						formatItem = formatIndex.ToString() + content.Substring(argument.Length).TrimStart();
 					}
 

@@ -103,6 +103,7 @@ internal static class DeclarationLineConversion
             }
         }
 
+        ClassContext.Instance.BeginMember(methodParams);
         if (line.IndexOf('<') > 0)
         {
             int startOfGenericParamBlock = line.IndexOf('<');

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 // The names DeclarationLineConversion uses for helpers that live elsewhere: each member forwards to its class.
 internal static class Convert_Shared
 {
-    public static int GetIndexOfOpeningAngleBracket(string text, int startIndex) => text.IndexOf('<', startIndex);
+    public static int GetIndexOfOpeningAngleBracket(string text, int closeIndex) => _g304._g328(text, closeIndex);
     public static int GetIndexOfClosingAngleBracket(string text, int openIndex) => _g304._g327(text, openIndex);
     public static int GetIndexOfClosingBracket(string text, int openIndex) => _g304._g309(text, openIndex);
     public static string GetTextInsideBrackets(string text, int openIndex) => _g304.Copyright_LorriVik_g306(text, openIndex);
@@ -82,6 +82,17 @@ internal sealed class ClassContext
     public IReadOnlyList<string> BaseTypes => ScopeStack.Instance._g787;
     public IReadOnlyList<string> ClassTypeParameters => ScopeStack.Instance._g1898;
     public List<string> MethodTypeParameters { get; } = new List<string>();
+
+    // the type parameters of the member header being converted ("<T, U>", or "" for none): they are no pointers
+    public void BeginMember(string typeParameterList)
+    {
+        MethodTypeParameters.Clear();
+        if (typeParameterList.Length > 2)
+        {
+            foreach (string typeParameter in StringHelper.Split(typeParameterList.Substring(1, typeParameterList.Length - 2), ',', false))
+                MethodTypeParameters.Add(typeParameter.Trim().Split(' ')[^1]);
+        }
+    }
 
     public bool IsStructMember(string line) => ScopeStack.Instance.IsCurrentTypeValueType;
 }

@@ -553,7 +553,7 @@ internal static class ProjectVariableOrFieldDeclarationConverter
                     else
                         isProtectedOnly = StringParser.IndexOfWord(line, Keyword.protected_, 0, true) > -1 && StringParser.IndexOfWord(line, Keyword.internal_, 0, true) == -1;
 
-                    ProjectStorage.Instance.AddField(variableNames[j], isPrivate, ScopeStack.Instance.GetCurrentTypeName(), type, isConst, isStatic, hadNewModifier, isReadOnly, templateTypes, arrayString, hasArray, isProtectedOnly, fullTypeName);
+                    ProjectStorage.Instance.AddMember(variableNames[j], isPrivate, ScopeStack.Instance.GetCurrentTypeName(), type, isConst, isStatic, hadNewModifier, isReadOnly, templateTypes, arrayString, hasArray, isProtectedOnly, fullTypeName);
 
                     if (isStatic)
                     {

@@ -63,8 +63,11 @@ namespace CSharpToCPlusConsole
             if (string.IsNullOrWhiteSpace(result.Code))
                 return;
 
-            string baseName = Path.Combine(target, Path.GetFileNameWithoutExtension(source));
-            ConsoleSnippetConversion.SaveConversionResults(baseName + ".h", baseName + ".cpp", result.Code, result.HeaderCode, ConversionOptions.SeparateHeaderFiles && result.HeaderCode.Trim().Length > 0);
+            string name = Path.GetFileNameWithoutExtension(source);
+            string baseName = Path.Combine(target, name);
+            // the .cpp of a snippet includes "snippet.h": saved beside its .h, it includes that
+            string headerCode = result.HeaderCode.Replace("#include \"snippet.h\"", "#include \"" + name + ".h\"");
+            ConsoleSnippetConversion.SaveConversionResults(baseName + ".h", baseName + ".cpp", result.Code, headerCode, ConversionOptions.SeparateHeaderFiles && headerCode.Trim().Length > 0);
             Console.WriteLine("Converted " + source + " to " + baseName + ".h");
         }
 

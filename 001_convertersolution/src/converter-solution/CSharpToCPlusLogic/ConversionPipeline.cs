@@ -14,7 +14,7 @@ namespace CSharpToCPlusLogic
             ImportTracker.Reset();
             ImportTracker.ClearUserNamespaces();
             ConversionContext.Instance.Reset();
-            HelperClassLookup.Clear();
+            HelperClassLookup.SetEntriesText(); // the helper file names follow the options of this conversion (modules)
             RectangularVectorsFileGenerator.Clear();
         }
     }

@@ -36,7 +36,7 @@ namespace CSharpToCPlusLogic
                 string[] projectFiles = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.csproj") : [];
                 if (projectFiles.Length > 0)
                 {
-                    ProjectNamespace = new CodeProjectInfo(projectFiles[0], false)._folderName;
+                    ProjectNamespace = new CodeProjectInfo(folder, false)._folderName;
                     break;
                 }
             }

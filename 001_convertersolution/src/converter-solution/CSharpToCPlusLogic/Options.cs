@@ -95,7 +95,7 @@ namespace CSharpToCPlusLogic
         // pointers, references and arrays
         public bool UseSmartPointers { get; set; } = true;
         public bool _g1125 => UseSmartPointers;
-        public bool UseSharedPointer(string refOrPointer) => UseSmartPointers && refOrPointer.Length > 0;
+        public bool UseSharedPointer(string refOrPointer) => UseSmartPointers && refOrPointer.Contains('*');
         public bool UseStdSharedPtr => UseSmartPointers;
         public bool UseSharedPtr(string pointerSymbol) => UseSharedPointer(pointerSymbol);
         public bool UseMakeShared => UseSmartPointers;

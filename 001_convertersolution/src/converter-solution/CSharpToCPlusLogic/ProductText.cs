@@ -11,7 +11,7 @@ namespace CSharpToCPlusLogic
             "  CSharpToCPlusConsole Program.cs converted\n" +
             "  CSharpToCPlusConsole MyProject converted settings.opt";
 
-        static readonly string[] PassNames = ["Cleaning up the code", "Gathering declarations", "Gathering base classes", "Gathering base class members", "Gathering members", "Converting", "Finishing"];
+        static readonly string[] PassNames = ["Cleaning up the code", "Gathering declarations", "Gathering base classes", "Gathering members", "Gathering base class members", "Converting", "Finishing"];
 
         public static string GetPassDescription(int passNumber)
         {

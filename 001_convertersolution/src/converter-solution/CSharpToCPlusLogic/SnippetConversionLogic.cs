@@ -197,7 +197,7 @@ namespace CSharpToCPlusLogic
                     await Task.Delay(5);
 
                     MainPass.Execute(codeFile.Content, false, false, false, _separateHeaderFiles,
-                        out string convertedFileCode, out string convertedHeaderFileCode, ConversionState.CurrentCodeFilePath, codeFile.GeneratedFilePath);
+                        out string convertedFileCode, out string convertedHeaderFileCode, ConversionState.CurrentCodeFilePath, Path.GetRelativePath(_targetFolder, codeFile.GeneratedFilePath).Replace('\\', '/'));
                     codeFile.SetContent(convertedFileCode, convertedHeaderFileCode);
                     HelperClassLookup.RemoveHelperClassUsing();
                 }

@@ -100,7 +100,7 @@ internal abstract class AssemblyTypeCatalog
 			{
 				try
 				{
-					field = SourceAssembly!.GetExportedTypes();
+					field = SourceAssembly!.GetExportedTypes().Where(type => type.Namespace != "Internal" && type.Namespace?.StartsWith("System.Runtime.Intrinsics", StringComparison.Ordinal) != true).ToArray(); // not the runtime's own helpers (Internal.Console would hide System.Console) nor SIMD intrinsics (no C++ counterpart, thousands of members)
 				}
 				catch
 				{

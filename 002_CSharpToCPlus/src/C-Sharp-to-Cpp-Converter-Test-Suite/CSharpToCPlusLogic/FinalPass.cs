@@ -139,6 +139,9 @@ public static class FinalPass
 								}
 
 								csMethods.ConvertMethodDeclaration(ref oldLine);
+								CppConversionHelpers.ConvertIndexer(ref oldLine, inputLines, lineNumber);
+								CppConversionHelpers.ConvertProperty(ref oldLine, inputLines, lineNumber);
+								CppConversionHelpers.ConvertGenericConstraints(ref oldLine, inputLines, lineNumber);
 								csProperty.ConvertGenerics(ref oldLine);
 
 								if (!csMacros.IsMacroLine(oldLine) && !stringHelper.StartsWith(oldLine, 0, "template", true, true))

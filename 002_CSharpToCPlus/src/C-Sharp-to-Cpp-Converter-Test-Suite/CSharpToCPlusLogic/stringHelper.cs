@@ -11,7 +11,8 @@ public static class stringHelper
 	public static string ReplaceKeyword(string text, string oldWord, string newWord, bool replaceAll, bool caseSensitive) => CodeText.ReplaceWord(text, oldWord, newWord, replaceAll, caseSensitive);
 	public static bool StartsWith(string text, int index, string value, bool ignoreWhitespaceChars, bool charComparisonIsCaseSensitive) => CodeText.StartsWithAt(text, index, value, ignoreWhitespaceChars, charComparisonIsCaseSensitive);
 	public static bool StartsWith(string text, int index, char value, bool ignoreWhitespaceChars) => CodeText.StartsWithAt(text, index, value, ignoreWhitespaceChars);
-	public static string TrimAllWhiteSpace(string text) => TextUtil.RemoveWhitespace(text);
+	// the trailing white space of a line (its indentation stays)
+	public static string TrimAllWhiteSpace(string text) => text.TrimEnd();
 }
 
 public static class stringSearch

@@ -1188,7 +1188,7 @@ public static class Cleaner
 
         codeLines[braceLineIndex] = leadingWhitespace + "{";
         codeLines.Insert(braceLineIndex + 1, leadingWhitespace + Formatting.Indentation + initializer + ";");
-        codeLines.Insert(braceLineIndex + 2, leadingWhitespace + lineContent.Trim().Substring(1).Trim());
+        codeLines.Insert(braceLineIndex + 2, leadingWhitespace + Formatting.Indentation + lineContent.Trim().Substring(1).Trim());
     }
 
     private static void ConvertIndexInitializers(ref string line)
@@ -2211,7 +2211,7 @@ public static class Cleaner
                 {
                     int previousTokenIndex = line.LastIndexOf(']', index2 - 1);
                     int leftSquareBracketIndex = Enclosures.GetOpeningIndex(line, previousTokenIndex);
-                    if (leftSquareBracketIndex > -1 && Identifiers.GetPrecedingName(line, leftSquareBracketIndex - 1) == CSharpKeywords.NewOperator)
+                    if (leftSquareBracketIndex > -1 && (Identifiers.GetPrecedingName(line, leftSquareBracketIndex - 1) == CSharpKeywords.NewOperator || Identifiers.GetPrecedingName(line, leftSquareBracketIndex - 1) == CSharpKeywords.This))
                     {
                         splitIndex = index2 - 1;
                         return;

@@ -144,9 +144,10 @@ public static class CodeText
         return text;
     }
 
+    // like ReplaceWord: an identifier end of oldText must not run on into a longer identifier (escaping "or" must leave "Format" alone)
     public static string ReplaceText(string text, string oldText, string newText, bool replaceAll, bool caseSensitive)
     {
-        return Replace(text, oldText, newText, replaceAll, (source, startIndex) => IndexOfCode(source, oldText, startIndex, caseSensitive));
+        return ReplaceWord(text, oldText, newText, replaceAll, caseSensitive);
     }
 
     public static string ReplaceWord(string text, string oldWord, string newWord, bool replaceAll, bool caseSensitive)
@@ -167,6 +168,7 @@ public static class CodeText
         return text;
     }
 
+    // value stands at index as a token: an identifier end of value does not run on into a longer identifier ("for" is not at the start of "foreach")
     public static bool StartsWithAt(string text, int index, string value, bool ignoreWhitespaceChars, bool charComparisonIsCaseSensitive)
     {
         if (ignoreWhitespaceChars)
@@ -174,7 +176,7 @@ public static class CodeText
             while (index >= 0 && index < text.Length && char.IsWhiteSpace(text[index]))
                 index++;
         }
-        return IsMatch(text, index, value, charComparisonIsCaseSensitive);
+        return IsWordAt(text, index, value, charComparisonIsCaseSensitive);
     }
 
     public static bool StartsWithAt(string text, int index, char value, bool ignoreWhitespaceChars)
@@ -182,7 +184,7 @@ public static class CodeText
         return StartsWithAt(text, index, value.ToString(), ignoreWhitespaceChars, true);
     }
 
-    // value ends at index (inclusive)
+    // value ends at index (inclusive), as a token ("is" does not end "this")
     public static bool EndsWithAt(string text, int index, string value, bool ignoreWhitespaceChars, bool charComparisonIsCaseSensitive)
     {
         if (ignoreWhitespaceChars)
@@ -190,7 +192,7 @@ public static class CodeText
             while (index >= 0 && index < text.Length && char.IsWhiteSpace(text[index]))
                 index--;
         }
-        return index < text.Length && IsMatch(text, index - value.Length + 1, value, charComparisonIsCaseSensitive);
+        return index < text.Length && IsWordAt(text, index - value.Length + 1, value, charComparisonIsCaseSensitive);
     }
 
     public static bool EndsWithAt(string text, int index, char value, bool ignoreWhitespaceChars)

@@ -51,12 +51,13 @@ internal static class Formatting
         return result.ToString();
     }
 
+    // the module that a header file becomes with modules on (HeaderFileGenerator's "import " lines): "fabrikam_event.h" gives "fabrikam_event"
+    internal static string HeaderFilename(string fileName) => Path.GetFileNameWithoutExtension(fileName);
+
     // the header file name for a file name: "Foo.cs" or "Foo.h" gives "Foo.h" (or the header extension chosen in the options)
-    internal static string HeaderFilename(string fileName)
+    internal static string _g2495(string fileName)
     {
         string extension = Options.Current.UsingCPlusPlusPlusFileExtension ? Options.Current.CPlusPlusPlusHeaderFileExtension : ".h";
         return Path.ChangeExtension(Path.GetFileName(fileName), extension);
     }
-
-    internal static string _g2495(string fileName) => HeaderFilename(fileName);
 }

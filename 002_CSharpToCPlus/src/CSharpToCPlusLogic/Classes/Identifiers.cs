@@ -55,6 +55,11 @@ public static class Identifiers
 
     public static string GetNextWord(string text, int index = 0)
     {
+        int start = Math.Max(index, 0);
+        while (start < text.Length && char.IsWhiteSpace(text[start]))
+            start++;
+        if (start + 1 < text.Length && text[start] == '@' && IsIdentifierChar(text[start + 1]))
+            return "@" + GetNext(text, start + 1, IsIdentifierChar); // a verbatim identifier ("@delete") keeps its '@'
         return GetNext(text, index, IsIdentifierChar);
     }
 

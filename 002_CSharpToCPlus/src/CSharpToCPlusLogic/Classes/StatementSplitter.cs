@@ -26,11 +26,11 @@ internal static class StatementSplitter
 
         string indent = CodeText.GetLeadingWhitespace(line);
         string restIndent;
-        if (head.EndsWith('{'))
-            restIndent = indent + Formatting.Indentation;
-        else if (rest.StartsWith('}'))
+        if (rest.StartsWith('}'))
             restIndent = braceIndentStack.Count > 0 ? braceIndentStack.Peek() : indent;
-        else if (!rest.StartsWith('{') && (head.EndsWith(')') || head.TrimStart() == Keywords.Else || head.TrimStart() == Keywords.Do))
+        else if (head.EndsWith('{'))
+            restIndent = indent + Formatting.Indentation;
+        else if (!rest.StartsWith('{') && (head.EndsWith(')') || head.TrimStart() == Keywords.Else || head.TrimStart() == Keywords.Do || IsCaseLabel(head)))
             restIndent = indent + Formatting.Indentation;
         else
             restIndent = indent;
@@ -44,6 +44,13 @@ internal static class StatementSplitter
         line = head;
         codeLines.Insert(index + 1, restIndent + rest);
         linesToSkipSplit++;
+    }
+
+    // "case x:" or "default:" (the statements of a switch section stand one level deeper)
+    private static bool IsCaseLabel(string head)
+    {
+        string keyword = Identifiers.GetNextWord(head, 0);
+        return head.EndsWith(':') && (keyword == Keywords.Case || (keyword == Keywords.Default && head.Trim() == Keywords.Default + ":"));
     }
 
     // a static local function loses the modifier, which a function inside a method body cannot have in the output

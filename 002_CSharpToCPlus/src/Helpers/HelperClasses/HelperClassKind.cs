@@ -68,16 +68,19 @@ internal static class HelperClassTextMethods
     {
         string includes = "";
         string body = "";
+        bool afterTemplate = false;
         foreach (string line in Regex.Split(text, "\r\n|\r|\n"))
         {
             if (line.StartsWith("#include"))
                 includes += line + "\r\n";
             else if (line.StartsWith("#pragma once"))
                 continue;
-            else if (Regex.IsMatch(line, @"^(class|struct|template|enum|namespace|using)\b"))
+            else if (!afterTemplate && Regex.IsMatch(line, @"^(class|struct|template|enum|namespace|using)\b"))
                 body += "export " + line + "\r\n";
             else
                 body += line + "\r\n";
+            // the declaration that a template line heads is exported with it
+            afterTemplate = line.StartsWith("template");
         }
 
         return "module;\r\n\r\n" + includes + "\r\nexport module " + baseFileName + ";\r\n" + body;

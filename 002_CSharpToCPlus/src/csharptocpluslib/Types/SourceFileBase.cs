@@ -15,7 +15,7 @@ namespace CSharpToCPlusLogic;
 internal enum BraceState
 {
     HeaderState,
-    WaitingForOpeningBrace,
+    WaitingForOpeningBrace = HeaderState,
     WaitingForClosingBrace
 }
 
@@ -93,7 +93,8 @@ internal abstract class SourceFileBase
     public bool IsGlobalFile => Category != MemberCategory.Methods || HasReturnValue;
     public bool IsValueMember => Category == MemberCategory.Fields || Category == MemberCategory.Properties;
     public bool IsReadOnly => Category == MemberCategory.Properties && CanRead && !CanWrite;
-    public bool IsCamelCase => MemberName.Length > 0 && char.IsLower(MemberName[0]);
+    // FindMember's flag (from _g1645: the qualifier is a type name) asks for the static members, as _g2583's requireFlag does.
+    public bool IsCamelCase => IsStatic;
     public NodeInfo MemberType => CurrentNodeInfo;
 
     public bool _g259 => IsGlobalFile;
@@ -112,15 +113,13 @@ internal abstract class SourceFileBase
         isAmbiguous = false;
         if (category != MemberCategory.None && category != Category)
             return false;
-        if (staticOnly && !IsStatic)
-            return false;
         if (owner.GenericPart.Length > 0 && GenericCount != _g1963._g1999(owner.GenericPart.Substring(1, owner.GenericPart.Length - 2), ',', false).Count)
             return false;
         if (overloads != null)
         {
             foreach (SourceFile overload in overloads)
             {
-                if (overload != this && overload.CurrentNodeInfo?.Name != CurrentNodeInfo?.Name)
+                if (overload != this && overload.MemberName == MemberName && overload.CurrentNodeInfo?.Name != CurrentNodeInfo?.Name)
                     isAmbiguous = true;
             }
         }

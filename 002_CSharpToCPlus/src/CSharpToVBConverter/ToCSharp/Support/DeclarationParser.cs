@@ -140,10 +140,10 @@ namespace ICSharpCode.CodeConverter.Util.Completion
                 || lineType == LineType.EventDeclaration || lineType == LineType.CustomEventHeader || lineType == LineType.DelegateDeclaration;
         }
 
-        // a local variable declaration inside a method body
+        // a local variable declaration inside a method body: a statement (';' ends it) of the form "Type name [= value]"
         public static bool IsLocalDeclaration(string line)
         {
-            return StatementSupport.GetLineType(line, false, "", false, out _) == LineType.FieldDeclaration;
+            return line.TrimEnd().EndsWith(';') && StatementSupport.GetLineType(line, false, "", false, out _) == LineType.FieldDeclaration;
         }
 
         // the member header ends with ';' (abstract, extern, interface or partial members)
@@ -191,10 +191,10 @@ namespace ICSharpCode.CodeConverter.Util.Completion
             return StatementSupport.IsEventSubscription(line, AssignmentChoice.Addition, false) || StatementSupport.IsEventSubscription(line, AssignmentChoice.Subtraction, false);
         }
 
-        // an event declared like a field (no add/remove accessors)
+        // the declaring part of a partial event ("partial event EventHandler X;"): its implementing part, with the accessors, is the one recorded
         public static bool IsEventField(string line, bool spansLines)
         {
-            return StatementSupport.IsEventLine(line) && !spansLines && line.IndexOf('{') == -1;
+            return StatementSupport.IsPartialEvent(line, spansLines);
         }
 
         public static bool HasBracketSuffix(string line)
@@ -269,7 +269,14 @@ namespace ICSharpCode.CodeConverter.Util.Completion
 
     internal static class Declarations
     {
-        public static void RemoveAttributes(ref string line) => CSharpToCPlusHelpers.RemoveAttributes(ref line);
+        public static void RemoveAttributes(ref string line)
+        {
+            // only the attributes that lead the line (the helper expects one there)
+            if (line.TrimStart().StartsWith('['))
+            {
+                CSharpToCPlusHelpers.RemoveAttributes(ref line, out _);
+            }
+        }
 
         public static int GenericArity(string typeArguments) => _g1512.Copyright_LorriVik_g1521(typeArguments);
     }

@@ -128,6 +128,7 @@ sealed partial class Copyright_LorriVik_g2661
             else if (_g1963._g1979(line, 0, '#', true))
             {
                 preprocessorState._g1940(line);
+                _g2727._g2733(ref line);
             }
             else if (string.IsNullOrWhiteSpace(line) == false)
             {
@@ -235,6 +236,7 @@ sealed partial class Copyright_LorriVik_g2661
                         else
                         {
                             CSharpToCPlusHelpers.RemoveLambdaAttributes(ref line);
+                            CSharpToCPlusHelpers.RemoveAsyncModifier(ref line);
 
                             _g954._g967(ref line, lines, index);
 
@@ -762,7 +764,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                     line = line + " : " + convertedBaseTypes;
                                                     if (Options._g1064._g1125 == true && ScopeStack.Instance.IsStdBaseType == true && (Copyright_LorriVik_g466._g475 == false || MainPass.HasTopLevelStatements == true))
                                                     {
-                                                        line = line + ", std::enable_shared_from_this<" + className + classGenericText + ">";
+                                                        line = line + ", public std::enable_shared_from_this<" + className + classGenericText + ">";
                                                         _g2687._g433();
                                                     }
                                                 }
@@ -770,7 +772,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 {
                                                     if (Copyright_LorriVik_g466._g475 == false || MainPass.HasTopLevelStatements == true)
                                                     {
-                                                        line = line + " : std::enable_shared_from_this<" + className + classGenericText + ">";
+                                                        line = line + " : public std::enable_shared_from_this<" + className + classGenericText + ">";
                                                         _g2687._g433();
                                                     }
                                                 }
@@ -1489,6 +1491,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 Copyright_LorriVik_g1426._g1473(ref line);
                                 _g2727._g2730(ref line);
                                 ConvertIsOperator(ref line, lines, index);
+                                _g2727.Copyright_LorriVik_g2736(ref line);
                                 ConvertTypeOf(ref line);
                                 if (_g1963._g2005(line, "stackalloc", 0, true) > -1)
                                 {
@@ -5175,7 +5178,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         _g2727.Copyright_LorriVik_g2731(ref firstType);
 
-        result = firstType.TrimEnd('*');
+        result = "public " + firstType.TrimEnd('*');
 
         for (int k = 1; k < baseTypes.Count; k++)
         {
@@ -5183,7 +5186,7 @@ sealed partial class Copyright_LorriVik_g2661
 
             _g2727.Copyright_LorriVik_g2731(ref baseType);
 
-            result = result + ", " + baseType.TrimEnd('*');
+            result = result + ", public " + baseType.TrimEnd('*');
         }
 
         _g2727._g2730(ref result);

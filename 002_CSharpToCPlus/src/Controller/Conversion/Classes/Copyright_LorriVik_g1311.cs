@@ -55,12 +55,12 @@ static class Copyright_LorriVik_g1311
         if (!(char.IsLetterOrDigit(next) || next == '_' || next == '(' || next == '@' || next == '"' || next == '\''))
             return false;
 
-        string rest = line.Substring(closeParen + 1);
         operand = Copyright_LorriVik_g2121._g2185(line, closeParen, _g2119.None);
         if (operand.Trim().Length == 0)
             return false;
 
-        operandIndex = closeParen + 1 + rest.IndexOf(operand.TrimStart()[0]);
+        // operand (with its leading spaces) starts after closeParen: operandIndex + operand.Length is its last character
+        operandIndex = closeParen;
         castType = type;
         return true;
     }

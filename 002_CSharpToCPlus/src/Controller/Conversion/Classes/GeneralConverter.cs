@@ -99,7 +99,7 @@ static class GeneralConverter
             return false;
 
         currentAccessSpecifier = "public";
-        output.Append(indent + "public:\r\n");
+        output.Append("\r\n" + (indent.Length >= _g2483._g2498.Length ? indent.Substring(_g2483._g2498.Length) : indent) + "public:");
         return true;
     }
 
@@ -111,7 +111,7 @@ static class GeneralConverter
     // "new Point(...)" of a value type: the 'new' is dropped
     public static bool IsValueTypeCreation(string line, int newIndex)
     {
-        string typeName = _g1530._g1540(line, newIndex + "new".Length + 1);
+        string typeName = _g1530._g1540(line.Substring(newIndex + "new".Length + 1).Replace("::", "."), 0).Replace(".", "::");
         return typeName.Length > 0 && IsValueType(typeName);
     }
 
@@ -248,13 +248,14 @@ static class GeneralConverter
     // a member declaration with an access modifier: write the C++ access section when it changes
     public static void WriteAccessSpecifier(ref string line, bool isMember, bool isTypeHeader, bool isDelegate, bool isAccessor, bool forceWrite, StringBuilder output, ref string currentAccessSpecifier)
     {
-        if (!isMember || isAccessor)
+        if (isAccessor)
             return;
 
+        // a member with its own modifier (a method header, or a field, event, nested type, ...) opens a section of that access
         string modifier = GetAccessModifier(line);
         if (modifier.Length == 0)
         {
-            if (isTypeHeader || isDelegate || currentAccessSpecifier.Length > 0)
+            if (!isMember || isTypeHeader || isDelegate || currentAccessSpecifier.Length > 0)
                 return;
             modifier = "private";
         }
@@ -268,16 +269,16 @@ static class GeneralConverter
         if (forceWrite || modifier != currentAccessSpecifier)
         {
             string indent = _g1963._g1974(line);
-            output.Append((indent.Length >= _g2483._g2498.Length ? indent.Substring(_g2483._g2498.Length) : indent) + modifier + ":\r\n");
+            output.Append("\r\n" + (indent.Length >= _g2483._g2498.Length ? indent.Substring(_g2483._g2498.Length) : indent) + modifier + ":");
             currentAccessSpecifier = modifier;
         }
     }
 
-    // definitions written to the source file sit at namespace level: drop the member indent
+    // definitions written to the source file sit at namespace level (where their headers are written): drop the rest of the member indent
     public static void RemoveMemberIndent(ref string line, string memberIndent)
     {
         if (memberIndent.Length > 0 && line.StartsWith(memberIndent))
-            line = line.Substring(memberIndent.Length);
+            line = CppConversionHelpers.CurrentTypeParameterText + line.Substring(memberIndent.Length);
     }
 
     // "x!.y" / "x!;" (null-forgiving operator) -> "x.y" / "x;"
@@ -319,19 +320,19 @@ static class GeneralConverter
         trailingComment += " //C++ NOTE: the base class has the same name as this class and must be qualified";
     }
 
-    // "new T[a, b]" -> "std::vector<std::vector<T>>(a, std::vector<T>(b))"
+    // "new T[a][b]" (the caller has split "[a, b]") -> "RectangularVectors::rectangularTVector(a, b)", a function of the rectangular vectors helper file
     public static void ConvertArrayCreationToVector(ref string line, int newIndex, string dimensions, int bracketIndex, int closeBracket, string typeName, string genericArgs)
     {
-        List<string> sizes = _g1963._g1999(dimensions.Trim('[', ']'), ',', false);
-        string vectorType = ToCppType(typeName) + genericArgs + GetRefOrPointer(typeName, false);
-        string creation = "";
-        for (int rank = sizes.Count - 1; rank >= 0; rank--)
+        List<string> sizes = new List<string>();
+        int end = bracketIndex - 1;
+        while (end + 1 < line.Length && line[end + 1] == '[' && (closeBracket = _g304._g325(line, end + 1)) > -1)
         {
-            vectorType = "std::vector<" + vectorType + ">";
-            creation = vectorType + "(" + sizes[rank].Trim() + (creation.Length > 0 ? ", " + creation : "") + ")";
+            sizes.Add(line.Substring(end + 2, closeBracket - end - 2).Trim());
+            end = closeBracket;
         }
 
-        line = _g815._g820(line, newIndex, 1 + closeBracket - newIndex, creation);
+        RectangularVectorsFileGenerator.AddRectangularVector(typeName, genericArgs, sizes);
+        line = _g815._g820(line, newIndex, 1 + end - newIndex, RectangularVectorsFileGenerator.Name + "::" + RectangularVectorsFileGenerator.RectangularVectorFunctionName(typeName) + genericArgs + "(" + string.Join(", ", sizes) + ")");
     }
 
     // "new Foo[n]" of a reference type -> "new Foo*[n]()"
@@ -439,11 +440,11 @@ static class GeneralConverter
     // shared_ptr option: a derived class shares ownership through its base class's enable_shared_from_this
     public static void WriteSharedFromThis(string indent, StringBuilder output, string typeName, string baseClassName, List<string> lines, int index)
     {
-        output.Append(indent + "protected:\r\n");
-        output.Append(indent + _g2483._g2498 + "std::shared_ptr<" + typeName + "> shared_from_this()\r\n");
-        output.Append(indent + _g2483._g2498 + "{\r\n");
-        output.Append(indent + _g2483._g2498 + _g2483._g2498 + "return std::static_pointer_cast<" + typeName + ">(" + baseClassName.Replace(".", "::") + "::shared_from_this());\r\n");
-        output.Append(indent + _g2483._g2498 + "}\r\n");
+        output.Append("\r\n" + indent + "protected:");
+        output.Append("\r\n" + indent + _g2483._g2498 + "std::shared_ptr<" + typeName + "> shared_from_this()");
+        output.Append("\r\n" + indent + _g2483._g2498 + "{");
+        output.Append("\r\n" + indent + _g2483._g2498 + _g2483._g2498 + "return std::static_pointer_cast<" + typeName + ">(" + baseClassName.Replace(".", "::") + "::shared_from_this());");
+        output.Append("\r\n" + indent + _g2483._g2498 + "}");
     }
 
     // "s.Length" -> "s.length()"
@@ -558,7 +559,7 @@ static class GeneralConverter
         if (kind != _g349.None)
             return kind == _g349.String && Options._g1064.Copyright_LorriVik_g1091;
 
-        return IsValueType(cppTypeName) && !ScopeStack.Instance._g1895(cppTypeName);
+        return IsValueType(cppTypeName) && !ScopeStack.Instance._g1895(cppTypeName) && !ClassContext.Instance.MethodTypeParameters.Contains(cppTypeName);
     }
 
     // a type argument of a std::function signature
@@ -603,7 +604,7 @@ static class GeneralConverter
     public static void RemoveUnsupportedConstraints(ref string constraintText)
     {
         List<string> constraints = _g1963._g1999(constraintText, ',', false);
-        constraints.RemoveAll(constraint => constraint.Trim() == "new()" || constraint.Trim() == "notnull" || constraint.Trim() == "unmanaged" || constraint.Trim() == "default");
+        constraints.RemoveAll(constraint => constraint.Trim() == "notnull" || constraint.Trim() == "unmanaged" || constraint.Trim() == "default");
         constraintText = string.Join(", ", constraints.ConvertAll(constraint => constraint.Trim()));
     }
 
@@ -629,9 +630,9 @@ static class GeneralConverter
     {
         _g349 kind = _g2357._g2420(typeName);
         if (kind != _g349.None)
-            return kind != _g349.String && kind != _g349.Object;
+            return kind != _g349.Object;
 
-        return _g815._g822(typeName, "std::") || TypeContexts.IsForStackType(typeName) || ScopeStack.Instance._g1895(typeName) || ScopeStack.Instance._g1893(typeName);
+        return _g815._g822(typeName, "std::") || TypeContexts.IsForStackType(typeName) || ScopeStack.Instance._g1895(typeName) || ScopeStack.Instance._g1893(typeName) || ClassContext.Instance.MethodTypeParameters.Contains(typeName);
     }
 
     // locals of stack types are references when assigned from another instance ("T& x = list[i];")

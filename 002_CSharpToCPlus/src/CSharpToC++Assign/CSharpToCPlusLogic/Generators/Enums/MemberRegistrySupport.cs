@@ -33,7 +33,8 @@ public sealed class NamingOptions
     private string Format(string name, string convertedName, bool hasConflict)
     {
         string result = convertedName.Length > 0 ? convertedName : Escape(name);
-        return hasConflict ? result + ConflictSuffix : result;
+        result = hasConflict ? result + ConflictSuffix : result;
+        return result == name ? "" : result; // "" keeps the name (VariableSymbol.NewName, MethodSymbol.FormattedName)
     }
 
     public string FormatLocalName(string name, string convertedName, bool hasConflict) => Format(name, convertedName, hasConflict);
@@ -50,9 +51,10 @@ public sealed class NamingOptions
 // the gathering pass's names for MemberRegistry's members (MemberDatabase)
 internal static class MemberDatabaseNames
 {
-    public static VariableSymbol AddMember(this MemberRegistry registry, string name, bool isStatic, string initialValue, string typeName, bool isConstant, bool isReadOnly, bool isVolatile, bool isNew,
-        string genericPart, string typeSuffix, bool isEventField, bool isPropertyField, string originalTypeName)
-        => registry.AddField(name, isStatic, initialValue, typeName, isConstant, isReadOnly, isVolatile, isNew, genericPart, typeSuffix, isEventField, isPropertyField, originalTypeName);
+    // a field (or property, or the pseudo-members this/base) of the current type, as the gathering passes and the field converter give it
+    public static VariableSymbol AddMember(this MemberRegistry registry, string name, bool isPrivate, string ownerTypeName, string typeName, bool isConstant, bool isStatic, bool isNew, bool isReadOnly,
+        string genericPart, string typeSuffix, bool hasArray, bool isProtected, string originalTypeName)
+        => registry.AddField(name, isStatic, "", typeName, isConstant, isReadOnly, false, isNew, genericPart, typeSuffix, false, false, originalTypeName);
 
     public static void AddInterfaceEvent(this MemberRegistry registry, string line, string interfaceName, int typeParameterCount)
         => registry.AddInterfaceProperty(line, interfaceName, typeParameterCount);

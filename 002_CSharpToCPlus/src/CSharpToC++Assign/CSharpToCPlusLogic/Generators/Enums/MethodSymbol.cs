@@ -115,7 +115,8 @@ internal sealed class MethodSymbol
 
     private bool IsRenamed => FormattedName.Length > 0 && FormattedName != Name;
 
-    private string CallPattern(string prefix) => prefix + @"(?<![\w.>:])" + Regex.Escape(Name) + @"(?=\s*(<[^()]*>)?\s*\()";
+    // the name as the clean-up may have escaped it ('@register')
+    private string CallPattern(string prefix) => prefix + @"(?<![\w.>:@])@?" + Regex.Escape(Name) + @"(?=\s*(<[^()]*>)?\s*\()";
 
     // unqualified (or this.) calls of the method from within its own type
     public void ConvertCalls(ref string line, string qualifier, bool isStatic, List<string> lines, int lineIndex, ref int position, LineContext context)

@@ -101,10 +101,10 @@ internal sealed class MemberRegistry : SymbolTableBase
         if (conflictKind != NameConflictKind.None)
             OnNameConflict(name, conflictKind);
 
-        var variable = new VariableSymbol(name, "", "", typeName, scopeDepth, isParameter,
-            false, false, genericPart, typeSuffix, isRef, isOut, isParams, isForeachVariable,
-            false, false, false, originalTypeName, isConstant, conflictKind,
-            formattedName, isPatternVariable, false, registerName);
+        var variable = new VariableSymbol(name, "", "", typeName, scopeDepth, isConstant,
+            false, false, genericPart, typeSuffix, false, isRef || isOut, isParams, false,
+            false, false, false, originalTypeName, false, conflictKind,
+            formattedName, isParameter, false, false);
 
         if (IsDuplicateLocal(name))
             LocalScope.RemoveDuplicate(name, LocalVariables);
@@ -153,9 +153,9 @@ internal sealed class MemberRegistry : SymbolTableBase
         var formattedName = Options.Naming.FormatFieldName(name, convertedName, isStatic, conflictKind != NameConflictKind.None);
         string currentType = ConversionState.Instance.CurrentTypeFullName;
 
-        var field = new VariableSymbol(name, initialValue, currentType, typeName, 0, isConstant, isReadOnly, isNew, genericPart,
-            typeSuffix, false, false, false, isEventField, isStatic, isPropertyField, false, originalTypeName,
-            false, conflictKind, formattedName, false, true, false);
+        var field = new VariableSymbol(name, ConversionState.Instance.GetCurrentTypeName(), currentType, typeName, 0, isConstant, isStatic, isReadOnly, genericPart,
+            typeSuffix, false, false, false, false, false, false, false, originalTypeName,
+            false, conflictKind, formattedName, false, true, false) { InitialValue = initialValue };
 
         if (Fields.TryGetValue(currentType, out var existingFields))
             existingFields.Add(field);
@@ -203,9 +203,9 @@ internal sealed class MemberRegistry : SymbolTableBase
         if (enumType != null)
             enumType.AddField(name, false, CodeSource.UserCode, false);
 
-        var member = new VariableSymbol(name, value, enumName, enumName, 0, true, true, false,
+        var member = new VariableSymbol(name, enumName, enumName, enumName, 0, true, true, false,
             "", "", false, false, false, false, false, false, false, enumName, false,
-            NameConflictKind.None, convertedName, false, true, false);
+            NameConflictKind.None, convertedName, false, true, false) { InitialValue = value };
         Fields.TryAdd(enumName, new List<VariableSymbol>());
         Fields[enumName].Add(member);
     }

@@ -161,6 +161,13 @@ internal static class _g775
       genericPart = memberType.Copyright_LorriVik_g691;
       arraySuffix = memberType._g374;
       int position = memberType.ProcessedNodes?.Copyright_LorriVik_g671 ?? -1;
+      if (position < 0 && memberType.ProcessedNodes != null && !memberType.ProcessedNodes._g745)
+      {
+         // a method's return type: ReflectionHelper.GetTypeParameters puts the declaring type's parameter one level down
+         _g738 typeLevel = memberType.ProcessedNodes._g742;
+         typeLevel._g743();
+         position = typeLevel.Copyright_LorriVik_g671;
+      }
       if (position < 0)
       {
          return false;

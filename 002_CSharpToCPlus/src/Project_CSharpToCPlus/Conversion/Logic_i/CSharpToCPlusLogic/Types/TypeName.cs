@@ -141,7 +141,7 @@ internal sealed class TypeName
       if (genericParameter != null)
         specialKind = SpecialTypeKind.None;
       else if (ArraySuffix.Length > 0 || CPlusTypeArgs.Length > 0)
-        specialKind = SpecialTypeKind.None;
+        specialKind = SpecialTypeKind.Other;
       else if (CPlusName.EndsWith('>') || CPlusName.EndsWith(']'))
         specialKind = SpecialTypeKind.None;
       else if (dotNetName.Length > 0)
@@ -662,7 +662,7 @@ internal sealed class TypeName
       if (AppCore.IsCancelled)
         return;
 
-      if (ExpressionParser.TryGetInnerExpression(text, start, end, out int innerStart, out int innerLast))
+      if (!inParentheses && ExpressionParser.TryGetInnerExpression(text, start, end, out int innerStart, out int innerLast))
       {
         int innerEnd = innerLast + 1;
         ConvertMemberAccess(typeName, ref text, ref innerStart, ref innerEnd, lambdaParamType, lambdaIndex, ref lambdaOpenBraceTypeIndex, lambdaVarDeclareText, mapping);

@@ -441,7 +441,14 @@ namespace CSharpToCPlusPortLibrary.Conversion
       return index > -1 ? name.Substring(index + 1) : name;
     }
 
-    public static bool IsInParentheses(string text, int start, int end) => start > 0 && end < text.Length && text[start - 1] == '(' && text[end] == ')';
+    // "(x)" grouping parentheses around the name; not the parentheses of a call ("f(x)")
+    public static bool IsInParentheses(string text, int start, int end)
+    {
+      if (start <= 0 || end >= text.Length || text[start - 1] != '(' || text[end] != ')')
+        return false;
+      char before = _g1963._g2020(text, start - 2);
+      return !(char.IsLetterOrDigit(before) || before == '_' || before == '>' || before == ']' || before == ')');
+    }
 
     // "x.HasValue" -> "x.has_value()"
     public static void ReplaceHasValue(ref string text, string variableName)

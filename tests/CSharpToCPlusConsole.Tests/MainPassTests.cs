@@ -1,0 +1,185 @@
+using CSharpToCPlusLogic;
+
+namespace CSharpToCPlusConsole.Tests
+{
+    // Stage 3: MainPass.Execute after clean-up and the four gathering passes, as the console's snippet conversion runs them.
+    public class MainPassTests
+    {
+        private static (string Main, string Second) Convert(string source, bool separateHeaderFiles)
+        {
+            bool oldSeparate = Options.Current.SeparateHeaderFiles;
+            Options.Current.SeparateHeaderFiles = separateHeaderFiles;
+            try
+            {
+                ConversionPipeline.BeginConversion(true);
+                string code = Cleaner.Clean(source, out _, true, false, "", false);
+                bool hasTopLevelStatements = SourceInfoPass.IsStatementSnippet(code);
+                foreach (FileTypes pass in new[] { FileTypes.Declarations, FileTypes.BaseClasses, FileTypes.Members, FileTypes.UserBaseClassMembers })
+                    SourceInfoPass.AcquireSourceInfo(code, pass, hasTopLevelStatements, "", "");
+
+                MainPass.Execute(code, false, false, hasTopLevelStatements, separateHeaderFiles, out string main, out string second, "", "");
+                return (main.Replace("\r\n", "\n"), second.Replace("\r\n", "\n"));
+            }
+            finally
+            {
+                Options.Current.SeparateHeaderFiles = oldSeparate;
+            }
+        }
+
+        private const string SmallFile = @"using System;
+using System.Collections.Generic;
+
+namespace Demo
+{
+    public enum Color
+    {
+        Red,
+        Green
+    }
+
+    public interface IShape
+    {
+        double Area();
+    }
+
+    public class Counter
+    {
+        private int count;
+
+        public Counter(int start)
+        {
+            count = start;
+        }
+
+        public int Count
+        {
+            get { return count; }
+            set { count = value; }
+        }
+
+        public int Sum(List<int> values)
+        {
+            int total = (int)0;
+            foreach (int value in values)
+            {
+                total += value;
+            }
+            switch (total)
+            {
+                case 0:
+                    return -1;
+                default:
+                    break;
+            }
+            return total;
+        }
+    }
+}
+";
+
+        [Fact]
+        public void SmallFileGivesDeclarationsAndWithSeparateHeadersTheBodiesInTheSecondOutput()
+        {
+            var (main, second) = Convert(SmallFile, false);
+
+            Assert.Contains("namespace Demo\n{", main);
+            Assert.Contains("    enum class Color\n    {\n        Red,\n        Green\n    };", main);
+            Assert.Contains("    class IShape\n    {\n    public:\n        virtual double Area() = 0;\n    };", main);
+            Assert.Contains("    class Counter\n    {\n    private:\n        int count = 0;\n\n    public:\n        Counter(int start)\n        {\n            count = start;\n        }", main);
+            Assert.Contains("        int Sum(", main);
+            Assert.Contains("            int total = static_cast<int>(0);\n            for (auto value : ", main);
+            Assert.Contains("            switch (total)\n            {\n                case 0:\n                    return -1;", main);
+            Assert.EndsWith("        }\n    };\n}\n", main);
+            Assert.DoesNotContain("private int", main);
+            Assert.Equal("", second);
+
+            var (declarations, definitions) = Convert(SmallFile, true);
+
+            Assert.Contains("    public:\n        Counter(int start);\n", declarations);
+            Assert.Matches(@"\n        int Sum\([^)]*values\);\n    };\n}", declarations);
+            Assert.DoesNotContain("total", declarations);
+            Assert.Contains("namespace Demo\n{", definitions);
+            Assert.Contains("    Counter::Counter(int start)\n    {\n        count = start;\n    }", definitions);
+            Assert.Matches(@"\n    int Counter::Sum\([^)]*values\)\n    \{\n        int total = static_cast<int>\(0\);", definitions);
+            Assert.Contains("        switch (total)\n        {\n            case 0:", definitions);
+        }
+
+        [Fact]
+        public void IfElseBlockKeepsBothBranchesAsDirectives()
+        {
+            const string source = @"using System;
+
+namespace Demo
+{
+    public class Calc
+    {
+#if DEBUG
+        private int mode = 1;
+
+        public int Mode()
+        {
+            return mode;
+        }
+#else
+        private int mode = 2;
+
+        public int Mode()
+        {
+            return -mode;
+        }
+#endif
+
+        public int Twice()
+        {
+            return 2 * Mode();
+        }
+    }
+}
+";
+            var (main, _) = Convert(source, false);
+
+            // each branch starts from the state at the #if: both declare their own access section
+            Assert.Contains("\n#if defined(DEBUG)\n    private:\n        int mode = 1;\n\n    public:\n        int Mode()\n        {\n            return mode;\n        }\n#else\n    private:\n        int mode = 2;\n\n    public:\n        int Mode()\n", main);
+            Assert.Contains("            return -mode;\n        }\n#endif\n\n        int Twice()\n", main);
+
+            // with header files separate, the definitions keep their branch's condition
+            var (declarations, definitions) = Convert(source, true);
+
+            Assert.Contains("\n#else\n    private:\n        int mode = 2;\n\n    public:\n        int Mode();\n#endif\n", declarations);
+            Assert.Contains("\n#if defined(DEBUG)\n    int Calc::Mode()\n    {\n        return mode;\n    }\n#endif\n", definitions);
+            Assert.Contains("\n#if !(defined(DEBUG))\n    int Calc::Mode()\n    {\n        return -mode;\n    }\n#endif\n", definitions);
+            Assert.Contains("\n    int Calc::Twice()\n", definitions);
+        }
+
+        [Fact]
+        public void LambdaBecomesCppLambda()
+        {
+            const string source = @"using System;
+using System.Collections.Generic;
+
+namespace Demo
+{
+    public class Calc
+    {
+        public int Apply(List<int> values)
+        {
+            int sum = 0;
+            values.ForEach(v => { sum += v; });
+            Action<int> add = (int v) =>
+            {
+                sum += v;
+            };
+            add(3);
+            return sum;
+        }
+    }
+}
+";
+            var (main, _) = Convert(source, false);
+
+            Assert.Contains("[&] (void* v)\n            {\n                sum += v;\n            });\n", main);
+            Assert.Matches(@"\n            \S.*add = \[&\] \(int v\)\n            \{\n                sum \+= v;\n            \};\n            add\(3\);\n", main);
+            Assert.DoesNotContain("=>", main);
+        }
+    }
+}

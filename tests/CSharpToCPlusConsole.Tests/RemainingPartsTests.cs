@@ -1,0 +1,64 @@
+using CSharpToCPlusLogic;
+
+namespace CSharpToCPlusConsole.Tests
+{
+    // Parts of the first commit that nothing called before issue 10, as a conversion reaches them now.
+    public class RemainingPartsTests
+    {
+        private static string Convert(ProgramRun run, string code)
+        {
+            string source = run.Write("A.cs", code);
+            var (exitCode, output) = run.Run("", source, Path.Combine(run.Folder, "out"));
+            Assert.Equal(0, exitCode);
+            Assert.Contains("Converted ", output);
+            return run.Read(Path.Combine("out", "A.h"));
+        }
+
+        [Fact]
+        public void LockThisGivesTheClassTheMutexThatClassDefinitionInfoRecords()
+        {
+            using ProgramRun run = new();
+            string header = Convert(run, "using System;\nnamespace Demo\n{\n    public class Counter\n    {\n        private int count;\n\n        public void Increment()\n        {\n            lock (this)\n            {\n                count++;\n            }\n        }\n    }\n}\n");
+
+            Assert.Contains("std::mutex lock_object", header);
+            Assert.Contains("std::scoped_lock<std::mutex> lock(lock_object);", header);
+        }
+
+        [Fact]
+        public void MainPassConvertsPreprocessorLinesAndRemovesAsync()
+        {
+            using ProgramRun run = new();
+            string header = Convert(run, "using System;\nnamespace Demo\n{\n#pragma warning disable 168\n    public class Box\n    {\n        public async void Run()\n        {\n        }\n    }\n#pragma warning restore 168\n}\n");
+
+            Assert.Contains("#pragma warning( disable: 168 )", header);
+            Assert.Contains("#pragma warning( default: 168 )", header);
+            Assert.Contains("There is no equivalent in C++ to the 'async' keyword", header);
+            Assert.DoesNotContain("async ", header.Replace("'async' keyword", ""));
+        }
+
+        [Fact]
+        public void FinalPassConvertsAccessorDefinitionsIndexersAndConstraints()
+        {
+            ConversionPipeline.BeginConversion(true);
+            string property = FinalPass.Execute("int Box::Size::get()\r\n{\r\n    return size;\r\n}\r\nvoid Box::Size::set(int value)\r\n{\r\n    size = value;\r\n}", true, "");
+            string indexer = FinalPass.Execute("int Box::Indexer::get(int index)\r\n{\r\n    return items[index];\r\n}\r\nvoid Box::Indexer::set(int index, int value)\r\n{\r\n    items[index] = value;\r\n}", true, "");
+            string template = FinalPass.Execute("template<typename T> where T : new()\r\nclass Box\r\n{\r\npublic:\r\n    int Size = 0;\r\n};", false, "");
+
+            Assert.Contains("int Box::getSize() const", property);
+            Assert.Contains("void Box::setSize(", property);
+            Assert.Contains("int& Box::operator [](int index)", indexer);
+            Assert.DoesNotContain("Indexer::set", indexer);
+            Assert.Contains("template<typename T> requires std::default_constructible<T>", template);
+        }
+
+        [Fact]
+        public void MainPassConvertsAsOperatorToDynamicCast()
+        {
+            using ProgramRun run = new();
+            string header = Convert(run, "using System;\nnamespace Demo\n{\n    public class Animal\n    {\n    }\n    public class Dog : Animal\n    {\n    }\n    public class Kennel\n    {\n        public void Take(Animal animal)\n        {\n            Dog dog = animal as Dog;\n        }\n    }\n}\n");
+
+            Assert.Contains("= dynamic_cast<Dog>(animal);", header);
+            Assert.DoesNotContain(" as Dog", header);
+        }
+    }
+}
