@@ -24,6 +24,8 @@ namespace CSharpToCPlusConsole.Tests
                 {
                     private int age;
                     private static int count;
+                    private static int[] sizes = { 1, 2 };
+                    private int first = sizes[0];
                     private int delete;
                     public string Name { get; set; }
                     public event EventHandler Barked;
@@ -81,6 +83,8 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Equal("int", ageType);
             Assert.False(registry.FindVariable("age", out _, out _).IsStatic);
             Assert.True(registry.FindVariable("count", out _, out _).IsStatic);
+            Assert.True(registry.TryGetVariable("first", out string firstType, out _)); // '[' after '=' is no array suffix
+            Assert.Equal("int", firstType);
             Assert.True(registry.TryGetVariable("@delete", out _, out _)); // the clean-up escapes C++ keywords
             Assert.True(registry.TryGetVariable("Name", out _, out _));
             Assert.True(registry.HasEvent("Barked"));

@@ -60,5 +60,16 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Contains("= dynamic_cast<Dog>(animal);", header);
             Assert.DoesNotContain(" as Dog", header);
         }
+
+        [Fact]
+        public void MainPassGivesFieldInitializersNullptr()
+        {
+            using ProgramRun run = new();
+            string header = Convert(run, "using System;\nnamespace Demo\n{\n    public class Node\n    {\n        private Node next = null;\n        private int nullCount = 0;\n    }\n}\n");
+
+            Assert.Contains("std::shared_ptr<Node> next = nullptr;", header);
+            Assert.Contains("int nullCount = 0;", header);
+            Assert.DoesNotContain("= null;", header);
+        }
     }
 }

@@ -61,7 +61,12 @@ namespace CSharpToCPlusConsole
             ConversionState.CurrentCodeFilePath = source;
             var result = await ConsoleSnippetConversion.ConvertSnippetAsync(File.ReadAllText(source), Path.GetFileName(source));
             if (string.IsNullOrWhiteSpace(result.Code))
+            {
+                // nothing converted: say why when the conversion gave a message instead of code (an expired licence)
+                if (result.ConvertedCode.Length > 0)
+                    Console.WriteLine(result.ConvertedCode);
                 return;
+            }
 
             string name = Path.GetFileNameWithoutExtension(source);
             string baseName = Path.Combine(target, name);

@@ -71,6 +71,8 @@ internal static class LineAnalyzer
             }
             else if (Identifiers.IsIdentifierChar(current) || current == '.' || current == '@' || (current == '?' && position + 1 < line.Length && line[position + 1] == '.'))
                 position--;
+            else if (current == ':' && position > 0 && line[position - 1] == ':')  // a C++ qualified name (std::vector)
+                position -= 2;
             else
                 break;
             start = position + 1;
@@ -131,6 +133,8 @@ internal static class LineAnalyzer
             }
             else if (Identifiers.IsIdentifierChar(current) || current == '.' || current == '@' || current == '$' || (current == '?' && position + 1 < line.Length && line[position + 1] == '.'))
                 position++;
+            else if (current == ':' && position + 1 < line.Length && line[position + 1] == ':')  // a C++ qualified name (std::vector)
+                position += 2;
             else
                 break;
             end = position;

@@ -997,6 +997,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                     _g954._g968(ref line, ref insertIndex, lines);
                                                 }
 
+                                                _g2727._g2735(ref line);
                                                 ProjectVariableOrFieldDeclarationConverter.ConvertFieldDeclaration(ref line, false);
                                             }
                                             break;

@@ -251,8 +251,18 @@ static class GeneralConverter
         if (isAccessor)
             return;
 
-        // a member with its own modifier (a method header, or a field, event, nested type, ...) opens a section of that access
-        string modifier = GetAccessModifier(line);
+        // a member with its own modifier (a method header, or a field, event, nested type, ...) opens a section of that access;
+        // the modifier may follow the keywords that the declaration conversion put first ("virtual public int F() = 0;")
+        string declaration = line.TrimStart();
+        for (int keyword = 0; keyword < DeclarationOnlyKeywords.Length; keyword++)
+        {
+            if (_g1963._g1979(declaration, 0, DeclarationOnlyKeywords[keyword] + " ", false, true))
+            {
+                declaration = declaration.Substring(DeclarationOnlyKeywords[keyword].Length + 1).TrimStart();
+                keyword = -1;
+            }
+        }
+        string modifier = GetAccessModifier(declaration);
         if (modifier.Length == 0)
         {
             if (!isMember || isTypeHeader || isDelegate || currentAccessSpecifier.Length > 0)
@@ -272,6 +282,10 @@ static class GeneralConverter
             output.Append("\r\n" + (indent.Length >= _g2483._g2498.Length ? indent.Substring(_g2483._g2498.Length) : indent) + modifier + ":");
             currentAccessSpecifier = modifier;
         }
+
+        // the members of a (nested) class or struct start without a section, as the class header case has set it
+        if (isTypeHeader)
+            currentAccessSpecifier = "";
     }
 
     // definitions written to the source file sit at namespace level (where their headers are written): drop the rest of the member indent
