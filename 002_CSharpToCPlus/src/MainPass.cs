@@ -89,6 +89,7 @@ public static class MainPass
 			IncludeManager.Attach(instanceData.OutputCode, 0);
 			CSToJavaDelegates.Reset();
 			SymbolCollector.Collect(lines);
+			IncludeManager.AddFolderTypes(headerFileName);
 		}
 
 		bool logging = ConversionLog.IsEnabled;

@@ -87,7 +87,11 @@ internal static class SymbolCollector
 	private static readonly Regex TypeHeader = new Regex(@"^\s*(?:(?:public|private|protected|internal|static|sealed|abstract|partial|unsafe|readonly|ref|new|file)\s+)*(class|struct|interface|enum|record)\s+(?:(?:class|struct)\s+)?(\w+)\s*(<[^>]*>)?");
 	private static readonly Regex NamespaceHeader = new Regex(@"^\s*namespace\s+([\w.]+)\s*(;)?");
 
-	public static void Collect(List<string> lines)
+	public static void Collect(List<string> lines) => Collect(lines, "");
+
+	// fileName: in a folder conversion, the header of the file whose types the other files include
+	// (without their namespace: the other files use them unqualified, and include rather than forward declare them)
+	public static void Collect(List<string> lines, string fileName)
 	{
 		var namespaces = new Stack<(string Name, int Depth)>();
 		string fileNamespace = "";
@@ -125,8 +129,14 @@ internal static class SymbolCollector
 					}
 
 					bool isEnum = typeMatch.Groups[1].Value == "enum";
-					ExistenceChecker.Instance.Add((namespaceName.Length > 0 ? namespaceName + "." : "") + (containingType.Length > 0 ? containingType + "." : "") + typeMatch.Groups[2].Value);
-					IncludeManager.AddType(new TypeIncludeInfo(typeMatch.Groups[2].Value, "", "", namespaceName, containingType, isEnum || containingType.Length > 0, typeParameters));
+					TypeIncludeInfo type = new TypeIncludeInfo(typeMatch.Groups[2].Value, fileName, "", fileName.Length > 0 ? "" : namespaceName, containingType, isEnum || containingType.Length > 0, typeParameters);
+					if (fileName.Length > 0)
+						IncludeManager.AddFolderType(fileName, type);
+					else
+					{
+						ExistenceChecker.Instance.Add((namespaceName.Length > 0 ? namespaceName + "." : "") + (containingType.Length > 0 ? containingType + "." : "") + typeMatch.Groups[2].Value);
+						IncludeManager.AddType(type);
+					}
 					types.Push((typeMatch.Groups[2].Value, depth));
 				}
 			}

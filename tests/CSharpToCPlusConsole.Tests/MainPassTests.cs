@@ -1,3 +1,4 @@
+using CSharpToCPlus;
 using CSharpToCPlusLogic;
 
 namespace CSharpToCPlusConsole.Tests
@@ -180,6 +181,46 @@ namespace Demo
             Assert.Contains("[&] (void* v)\n            {\n                sum += v;\n            });\n", main);
             Assert.Matches(@"\n            \S.*add = \[&\] \(int v\)\n            \{\n                sum \+= v;\n            \};\n            add\(3\);\n", main);
             Assert.DoesNotContain("=>", main);
+        }
+
+        [Fact]
+        public void MembersGetAccessSectionsAndArraysOfRankTwoTheRectangularVectorsHelper()
+        {
+            const string source = @"using System;
+
+namespace Demo
+{
+    public abstract class Item
+    {
+        protected static int created;
+
+        public abstract int Price();
+
+        public int Count
+        {
+            get { return created; }
+            private set { created = value; }
+        }
+
+        public class Chapter
+        {
+            public int Number;
+        }
+
+        private int[,] cells = new int[3, 4];
+    }
+}
+";
+            var (main, _) = Convert(source, false);
+
+            // a modifier after the keywords the declaration conversion puts first, and a nested class's own sections
+            Assert.Contains("    {\n    protected:\n        static inline int created = 0;\n\n    public:\n        virtual int Price() = 0;\n", main);
+            // an accessor's modifier opens a section as well (the final pass makes the accessors members of the class)
+            Assert.Matches(@"\n    public:\n        virtual int Price\(\) = 0;\n[^:]*\n +int get\(\)\n[^:]*\n    private:\n +void set\(int value\)\n", main);
+            Assert.Contains("\n    public:\n        class Chapter\n        {\n        public:\n            int Number = 0;\n        };\n\n    private:\n", main);
+            Assert.Contains(" cells = RectangularVectors::rectangularIntVector(3, 4);\n", main);
+            Assert.StartsWith("#include \"fabrikam_rectangular_vectors.h\"\n", main);
+            Assert.Contains("static std::vector<std::vector<int>> rectangularIntVector(int size1, int size2)", RectangularVectorsFileGenerator.Contents);
         }
     }
 }

@@ -71,5 +71,18 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Contains("int nullCount = 0;", header);
             Assert.DoesNotContain("= null;", header);
         }
+
+        [Fact]
+        public void FolderConversionIncludesTheHeaderOfAUserTypeFromAnotherFile()
+        {
+            using ProgramRun run = new();
+            run.Write(Path.Combine("src", "Shapes.cs"), "using System;\nnamespace Demo\n{\n    public class Shape\n    {\n        public virtual double Area() { return 0; }\n    }\n}\n");
+            run.Write(Path.Combine("src", "Circle.cs"), "using System;\nnamespace Demo\n{\n    public class Circle : Shape\n    {\n        private double radius = 1;\n        public override double Area() { return 3.14 * radius * radius; }\n    }\n}\n");
+            var (exitCode, _) = run.Run("", Path.Combine(run.Folder, "src"), Path.Combine(run.Folder, "out"));
+
+            Assert.Equal(0, exitCode);
+            Assert.Contains("#include \"Shapes.h\"\r\n", run.Read(Path.Combine("out", "Circle.h")));
+            Assert.DoesNotContain("#include \"", run.Read(Path.Combine("out", "Shapes.h")));
+        }
     }
 }

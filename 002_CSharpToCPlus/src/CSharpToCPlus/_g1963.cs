@@ -27,7 +27,7 @@ public static class _g1963
 	public static int _g2004(string text, string symbol, int startIndex, bool caseSensitive) => CodeText.IndexOfSymbol(text, symbol, startIndex, caseSensitive);
 	public static int _g2005(string text, string word, int startIndex, bool caseSensitive) => CodeText.IndexOfWord(text, word, startIndex, caseSensitive);
 	public static void Copyright_LorriVik_g2006(ref string line) => CodeText.CollapseSpaces(ref line);
-	public static int _g2007(string text, string value, int startIndex, bool caseSensitive) => CodeText.LastIndexOfCode(text, value, startIndex, caseSensitive);
+	public static int _g2007(string text, string value, int startIndex, bool caseSensitive) => CodeText.LastIndexOfWord(text, value, startIndex, caseSensitive);
 	public static int _g2007(string text, char value, int startIndex) => CodeText.LastIndexOfCode(text, value, startIndex);
 	public static int _g2008(string text, string word, int startIndex, bool caseSensitive) => CodeText.LastIndexOfWord(text, word, startIndex, caseSensitive);
 	public static bool Copyright_LorriVik_g2011(string text, int index) => CodeText.IsInsideLiteral(text, index);

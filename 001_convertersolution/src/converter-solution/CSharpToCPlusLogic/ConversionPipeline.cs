@@ -16,6 +16,7 @@ namespace CSharpToCPlusLogic
             ConversionContext.Instance.Reset();
             HelperClassLookup.SetEntriesText(); // the helper file names follow the options of this conversion (modules)
             RectangularVectorsFileGenerator.Clear();
+            IncludeManager.ClearFolderTypes();
         }
     }
 }

@@ -185,6 +185,9 @@ namespace CSharpToCPlusLogic
 
                 HelperClassLookup.Clear();
 
+                foreach (GeneratedCodeFileData codeFile in _generatedCodeFilesData)
+                    SymbolCollector.Collect(StringUtilities.SplitLines(codeFile.Content), Path.GetRelativePath(_targetFolder, codeFile.GeneratedFilePath).Replace('\\', '/'));
+
                 _progress.Report(ProductText.GetPassDescription(++passNumber));
 
                 foreach (GeneratedCodeFileData codeFile in _generatedCodeFilesData)

@@ -26,6 +26,8 @@ public static class Identifiers
         int start = index;
         while (start >= 0 && isPart(text[start]))
             start--;
+        if (start >= 0 && start < index && text[start] == '@')
+            start--; // a verbatim identifier ("@delete") keeps its '@', as in GetNextWord
         return text.Substring(start + 1, index - start);
     }
 

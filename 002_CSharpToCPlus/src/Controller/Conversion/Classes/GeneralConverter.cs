@@ -248,10 +248,7 @@ static class GeneralConverter
     // a member declaration with an access modifier: write the C++ access section when it changes
     public static void WriteAccessSpecifier(ref string line, bool isMember, bool isTypeHeader, bool isDelegate, bool isAccessor, bool forceWrite, StringBuilder output, ref string currentAccessSpecifier)
     {
-        if (isAccessor)
-            return;
-
-        // a member with its own modifier (a method header, or a field, event, nested type, ...) opens a section of that access;
+        // a member with its own modifier (a method header, a property accessor, a field, event, nested type, ...) opens a section of that access;
         // the modifier may follow the keywords that the declaration conversion put first ("virtual public int F() = 0;")
         string declaration = line.TrimStart();
         for (int keyword = 0; keyword < DeclarationOnlyKeywords.Length; keyword++)
@@ -278,8 +275,11 @@ static class GeneralConverter
 
         if (forceWrite || modifier != currentAccessSpecifier)
         {
+            // at the class's level: one indent out, and for an accessor one more (the final pass makes accessors members of the class)
             string indent = _g1963._g1974(line);
-            output.Append("\r\n" + (indent.Length >= _g2483._g2498.Length ? indent.Substring(_g2483._g2498.Length) : indent) + modifier + ":");
+            for (int level = isAccessor ? 2 : 1; level > 0 && indent.Length >= _g2483._g2498.Length; level--)
+                indent = indent.Substring(_g2483._g2498.Length);
+            output.Append("\r\n" + indent + modifier + ":");
             currentAccessSpecifier = modifier;
         }
 

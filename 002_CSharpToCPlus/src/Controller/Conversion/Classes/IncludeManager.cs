@@ -13,6 +13,22 @@ internal static class IncludeManager
     private static readonly HashSet<string> writtenIncludes = new HashSet<string>();
     private static StringBuilder output;
     private static int insertPosition;
+    // the types of every file of a folder conversion, with the header that declares each (kept from file to file)
+    private static readonly List<(string FileName, TypeIncludeInfo Type)> folderTypes = new List<(string FileName, TypeIncludeInfo Type)>();
+
+    public static void ClearFolderTypes() => folderTypes.Clear();
+
+    public static void AddFolderType(string fileName, TypeIncludeInfo type) => folderTypes.Add((fileName, type));
+
+    // the file being converted includes the headers of the other files' types that it uses
+    public static void AddFolderTypes(string fileName)
+    {
+        foreach (var folderType in folderTypes)
+        {
+            if (folderType.FileName != fileName)
+                types.Add(folderType.Type);
+        }
+    }
 
     public static void Reset()
     {
@@ -110,7 +126,8 @@ internal static class IncludeManager
 
     private static void Insert(string text)
     {
-        output.Insert(insertPosition, "\r\n" + text);
+        // the includes are set apart from the code that follows them by an empty line
+        output.Insert(insertPosition, text + "\r\n" + (writtenIncludes.Count == 1 ? "\r\n" : ""));
         insertPosition += text.Length + 2;
     }
 }
