@@ -129,13 +129,13 @@ internal static class SymbolCollector
 					}
 
 					bool isEnum = typeMatch.Groups[1].Value == "enum";
-					TypeIncludeInfo type = new TypeIncludeInfo(typeMatch.Groups[2].Value, fileName, "", fileName.Length > 0 ? "" : namespaceName, containingType, isEnum || containingType.Length > 0, typeParameters);
+					string typeName = typeMatch.Groups[2].Value;
 					if (fileName.Length > 0)
-						IncludeManager.AddFolderType(fileName, type);
+						IncludeManager.AddFolderType(fileName, folderPrefix => new TypeIncludeInfo(typeName, fileName, folderPrefix, "", containingType, isEnum || containingType.Length > 0, typeParameters));
 					else
 					{
 						ExistenceChecker.Instance.Add((namespaceName.Length > 0 ? namespaceName + "." : "") + (containingType.Length > 0 ? containingType + "." : "") + typeMatch.Groups[2].Value);
-						IncludeManager.AddType(type);
+						IncludeManager.AddType(new TypeIncludeInfo(typeName, fileName, "", namespaceName, containingType, isEnum || containingType.Length > 0, typeParameters));
 					}
 					types.Push((typeMatch.Groups[2].Value, depth));
 				}

@@ -88,9 +88,8 @@ namespace CSharpToCPlusConsole.Tests
             {
                 "class C",
                 "{",
-                "    public C(int @not)",
+                "    public C(int @not) : this()",
                 "    {",
-                "        this();",
                 "        X = @not;",
                 "    }",
                 "    public int this[int i]",

@@ -78,6 +78,24 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void UpdateServerIsAskedAtMostOncePerPeriodAndItsUpdateIsDownloaded()
+        {
+            int port = ProgramRun.FreePort();
+            using var server = UpdateServer.StandInServer.Start(port, "99.0.0");
+            using ProgramRun run = new("http://127.0.0.1:" + port + "/");
+            run.Write("preferences/preferences.txt", "LastUpdateCheck=" + DateTime.UtcNow.ToString("o") + "\nLatestVersion=98.0.0\n");
+
+            var (_, remembered) = run.Run("version\n");
+            Assert.Contains("(latest version: 98.0.0)", remembered);
+
+            run.Write("preferences/preferences.txt", "");
+            string source = run.Write("A.cs", "class A { }");
+            var (_, converted) = run.Run("", source, Path.Combine(run.Folder, "out"));
+            Assert.Contains("Version 99.0.0 of C# to C++ Converter was downloaded to", converted);
+            Assert.True(File.Exists(Path.Combine(run.Folder, "preferences", "updates", "CSharpToCPlusConsole-99.0.0.zip")));
+        }
+
+        [Fact]
         public void StartsWithNoServerAsTheLimitedEdition()
         {
             using ProgramRun run = new();

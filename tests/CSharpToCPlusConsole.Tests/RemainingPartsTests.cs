@@ -57,7 +57,7 @@ namespace CSharpToCPlusConsole.Tests
             using ProgramRun run = new();
             string header = Convert(run, "using System;\nnamespace Demo\n{\n    public class Animal\n    {\n    }\n    public class Dog : Animal\n    {\n    }\n    public class Kennel\n    {\n        public void Take(Animal animal)\n        {\n            Dog dog = animal as Dog;\n        }\n    }\n}\n");
 
-            Assert.Contains("= dynamic_cast<Dog>(animal);", header);
+            Assert.Contains("= std::dynamic_pointer_cast<Dog>(animal);", header);
             Assert.DoesNotContain(" as Dog", header);
         }
 

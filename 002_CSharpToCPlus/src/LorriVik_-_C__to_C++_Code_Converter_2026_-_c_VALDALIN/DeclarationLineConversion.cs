@@ -1047,7 +1047,7 @@ internal static class DeclarationLineConversion
                 if (arraySuffix.Length > 0)
                 {
                     string arrayType = CppTypes.GetArrayType(cppTypeName, arraySuffix, genericPart, pointerSymbol);
-                    string arrayPointerSymbol = "*";
+                    string arrayPointerSymbol = Options.Conversion.ConvertArraysToVectors ? "&" : "*";
                     if (isExtern || (isAbstract || inInterface) && !Options.Conversion.IncludeParameterNames)
                     {
                         convertedParameterDeclare = (modifiers.Length > 0 ? modifiers + " " : "") + arrayType + arrayPointerSymbol;

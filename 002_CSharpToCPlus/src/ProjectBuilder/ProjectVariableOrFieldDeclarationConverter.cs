@@ -263,7 +263,7 @@ internal static class ProjectVariableOrFieldDeclarationConverter
             for (int j = 0; j < variableNames.Count; j++)
             {
                 if (arrayString.Length > 0 && !hasArray && !useAuto)
-                    line = line + GeneralConverter.FormatRefOrPointer("*") + variableNames[j];
+                    line = line + " " + variableNames[j];
                 else if (isConst && refOrPointer.Length > 0)
                 {
                     if (isSharedPointer)
@@ -464,7 +464,7 @@ internal static class ProjectVariableOrFieldDeclarationConverter
                 }
 
                 if (arrayString.Length > 0 && !hasArray)
-                    line = line + GeneralConverter.FormatRefOrPointer("*") + variableNames[j];
+                    line = line + " " + variableNames[j];
                 else if (isSharedPointer)
                 {
                     line = StringParser.ReplaceWord(line, Keyword.readonly_, Keyword.const_, false, true);

@@ -23,6 +23,7 @@ namespace CSharpToCPlusLogic
         public static async Task LoadPreferencesAsync()
         {
             Preferences.FileText = File.Exists(Preferences.FilePath) ? await File.ReadAllTextAsync(Preferences.FilePath) : "";
+            Preferences.Load(out _);
         }
 
         public static async Task LoadLicensesAsync()
@@ -35,10 +36,24 @@ namespace CSharpToCPlusLogic
             ConversionState.IsLimitedEdition = answer != "licensed";
         }
 
+        // The update server is asked at most once a period of the update frequency; in between, its last answer is remembered.
         public static async Task LoadLatestVersionAsync()
         {
-            string version = await AskServerAsync("UpdateServer", "latest-version");
-            LatestVersion = version != null && IsNewer(version) ? version : "";
+            var frequency = (UpdateManager.UpdateFrequency)GeneralOptions.UpdateFrequency;
+            string version = "";
+            if (frequency != UpdateManager.UpdateFrequency.Never)
+            {
+                TimeSpan period = frequency == UpdateManager.UpdateFrequency.Daily ? TimeSpan.FromDays(1) : frequency == UpdateManager.UpdateFrequency.Weekly ? TimeSpan.FromDays(7) : TimeSpan.FromDays(30);
+                if (DateTime.TryParse(Preferences.Get("LastUpdateCheck"), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out DateTime lastCheck) && DateTime.UtcNow - lastCheck < period)
+                    version = Preferences.Get("LatestVersion");
+                else
+                {
+                    version = await AskServerAsync("UpdateServer", "latest-version") ?? "";
+                    Preferences.Set("LastUpdateCheck", DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture));
+                    Preferences.Set("LatestVersion", version);
+                }
+            }
+            LatestVersion = IsNewer(version) ? version : "";
         }
 
         internal static async Task<byte[]> DownloadAsync(string version)
@@ -106,9 +121,11 @@ namespace CSharpToCPlusLogic
 
         static readonly Dictionary<string, string> _values = new(StringComparer.OrdinalIgnoreCase);
 
+        static string _loadError = "";
+
         public static void Load(out string error)
         {
-            error = "";
+            error = _loadError = "";
             _values.Clear();
             string[] lines = FileText.Split('\n');
             for (int i = 0; i < lines.Length; ++i)
@@ -119,7 +136,7 @@ namespace CSharpToCPlusLogic
                 int equalsIndex = line.IndexOf('=');
                 if (equalsIndex < 1)
                 {
-                    error = "line " + (i + 1) + " of " + FilePath + " is not 'Name=Value'";
+                    error = _loadError = "line " + (i + 1) + " of " + FilePath + " is not 'Name=Value'";
                     _values.Clear();
                     return;
                 }
@@ -136,9 +153,12 @@ namespace CSharpToCPlusLogic
             return _values.TryGetValue(name, out string value) ? value : "";
         }
 
+        // records a value; a corrupt file is left as it is, for the user to see
         public static void Set(string name, string value)
         {
             _values[name] = value;
+            if (_loadError.Length > 0)
+                return;
             Directory.CreateDirectory(Folder);
             File.WriteAllLines(FilePath, _values.Select(pair => pair.Key + "=" + pair.Value));
         }
@@ -163,19 +183,10 @@ namespace CSharpToCPlusLogic
             _frequency = frequency;
         }
 
-        // An update is offered when the update server knows a newer version that was not downloaded yet, at most once a period.
+        // An update is offered when the update server knows a newer version that was not downloaded yet.
         public void CheckForNewVersion()
         {
-            UpdateAvailable = false;
-            if (_frequency == UpdateFrequency.Never)
-                return;
-
-            TimeSpan period = _frequency == UpdateFrequency.Daily ? TimeSpan.FromDays(1) : _frequency == UpdateFrequency.Weekly ? TimeSpan.FromDays(7) : TimeSpan.FromDays(30);
-            if (DateTime.TryParse(Preferences.Get("LastUpdateCheck"), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out DateTime lastCheck) && DateTime.UtcNow - lastCheck < period)
-                return;
-
-            Preferences.Set("LastUpdateCheck", DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture));
-            UpdateAvailable = LicensingCommon.LatestVersion.Length > 0 && LicensingCommon.LatestVersion != LicensingCommon.LatestVersionFromUpdateServer;
+            UpdateAvailable = _frequency != UpdateFrequency.Never && LicensingCommon.LatestVersion.Length > 0 && LicensingCommon.LatestVersion != LicensingCommon.LatestVersionFromUpdateServer;
         }
 
         public async Task DownloadUpdateAsync()

@@ -194,7 +194,7 @@ namespace CSharpToCPlusLogic
 
     public static class GeneralOptions
     {
-        public static int UpdateFrequency { get; set; }
+        public static int UpdateFrequency { get; set; } = (int)UpdateManager.UpdateFrequency.Daily;
         public static string UpdateMessage { get; set; } = "";
 
         public static void SetOptionsDefaults()

@@ -782,7 +782,7 @@ public static class Cleaner
 
                                 ConvertExpressionBodiedMember(ref line, codeLines, index);
 
-                                if (!TargetLanguage.IsJava && ExtractConstructorInitializer(ref line, out string initializer))
+                                if (!TargetLanguage.IsJava && !TargetLanguage.IsCPlusPlus && ExtractConstructorInitializer(ref line, out string initializer))
                                     MoveConstructorInitializerIntoBody(line, initializer, codeLines, index);
 
                                 LineState.CurrentLine = line;
@@ -2544,7 +2544,7 @@ public static class Cleaner
 
                             if (resultDeclaration.Length == 0 && TypeInference.TryInferType(armValue, out string typeName, out string typeArguments, out string arraySuffix, true, false))
                             {
-                                string mappedType = TypeConversion.GetPrimitiveTypeEquivalent(typeName);
+                                string mappedType = TypeMapper.Map(typeName);
                                 if (mappedType.Length > 0)
                                     typeName = mappedType;
                                 resultDeclaration = leadingWhitespace + typeName + typeArguments + arraySuffix + " " + resultName + ";";

@@ -208,3 +208,9 @@ internal static class TypeInference
 {
     internal static bool TryInferType(string value, out string typeName, out string typeArguments, out string arraySuffix, bool allowVar, bool isField) => TypeClassifier.TryInferValueType(value, out typeName, out typeArguments, out arraySuffix, allowVar, isField);
 }
+
+// the C# spelling of a built-in type ("System.String" -> "string"; "" for other types): clean-up output is still C#
+internal static class TypeMapper
+{
+    internal static string Map(string typeName) => _g2357._g2424(_g2357._g2420(typeName));
+}

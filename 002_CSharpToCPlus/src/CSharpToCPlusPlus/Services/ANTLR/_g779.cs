@@ -203,14 +203,14 @@ internal class _g779
 
     public string _g792 => Current != null ? Current._g378 : "";
 
-    public string _g793 => Current != null ? Current._g786 : "";
+    public string _g793 => Current != null ? Current._g378 + Current._g786 : "";  // the base class as written ("Base<int>")
 
     public string _g794 => Current != null ? Current._g790 : "";
 
     // the base class's type argument at the position (for members inherited from a generic base class)
     public string _g797(int index)
     {
-        string generics = _g793;
+        string generics = Current != null ? Current._g786 : "";
         if (generics.Length == 0 || index < 0)
             return "";
         if (generics.StartsWith('<'))
@@ -265,7 +265,7 @@ internal class _g779
     public string CurrentNestedTypeName => _g1915;
     public string CurrentTypeFullName => _g1917;
     public string ScopeName => _g1917;
-    public int ScopeDepth => _g1880.Count;
+    public int ScopeDepth => ConverterData.BlockDepth; // the depth of the block being converted (locals go out of scope with it)
     public int ClassNestingDepth => _g1900;
     public string CurrentBaseTypeName => _g792;
     public IReadOnlyList<string> CurrentBaseTypes => _g787;

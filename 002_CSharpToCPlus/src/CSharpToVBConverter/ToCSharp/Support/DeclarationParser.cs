@@ -146,10 +146,10 @@ namespace ICSharpCode.CodeConverter.Util.Completion
             return line.TrimEnd().EndsWith(';') && StatementSupport.GetLineType(line, false, "", false, out _) == LineType.FieldDeclaration;
         }
 
-        // the member header ends with ';' (abstract, extern, interface or partial members)
+        // the member header ends with ';' (abstract, extern, interface or partial members), not an accessor block with an initializer
         public static bool EndsWithoutBody(string line)
         {
-            return line.TrimEnd().EndsWith(';');
+            return line.TrimEnd().EndsWith(';') && CodeText.IndexOfCode(line, '{', 0) == -1;
         }
 
         public static bool HasNoBody(string line, bool spansLines)

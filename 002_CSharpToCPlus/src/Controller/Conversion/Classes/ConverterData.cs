@@ -4,13 +4,22 @@ global using ClassItem = Copyright_LorriVik_g2661;
 global using ProjectMethodBuilder = Copyright_LorriVik_g2661;
 global using AnalysisData = Copyright_LorriVik_g2661;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 
 // The readable names under which MainPass, CSToJavaDelegates, MemberRegistry, DeclarationLineConversion,
 // ProjectVariableOrFieldDeclarationConverter and SwitchConversionState call the per-file converter.
 sealed partial class Copyright_LorriVik_g2661
 {
-    public void ProcessLine(ref string line, List<string> lines, ref int index, bool isReprocessing, bool resetIndent, StringBuilder sourceOutput, StringBuilder headerOutput, ref bool writeToSourceFile, bool defaultWriteToSourceFile, string fileName, _g1929 preprocessorState, ref string pendingDirectives, ref bool requiresHelper) => _g2692(ref line, lines, ref index, isReprocessing, resetIndent, sourceOutput, headerOutput, ref writeToSourceFile, defaultWriteToSourceFile, fileName, preprocessorState, ref pendingDirectives, ref requiresHelper);
+    // the converters whose line is being converted (a fragment's converter runs inside its caller's line)
+    private static readonly List<Copyright_LorriVik_g2661> converting = new List<Copyright_LorriVik_g2661>();
+    public static int BlockDepth => converting.Count == 0 ? 0 : converting.Max(data => data._g2678.Count);
+    public void ProcessLine(ref string line, List<string> lines, ref int index, bool isReprocessing, bool resetIndent, StringBuilder sourceOutput, StringBuilder headerOutput, ref bool writeToSourceFile, bool defaultWriteToSourceFile, string fileName, _g1929 preprocessorState, ref string pendingDirectives, ref bool requiresHelper)
+    {
+        converting.Add(this);
+        try { _g2692(ref line, lines, ref index, isReprocessing, resetIndent, sourceOutput, headerOutput, ref writeToSourceFile, defaultWriteToSourceFile, fileName, preprocessorState, ref pendingDirectives, ref requiresHelper); }
+        finally { converting.RemoveAt(converting.Count - 1); }
+    }
     public void Initialize(bool inMethodBody) => _g2690(inMethodBody);
     public void SetOutput(StringBuilder output) => Copyright_LorriVik_g2691(output);
     public Copyright_LorriVik_g2661 Owner => _g742;

@@ -1500,6 +1500,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 }
                                 ConvertCStyleCasts(ref line);
                                 ParenthesizeCastMemberAccess(ref line);
+                                GeneralConverter.ConvertPointerCasts(ref line);
                                 ConvertNullCoalescing(ref line, lines, index, out bool coalesceExpanded);
                                 if (coalesceExpanded == true)
                                 {
@@ -1576,6 +1577,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 CSharpToCPlusHelpers.ConvertArrayInitializers(ref line);
 
                                 ConvertNewExpressions(ref line);
+                                CppConversionHelpers.SplitMultiDimensionalIndexers(ref line);
                                 Copyright_LorriVik_g1426._g1487(ref line);
 
                                 var defaultIndex = -1;
@@ -1862,7 +1864,7 @@ sealed partial class Copyright_LorriVik_g2661
                     {
                         isEntryPoint = true;
                     }
-                    else if (parameters.Length > 0 && _g1963._g1999(parameters, ',', false).Count == 1 && _g815._g822(parameters, "array<std::wstring>"))
+                    else if (parameters.Length > 0 && _g1963._g1999(parameters, ',', false).Count == 1 && _g815._g822(parameters, _g954._g1003("std::wstring", "[]", "", "")))
                     {
                         isEntryPoint = true;
                         hasArgsParameter = true;
@@ -4569,6 +4571,10 @@ sealed partial class Copyright_LorriVik_g2661
                         }
                     }
 
+                    if (Options._g1064._g1115)
+                    {
+                        replacement = replacement.Substring(_g517.Copyright_LorriVik_g546.Length + 1);
+                    }
                     line = _g815._g820(line, newIndex, 1 + closeBracket - newIndex, replacement);
 
                     line = _g1963.Copyright_LorriVik_g1996(line, "  {", " {", false, true);

@@ -175,15 +175,38 @@ static class GeneralConverter
             line = line.Insert(thisIndex, "*");
     }
 
-    // element type of a native array: "int", "[][]" -> "int*" (the outer pointer is added by the caller)
+    // element type of a native array: "int", "[][]" -> "int*" (the outer pointer is added by the caller);
+    // with vectors for arrays, the vector type itself: "int", "[,]" -> "std::vector<std::vector<int>>"
     public static string GetArrayTypeName(string cppTypeName, string arraySuffix, string genericPart, string pointerSymbol)
     {
-        string arrayType = cppTypeName.Replace(".", "::") + genericPart + pointerSymbol.Trim();
+        if (Options._g1064._g1115)
+        {
+            ConvertArrayToVector(ref arraySuffix, ref cppTypeName, ref genericPart);
+            return cppTypeName + genericPart;
+        }
+        string arrayType = cppTypeName.Replace(".", "::") + genericPart + pointerSymbol.Trim('&', ' ');
         int ranks = _g1963.Copyright_LorriVik_g2016(arraySuffix, '[') + _g1963.Copyright_LorriVik_g2016(arraySuffix, ',');
         for (int rank = 1; rank < ranks; rank++)
             arrayType += "*";
 
         return arrayType;
+    }
+
+    // "dynamic_cast<Dog>(a)" of a class type (the 'is' and 'as' conversions) -> "std::dynamic_pointer_cast<Dog>(a)" with smart pointers, else "dynamic_cast<Dog*>(a)"
+    public static void ConvertPointerCasts(ref string line)
+    {
+        for (int castIndex = -1; (castIndex = _g1963._g2002(line, "dynamic_cast<", castIndex + 1, true)) > -1;)
+        {
+            int ltIndex = castIndex + "dynamic_cast".Length;
+            int gtIndex = _g304._g327(line, ltIndex);
+            string castType = gtIndex > -1 ? line.Substring(ltIndex + 1, gtIndex - ltIndex - 1).Trim() : "";
+            if (castType.Length == 0 || castType.EndsWith('*') || IsValueType(castType))
+                continue;
+            if (Options._g1064._g1125)
+                line = line.Substring(0, castIndex) + "std::dynamic_pointer_cast" + line.Substring(ltIndex);
+            else
+                line = line.Insert(gtIndex, "*");
+        }
     }
 
     // "base.X" -> "Base::X", "base(" -> "Base(" (constructor initializers)
@@ -505,12 +528,20 @@ static class GeneralConverter
         }
     }
 
-    // "} while (condition);" -> condition
+    // "while (condition)" -> the statements to repeat at the end of each iteration (written before the loop's closing brace):
+    // a pattern variable that the condition uses again ('x is Node n && n.Ok') is declared before the loop and must be
+    // assigned again; a plain condition needs none
     public static void GetWhileCondition(string line, out string whileCondition)
     {
+        whileCondition = "";
         int whileIndex = _g1963._g2005(line, "while", 0, true);
         int openParen = whileIndex > -1 ? line.IndexOf('(', whileIndex) : -1;
-        whileCondition = openParen > -1 ? _g304.Copyright_LorriVik_g306(line, openParen).Trim() : "";
+        string condition = openParen > -1 ? _g304.Copyright_LorriVik_g306(line, openParen) : "";
+        foreach (System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(condition, @"([\w.]+)\s+is\s+([\w.:<>]+)\s+(\w+)"))
+        {
+            if (System.Text.RegularExpressions.Regex.IsMatch(condition.Substring(match.Index + match.Length), @"\b" + match.Groups[3].Value + @"\b"))
+                whileCondition += "\r\n" + _g1963._g1974(line) + _g2483._g2498 + MainPass.ConvertFragment(match.Groups[3].Value + " = dynamic_cast<" + ToCppType(match.Groups[2].Value) + ">(" + match.Groups[1].Value + ");", true, null, false).Trim();
+        }
     }
 
     // values that need the StringHelper::toString overloads (bool, char, objects) rather than std::to_wstring
@@ -779,10 +810,11 @@ static class DeclarationHelper
 
         foreach (LorriVik_Conversion_Logic.VariableDeclaration local in locals)
         {
-            if (local.IsParameter || local.IsStatic != isStatic || local.IsMember != isMember || !GeneralConverter.IsNonPointerVariable(local.Name))
+            // only the locals of the block that ends (DeclarationWriter removes them next)
+            if (local.IsParameter || local.ScopeDepth < indentLevel || local.IsStatic != isStatic || local.IsMember != isMember || !GeneralConverter.IsNonPointerVariable(local.Name))
                 continue;
 
-            output.Append(_g1963.Copyright_LorriVik_g2026(indentLevel) + "// '" + local.Name + "' is destroyed at the end of its scope\r\n");
+            output.Append("\r\n" + _g1963.Copyright_LorriVik_g2026(indentLevel) + "// '" + local.Name + "' is destroyed at the end of its scope");
         }
     }
 

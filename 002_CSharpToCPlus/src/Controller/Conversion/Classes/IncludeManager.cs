@@ -14,19 +14,21 @@ internal static class IncludeManager
     private static StringBuilder output;
     private static int insertPosition;
     // the types of every file of a folder conversion, with the header that declares each (kept from file to file)
-    private static readonly List<(string FileName, TypeIncludeInfo Type)> folderTypes = new List<(string FileName, TypeIncludeInfo Type)>();
+    // (each type is made for the including file's folder prefix, "../" for each folder it lies in below the target folder)
+    private static readonly List<(string FileName, Func<string, TypeIncludeInfo> Type)> folderTypes = new List<(string FileName, Func<string, TypeIncludeInfo> Type)>();
 
     public static void ClearFolderTypes() => folderTypes.Clear();
 
-    public static void AddFolderType(string fileName, TypeIncludeInfo type) => folderTypes.Add((fileName, type));
+    public static void AddFolderType(string fileName, Func<string, TypeIncludeInfo> type) => folderTypes.Add((fileName, type));
 
     // the file being converted includes the headers of the other files' types that it uses
     public static void AddFolderTypes(string fileName)
     {
+        string folderPrefix = string.Concat(Enumerable.Repeat("../", fileName.Count(c => c == '/')));
         foreach (var folderType in folderTypes)
         {
             if (folderType.FileName != fileName)
-                types.Add(folderType.Type);
+                types.Add(folderType.Type(folderPrefix));
         }
     }
 

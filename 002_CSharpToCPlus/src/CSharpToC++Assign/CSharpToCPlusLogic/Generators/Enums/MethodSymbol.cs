@@ -116,14 +116,14 @@ internal sealed class MethodSymbol
     private bool IsRenamed => FormattedName.Length > 0 && FormattedName != Name;
 
     // the name as the clean-up may have escaped it ('@register')
-    private string CallPattern(string prefix) => prefix + @"(?<![\w.>:@])@?" + Regex.Escape(Name) + @"(?=\s*(<[^()]*>)?\s*\()";
+    private string CallPattern(string prefix) => prefix + @"@?" + Regex.Escape(Name) + @"(?=\s*(<[^()]*>)?\s*\()";
 
     // unqualified (or this.) calls of the method from within its own type
     public void ConvertCalls(ref string line, string qualifier, bool isStatic, List<string> lines, int lineIndex, ref int position, LineContext context)
     {
         if (!IsMethod || !IsRenamed || line.IndexOf(Name, StringComparison.Ordinal) == -1)
             return;
-        line = ReplaceOutsideLiterals(line, new Regex(CallPattern(@"(?<=(^|[^\w.]|this\.|this->))")), FormattedName);
+        line = ReplaceOutsideLiterals(line, new Regex(CallPattern(@"(?<=^|[^\w.>:@]|this\.|this->)")), FormattedName);
     }
 
     // calls of a static method of the enclosing type from a nested type: qualified with the outer type
@@ -132,18 +132,20 @@ internal sealed class MethodSymbol
         if (!IsMethod || !Modifiers.IsStatic || line.IndexOf(Name, StringComparison.Ordinal) == -1)
             return;
         string outerQualifier = outerTypeName.Substring(outerTypeName.LastIndexOf('.') + 1);
-        line = ReplaceOutsideLiterals(line, new Regex(CallPattern("")), outerQualifier + "::" + (IsRenamed ? FormattedName : Name));
+        line = ReplaceOutsideLiterals(line, new Regex(CallPattern(@"(?<![\w.>:@])")), outerQualifier + "::" + (IsRenamed ? FormattedName : Name));
     }
 
     // a call qualified by another project type or instance; afterDot is the index of the method name
     public bool ConvertQualifiedCall(ref string line, ref int afterDot, string qualifier, bool isStatic, List<string> lines, int lineIndex, ref int position, LineContext context)
     {
-        if (!IsMethod || afterDot + Name.Length > line.Length || string.CompareOrdinal(line, afterDot, Name, 0, Name.Length) != 0)
+        if ((!IsMethod && !(IsProperty && !Options._g712._g729)) || afterDot + Name.Length > line.Length || string.CompareOrdinal(line, afterDot, Name, 0, Name.Length) != 0)
             return false;
         int after = afterDot + Name.Length;
         if (after < line.Length && (char.IsLetterOrDigit(line[after]) || line[after] == '_'))
             return false;
-        if (IsRenamed)
+        if (IsProperty)
+            ConvertPropertyAccess(ref line, ref afterDot, after);
+        else if (IsRenamed)
         {
             line = line.Remove(afterDot, Name.Length).Insert(afterDot, FormattedName);
             afterDot += FormattedName.Length;
@@ -153,6 +155,32 @@ internal sealed class MethodSymbol
             afterDot = after;
         }
         return true;
+    }
+
+    // the property became a getter/setter pair: "x.Size = v;" -> "x.setSize(v);", "x.Size += v;" -> "x.setSize(x.getSize() + v);", other uses "x.getSize()"
+    private void ConvertPropertyAccess(ref string line, ref int afterDot, int after)
+    {
+        string getter = NameConverter.GetterName(Name) + "()";
+        Match assignment = Regex.Match(line.Substring(after), @"^\s*(<<|>>|[-+*/%&|^])?=(?!=)");
+        string access;
+        if (HasSetter && assignment.Success)
+        {
+            int valueStart = after + assignment.Length;
+            int end = CodeText.IndexOfCode(line, ';', valueStart);
+            if (end == -1)
+                end = line.Length;
+            string value = line.Substring(valueStart, end - valueStart).Trim();
+            if (assignment.Groups[1].Success)
+                value = TypeNames.GetQualifierBefore(line, afterDot - 1, QualifierOptions.None) + "." + getter + " " + assignment.Groups[1].Value + " " + value;
+            access = NameConverter.SetterName(Name) + "(" + value + ")";
+            line = line.Substring(0, afterDot) + access + line.Substring(end);
+        }
+        else
+        {
+            access = getter;
+            line = line.Remove(afterDot, Name.Length).Insert(afterDot, access);
+        }
+        afterDot += access.Length;
     }
 
     private static string ReplaceOutsideLiterals(string line, Regex pattern, string replacement)

@@ -318,13 +318,17 @@ internal abstract class SymbolTableBase
         }
     }
 
-    // is the pattern a project type?
+    // is the pattern a project constant (a const field or an enum member: 'x is Color.Red', 'x is Limits.Max', 'x is Max')?
     public bool Copyright_LorriVik_g666(string pattern)
     {
-        string name = pattern.Trim();
-        int angle = name.IndexOf('<');
-        int typeParameterCount = angle > -1 ? _g1512.Copyright_LorriVik_g1521(name.Substring(angle)) : 0;
-        return FindType(angle > -1 ? name.Substring(0, angle) : name, typeParameterCount) != null;
+        string name = pattern.Trim().Replace("::", "."); // an enum member may already be written 'Color::Red'
+        int dot = name.LastIndexOf('.');
+        if (dot == -1)
+            return FindVariable(name, out bool isField, out _) is VariableSymbol field && isField && field.IsConstant;
+        TypeSymbol qualifier = FindType(name.Substring(0, dot));
+        return (Fields.TryGetValue(qualifier != null ? qualifier.QualifiedName : name.Substring(0, dot), out List<VariableSymbol> members)
+            || (qualifier != null && Fields.TryGetValue(qualifier.Name, out members)))
+            && members.Any(member => member.Name == name.Substring(dot + 1) && member.IsConstant);
     }
 
     // records assignments to the locals of the member being converted (read by IsVariableAssigned)
@@ -336,7 +340,7 @@ internal abstract class SymbolTableBase
                 continue;
             Match match = Regex.Match(line, @"(?<![\w.])" + Regex.Escape(variable.Name) + @"\s*(=(?!=)|\+=|-=|\*=|/=|\+\+|--)");
             if (match.Success && !(isVariableDeclaration && match.Index == line.IndexOf(variable.Name, StringComparison.Ordinal)))
-                variable.Usages.RecordAssignment(ScopeStack.Instance.ScopeDepth > 0);
+                variable.Usages.RecordAssignment(ScopeStack.Instance._g1887);
         }
     }
 

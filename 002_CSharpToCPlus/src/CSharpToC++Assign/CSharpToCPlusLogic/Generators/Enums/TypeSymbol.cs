@@ -46,7 +46,8 @@ internal sealed class TypeSymbol
     public bool _g2947 => UsesLock;
     public bool _g2949 => HasConstructor;
     public bool _g2950 => HasDefaultConstructor;
-    public List<string> _g2952 => InlineAccessors;
+    // the backing fields of the auto-properties recorded with their accessors (the main pass declares them at the class's opening brace)
+    public List<string> _g2952 => InlineAccessors.ConvertAll(line => { StatementSupport.HasAccessorDeclarations(line.Substring(line.IndexOf('{')), out bool hasGetter, out bool hasSetter); return MemberRegistry.Instance.ConvertAutoProperty(line, hasGetter && !hasSetter); });
     public void _g2953() => InlineAccessors.Clear();
 
     public bool Copyright_LorriVik_g811(out List<string> names)
@@ -110,7 +111,7 @@ internal sealed class TypeSymbol
 
     public void AddOperator(string line) => Operators.Add(line.Trim());
 
-    public void AddInlineAccessors(string line) => InlineAccessors.Add(line.Trim());
+    public void AddInlineAccessors(string line) => InlineAccessors.Add(line);
 
     public void AddStaticProperty(string name, bool isArray, CodeSource source, bool isIndexer)
     {

@@ -1,0 +1,66 @@
+namespace CSharpToCPlusConsole.Tests
+{
+    // Constructors and properties, through the program as a user runs it.
+    public class MemberConversionTests
+    {
+        private const string Properties = "namespace Demo\n{\n    public class Box\n    {\n        private int size;\n        public int Count { get; private set; } = 7;\n        public int Size\n        {\n            get { return size; }\n            set { size = value; }\n        }\n        public int Simple { get; set; }\n    }\n    public class User\n    {\n        public void Run(Box b)\n        {\n            b.Size = 5; // set\n            int x = b.Size;\n            b.Size += x;\n            b.Simple = 3;\n            int y = b.Count;\n        }\n    }\n}\n";
+
+        private static string Convert(ProgramRun run, string code, string options = null, string output = "A.h")
+        {
+            string source = run.Write("A.cs", code);
+            var (exitCode, _) = options == null
+                ? run.Run("", source, Path.Combine(run.Folder, "out"))
+                : run.Run("", source, Path.Combine(run.Folder, "out"), run.Write("a.opt", options));
+            Assert.Equal(0, exitCode);
+            return run.Read(Path.Combine("out", output)).Replace("\r\n", "\n");
+        }
+
+        [Fact]
+        public void BaseAndThisInitializersGoToTheMemberInitializerList()
+        {
+            const string code = "namespace Demo\n{\n    public class Shape\n    {\n        public Shape(string n) { }\n    }\n    public class Circle : Shape\n    {\n        private double radius;\n        public Circle(double r) : base(\"circle\") { radius = r; }\n        public Circle() : this(1.0) { }\n    }\n}\n";
+            using ProgramRun run = new();
+            string header = Convert(run, code);
+            Assert.Contains("Circle(double r) : Shape(L\"circle\")\n        {\n            radius = r;\n        }", header);
+            Assert.Contains("Circle() : Circle(1.0)\n        {\n        }", header);
+            Assert.DoesNotContain("No base class", header);
+
+            using ProgramRun separate = new();
+            string source = Convert(separate, code, "SeparateHeaderFiles=true\n", "A.cpp");
+            Assert.Contains("Circle::Circle(double r) : Shape(L\"circle\")", source);
+            Assert.Contains("Circle::Circle() : Circle(1.0)", source);
+        }
+
+        [Fact]
+        public void AutoPropertyWithPrivateSetterGetsItsFieldAndAccessorsTheirSections()
+        {
+            using ProgramRun run = new();
+            string header = Convert(run, Properties);
+            Assert.Contains("    private:\n        int Count = 7;", header);
+            Assert.Contains("    public:\n        int getCount() const\n", header);
+            Assert.Contains("    private:\n        void setCount(", header);
+            Assert.Contains("    public:\n        int getSize() const\n", header);
+            Assert.DoesNotContain("public int", header);
+            Assert.DoesNotContain("private void", header);
+        }
+
+        [Fact]
+        public void PropertyUsesCallTheGetterAndSetterUnlessTheyStayFieldsOrDeclspecProperties()
+        {
+            using ProgramRun run = new();
+            string header = Convert(run, Properties);
+            Assert.Matches(@"b(\.|->)setSize\(5\); // set", header);
+            Assert.Matches(@"int x = b(\.|->)getSize\(\);", header);
+            Assert.Matches(@"b(\.|->)setSize\(b(\.|->)getSize\(\) \+ x\);", header);
+            Assert.Matches(@"int y = b(\.|->)getCount\(\);", header);
+            Assert.Contains("int Simple = 0;", header);
+            Assert.Matches(@"b(\.|->)Simple = 3;", header);
+
+            using ProgramRun declspec = new();
+            string declspecHeader = Convert(declspec, Properties, "UseDeclspecProperties=true\n");
+            Assert.Contains("__declspec(property(get=getSize, put=setSize)) Size;", declspecHeader);
+            Assert.Matches(@"b(\.|->)Size = 5; // set", declspecHeader);
+            Assert.Matches(@"int x = b(\.|->)Size;", declspecHeader);
+        }
+    }
+}
