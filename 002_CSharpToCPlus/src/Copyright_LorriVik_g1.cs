@@ -965,6 +965,7 @@ public static class SourceInfoPass
 							if (fileType == FileTypes.Members) // if Options.FileTypes.Members
 							{
 								MemberDatabase.Instance.RecordReferences(line, namespaceAliases, filePath);
+								_g1704._g1713(ref line);
 								ProjectVariableOrFieldDeclarationConverter.ConvertFieldDeclaration(ref line, true);
 							}
 							break;

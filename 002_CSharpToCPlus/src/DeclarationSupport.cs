@@ -35,7 +35,7 @@ sealed class ConvertedType
         IsReference = isReference;
         IsArray = isArray;
         GenericParameter = genericParameter ?? new TypeDetails();
-        IsSmartPointer = useSmartPointers && IsClassType && !isPointer && !isReference;
+        IsSmartPointer = (useSmartPointers || Options.Current.UseSmartPointers) && IsClassType && !isPointer && !isReference && TrailingText.Length == 0;
         IsNullable = isNullable;
     }
 
@@ -47,7 +47,7 @@ sealed class ConvertedType
     public bool IsDelegate => TryGetDelegateSignature(out _);
 
     // a project class or a library class (not a value type, enum or primitive)
-    public bool IsClassType => TypeName.Length > 0 && !IsConstType
+    public bool IsClassType => TypeName.Length > 0 && !IsConstType && !GeneralConverter.IsValueType(GeneralConverter.ToCppType(TypeName))
         && (MemberRegistry.Instance.IsClass(OriginalTypeName, -1) || (_g2357._g2428(OriginalTypeName) == _g349.None && !MemberRegistry.Instance._g124(OriginalTypeName) && !IsValueTypeName(OriginalTypeName)));
 
     private static bool IsValueTypeName(string typeName)
@@ -76,7 +76,8 @@ sealed class ConvertedType
         // the members of .NET types ("items.Add(x)" -> "items.push_back(x)"): ConvertedType is TypeName (_g2767) by shape
         int unusedIndex = -1;
         Types.TypeName.ConvertMemberAccess(new Types.TypeName(type.OriginalTypeName, type.TypeName, type.LeadingText, type.TrailingText, false, false, false, false, type.GenericParameter, false, false), ref line, ref startIndex, ref endIndex, null, -1, ref unusedIndex, null, context);
-        if (endIndex >= line.Length || !(type.IsSmartPointer || type.IsPointer))
+        bool isClassElement = endIndex < line.Length && type.TrailingText == "[]" && line[endIndex - 1] == ']' && type.IsClassType && Options.Current.UseSmartPointers; // 'dogs[0].Bark()'
+        if (endIndex >= line.Length || !(type.IsSmartPointer || type.IsPointer || isClassElement))
             return;
         int next = endIndex;
         while (next < line.Length && line[next] == ' ')

@@ -11,7 +11,14 @@ public static class _g304
 	public static int _g315(string text, int closeIndex) => Enclosures.GetOpeningSquareIndex(text, closeIndex);
 	public static bool Copyright_LorriVik_g316(string text, int index, EnclosureKind kind) => Enclosures.IsEnclosed(text, index, kind);
 	public static int _g317(string text, EnclosureKind kind) => Enclosures.CountEnclosures(text, kind);
-	public static int _g325(string text, int openIndex) => Enclosures.GetClosingSquareIndex(text, openIndex);
+	// the ']' closing a run of adjacent groups: "[2][]" as a whole (array creations, attribute lists)
+	public static int _g325(string text, int openIndex)
+	{
+		int closeIndex = Enclosures.GetClosingSquareIndex(text, openIndex);
+		while (closeIndex > -1 && closeIndex + 1 < text.Length && text[closeIndex + 1] == '[' && Enclosures.GetClosingIndex(text, closeIndex + 1) > -1)
+			closeIndex = Enclosures.GetClosingIndex(text, closeIndex + 1);
+		return closeIndex;
+	}
 	public static int _g327(string text, int openIndex) => Enclosures.GetClosingAngleIndex(text, openIndex);
 	public static int _g328(string text, int closeIndex) => Enclosures.GetOpeningAngleIndex(text, closeIndex);
 }

@@ -357,6 +357,10 @@ internal static class DeclarationLineConversion
             {
                 TypeSplitter.Split(returnTypeName, out string returnBaseTypeName, out string returnGenericPart, out string returnArraySuffix);
                 string returnCppTypeName = TypeMap.ToCppType(returnBaseTypeName);
+                if (Options.Conversion.ConvertArraysToVectors && returnArraySuffix.Length > 0)
+                {
+                    CppTypes.ConvertArrayToVector(ref returnArraySuffix, ref returnCppTypeName, ref returnGenericPart);
+                }
                 string returnPointerSymbol = CppTypes.GetPointerSymbol(returnCppTypeName, false);
                 returnType = new ParsedType(returnCppTypeName, returnGenericPart, returnArraySuffix);
 
@@ -580,6 +584,10 @@ internal static class DeclarationLineConversion
 
             TypeSplitter.Split(returnTypeName, out string propertyBaseTypeName, out string propertyGenericPart, out string propertyArraySuffix);
             string propertyCppTypeName = TypeMap.ToCppType(propertyBaseTypeName);
+            if (Options.Conversion.ConvertArraysToVectors && propertyArraySuffix.Length > 0)
+            {
+                CppTypes.ConvertArrayToVector(ref propertyArraySuffix, ref propertyCppTypeName, ref propertyGenericPart);
+            }
             string propertyPointerSymbol = CppTypes.GetPointerSymbol(propertyCppTypeName, false);
             returnType = new ParsedType(propertyCppTypeName, propertyGenericPart, propertyArraySuffix);
 

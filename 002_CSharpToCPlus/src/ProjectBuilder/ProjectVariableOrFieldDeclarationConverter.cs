@@ -102,7 +102,7 @@ internal static class ProjectVariableOrFieldDeclarationConverter
         if (StringParser.ContainsOutsideStrings(varsAndArrayString, 0, '[', true))
         {
             int posStart = varsAndArrayString.IndexOf('[');
-            int posEnd = Enclosures.GetClosingIndex(varsAndArrayString, posStart);
+            int posEnd = _g304._g325(varsAndArrayString, posStart);
 
             if (posEnd > -1)
             {

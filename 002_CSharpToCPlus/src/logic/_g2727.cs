@@ -595,7 +595,7 @@ internal static class _g2727
                 {
                     int previousPos = namePos;
 
-                    namePos = _g1963._g2002(line, propertyName, 0, true);
+                    namePos = _g1963._g2005(line, propertyName, 0, true);
                     if (namePos == -1) //not likely
                         return;
 

@@ -95,11 +95,14 @@ internal static class cppConversion
 		}
 	}
 
-	// C# operators without a C++ counterpart
+	// C# operators without a C++ counterpart ('>>>' closing nested type arguments stays)
 	public static void ConvertOperators(ref string line)
 	{
-		if (line.Contains(">>>"))
-			line = ReplaceOutsideLiterals(line, ">>>", ">>");
+		for (int index = _g1963._g2002(line, ">>>", 0, true); index > -1; index = _g1963._g2002(line, ">>>", index + 2, true))
+		{
+			if (_g304._g328(line, index + 2) == -1)
+				line = line.Remove(index, 1);
+		}
 	}
 
 	// C-style casts to built-in types become static_cast
@@ -165,33 +168,6 @@ internal static class cppConversion
 			guard = "_" + guard;
 
 		return "#ifndef " + guard + "\r\n#define " + guard + "\r\n\r\n" + text.TrimEnd('\r', '\n') + "\r\n\r\n#endif\r\n";
-	}
-
-	internal static string ReplaceOutsideLiterals(string line, string text, string replacement)
-	{
-		StringBuilder result = new StringBuilder(line.Length);
-		int index = 0;
-		while (index < line.Length)
-		{
-			char c = line[index];
-			if (c == '"' || c == '\'')
-			{
-				int end = LiteralEnd(line, index);
-				result.Append(line, index, end - index);
-				index = end;
-			}
-			else if (string.CompareOrdinal(line, index, text, 0, text.Length) == 0)
-			{
-				result.Append(replacement);
-				index += text.Length;
-			}
-			else
-			{
-				result.Append(c);
-				index++;
-			}
-		}
-		return result.ToString();
 	}
 
 	internal static string ReplaceWordOutsideLiterals(string line, string word, string replacement)
@@ -395,8 +371,19 @@ internal static class csTypeNames
 		{"TangibleCoreTempLong", "long long"}
 	};
 
+	// the conversion writes the wide string, character and stream names; the chosen character type (Options.CharType) replaces them
+	private static readonly string[] WideNames = { "std::wstring", "wchar_t", "std::to_wstring", "std::wcout", "std::wcin", "std::wcerr", "std::wostringstream", "std::wistringstream", "std::wstringstream" };
+	private static readonly Dictionary<CharType, string[]> CharacterTypeNames = new Dictionary<CharType, string[]>()
+	{
+		{CharType.StdString, new[] { "std::string", "char", "std::to_string", "std::cout", "std::cin", "std::cerr", "std::ostringstream", "std::istringstream", "std::stringstream" }},
+		{CharType.StdU8String, new[] { "std::u8string", "char8_t" }}, // these have no streams of their own
+		{CharType.StdU16String, new[] { "std::u16string", "char16_t" }},
+		{CharType.StdU32String, new[] { "std::u32string", "char32_t" }}
+	};
+
 	public static void ConvertTypeNames(ref string line)
 	{
+		ConvertCharacterType(ref line);
 		if (line.IndexOf("TangibleCoreTemp", StringComparison.Ordinal) == -1)
 			return;
 
@@ -404,6 +391,15 @@ internal static class csTypeNames
 		{
 			line = line.Replace(placeholder.Key, placeholder.Value);
 		}
+	}
+
+	private static void ConvertCharacterType(ref string line)
+	{
+		if (!CharacterTypeNames.TryGetValue(Options.Current.CharType, out string[] names) || (line.IndexOf("std::w", StringComparison.Ordinal) == -1 && line.IndexOf("wchar_t", StringComparison.Ordinal) == -1))
+			return;
+
+		for (int i = 0; i < names.Length; i++)
+			line = cppConversion.ReplaceWordOutsideLiterals(line, WideNames[i], names[i]);
 	}
 }
 

@@ -439,6 +439,7 @@ public static class Cleaner
     {
         int startTicks = Environment.TickCount;
         codeLineCount = 0;
+        Formatting.ResetSwitchResultName();
         UserReplacements.Prepare(ref code);
         ConversionBypass.InsertBypassMarkers(ref code);
         List<string> codeLines = CodeText.SplitLines(code);

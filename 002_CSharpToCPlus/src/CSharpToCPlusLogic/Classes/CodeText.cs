@@ -144,10 +144,18 @@ public static class CodeText
         return text;
     }
 
-    // like ReplaceWord: an identifier end of oldText must not run on into a longer identifier (escaping "or" must leave "Format" alone)
+    // like ReplaceWord: an identifier end of oldText must not run on into a longer identifier (escaping "or" must leave "Format" alone);
+    // where newText already stands (escaping "register" as "@register" meets "@register"), it is not replaced again
     public static string ReplaceText(string text, string oldText, string newText, bool replaceAll, bool caseSensitive)
     {
-        return ReplaceWord(text, oldText, newText, replaceAll, caseSensitive);
+        int prefixLength = newText.EndsWith(oldText, StringComparison.Ordinal) ? newText.Length - oldText.Length : 0;
+        return Replace(text, oldText, newText, replaceAll, (source, startIndex) =>
+        {
+            int index = IndexOfWord(source, oldText, startIndex, caseSensitive);
+            while (prefixLength > 0 && index >= prefixLength && string.CompareOrdinal(source, index - prefixLength, newText, 0, prefixLength) == 0)
+                index = IndexOfWord(source, oldText, index + 1, caseSensitive);
+            return index;
+        });
     }
 
     public static string ReplaceWord(string text, string oldWord, string newWord, bool replaceAll, bool caseSensitive)

@@ -32,6 +32,9 @@ internal static class Formatting
         }
     }
 
+    // each file's switch expressions are numbered from "switchResult" again
+    internal static void ResetSwitchResultName() => _SwitchResultCounter = 0;
+
     // a new name for a temporary variable
     internal static string Copyright_LorriVik_g2511
     {

@@ -648,6 +648,8 @@ internal static class LineAnalyzer
         string indent = CodeText.GetLeadingWhitespace(line);
         if (before)
             line = indent + statement.Trim() + "\r\n" + line;
+        else if (insertionPoint != InsertionPoint.Statement && lines != null && index + 2 < lines.Count && lines[index + 1].Trim() == "{")
+            lines.Insert(index + 2, CodeText.GetLeadingWhitespace(lines[index + 1]) + "    " + statement.Trim()); // first of the block's statements, converted in its turn
         else
             line = line + "\r\n" + indent + statement.Trim();
         inserted = true;
@@ -737,7 +739,15 @@ internal static class TypeNames
     internal static void SplitType(string type, out string typeName, out string genericPart, out string arraySuffix) => LineAnalyzer.SplitType(type, out typeName, out genericPart, out arraySuffix);
     internal static void SplitGenericType(string type, out string typeName, out string genericPart) => LineAnalyzer.SplitGenericType(type, out typeName, out genericPart);
     internal static string GetSimpleName(string name) => LineAnalyzer.GetSimpleName(name);
-    internal static string GetQualifierBefore(string line, int index, OperandBoundary boundary) => LineAnalyzer.GetOperandBefore(line, index, boundary).Trim();
+    internal static string GetQualifierBefore(string line, int index, OperandBoundary boundary) => LineAnalyzer.GetOperandBefore(line, index > 0 && line[index] == '>' && line[index - 1] == '-' ? index - 1 : index, boundary).Trim();
+
+    // the next member access from start on, outside literals: its '.' or the '>' of its "->" (the member name follows)
+    internal static int MemberAccessIndex(string line, int start)
+    {
+        int dot = StringSearch.IndexOfOutsideStrings(line, '.', start);
+        int arrow = _g1963._g2002(line, "->", start, true);
+        return arrow > -1 && (dot == -1 || arrow < dot) ? arrow + 1 : dot;
+    }
 
     // the type at the end of "modifiers Type"
     internal static string GetTrailingType(string modifiersAndType)

@@ -117,19 +117,28 @@ internal static class BlockFinder
     }
 
     // puts braces around the embedded statement of the block statement at index (if, for, foreach, while, do, lock, using) when it has none
+    // (for an if, the else / else if bodies that follow too: the main pass calls this only on the if)
     public static void Copyright_LorriVik_g516(List<string> lines, int index)
     {
-        if (OpensBlock(lines[index], lines, index))
-            return;
+        int bodyEnd;
+        if (OpensBlock(lines[index], lines, index, out int braceIndex))
+            bodyEnd = GetBlockEnd(lines, braceIndex);
+        else
+        {
+            int bodyStart = NextCodeLine(lines, index + 1);
+            if (bodyStart == -1 || CodeOf(lines[bodyStart]).StartsWith('{') || CodeOf(lines[bodyStart]).StartsWith('}'))
+                return;
 
-        int bodyStart = NextCodeLine(lines, index + 1);
-        if (bodyStart == -1 || CodeOf(lines[bodyStart]).StartsWith('{') || CodeOf(lines[bodyStart]).StartsWith('}'))
-            return;
+            bodyEnd = StatementEnd(lines, bodyStart);
+            string indent = _g1963._g1974(lines[index]);
+            lines.Insert(bodyEnd + 1, indent + "}");
+            lines.Insert(bodyStart, indent + "{");
+            bodyEnd += 2;
+        }
 
-        int bodyEnd = StatementEnd(lines, bodyStart);
-        string indent = _g1963._g1974(lines[index]);
-        lines.Insert(bodyEnd + 1, indent + "}");
-        lines.Insert(bodyStart, indent + "{");
+        int elseIndex = bodyEnd > -1 ? NextCodeLine(lines, bodyEnd + 1) : -1;
+        if (elseIndex > -1 && IsIfHeader(CodeOf(lines[index])) && Matches(CodeOf(lines[elseIndex]), "else", true))
+            Copyright_LorriVik_g516(lines, elseIndex);
     }
 
     // the other names of these members
@@ -202,28 +211,28 @@ internal static class BlockFinder
 
     private static bool IsWordChar(char character) => char.IsLetterOrDigit(character) || character == '_';
 
-    // the index of the line that ends the statement starting at index (the end of its block if it opens one)
+    // the index of the line that ends the statement starting at index (the end of its block if it opens one, of its embedded
+    // statement if it is a header without braces, and for an if the end of the else that follows)
     private static int StatementEnd(List<string> lines, int index)
     {
-        for (int i = index; i < lines.Count; i++)
-        {
-            if (lines[i] == "ignore")
-                continue;
+        int i = NextCodeLine(lines, index);
+        if (i == -1)
+            return index;
 
-            string code = CodeOf(lines[i]);
-            if (code.Length == 0)
-                continue;
+        string code = CodeOf(lines[i]);
+        int end = i;
+        if (OpensBlock(lines[i], lines, i, out int braceIndex))
+            end = Math.Max(GetBlockEnd(lines, braceIndex), i);
+        else if (!code.EndsWith(';') && !code.EndsWith('}'))
+            end = StatementEnd(lines, i + 1);
 
-            if (OpensBlock(lines[i], lines, i, out int braceIndex))
-            {
-                int endIndex = GetBlockEnd(lines, braceIndex);
-                return endIndex > -1 ? endIndex : i;
-            }
-            if (code.EndsWith(';') || code.EndsWith('}'))
-                return i;
-        }
-        return index;
+        int next = NextCodeLine(lines, end + 1);
+        if (next > -1 && IsIfHeader(code) && Matches(CodeOf(lines[next]), "else", true))
+            return StatementEnd(lines, next);
+        return end;
     }
+
+    private static bool IsIfHeader(string code) => Matches(code, "if", true) || Matches(code, "else if", true);
 
     private static int NextCodeLine(List<string> lines, int startIndex)
     {

@@ -3888,7 +3888,7 @@ sealed partial class Copyright_LorriVik_g2661
                                     var variableEnd = variableIndex + patternVariable.Length;
                                     if (blockKind == _g2120.OtherBlock && _g1963._g2005(line, patternVariable, variableEnd, true) == -1 && _g1963._g1979(line, 0, "return", true, true) == false)
                                     {
-                                        line = line.Remove(variableIndex, patternVariable.Length);
+                                        line = line.Remove(variableIndex - 1, patternVariable.Length + 1);
 
                                         var castDeclaration = typeName + " " + patternVariable + " = (" + typeName + ")" + operandText + ";";
 

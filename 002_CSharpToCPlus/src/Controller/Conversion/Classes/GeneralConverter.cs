@@ -192,20 +192,27 @@ static class GeneralConverter
         return arrayType;
     }
 
-    // "dynamic_cast<Dog>(a)" of a class type (the 'is' and 'as' conversions) -> "std::dynamic_pointer_cast<Dog>(a)" with smart pointers, else "dynamic_cast<Dog*>(a)"
+    // "dynamic_cast<Dog>(a)" of a class type (the 'is' and 'as' conversions) -> "std::dynamic_pointer_cast<Dog>(a)" with smart pointers, else "dynamic_cast<Dog*>(a)";
+    // so too "static_cast<Dog>(a)" (a cast "(Dog)a") -> "std::static_pointer_cast<Dog>(a)"
     public static void ConvertPointerCasts(ref string line)
     {
-        for (int castIndex = -1; (castIndex = _g1963._g2002(line, "dynamic_cast<", castIndex + 1, true)) > -1;)
+        foreach (string cast in new[] { "dynamic_cast", "static_cast" })
+        for (int castIndex = -1; (castIndex = _g1963._g2002(line, cast + "<", castIndex + 1, true)) > -1;)
         {
-            int ltIndex = castIndex + "dynamic_cast".Length;
+            int ltIndex = castIndex + cast.Length;
             int gtIndex = _g304._g327(line, ltIndex);
             string castType = gtIndex > -1 ? line.Substring(ltIndex + 1, gtIndex - ltIndex - 1).Trim() : "";
             if (castType.Length == 0 || castType.EndsWith('*') || IsValueType(castType))
                 continue;
             if (Options._g1064._g1125)
-                line = line.Substring(0, castIndex) + "std::dynamic_pointer_cast" + line.Substring(ltIndex);
+                line = line.Substring(0, castIndex) + "std::" + cast.Replace("_cast", "_pointer_cast") + line.Substring(ltIndex);
             else
                 line = line.Insert(gtIndex, "*");
+            // a member of the cast's result (parenthesized by ParenthesizeCastMemberAccess): "(std::static_pointer_cast<Dog>(a)).Bark()" -> "...->Bark()"
+            int castClose = _g304._g309(line, line.IndexOf('(', _g304._g327(line, line.IndexOf('<', castIndex))));
+            int afterParen = castClose > -1 && _g1963._g2020(line, castIndex - 1) == '(' && _g1963._g2018(line, castClose + 1) == ')' ? line.IndexOf(')', castClose + 1) + 1 : -1;
+            if (afterParen > 0 && _g1963._g2018(line, afterParen) == '.')
+                line = line.Remove(line.IndexOf('.', afterParen), 1).Insert(line.IndexOf('.', afterParen), "->");
         }
     }
 
@@ -296,7 +303,8 @@ static class GeneralConverter
             line = line.Remove(modifierIndex, modifierEnd + 1 - modifierIndex);
         }
 
-        if (forceWrite || modifier != currentAccessSpecifier)
+        // access sections exist only inside a type (a delegate at namespace scope just loses its modifier)
+        if ((forceWrite || modifier != currentAccessSpecifier) && ScopeStack.Instance.ClassNestingDepth > 0)
         {
             // at the class's level: one indent out, and for an accessor one more (the final pass makes accessors members of the class)
             string indent = _g1963._g1974(line);
@@ -362,7 +370,7 @@ static class GeneralConverter
     {
         List<string> sizes = new List<string>();
         int end = bracketIndex - 1;
-        while (end + 1 < line.Length && line[end + 1] == '[' && (closeBracket = _g304._g325(line, end + 1)) > -1)
+        while (end + 1 < line.Length && line[end + 1] == '[' && (closeBracket = _g304._g309(line, end + 1)) > -1)
         {
             sizes.Add(line.Substring(end + 2, closeBracket - end - 2).Trim());
             end = closeBracket;
@@ -428,7 +436,8 @@ static class GeneralConverter
     // "int", "[]", "" -> "std::vector", "<int>", ""
     public static void ConvertArrayToVector(ref string arraySuffix, ref string typeName, ref string genericPart)
     {
-        string elementType = typeName.Replace(".", "::") + genericPart + GetRefOrPointer(typeName, false);
+        string pointer = GetRefOrPointer(typeName, false);
+        string elementType = Options._g1064.UseSharedPointer(pointer) ? "std::shared_ptr<" + typeName.Replace(".", "::") + genericPart + ">" : typeName.Replace(".", "::") + genericPart + pointer;
         int ranks = _g1963.Copyright_LorriVik_g2016(arraySuffix, '[') + _g1963.Copyright_LorriVik_g2016(arraySuffix, ',');
         for (int rank = 1; rank < ranks; rank++)
             elementType = "std::vector<" + elementType + ">";
@@ -677,7 +686,8 @@ static class GeneralConverter
         if (kind != _g349.None)
             return kind != _g349.Object;
 
-        return _g815._g822(typeName, "std::") || TypeContexts.IsForStackType(typeName) || ScopeStack.Instance._g1895(typeName) || ScopeStack.Instance._g1893(typeName) || ClassContext.Instance.MethodTypeParameters.Contains(typeName);
+        return _g815._g822(typeName, "std::") || TypeContexts.IsForStackType(typeName) || ScopeStack.Instance._g1895(typeName) || ScopeStack.Instance._g1893(typeName) || ClassContext.Instance.MethodTypeParameters.Contains(typeName)
+            || MemberRegistry.Instance.FindType(typeName)?.Kind is _g350.EnumType or _g350.DotNetStructType; // project enums and structs
     }
 
     // locals of stack types are references when assigned from another instance ("T& x = list[i];")

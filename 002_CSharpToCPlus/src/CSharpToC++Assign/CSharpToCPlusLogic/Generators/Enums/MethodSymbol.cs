@@ -144,7 +144,7 @@ internal sealed class MethodSymbol
         if (after < line.Length && (char.IsLetterOrDigit(line[after]) || line[after] == '_'))
             return false;
         if (IsProperty)
-            ConvertPropertyAccess(ref line, ref afterDot, after);
+            ConvertPropertyAccess(ref line, ref afterDot, after, lines, lineIndex, context);
         else if (IsRenamed)
         {
             line = line.Remove(afterDot, Name.Length).Insert(afterDot, FormattedName);
@@ -158,8 +158,22 @@ internal sealed class MethodSymbol
     }
 
     // the property became a getter/setter pair: "x.Size = v;" -> "x.setSize(v);", "x.Size += v;" -> "x.setSize(x.getSize() + v);", other uses "x.getSize()"
-    private void ConvertPropertyAccess(ref string line, ref int afterDot, int after)
+    private void ConvertPropertyAccess(ref string line, ref int afterDot, int after, List<string> lines, int lineIndex, LineContext context)
     {
+        // "x.Size++;" -> "x.Size = x.Size + 1;" (within an expression the setter call becomes a statement of its own); _g2737 reads the C# form "x.Size"
+        string instance = TypeNames.GetQualifierBefore(line, afterDot - 1, QualifierOptions.None);
+        string separator = afterDot > 1 && (line.Substring(afterDot - 2, 2) == "->" || line.Substring(afterDot - 2, 2) == "::") ? line.Substring(afterDot - 2, 2) : ".";
+        if (HasSetter && (line.Contains("++") || line.Contains("--")))
+        {
+            int shift = separator.Length - 1, accessStart = afterDot - separator.Length - instance.Length;
+            line = line.Remove(afterDot - separator.Length, separator.Length).Insert(afterDot - separator.Length, ".");
+            afterDot -= shift;
+            after -= shift;
+            _g2727._g2737(ref line, Name, ref accessStart, ref afterDot, ref after, instance, lines, ref lineIndex, context._g2679, Modifiers.IsStatic, context);
+            line = CodeText.ReplaceWord(line, instance + "." + Name, instance + separator + Name, true, true);
+            afterDot += shift;
+            after += shift;
+        }
         string getter = NameConverter.GetterName(Name) + "()";
         Match assignment = Regex.Match(line.Substring(after), @"^\s*(<<|>>|[-+*/%&|^])?=(?!=)");
         string access;
@@ -171,16 +185,17 @@ internal sealed class MethodSymbol
                 end = line.Length;
             string value = line.Substring(valueStart, end - valueStart).Trim();
             if (assignment.Groups[1].Success)
-                value = TypeNames.GetQualifierBefore(line, afterDot - 1, QualifierOptions.None) + "." + getter + " " + assignment.Groups[1].Value + " " + value;
+                value = instance + separator + getter + " " + assignment.Groups[1].Value + " " + value;
             access = NameConverter.SetterName(Name) + "(" + value + ")";
             line = line.Substring(0, afterDot) + access + line.Substring(end);
+            afterDot += access.Length - value.Length - 1; // the value's own property uses are converted next
         }
         else
         {
             access = getter;
             line = line.Remove(afterDot, Name.Length).Insert(afterDot, access);
+            afterDot += access.Length;
         }
-        afterDot += access.Length;
     }
 
     private static string ReplaceOutsideLiterals(string line, Regex pattern, string replacement)

@@ -1012,7 +1012,7 @@ internal sealed class MemberRegistry : SymbolTableBase
         LineContext context)
     {
         int index = -1;
-        while ((index = StringSearch.IndexOfOutsideStrings(line, '.', index + 1)) > -1)
+        while ((index = TypeNames.MemberAccessIndex(line, index + 1)) > -1)
         {
             if (AppCore.CancelRequested)
                 return;
@@ -1161,7 +1161,7 @@ internal sealed class MemberRegistry : SymbolTableBase
         LineContext context)
     {
         int index = -1;
-        while ((index = StringSearch.IndexOfOutsideStrings(line, '.', index + 1)) > -1)
+        while ((index = TypeNames.MemberAccessIndex(line, index + 1)) > -1)
         {
             if (AppCore.CancelRequested)
                 return;

@@ -1,0 +1,68 @@
+namespace CSharpToCPlusConsole.Tests
+{
+    // Options and per-file state that whole conversions must honour, checked through Program.Main as a user runs it.
+    public class OptionConversionTests
+    {
+        private static string Convert(string className, string code, string options = null)
+        {
+            using ProgramRun run = new();
+            string source = run.Write("in/" + className + ".cs", code);
+            string output = Path.Combine(run.Folder, "out");
+            var (exitCode, _) = options == null ? run.Run("", source, output) : run.Run("", source, output, run.Write("a.opt", options));
+            Assert.Equal(0, exitCode);
+            return run.Read("out/" + className + ".h");
+        }
+
+        private const string Greeter = "using System;\npublic class Greeter\n{\n    public char Initial = 'B';\n    public void Hello(string who)\n    {\n" +
+            "        string text = \"Hi \" + who;\n        Console.WriteLine(text);\n    }\n}\n";
+
+        [Fact]
+        public void CharTypeOptionChoosesTheStringCharacterAndStreamTypesAndTheLiteralPrefix()
+        {
+            string narrow = Convert("Greeter", Greeter, "CharType=StdString\n");
+            Assert.Contains("char Initial = 'B';", narrow);
+            Assert.Contains("void Hello(const std::string& who)", narrow);
+            Assert.Contains("std::string text = \"Hi \" + who;", narrow);
+            Assert.Contains("std::cout << text", narrow);
+            Assert.DoesNotContain("std::w", narrow);
+            Assert.DoesNotContain("L\"", narrow);
+
+            string utf16 = Convert("Greeter", Greeter, "CharType=StdU16String\n");
+            Assert.Contains("char16_t Initial = u'B';", utf16);
+            Assert.Contains("std::u16string text = u\"Hi \" + who;", utf16);
+
+            string wide = Convert("Greeter", Greeter);
+            Assert.Contains("std::wstring text = L\"Hi \" + who;", wide);
+        }
+
+        [Fact]
+        public void IdentifierAlreadyEscapedIsNotEscapedAgain()
+        {
+            string header = Convert("Reg", "public class Reg\n{\n    public int @register(int typename)\n    {\n        return typename;\n    }\n}\n");
+            Assert.Contains("int register_Renamed(int typename_Renamed)", header);
+            Assert.DoesNotContain("@", header);
+        }
+
+        [Fact]
+        public void SwitchExpressionTemporariesAreNumberedAfreshInEachFile()
+        {
+            const string code = "public class Sizes\n{\n    public long Size(int n)\n    {\n        long s = n switch\n        {\n" +
+                "            1 => 10L,\n            _ => 20L\n        };\n        return s;\n    }\n}\n";
+            Convert("Sizes", code);
+            string header = Convert("Sizes", code);
+            Assert.Contains("long long switchResult;", header);
+            Assert.DoesNotContain("switchResult2", header);
+        }
+
+        [Fact]
+        public void IncrementAndDecrementOfAPropertyCallItsSetterWithItsGetter()
+        {
+            string header = Convert("Box", "namespace Demo\n{\n    public class Box\n    {\n        private int size;\n        public int Size\n        {\n" +
+                "            get { return size; }\n            set { size = value; }\n        }\n    }\n    public class User\n    {\n" +
+                "        public void Grow(Box b)\n        {\n            b.Size++;\n            --b.Size;\n            b.Size = b.Size + 2;\n        }\n    }\n}\n");
+            Assert.Matches(@"b(\.|->)setSize\(b(\.|->)getSize\(\) \+ 1\);", header);
+            Assert.Matches(@"b(\.|->)setSize\(b(\.|->)getSize\(\) - 1\);", header);
+            Assert.Matches(@"b(\.|->)setSize\(b(\.|->)getSize\(\) \+ 2\);", header);
+        }
+    }
+}
