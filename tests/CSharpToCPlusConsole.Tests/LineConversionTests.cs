@@ -140,7 +140,7 @@ namespace Demo
         [Fact]
         public void ClassHeaderInheritsPublicly()
         {
-            Assert.Contains("class Shape : public Base, public IComparable<Shape>, public IDisposable {", ConvertFile(Shape));
+            Assert.Contains("class Shape : public Base, public IComparable<std::shared_ptr<Shape>>, public IDisposable {", ConvertFile(Shape));
         }
 
         [Fact]

@@ -33,7 +33,7 @@ namespace CSharpToCPlusConsole.Tests
                 "        public bool Area(Shape s, int n)\n        {\n            if (s is Circle c)\n            {\n                return true;\n            }\n" +
                 "            return n is Limits.Max;\n        }\n    }\n}\n");
 
-            Assert.Contains("return n == Limits.Max;", header);
+            Assert.Contains("return n == Limits::Max;", header);
             Assert.DoesNotContain("s == Circle", header);
         }
 

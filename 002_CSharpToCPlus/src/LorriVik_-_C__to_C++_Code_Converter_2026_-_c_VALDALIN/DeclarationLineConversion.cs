@@ -78,6 +78,7 @@ internal static class DeclarationLineConversion
                     if (whereIndex > -1)
                     {
                         string whereBlock = " " + line.Substring(whereIndex).TrimEnd(';');
+                        ClassContext.Instance.BeginMember(methodParams); // the method's type parameters are no pointers in its constraints
                         Generics.ConvertGenericArguments(ref whereBlock);
                         templateHeader = templateHeader + whereBlock;
                         line = line.Substring(0, whereIndex).TrimEnd();

@@ -6,7 +6,7 @@ namespace CSharpToCPlusLogic
         public static void BeginConversion(bool isSnippet)
         {
             Copyright_LorriVik_g466._g475 = isSnippet;
-            CSharpToCPlusLogic.Handlers.Symbols.ConversionMode.IsSnippet = isSnippet;
+            CSharpToCPlusLogic.Handlers.Symbols.ConversionMode.IsSnippet = false; // a snippet too gathers its own declarations into the tables reset below
             TypesLibrary.LoadRuntimeLibraries();
             MemberRegistry.Instance.Reset();
             TypeDatabase.Reset();

@@ -49,10 +49,10 @@ public static class Identifiers
         return GetPrevious(text, index, IsIdentifierChar);
     }
 
-    // the (possibly qualified) name that ends at index
+    // the (possibly qualified: '.' or '::') name that ends at index
     public static string GetPrecedingName(string text, int index)
     {
-        return GetPrevious(text, index, IsNameChar).TrimStart('.');
+        return GetPrevious(text, index, c => IsNameChar(c) || c == ':').TrimStart('.', ':');
     }
 
     public static string GetNextWord(string text, int index = 0)

@@ -4729,7 +4729,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                 fullType = line.Substring(typeIndex, 1 + typeLast - typeIndex);
 
-                line = _g815._g820(line, newIndex, 1 + typeLast - newIndex, "std::make_shared<" + fullType + ">");
+                line = _g815._g820(line, newIndex, 1 + typeLast - newIndex, "std::make_shared<" + fullType.Replace(".", "::") + ">");
             }
             else if (_g2683)
             {

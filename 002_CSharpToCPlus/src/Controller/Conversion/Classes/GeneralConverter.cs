@@ -436,8 +436,7 @@ static class GeneralConverter
     // "int", "[]", "" -> "std::vector", "<int>", ""
     public static void ConvertArrayToVector(ref string arraySuffix, ref string typeName, ref string genericPart)
     {
-        string pointer = GetRefOrPointer(typeName, false);
-        string elementType = Options._g1064.UseSharedPointer(pointer) ? "std::shared_ptr<" + typeName.Replace(".", "::") + genericPart + ">" : typeName.Replace(".", "::") + genericPart + pointer;
+        string elementType = GetElementType(typeName, genericPart);
         int ranks = _g1963.Copyright_LorriVik_g2016(arraySuffix, '[') + _g1963.Copyright_LorriVik_g2016(arraySuffix, ',');
         for (int rank = 1; rank < ranks; rank++)
             elementType = "std::vector<" + elementType + ">";
@@ -445,6 +444,13 @@ static class GeneralConverter
         typeName = "std::vector";
         genericPart = "<" + elementType + ">";
         arraySuffix = "";
+    }
+
+    // the C++ type of an element or type argument: a class type is held by its pointer (std::shared_ptr<T> with smart pointers)
+    public static string GetElementType(string typeName, string genericPart)
+    {
+        string pointer = GetRefOrPointer(typeName, false);
+        return Options._g1064.UseSharedPointer(pointer) ? "std::shared_ptr<" + typeName.Replace(".", "::") + genericPart + ">" : typeName.Replace(".", "::") + genericPart + pointer;
     }
 
     // "new int[] { 1, 2, 3 }" -> "[3]"

@@ -291,21 +291,17 @@ internal sealed class ParsedMember
     }
 }
 
-// finds the overload of a delegate or constructor that fits the arguments
+// finds the delegate of a name with the given number of type parameters (-1: any), as its callers pass it
 internal static class Overloads
 {
-    public static CSharpToCPlusLogic._g2747 FindBestMatch(string name, int argumentCount, List<CSharpToCPlusLogic._g2747> candidates)
+    public static CSharpToCPlusLogic._g2747 FindBestMatch(string name, int typeParameterCount, List<CSharpToCPlusLogic._g2747> candidates)
     {
-        CSharpToCPlusLogic._g2747 best = null;
         foreach (CSharpToCPlusLogic._g2747 candidate in candidates)
         {
-            int parameterCount = candidate._g269?.Count ?? 0;
-            if (parameterCount == argumentCount || argumentCount == -1)
+            if (candidate._g285 == typeParameterCount || typeParameterCount == -1)
                 return candidate;
-            if (best == null && argumentCount >= candidate._g367 && argumentCount <= parameterCount)
-                best = candidate;
         }
-        return best;
+        return null;
     }
 
     // a type named at a 'new' is the registered type when its qualification is a suffix of the registered name

@@ -278,10 +278,10 @@ internal abstract class SymbolTableBase
         return false;
     }
 
-    // is the name a project type?
+    // is the name a project struct? (the project side of TypesLibrary.IsKnownType, which holds the library's structs)
     public bool _g127(string name)
     {
-        return FindType(name) != null;
+        return FindType(name)?.Kind == _g350.DotNetStructType;
     }
 
     // is the name a project class (a reference type)?

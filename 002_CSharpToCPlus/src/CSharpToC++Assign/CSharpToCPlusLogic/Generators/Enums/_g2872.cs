@@ -1027,6 +1027,14 @@ internal sealed class MemberRegistry : SymbolTableBase
                 continue;
 
             var typeReference = MemberResolver.ResolveQualifier(typeQualifier, out bool isTypeName, true);
+            int qualifierStart = index - typeQualifier.Length; // a member reached by its (qualified) type's name: "Shop::Book::Create(...)"
+            if (isTypeName && line[index] == '.' && qualifierStart > -1 && string.CompareOrdinal(line, qualifierStart, typeQualifier, 0, typeQualifier.Length) == 0)
+            {
+                string cppQualifier = typeQualifier.Replace(".", "::") + "::";
+                line = _g815._g820(line, qualifierStart, typeQualifier.Length + 1, cppQualifier);
+                index = qualifierStart + cppQualifier.Length - 1;
+                afterDot = index + 1;
+            }
 
             if (typeReference != null && typeReference.TypeName != ConversionState.Instance.CurrentTypeFullName
                 && Methods.TryGetValue(typeReference.TypeName, out var typeMethods))

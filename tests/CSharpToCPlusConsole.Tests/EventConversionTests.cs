@@ -1,0 +1,42 @@
+namespace CSharpToCPlusConsole.Tests
+{
+    // Events of a project delegate type and collections of a class type, converted as a user runs a file through Program.Main.
+    public class EventConversionTests
+    {
+        static string ConvertFile(string name, string code)
+        {
+            using ProgramRun run = new();
+            string source = run.Write("in/" + name + ".cs", code);
+            run.Run("", source, Path.Combine(run.Folder, "out"));
+            return run.Read("out/" + name + ".h");
+        }
+
+        [Fact]
+        public void EventOfAProjectDelegateBecomesATangibleEventMember()
+        {
+            string header = ConvertFile("Stock",
+                "using System;\nnamespace Shop\n{\n    public delegate void ChangedHandler(object sender, EventArgs e);\n    public class Stock\n    {\n" +
+                "        public event ChangedHandler Changed;\n        public void Update()\n        {\n            Changed?.Invoke(this, EventArgs.Empty);\n        }\n    }\n}\n");
+
+            Assert.Contains("std::shared_ptr<TangibleEvent<ChangedHandler>> Changed = std::make_shared<TangibleEvent<ChangedHandler>>();", header);
+            Assert.DoesNotContain("This event cannot be converted", header);
+            Assert.Contains("for (auto listener : Changed->listeners())", header);
+        }
+
+        [Fact]
+        public void CollectionsOfAClassHoldSharedPointersAndTheirElementsUseArrows()
+        {
+            string header = ConvertFile("Library",
+                "using System.Collections.Generic;\nnamespace Shop\n{\n    public class Book\n    {\n        public void AddAuthor(string name) { }\n    }\n" +
+                "    public class Library\n    {\n        private Dictionary<string, Book> byName = new Dictionary<string, Book>();\n        public void Fill()\n        {\n" +
+                "            var books = new List<Book> { new Book() };\n            books[0].AddAuthor(\"Ann\");\n            byName[\"x\"].AddAuthor(\"Bob\");\n" +
+                "            var counts = new List<int>();\n        }\n    }\n}\n");
+
+            Assert.Contains("std::vector<std::shared_ptr<Book>> { std::make_shared<Book>() }", header);
+            Assert.Contains("std::unordered_map<std::wstring, std::shared_ptr<Book>> byName", header);
+            Assert.Contains("books[0]->AddAuthor(L\"Ann\");", header);
+            Assert.Contains("byName[L\"x\"]->AddAuthor(L\"Bob\");", header);
+            Assert.Contains("std::vector<int>()", header);
+        }
+    }
+}
