@@ -3,14 +3,7 @@ namespace CSharpToCPlusConsole.Tests
     // Array types with vectors for arrays and smart pointers (the defaults), through the program as a user runs it.
     public class ArrayTypeTests
     {
-        private static string Convert(string code)
-        {
-            using ProgramRun run = new();
-            string source = run.Write("A.cs", code);
-            var (exitCode, _) = run.Run("", source, Path.Combine(run.Folder, "out"));
-            Assert.Equal(0, exitCode);
-            return run.Read(Path.Combine("out", "A.h"));
-        }
+        private static string Convert(string code) => ProgramRun.ConvertFile("A", code);
 
         [Fact]
         public void ArraysOfAClassHoldSharedPointers()

@@ -6,14 +6,7 @@ namespace CSharpToCPlusConsole.Tests
     public class BlockConversionTests
     {
         // the program's .h for one C# file, spacing collapsed
-        private static string Convert(string code)
-        {
-            using ProgramRun run = new();
-            string source = run.Write("in/A.cs", code);
-            var (exitCode, _) = run.Run("", source, Path.Combine(run.Folder, "out"));
-            Assert.Equal(0, exitCode);
-            return Regex.Replace(run.Read("out/A.h"), @"\s+", " ");
-        }
+        private static string Convert(string code) => Regex.Replace(ProgramRun.ConvertFile("A", code), @"\s+", " ");
 
         [Fact]
         public void UnbracedElseAndElseIfBodiesGetBracesSoTheMethodAndTheNextMemberStayWhole()

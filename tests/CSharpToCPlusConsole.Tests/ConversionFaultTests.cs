@@ -5,14 +5,7 @@ namespace CSharpToCPlusConsole.Tests
     // Faults found in the C++ that whole conversions gave, each checked through Program.Main as a user runs it.
     public class ConversionFaultTests
     {
-        private static string Convert(string className, string code)
-        {
-            using ProgramRun run = new();
-            string source = run.Write("in/" + className + ".cs", code);
-            var (exitCode, _) = run.Run("", source, Path.Combine(run.Folder, "out"));
-            Assert.Equal(0, exitCode);
-            return run.Read("out/" + className + ".h");
-        }
+        private static string Convert(string className, string code) => ProgramRun.ConvertFile(className, code);
 
         [Fact]
         public void IsPatternsLeaveWordsThatContainIsWholeAndNegatedNullBecomesNotEqual()

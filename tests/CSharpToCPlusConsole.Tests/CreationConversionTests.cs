@@ -3,14 +3,7 @@ namespace CSharpToCPlusConsole.Tests
     // Object creation and type-qualified member access with smart pointers (the default), through the program as a user runs it.
     public class CreationConversionTests
     {
-        private static string Convert(string code)
-        {
-            using ProgramRun run = new();
-            string source = run.Write("C.cs", code);
-            var (exitCode, _) = run.Run("", source, Path.Combine(run.Folder, "out"));
-            Assert.Equal(0, exitCode);
-            return run.Read(Path.Combine("out", "C.h"));
-        }
+        private static string Convert(string code) => ProgramRun.ConvertFile("C", code);
 
         [Fact]
         public void ClassCreationsAreMadeSharedAndStructCreationsStayPlain()

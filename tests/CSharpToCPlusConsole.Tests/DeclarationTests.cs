@@ -32,15 +32,7 @@ namespace Demo
 }
 ";
 
-        // the clean-up and the four gathering passes, as SnippetConversionLogic runs them before the main pass
-        private static void Gather(string source)
-        {
-            ConversionPipeline.BeginConversion(true);
-            string code = Cleaner.Clean(source, out _, true, false, "", false);
-            bool hasTopLevelStatements = SourceInfoPass.IsStatementSnippet(code);
-            foreach (FileTypes pass in new[] { FileTypes.Declarations, FileTypes.BaseClasses, FileTypes.Members, FileTypes.UserBaseClassMembers })
-                SourceInfoPass.AcquireSourceInfo(code, pass, hasTopLevelStatements, "", "");
-        }
+        private static void Gather(string source) => ProgramRun.Gather(source);
 
         [Fact]
         public void StatementSupportClassifiesLinesAsTheMainPassAsks()

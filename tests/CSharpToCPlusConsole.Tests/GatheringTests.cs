@@ -48,15 +48,7 @@ namespace CSharpToCPlusConsole.Tests
             }
             """;
 
-        // what the single-file front end does before the main pass
-        private static void Gather(string source)
-        {
-            ConversionPipeline.BeginConversion(true);
-            string code = Cleaner.Clean(source, out _, true, false, "", false);
-            bool hasTopLevelStatements = SourceInfoPass.IsStatementSnippet(code);
-            foreach (FileTypes pass in new[] { FileTypes.Declarations, FileTypes.BaseClasses, FileTypes.Members, FileTypes.UserBaseClassMembers })
-                SourceInfoPass.AcquireSourceInfo(code, pass, hasTopLevelStatements, "", "");
-        }
+        private static void Gather(string source) => ProgramRun.Gather(source);
 
         private static void EnterType(string name)
         {

@@ -3,15 +3,7 @@ namespace CSharpToCPlusConsole.Tests
     // Options and per-file state that whole conversions must honour, checked through Program.Main as a user runs it.
     public class OptionConversionTests
     {
-        private static string Convert(string className, string code, string options = null)
-        {
-            using ProgramRun run = new();
-            string source = run.Write("in/" + className + ".cs", code);
-            string output = Path.Combine(run.Folder, "out");
-            var (exitCode, _) = options == null ? run.Run("", source, output) : run.Run("", source, output, run.Write("a.opt", options));
-            Assert.Equal(0, exitCode);
-            return run.Read("out/" + className + ".h");
-        }
+        private static string Convert(string className, string code, string options = null) => ProgramRun.ConvertFile(className, code, options);
 
         private const string Greeter = "using System;\npublic class Greeter\n{\n    public char Initial = 'B';\n    public void Hello(string who)\n    {\n" +
             "        string text = \"Hi \" + who;\n        Console.WriteLine(text);\n    }\n}\n";

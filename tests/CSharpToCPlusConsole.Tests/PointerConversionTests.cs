@@ -6,14 +6,7 @@ namespace CSharpToCPlusConsole.Tests
         private const string Animals = "public class Animal\n{\n    public string Name;\n}\n\npublic class Dog : Animal\n{\n    public void Bark() { }\n}\n\n" +
             "public struct Pt\n{\n    public int X;\n}\n\n";
 
-        private static string Convert(string className, string code)
-        {
-            using ProgramRun run = new();
-            string source = run.Write("in/" + className + ".cs", Animals + code);
-            var (exitCode, _) = run.Run("", source, Path.Combine(run.Folder, "out"));
-            Assert.Equal(0, exitCode);
-            return run.Read("out/" + className + ".h");
-        }
+        private static string Convert(string className, string code) => ProgramRun.ConvertFile(className, Animals + code);
 
         [Fact]
         public void MembersOfClassTypeVariablesAreReachedThroughTheArrowAndValueTypesKeepTheDot()

@@ -59,5 +59,26 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         public void Dispose() => Directory.Delete(Folder, true);
+
+        // converts one file as a user does ('source target [options file]') and gives the .h it wrote
+        public static string ConvertFile(string name, string code, string options = null)
+        {
+            using ProgramRun run = new();
+            string source = run.Write("in/" + name + ".cs", code);
+            string target = Path.Combine(run.Folder, "out");
+            var (exitCode, _) = options == null ? run.Run("", source, target) : run.Run("", source, target, run.Write("a.opt", options));
+            Assert.Equal(0, exitCode);
+            return run.Read("out/" + name + ".h");
+        }
+
+        // the clean-up and the four gathering passes, as the single-file front end runs them before the main pass
+        public static void Gather(string source)
+        {
+            ConversionPipeline.BeginConversion(true);
+            string code = Cleaner.Clean(source, out _, true, false, "", false);
+            bool hasTopLevelStatements = SourceInfoPass.IsStatementSnippet(code);
+            foreach (FileTypes pass in new[] { FileTypes.Declarations, FileTypes.BaseClasses, FileTypes.Members, FileTypes.UserBaseClassMembers })
+                SourceInfoPass.AcquireSourceInfo(code, pass, hasTopLevelStatements, "", "");
+        }
     }
 }

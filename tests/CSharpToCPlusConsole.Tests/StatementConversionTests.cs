@@ -3,14 +3,7 @@ namespace CSharpToCPlusConsole.Tests
     // Statements of method bodies as the main pass converts them, checked through Program.Main as a user runs it.
     public class StatementConversionTests
     {
-        private static string Convert(string fileName, string code)
-        {
-            using ProgramRun run = new();
-            string source = run.Write("in/" + fileName + ".cs", code);
-            var (exitCode, _) = run.Run("", source, Path.Combine(run.Folder, "out"));
-            Assert.Equal(0, exitCode);
-            return run.Read("out/" + fileName + ".h");
-        }
+        private static string Convert(string fileName, string code) => ProgramRun.ConvertFile(fileName, code);
 
         [Fact]
         public void WhileAndDoWhileLoopsKeepTheirConditionInTheLoopHeaderOnly()

@@ -170,50 +170,7 @@ internal static class cppConversion
 		return "#ifndef " + guard + "\r\n#define " + guard + "\r\n\r\n" + text.TrimEnd('\r', '\n') + "\r\n\r\n#endif\r\n";
 	}
 
-	internal static string ReplaceWordOutsideLiterals(string line, string word, string replacement)
-	{
-		StringBuilder result = new StringBuilder(line.Length);
-		int index = 0;
-		while (index < line.Length)
-		{
-			char c = line[index];
-			if (c == '"' || c == '\'')
-			{
-				int end = LiteralEnd(line, index);
-				result.Append(line, index, end - index);
-				index = end;
-			}
-			else if (string.CompareOrdinal(line, index, word, 0, word.Length) == 0 && !IsWordChar(line, index - 1) && !IsWordChar(line, index + word.Length))
-			{
-				result.Append(replacement);
-				index += word.Length;
-			}
-			else
-			{
-				result.Append(c);
-				index++;
-			}
-		}
-		return result.ToString();
-	}
-
-	private static bool IsWordChar(string line, int index)
-	{
-		return index >= 0 && index < line.Length && (char.IsLetterOrDigit(line[index]) || line[index] == '_');
-	}
-
-	private static int LiteralEnd(string line, int start)
-	{
-		char quote = line[start];
-		int index = start + 1;
-		while (index < line.Length && line[index] != quote)
-		{
-			if (line[index] == '\\')
-				index++;
-			index++;
-		}
-		return Math.Min(index + 1, line.Length);
-	}
+	internal static string ReplaceWordOutsideLiterals(string line, string word, string replacement) => CodeText.ReplaceWord(line, word, replacement, true, true);
 }
 
 // using directives, namespace aliases and imports left in the C++ text
