@@ -122,7 +122,7 @@ internal static class CppConversionHelpers
             if (i > 0)
                 convertedArguments += ", ";
             if (arguments[i].Length > 0)
-                convertedArguments += GeneralConverter.GetElementType(_g954._g1008(arguments[i].Trim().TrimEnd('*', ' ')), "");
+                convertedArguments += GeneralConverter.GetTypeArgument(arguments[i].Trim().TrimEnd('*', ' '));
         }
         string result = "<" + convertedArguments + ">";
         if (closeIndex < text.Length - 1)

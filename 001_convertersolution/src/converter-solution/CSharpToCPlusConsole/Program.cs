@@ -88,10 +88,7 @@ namespace CSharpToCPlusConsole
                 files.Add(file);
                 subFolders.Add(subFolder == "." ? "" : subFolder);
             }
-            List<CodeProjectInfo> projects = [];
-            foreach (string projectFile in Directory.GetFiles(source, "*.csproj", SearchOption.AllDirectories))
-                projects.Add(new CodeProjectInfo(Path.GetDirectoryName(projectFile), File.ReadAllText(projectFile).Contains("<OutputType>Exe</OutputType>")));
-
+            // each file's project (the nearest .csproj above it) is found by GeneratedCodeFileData as a CodeProjectInfo
             FilesConversionLogic logic = new(files, source, target, subFolders, false);
             logic.SetProgress(new PassProgress());
             await logic.Convert();

@@ -453,6 +453,14 @@ static class GeneralConverter
         return Options._g1064.UseSharedPointer(pointer) ? "std::shared_ptr<" + typeName.Replace(".", "::") + genericPart + ">" : typeName.Replace(".", "::") + genericPart + pointer;
     }
 
+    // a type argument's C++ type, with its own type arguments converted too ("List<Book>" -> "std::vector<std::shared_ptr<Book>>");
+    // a std::shared_ptr written already holds its type as it is
+    public static string GetTypeArgument(string argument)
+    {
+        int genericIndex = argument.IndexOf('<');
+        return genericIndex > 0 && !_g815._g822(argument, "std::shared_ptr<") ? GetElementType(ToCppType(argument[..genericIndex]), CppConversionHelpers.ConvertGenericArguments(argument[genericIndex..])) : GetElementType(ToCppType(argument), "");
+    }
+
     // "new int[] { 1, 2, 3 }" -> "[3]"
     public static string GetInitializerDimensions(string line, int braceIndex)
     {
@@ -693,7 +701,8 @@ static class GeneralConverter
             return kind != _g349.Object;
 
         return _g815._g822(typeName, "std::") || TypeContexts.IsForStackType(typeName) || ScopeStack.Instance._g1895(typeName) || ScopeStack.Instance._g1893(typeName) || ClassContext.Instance.MethodTypeParameters.Contains(typeName)
-            || MemberRegistry.Instance.FindType(typeName)?.Kind is _g350.EnumType or _g350.DotNetStructType; // project enums and structs
+            || MemberRegistry.Instance.FindType(typeName)?.Kind is _g350.EnumType or _g350.DotNetStructType // project enums and structs
+            || _g2569._g2570.IsKnownType(typeName.Replace("::", ".")); // library structs
     }
 
     // locals of stack types are references when assigned from another instance ("T& x = list[i];")
