@@ -227,8 +227,8 @@ internal static class csProperty
 
 	public static void ReplaceDigitSeparators(ref string line, char separator, char replacement)
 	{
-		// C++ has no decimal literal suffix ("9.99m" -> "9.99"); f, L, U and UL are C++ suffixes too and stay
-		line = Regex.Replace(line, @"(?<=^(?:[^""]*""[^""]*"")*[^""]*)(?<![\w'.])(\d[\d" + Regex.Escape(separator.ToString()) + @"]*(?:\.\d+)?(?:[eE][+-]?\d+)?)[mM]\b", "$1");
+		// C++ has no decimal or double literal suffix ("9.99m" -> "9.99", "2.0d" -> "2.0"); f, L, U and UL are C++ suffixes too and stay
+		line = Regex.Replace(line, @"(?<=^(?:[^""]*""[^""]*"")*[^""]*)(?<![\w'.])(\d[\d" + Regex.Escape(separator.ToString()) + @"]*(?:\.\d+)?(?:[eE][+-]?\d+)?)[mMdD]\b", "$1");
 		if (line.IndexOf(separator) == -1)
 			return;
 

@@ -3097,7 +3097,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                 Copyright_LorriVik_g386._g392(ref line, cppType, _g2687, "");
 
-                MemberRegistry.Instance.AddLocalVariable(variableName, cppType, false, _g2678.Count + 1, false, typeGenerics, typeArray, false, false, false, false, typeName, false, false);
+                MemberRegistry.Instance.AddLocalVariable(variableName, cppType, false, _g2678.Count + 1, false, typeGenerics, typeArray, true, false, false, false, typeName, false, false);
 
                 var nextLineIndex = Copyright_LorriVik_g2121.Copyright_LorriVik_g2176(lines, index + 1, true);
                 if (nextLineIndex > -1)

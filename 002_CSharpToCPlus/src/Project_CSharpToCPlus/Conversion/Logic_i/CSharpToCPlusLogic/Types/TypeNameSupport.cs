@@ -461,7 +461,8 @@ namespace CSharpToCPlusPortLibrary.Conversion
   {
     private static readonly HashSet<string> Names = new HashSet<string> { "StringHelper", "FileSystem", "RectangularVectors", "TangibleEvent", "FloatingPointToInteger", "Dispose", "VectorHelper", "MapHelper" };
 
-    public static bool IsHelperType(string name) => Names.Contains(TypeNameHelpers.GetShortName(name));
+    // exception types too: their members are converted by g1426._g1468 ("ex.Message" -> "ex.what()")
+    public static bool IsHelperType(string name) => Names.Contains(TypeNameHelpers.GetShortName(name)) || TypeNameHelpers.GetShortName(name).EndsWith("Exception") || name is "std::exception" or "std::runtime_error" or "std::invalid_argument" or "std::overflow_error" or "std::out_of_range";
   }
 
   internal static class MemberConversions
