@@ -391,7 +391,7 @@ internal static class MatchHelper
 		int position = index;
 		while ((position = phrase.IndexOf(pattern, position, StringComparison.Ordinal)) > -1)
 		{
-			bool wholeWord = (position == 0 || !IsWordChar(phrase[position - 1])) && (position + pattern.Length == phrase.Length || !IsWordChar(phrase[position + pattern.Length]));
+			bool wholeWord = (position == 0 || !Identifiers.IsIdentifierChar(phrase[position - 1])) && (position + pattern.Length == phrase.Length || !Identifiers.IsIdentifierChar(phrase[position + pattern.Length]));
 			if (wholeWord || !matchesWholeWord)
 			{
 				string found = ClassLocator.GetQualifier(phrase, position, position + pattern.Length, members);
@@ -410,11 +410,6 @@ internal static class MatchHelper
 			position += pattern.Length;
 		}
 		return false;
-	}
-
-	private static bool IsWordChar(char c)
-	{
-		return char.IsLetterOrDigit(c) || c == '_';
 	}
 }
 

@@ -197,19 +197,18 @@ internal static class BlockFinder
     private static bool Matches(string code, string text, bool matchAtStart)
     {
         if (matchAtStart)
-            return code.StartsWith(text, StringComparison.Ordinal) && !(IsWordChar(text[text.Length - 1]) && text.Length < code.Length && IsWordChar(code[text.Length]));
+            return code.StartsWith(text, StringComparison.Ordinal) && !(Identifiers.IsIdentifierChar(text[text.Length - 1]) && text.Length < code.Length && Identifiers.IsIdentifierChar(code[text.Length]));
 
         for (int index = code.IndexOf(text, StringComparison.Ordinal); index > -1; index = code.IndexOf(text, index + 1, StringComparison.Ordinal))
         {
-            bool joinsBefore = IsWordChar(text[0]) && index > 0 && IsWordChar(code[index - 1]);
-            bool joinsAfter = IsWordChar(text[text.Length - 1]) && index + text.Length < code.Length && IsWordChar(code[index + text.Length]);
+            bool joinsBefore = Identifiers.IsIdentifierChar(text[0]) && index > 0 && Identifiers.IsIdentifierChar(code[index - 1]);
+            bool joinsAfter = Identifiers.IsIdentifierChar(text[text.Length - 1]) && index + text.Length < code.Length && Identifiers.IsIdentifierChar(code[index + text.Length]);
             if (!joinsBefore && !joinsAfter)
                 return true;
         }
         return false;
     }
 
-    private static bool IsWordChar(char character) => char.IsLetterOrDigit(character) || character == '_';
 
     // the index of the line that ends the statement starting at index (the end of its block if it opens one, of its embedded
     // statement if it is a header without braces, and for an if the end of the else that follows)
