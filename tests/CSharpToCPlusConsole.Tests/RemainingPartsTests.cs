@@ -25,6 +25,16 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void FoundationInfoClassQualifiesCallsOfAnOuterStaticMethodFromANestedClassOutsideLiterals()
+        {
+            using ProgramRun run = new();
+            string header = Convert(run, "using System;\nnamespace Demo\n{\n    public class Outer\n    {\n        public static int Twice(int value) { return value * 2; }\n\n        public class Inner\n        {\n            public int Run(int start)\n            {\n                Console.WriteLine(\"Twice(start)\");\n                return Twice(start) + Outer.Twice(1);\n            }\n        }\n    }\n}\n");
+
+            Assert.Contains("std::wcout << L\"Twice(start)\" << std::endl;", header);
+            Assert.Contains("return Outer::Twice(start) + Outer::Twice(1);", header);
+        }
+
+        [Fact]
         public void MainPassConvertsPreprocessorLinesAndRemovesAsync()
         {
             using ProgramRun run = new();

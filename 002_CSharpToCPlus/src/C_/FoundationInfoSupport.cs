@@ -47,15 +47,9 @@ internal sealed class ConversionContext
 
 	private readonly List<string> _identifiers = new List<string>();
 
-	public int CurrentClassLocation { get; private set; } = -1;
+	public int CurrentClassLocation => ClassLocator.GetClassLocation(CurrentOwnerName);
 
-	public string CurrentOwnerName { get; private set; } = "";
-
-	public void EnterClass(string ownerName)
-	{
-		CurrentOwnerName = ownerName;
-		CurrentClassLocation = ClassLocator.GetClassLocation(ownerName);
-	}
+	public string CurrentOwnerName => ConversionState.Instance.CurrentTypeFullName;
 
 	public int AddIdentifier(string qualifiedName)
 	{
@@ -74,8 +68,6 @@ internal sealed class ConversionContext
 	public void Reset()
 	{
 		_identifiers.Clear();
-		CurrentClassLocation = -1;
-		CurrentOwnerName = "";
 		ClassLocator.Clear();
 	}
 }
@@ -388,22 +380,19 @@ internal static class MatchHelper
 		if (completed || pattern.Length == 0 || index < 0)
 			return false;
 
+		// a whole word is looked for in the code only, not in literals or comments
 		int position = index;
-		while ((position = phrase.IndexOf(pattern, position, StringComparison.Ordinal)) > -1)
+		while ((position = matchesWholeWord ? WordSearch.IndexOf(phrase, pattern, position, true) : phrase.IndexOf(pattern, position, StringComparison.Ordinal)) > -1)
 		{
-			bool wholeWord = (position == 0 || !Identifiers.IsIdentifierChar(phrase[position - 1])) && (position + pattern.Length == phrase.Length || !Identifiers.IsIdentifierChar(phrase[position + pattern.Length]));
-			if (wholeWord || !matchesWholeWord)
+			string found = ClassLocator.GetQualifier(phrase, position, position + pattern.Length, members);
+			string qualifierName = found.TrimEnd('.', ':', '>', '-');
+			if (found.Length == 0 || (scope != MatchScope.ClassLevel && (qualifierName == ownerName || aliases.Contains(qualifierName))))
 			{
-				string found = ClassLocator.GetQualifier(phrase, position, position + pattern.Length, members);
-				string qualifierName = found.TrimEnd('.', ':', '>', '-');
-				if (found.Length == 0 || (scope != MatchScope.ClassLevel && (qualifierName == ownerName || aliases.Contains(qualifierName))))
-				{
-					phraseTrimmed = qualifierName;
-					qualifier = found;
-					location = position - found.Length;
-					offset = position + pattern.Length;
-					return true;
-				}
+				phraseTrimmed = qualifierName;
+				qualifier = found;
+				location = position - found.Length;
+				offset = position + pattern.Length;
+				return true;
 			}
 			if (firstOnly)
 				return false;

@@ -126,13 +126,18 @@ internal sealed class MethodSymbol
         line = ReplaceOutsideLiterals(line, new Regex(CallPattern(@"(?<=^|[^\w.>:@]|this\.|this->)")), FormattedName);
     }
 
-    // calls of a static method of the enclosing type from a nested type: qualified with the outer type
+    // references to a static method of the enclosing type from a nested type: its reference record qualifies them with the outer type
     public void ConvertOuterCalls(ref string line, string outerTypeName, string qualifier, bool isStatic, List<string> lines, int lineIndex, ref int position, LineContext context)
     {
         if (!IsMethod || !Modifiers.IsStatic || line.IndexOf(Name, StringComparison.Ordinal) == -1)
             return;
         string outerQualifier = outerTypeName.Substring(outerTypeName.LastIndexOf('.') + 1);
-        line = ReplaceOutsideLiterals(line, new Regex(CallPattern(@"(?<![\w.>:@])")), outerQualifier + "::" + (IsRenamed ? FormattedName : Name));
+        var reference = new FoundationInfoClass(Name, ConversionState.Instance.CurrentTypeFullName, outerTypeName, true, false, Name, outerQualifier, "::", true, false, false, false,
+            false, false, 0, 0, null, false, true, outerQualifier + "::" + Name, ContainerKind.None, "", false, false, false, true, false);
+        int lineShift = 0;
+        reference.ReplaceAll(ref line, Name, Name, true, null, 0, ref lineShift, new RemoveMethodInfo(ConversionContext.Instance, ""));
+        if (IsRenamed)
+            line = ReplaceOutsideLiterals(line, new Regex(CallPattern(@"(?<=" + Regex.Escape(outerQualifier) + "::)")), FormattedName);
     }
 
     // a call qualified by another project type or instance; afterDot is the index of the method name
