@@ -274,11 +274,12 @@ public static class BaseMembers
 			return;
 
 		var visited = new HashSet<string>();
-		for (string typeName = ScopeState.Instance.CurrentTypeFullName; baseClasses.TryGetValue(typeName, out BaseTypeRef baseClass) && visited.Add(baseClass.QualifiedName); typeName = baseClass.QualifiedName)
+		for (string typeName = ScopeState.Instance.CurrentTypeFullName; baseClasses.TryGetValue(typeName, out BaseTypeRef baseClass) && visited.Add(baseClass.QualifiedName); typeName = MemberDatabase.Instance.FindType(baseClass.QualifiedName)?.QualifiedName ?? baseClass.QualifiedName)
 		{
 			if (TypeDatabase.IsUserType(baseClass.QualifiedName))
 				Inherit(baseClass.QualifiedName);
 		}
+		TypeLookup.ApplyBaseParameterNames(derivedType as TypeEntry); // and the methods of its project base types
 	}
 
 	// user base class members pass: the current interface inherits the members of a base interface
@@ -293,9 +294,11 @@ public static class BaseMembers
 		baseClasses.Clear();
 	}
 
-	private static void Inherit(string qualifiedBaseName)
+	private static void Inherit(string baseName)
 	{
+		string qualifiedBaseName = MemberDatabase.Instance.FindType(baseName)?.QualifiedName ?? baseName;
 		MemberDatabase.Instance.InheritEvents(qualifiedBaseName, ScopeState.Instance.CurrentNamespace, "", ScopeState.Instance.CurrentTypeName());
+		MemberDatabase.Instance.InheritFields(qualifiedBaseName);
 	}
 }
 

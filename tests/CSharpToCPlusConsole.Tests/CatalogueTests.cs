@@ -57,6 +57,15 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void ConversionTurnsALibraryMethodGroupIntoALambda()
+        {
+            string header = ProgramRun.ConvertFile("Roots", "using System;\nclass Roots\n{\n    public double Run()\n    {\n        Func<double, double> root = Math.Sqrt;\n        return root(4.0);\n    }\n}\n");
+
+            // a library method, found in the catalogue, as a project method is found in the gathered members
+            Assert.Contains(" root = [&] (double arg) { return std::sqrt(arg); };", header);
+        }
+
+        [Fact]
         public void TypeConversionMapsBuiltInTypesToTheirCppNames()
         {
             Catalogue();

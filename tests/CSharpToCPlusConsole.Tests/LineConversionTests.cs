@@ -156,5 +156,101 @@ namespace Demo
             Assert.Contains("std::wstring Name", header);
             Assert.DoesNotContain("std::shared_ptr<std::wstring>", header);
         }
+
+        // g1426._g1045, the late clean-up of each line: enumerator placeholders, Action/Func, Substring
+        [Fact]
+        public void LateLineCleanupConvertsDelegatesSubstringAndEnumerators()
+        {
+            string header = ConvertFile(@"using System;
+using System.Collections.Generic;
+
+class A
+{
+    private Func<int, int> f;
+
+    int Run(Dictionary<string, int> map, string s)
+    {
+        int total = 0;
+        Dictionary<string, int>.Enumerator m = map.GetEnumerator();
+        while (m.MoveNext())
+        {
+            total += m.Current.Value;
+        }
+        string t = s.Substring(1);
+        return total;
+    }
+}
+");
+
+            Assert.Contains("total += m->second;", header);
+            Assert.DoesNotContain("TangibleEnumerator", header);
+            Assert.Contains("std::function<int(int)>", header);
+            Assert.Contains("std::wstring t = s.substr(1);", header);
+        }
+
+        // g1426._g1444, beside g1454: object, tuples, and the non-generic collections of an imported System.Collections
+        [Fact]
+        public void ObjectTuplesAndNonGenericCollectionsAreMapped()
+        {
+            string header = ConvertFile(@"using System;
+using System.Collections;
+
+class A
+{
+    private Tuple<int, string> pair = Tuple.Create(1, ""x"");
+
+    void Run(object tag)
+    {
+        Queue q = new Queue();
+    }
+}
+");
+
+            Assert.Contains("std::tuple<int, std::wstring> pair = std::make_tuple(1, L\"x\");", header);
+            Assert.Contains("std::shared_ptr<Object> tag", header);
+            Assert.Contains("std::shared_ptr<System::Collections::Queue> q", header);
+        }
+
+        // CppConversionHelpers.RemoveRedundantInitializerTypes: "T x = T { ... }" -> "T x = { ... }"
+        [Fact]
+        public void InitializerTypesAfterTheDeclaredTypeAreDropped()
+        {
+            string header = ConvertFile(@"using System.Collections.Generic;
+
+class A
+{
+    private List<int> nums = new List<int> { 1, 2, 3 };
+
+    List<int> Run()
+    {
+        Dictionary<string, int> map = new Dictionary<string, int>() { { ""a"", 1 } };
+        return new List<int> { 4 };
+    }
+}
+");
+
+            Assert.Contains("std::vector<int> nums = { 1, 2, 3 };", header);
+            Assert.Contains("std::unordered_map<std::wstring, int> map = {{L\"a\", 1}};", header);
+            Assert.Contains("return std::vector<int> { 4 };", header);
+        }
+
+        // CSharpToCPlusHelpers.RemoveReadonlyModifier: a readonly struct member is a const member function
+        [Fact]
+        public void ReadonlyMembersBecomeConstMemberFunctions()
+        {
+            string header = ConvertFile(@"struct Pt
+{
+    public int X;
+
+    public readonly int Twice()
+    {
+        return X * 2;
+    }
+}
+");
+
+            Assert.Contains("int Twice() const", header);
+            Assert.DoesNotContain("const int Twice", header);
+        }
     }
 }

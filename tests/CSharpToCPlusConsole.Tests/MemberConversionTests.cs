@@ -62,5 +62,18 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Matches(@"b(\.|->)Size = 5; // set", declspecHeader);
             Assert.Matches(@"int x = b(\.|->)Size;", declspecHeader);
         }
+
+        [Fact]
+        public void FieldsOfAProjectBaseClassConvertInDerivedClassesAsInTheBaseClass()
+        {
+            const string code = "using System.Collections.Generic;\nnamespace Demo\n{\n    public class Node\n    {\n        public void Touch() { }\n    }\n    public class Ring : Circle\n    {\n        public void Spin() { items.Add(3); }\n    }\n    public class Circle : Shape\n    {\n        public void Grow() { register = 3; items.Add(2); node.Touch(); }\n    }\n    public class Shape\n    {\n        protected int register;\n        protected List<int> items = new List<int>();\n        protected Node node = new Node();\n    }\n}\n";
+            using ProgramRun run = new();
+            string header = Convert(run, code);
+            Assert.Contains("int register_Renamed = 0;", header);
+            Assert.Contains("register_Renamed = 3;\n            items.push_back(2);\n            node->Touch();", header);
+            Assert.Contains("items.push_back(3);", header);
+            Assert.DoesNotContain("register = 3", header);
+            Assert.DoesNotContain("items.Add", header);
+        }
     }
 }

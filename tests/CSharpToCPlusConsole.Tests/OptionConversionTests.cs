@@ -28,6 +28,19 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void ObjectTypeFollowsTheUseStdAnyOptionOfEachTypedConversion()
+        {
+            using ProgramRun run = new();
+            string source = run.Write("Bag.cs", "public class Bag\n{\n    public void Put(object item)\n    {\n    }\n}\n");
+            string options = run.Write("any.opt", "UseStdAny=true\n");
+            var (exitCode, _) = run.Run(source + " " + Path.Combine(run.Folder, "plain") + "\n" + source + " " + Path.Combine(run.Folder, "any") + " " + options + "\nexit\n");
+
+            Assert.Equal(0, exitCode);
+            Assert.Contains("void Put(std::shared_ptr<Object> item)", run.Read(Path.Combine("plain", "Bag.h")));
+            Assert.Contains("void Put(std::any& item)", run.Read(Path.Combine("any", "Bag.h")));
+        }
+
+        [Fact]
         public void IdentifierAlreadyEscapedIsNotEscapedAgain()
         {
             string header = Convert("Reg", "public class Reg\n{\n    public int @register(int typename)\n    {\n        return typename;\n    }\n}\n");

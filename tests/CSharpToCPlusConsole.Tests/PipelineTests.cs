@@ -175,6 +175,18 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void BaseClassMembersPassGivesADerivedClassTheMethodsOfItsBaseClass()
+        {
+            string header = ProgramRun.ConvertFile("Derived",
+                "public delegate void Handler(int x);\n\npublic class Base\n{\n    protected void Work(int x)\n    {\n    }\n}\n\n" +
+                "public class Derived : Base\n{\n    void Own(int x)\n    {\n    }\n\n    void M()\n    {\n" +
+                "        Handler own = Own;\n        Handler inherited = Work;\n    }\n}\n");
+
+            Assert.Contains(" own = [&] (int x) { Own(x); };", header);
+            Assert.Contains(" inherited = [&] (int x) { Work(x); };", header);
+        }
+
+        [Fact]
         public void EmptyFileHasNoConversionResultsToSave()
         {
             using ProgramRun run = new();

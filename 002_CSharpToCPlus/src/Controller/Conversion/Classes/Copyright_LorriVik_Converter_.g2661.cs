@@ -164,6 +164,7 @@ sealed partial class Copyright_LorriVik_g2661
                     }
 
                     Copyright_LorriVik_g1426._g1454(ref line);
+                    Copyright_LorriVik_g1426._g1444(ref line, ImportTracker.IsImported("System.Collections"));
 
                     CSharpToCPlusHelpers.CollapseAccessorBlock(ref line, lines, index, ref trailingComment);
 
@@ -1577,6 +1578,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 CSharpToCPlusHelpers.ConvertArrayInitializers(ref line);
 
                                 ConvertNewExpressions(ref line);
+                                CppConversionHelpers.RemoveRedundantInitializerTypes(ref line, lines, index);
                                 CppConversionHelpers.SplitMultiDimensionalIndexers(ref line);
                                 Copyright_LorriVik_g1426._g1487(ref line);
 
@@ -1626,6 +1628,8 @@ sealed partial class Copyright_LorriVik_g2661
 
                                 CSharpToCPlusHelpers.ConvertIndexFromEnd(ref line);
                             }
+
+                            Copyright_LorriVik_g1426._g1045(ref line, lines, index);
 
                             _g954._g990(ref line);
                         }
@@ -1825,7 +1829,10 @@ sealed partial class Copyright_LorriVik_g2661
 
         ScopeStack.Instance.Copyright_LorriVik_g1921(line);
 
+        var isReadonlyMember = CSharpToCPlusHelpers.RemoveReadonlyModifier(ref line);
+
         DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, ScopeStack.Instance._g1908(), false, false, false, false, true, out templateHeader, false, out isPureVirtual, isStaticMember, isDispose, out string initializer, false, out _g373 returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
+        isConstMethod |= isReadonlyMember;
 
         currentProperty = property;
 

@@ -701,8 +701,8 @@ static class GeneralConverter
             return kind != _g349.Object;
 
         return _g815._g822(typeName, "std::") || TypeContexts.IsForStackType(typeName) || ScopeStack.Instance._g1895(typeName) || ScopeStack.Instance._g1893(typeName) || ClassContext.Instance.MethodTypeParameters.Contains(typeName)
-            || MemberRegistry.Instance.FindType(typeName)?.Kind is _g350.EnumType or _g350.DotNetStructType // project enums and structs
-            || _g2569._g2570.IsKnownType(typeName.Replace("::", ".")); // library structs
+            || MemberRegistry.Instance.FindType(typeName)?.Kind is _g350.EnumType // project enums
+            || TypeLookup.IsKnownQualifiedMember(typeName); // project and library structs
     }
 
     // locals of stack types are references when assigned from another instance ("T& x = list[i];")

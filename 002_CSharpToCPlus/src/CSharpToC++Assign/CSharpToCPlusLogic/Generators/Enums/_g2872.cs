@@ -77,6 +77,21 @@ internal sealed class MemberRegistry : SymbolTableBase
         }
     }
 
+    // the fields of a project base class, seen from the derived type: their uses there convert as in the base class
+    public void InheritFields(string baseTypeName)
+    {
+        string currentType = ConversionState.Instance.CurrentTypeFullName;
+        if (baseTypeName == currentType || !Fields.TryGetValue(baseTypeName, out var baseFields))
+            return;
+
+        Fields.TryAdd(currentType, []);
+        foreach (var baseField in baseFields)
+        {
+            if (!Fields[currentType].Any(field => field._name == baseField._name))
+                Fields[currentType].Add(VariableSymbol.CreateCopy(baseField, ConversionState.Instance.GetCurrentTypeName(), 0, currentType, baseTypeName));
+        }
+    }
+
     public VariableSymbol AddLocalVariable(string name, string typeName, bool isConstant, int scopeDepth,
         bool isParameter, string genericPart, string typeSuffix,
         bool isRef, bool isOut, bool isParams, bool isForeachVariable, string originalTypeName,
