@@ -16,6 +16,16 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void NamedArgumentsOfConstructorCallsAreWrittenInParameterOrder()
+        {
+            string header = Convert("namespace Shop\n{\n    public class Item\n    {\n        public Item(int width, int height) { }\n        public Item(int size) : this(height: size, width: 1) { }\n" +
+                "        public static Item Make(int w) { return new Item(height: 2, width: w); }\n    }\n}\n");
+
+            Assert.Contains("Item(int size) : Item(1, size)", header);
+            Assert.Contains("return std::make_shared<Item>(w, 2);", header);
+        }
+
+        [Fact]
         public void MembersReachedByATypeNameAndQualifiedTypeNamesTakeScopeOperators()
         {
             string header = Convert("namespace Shop\n{\n    public enum Color { Red, Green }\n    public class Book\n    {\n        public static int Count = 0;\n        public static Book Create(string name) { return null; }\n    }\n}\nnamespace Other\n{\n    public class User\n    {\n        public void Run()\n        {\n            var b = Shop.Book.Create(\"A\");\n            int n = Shop.Book.Count;\n            var c = Shop.Color.Green;\n            var w = new System.IO.StringWriter();\n            var o = new Shop.Book();\n        }\n    }\n}\n");

@@ -400,23 +400,6 @@ internal static class LineAnalyzer
 
     internal static int FindNameParenIndex(string line, int nameIndex, string name) => FindNameParenIndex(line, nameIndex, name, out _);
 
-    // the index of the '<' of the generic arguments after the keyword at index, or -1
-    internal static int FindGenericArgumentsIndex(string line, int index, string keyword, out string genericArguments)
-    {
-        genericArguments = "";
-        int position = index + keyword.Length;
-        while (position < line.Length && char.IsWhiteSpace(line[position]))
-            position++;
-        if (position >= line.Length || line[position] != '<')
-            return -1;
-
-        int closeIndex = Enclosures.GetClosingAngleIndex(line, position);
-        if (closeIndex == -1)
-            return -1;
-        genericArguments = line.Substring(position + 1, closeIndex - position - 1);
-        return position;
-    }
-
     // the '{' of the initializer of the object creation at newIndex, or -1
     internal static int FindInitializerBraceIndex(string line, int newIndex)
     {
@@ -700,8 +683,8 @@ internal static class LineAnalyzer
     internal static int Copyright_LorriVik_g2156(string line, int newIndex) => FindInitializerBraceIndex(line, newIndex);
     internal static bool _g2158(string expression, out int firstIndex, out string first, out int secondIndex, out string second) => SplitValueOperands(expression, out firstIndex, out first, out secondIndex, out second);
     internal static bool _g2160(string line, int index) => IsStatementEnd(line, index);
-    internal static int Copyright_LorriVik_g2161(string line, int index, string keyword) => FindGenericArgumentsIndex(line, index, keyword, out _);
-    internal static int Copyright_LorriVik_g2161(string line, int index, string keyword, out string genericArguments) => FindGenericArgumentsIndex(line, index, keyword, out genericArguments);
+    internal static int Copyright_LorriVik_g2161(string line, int index, string keyword) => FindNameParenIndex(line, index, keyword, out _);
+    internal static int Copyright_LorriVik_g2161(string line, int index, string keyword, out string qualifier) => FindNameParenIndex(line, index, keyword, out qualifier);
     internal static void _g2162(string type, out string typeName, out string genericPart) => SplitGenericType(type, out typeName, out genericPart);
     internal static void _g2163(string type, out string typeName, out string genericPart, out string arraySuffix) => SplitType(type, out typeName, out genericPart, out arraySuffix);
     internal static bool _g2168(List<string> lines, string text, int startIndex, int lineCount, bool atLineStart, bool noCommentsOrStrings, out int foundIndex) => FindDirective(lines, text, startIndex, lineCount, atLineStart, noCommentsOrStrings, out foundIndex);

@@ -147,36 +147,6 @@ namespace CSharpToCPlusLogic.Handlers.Errors
             return false;
         }
     }
-
-    // keeps a member from being registered twice (partial types are gathered once per part)
-    internal static class DuplicateChecker
-    {
-        public static void CheckMethod(MethodSymbol method, Dictionary<string, List<MethodSymbol>> methods, string typeName)
-        {
-            string key = typeName.Length > 0 ? typeName : method.QualifiedTypeName;
-            if (methods.TryGetValue(key, out List<MethodSymbol> existing))
-                existing.RemoveAll(other => other.Name == method.Name && other.Parameters?.Count == method.Parameters?.Count && SameParameterTypes(other.Parameters, method.Parameters));
-        }
-
-        public static void CheckConstructor(ConstructorSymbol constructor, Dictionary<string, List<ConstructorSymbol>> constructors)
-        {
-            string key = ScopeStack.Instance.CurrentTypeFullName;
-            if (constructors.TryGetValue(key, out List<ConstructorSymbol> existing))
-                existing.RemoveAll(other => other.Parameters?.Count == constructor.Parameters?.Count && SameParameterTypes(other.Parameters, constructor.Parameters));
-        }
-
-        private static bool SameParameterTypes(IReadOnlyList<ParameterSymbol> first, IReadOnlyList<ParameterSymbol> second)
-        {
-            if (first == null || second == null)
-                return first == second;
-            for (int i = 0; i < first.Count; i++)
-            {
-                if (first[i].RawTypeName != second[i].RawTypeName)
-                    return false;
-            }
-            return true;
-        }
-    }
 }
 
 namespace CSharpToCPlusLogic.Generators.Ns

@@ -343,7 +343,7 @@ internal sealed class MemberRegistry : SymbolTableBase
             hasStaticKeyword, hasTypeParameters, parameterCount, requiredParameterCount, parameters,
             hasParamsArray, false, returnTypeName, conflictKind, formattedName,
             hidesMember, isExtern, isPartial, false, isGenerated);
-        DuplicateChecker.CheckMethod(method, Methods, "");
+        MethodGroupParameters.MarkClashingMethodOverloads(method, Methods, "");
 
         if (hasStaticKeyword && StringSearch.IndexOfWord(line, "(" + Keywords.This + " ", 0, true) > -1)
         {
@@ -386,7 +386,7 @@ internal sealed class MemberRegistry : SymbolTableBase
         string currentType = ConversionState.Instance.CurrentTypeFullName;
 
         var constructor = new ConstructorSymbol(typeName, currentType, isStatic, parameterCount, requiredParameterCount, parameters, hasParamsArray);
-        DuplicateChecker.CheckConstructor(constructor, Constructors);
+        MethodGroupParameters.MarkClashingTypeOverloads(constructor, Constructors);
         if (Constructors.TryGetValue(currentType, out List<ConstructorSymbol> existingConstructors))
             existingConstructors.Add(constructor);
         else
