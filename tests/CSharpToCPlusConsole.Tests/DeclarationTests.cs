@@ -141,5 +141,24 @@ namespace Demo
             Assert.False(scope.IsInsideTemplate);
             Assert.Equal("", scope.CurrentTypeFullName);
         }
+
+        [Fact]
+        public void AnExplicitInterfaceImplementationBecomesAPlainMember()
+        {
+            string header = ProgramRun.ConvertFile("X", "namespace Demo\n{\n    public interface IShape { double Area(); int Count { get; } }\n    public class Sq : IShape\n    {\n" +
+                "        double IShape.Area() { return 1; }\n        int IShape.Count { get { return 2; } }\n    }\n}\n");
+
+            Assert.Contains("double Area() override", header);
+            Assert.Contains("int getCount() const override", header);
+            Assert.DoesNotContain("IShape::", header);
+        }
+
+        [Fact]
+        public void AnAutoPropertyInitializerTakesTheCppTypeAsAFieldInitializerDoes()
+        {
+            string header = ProgramRun.ConvertFile("P", "using System.Collections.Generic;\nnamespace Demo\n{\n    public class Sq\n    {\n        public List<int> Items { get; set; } = new List<int>();\n    }\n}\n");
+
+            Assert.Contains("std::vector<int> Items = std::vector<int>();", header);
+        }
     }
 }

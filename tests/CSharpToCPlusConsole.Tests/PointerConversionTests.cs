@@ -42,5 +42,15 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Matches(@"if \(std::dynamic_pointer_cast<Dog>\(a\) != nullptr\)\s*\{\s*std::shared_ptr<Dog> d = std::static_pointer_cast<Dog>\(a\);\s*d->Bark\(\);", header);
             Assert.Matches(@"std::shared_ptr<Dog> e = std::dynamic_pointer_cast<Dog>\(a\);\s*if \(e != nullptr && e->Name", header);
         }
+
+        [Fact]
+        public void LinqCountCallOfAListIsItsSizeWithOneCall()
+        {
+            string header = ProgramRun.ConvertFile("Sq",
+                "using System.Linq;\nusing System.Collections.Generic;\npublic class Sq\n{\n    public int Run(List<int> list)\n    {\n        int n = list.Count();\n        return n + list.Count;\n    }\n}\n");
+
+            Assert.Contains("int n = list.size();", header);
+            Assert.Contains("return n + list.size();", header);
+        }
     }
 }

@@ -31,5 +31,23 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Contains("L\"5m\"", header);
             Assert.Contains("1.5f", header);
         }
+
+        [Fact]
+        public void LibraryEnumsAreHeldByValue()
+        {
+            string header = ProgramRun.ConvertFile("E", "using System;\nusing System.IO;\npublic class Paint\n{\n    public void M()\n    {\n        FileAttributes attrs = FileAttributes.Normal;\n        ConsoleColor c = ConsoleColor.Red;\n    }\n}\n");
+
+            Assert.Contains("FileAttributes attrs = FileAttributes::Normal;", header);
+            Assert.Contains("ConsoleColor c = ConsoleColor::Red;", header);
+            Assert.DoesNotContain("shared_ptr<ConsoleColor>", header);
+        }
+
+        [Fact]
+        public void AMemberOfANestedLibraryTypeIsQualifiedThroughItsOuterType()
+        {
+            string header = ProgramRun.ConvertFile("F", "using System;\npublic class Paths\n{\n    public void M()\n    {\n        var d = Environment.SpecialFolder.Desktop;\n    }\n}\n");
+
+            Assert.Contains("auto d = Environment::SpecialFolder::Desktop;", header);
+        }
     }
 }

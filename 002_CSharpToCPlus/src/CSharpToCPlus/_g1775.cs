@@ -12,7 +12,11 @@ internal static class _g1775
 			return false;
 
 		int nameIndex = line.IndexOf('.', end) + 1;
-		line = _g815._g820(line, nameIndex, csName.Length, cppName);
+		int nameLength = csName.Length;
+		// a property mapped to a call, already called (LINQ's Count()): its own empty parentheses go with it
+		if (cppName.EndsWith("()") && _g1963._g1979(line, nameIndex + nameLength, "()", false, true))
+			nameLength += 2;
+		line = _g815._g820(line, nameIndex, nameLength, cppName);
 		return true;
 	}
 

@@ -15,7 +15,7 @@ public static class StringHelper
     public static bool StartsWithAt(string text, int index, string value, bool ignoreWhitespaceChars, bool charComparisonIsCaseSensitive) => CodeText.StartsWithAt(text, index, value, ignoreWhitespaceChars, charComparisonIsCaseSensitive);
     public static bool StartsWithAt(string text, int index, char value, bool ignoreWhitespaceChars) => CodeText.StartsWithAt(text, index, value, ignoreWhitespaceChars);
     public static void NormalizeWhitespace(ref string text) => CodeText.CollapseSpaces(ref text);
-    public static string GetLastWord(string text) => Identifiers.GetPreviousWord(text, -1);
+    public static string GetLastWord(string text) => Identifiers.GetPrecedingName(text, -1);
 
     // the character at index ('\0' outside the text)
     public static char CharAt(string text, int index) => index >= 0 && index < text.Length ? text[index] : '\0';

@@ -97,7 +97,7 @@ public static class Identifiers
     }
 
     public static string GetIdentifierAt(string text, int index) => GetNextWord(text, index);
-    public static string GetLastIdentifier(string text, int index) => GetPreviousWord(text, index);
+    public static string GetLastIdentifier(string text, int index) => GetPrecedingName(text, index);
     public static string GetLastSegment(string text, int index) => GetPreviousWord(text, index);
     public static string GetLastWord(string text, int index) => GetPreviousWord(text, index);
     public static string GetWordAfter(string text, int index) => GetNextName(text, index);

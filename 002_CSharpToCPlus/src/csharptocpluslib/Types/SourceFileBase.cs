@@ -173,11 +173,15 @@ internal static class DeclarationFinder
             return false;
         startIdx = classStart;
         foundName = className;
-        if (namespaceName.Length > 0 && classStart > namespaceName.Length && line[classStart - 1] == '.'
-            && string.CompareOrdinal(line, classStart - 1 - namespaceName.Length, namespaceName, 0, namespaceName.Length) == 0)
+        // the namespace as written, or its end: a nested type's outer type ('Environment.SpecialFolder.Desktop')
+        int qualifierStart = classStart - 1;
+        while (qualifierStart > 0 && (Identifiers.IsIdentifierChar(line[qualifierStart - 1]) || line[qualifierStart - 1] == '.'))
+            qualifierStart--;
+        string written = classStart > 1 && line[classStart - 1] == '.' ? line.Substring(qualifierStart, classStart - 1 - qualifierStart) : "";
+        if (namespaceName.Length > 0 && written.Length > 0 && (written == namespaceName || namespaceName.EndsWith("." + written, StringComparison.Ordinal)))
         {
-            startIdx = classStart - 1 - namespaceName.Length;
-            fullName = namespaceName + "." + className;
+            startIdx = qualifierStart;
+            fullName = written + "." + className;
         }
         return true;
     }

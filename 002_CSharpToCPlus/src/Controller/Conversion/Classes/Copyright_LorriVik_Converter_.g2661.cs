@@ -152,6 +152,8 @@ sealed partial class Copyright_LorriVik_g2661
 
                     _g330._g339(ref line, out trailingComment);
 
+                    CSharpToCPlusHelpers.CollapseAccessorBlock(ref line, lines, index, ref trailingComment);
+
                     CSharpToCPlusHelpers.ApplyTypeAliases(ref line, _g2680);
                     CSharpToCPlusHelpers.ApplyTypeAliases(ref line, Copyright_LorriVik_g2681);
                     CSharpToCPlusHelpers.ApplyTypeAliases(ref line, _g2682);
@@ -165,8 +167,6 @@ sealed partial class Copyright_LorriVik_g2661
 
                     Copyright_LorriVik_g1426._g1454(ref line);
                     Copyright_LorriVik_g1426._g1444(ref line, ImportTracker.IsImported("System.Collections"));
-
-                    CSharpToCPlusHelpers.CollapseAccessorBlock(ref line, lines, index, ref trailingComment);
 
                     if (_g2683 == false)
                     {
