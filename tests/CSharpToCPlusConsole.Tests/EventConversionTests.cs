@@ -38,5 +38,20 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Contains("byName[L\"x\"]->AddAuthor(L\"Bob\");", header);
             Assert.Contains("std::vector<int>()", header);
         }
+
+        [Fact]
+        public void DelegateFieldsParametersAndLocalsAreStdFunctionValues()
+        {
+            string header = ConvertFile("Calc",
+                "using System;\nnamespace Demo\n{\n    public delegate int Op(int x);\n    public class Calc\n    {\n        private Func<int, int> square;\n        private Op twice;\n" +
+                "        public int Twice(int x) { return x * 2; }\n        public int Run(Op op, Func<int, int> f)\n        {\n            Op local = Twice;\n" +
+                "            return op.Invoke(1) + f(2) + local(3);\n        }\n    }\n}\n");
+
+            Assert.Contains("std::function<int(int)> square", header);
+            Assert.Contains("Op twice", header);
+            Assert.Contains("Op local = [&]", header);
+            Assert.DoesNotContain("std::shared_ptr<", header);
+            Assert.DoesNotContain("op->", header);
+        }
     }
 }

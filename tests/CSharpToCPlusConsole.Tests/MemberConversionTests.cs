@@ -75,5 +75,14 @@ namespace CSharpToCPlusConsole.Tests
             Assert.DoesNotContain("register = 3", header);
             Assert.DoesNotContain("items.Add", header);
         }
+
+        [Fact]
+        public void InterfacePropertiesBecomePureVirtualAccessors()
+        {
+            const string code = "namespace Demo\n{\n    public interface ICounter\n    {\n        int Count { get; }\n        string Name { get; set; }\n        void Reset();\n    }\n}\n";
+            string header = ProgramRun.ConvertFile("ICounter", code).Replace("\r\n", "\n");
+            Assert.Contains("    public:\n        virtual int getCount() const = 0;\n        virtual std::wstring getName() const = 0;\n        virtual void setName(const std::wstring& value) = 0;\n        virtual void Reset() = 0;", header);
+            Assert.DoesNotContain("{get;", header);
+        }
     }
 }

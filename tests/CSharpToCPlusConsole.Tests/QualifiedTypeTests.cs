@@ -18,5 +18,15 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Contains("std::shared_ptr<Shop::Book> b = std::make_shared<Shop::Book>();", header);
             Assert.Contains("std::shared_ptr<System::IO::StringWriter> w = std::make_shared<System::IO::StringWriter>();", header);
         }
+
+        [Fact]
+        public void MembersOfANestedProjectTypeReachedThroughTheOuterTypeAreScopedAllTheWay()
+        {
+            string header = ProgramRun.ConvertFile("N", "namespace Demo\n{\n    public class Outer\n    {\n        public enum Inner { A, B }\n        public class Nested\n        {\n            public static int Size = 2;\n        }\n    }\n    public class User\n    {\n        public int Run()\n        {\n            Outer.Inner i = Outer.Inner.B;\n            return Outer.Nested.Size;\n        }\n    }\n}\n");
+
+            // the outer type written 'Outer::' first still names the nested type for the member after it
+            Assert.Contains("Outer::Inner i = Outer::Inner::B;", header);
+            Assert.Contains("return Outer::Nested::Size;", header);
+        }
     }
 }

@@ -307,7 +307,7 @@ sealed partial class Copyright_LorriVik_g2661
                                         line = _g330.Copyright_LorriVik_g341(line);
                                         goto WriteLine;
                                     }
-                                    if (StatementSupport.IsMethodHeaderType(headerType) == false)
+                                    if (StatementSupport.IsMethodHeaderType(headerType) == false || headerType == Copyright_LorriVik_g1231.PropertyMethodHeader)
                                     {
                                         if (StatementSupport.HasSecondParameterList(line))
                                         {

@@ -703,6 +703,7 @@ static class GeneralConverter
         return _g815._g822(typeName, "std::") || TypeContexts.IsForStackType(typeName) || ScopeStack.Instance._g1895(typeName) || ScopeStack.Instance._g1893(typeName) || ClassContext.Instance.MethodTypeParameters.Contains(typeName)
             || MemberRegistry.Instance.FindType(typeName)?.Kind is _g350.EnumType // project enums
             || (MemberRegistry.Instance.FindType(typeName) == null && _g2569._g2570.IsEnumType(typeName)) // library enums, unless a project type has the name
+            || MemberRegistry.Instance.FindDelegate(typeName, -1) != null || typeName.Replace("::", ".") is "System.Func" or "System.Action" // delegates are std::function values
             || TypeLookup.IsKnownQualifiedMember(typeName); // project and library structs
     }
 
