@@ -42,5 +42,17 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Contains("class Writer", header);
             Assert.Matches(@"// 'w' is destroyed at the end of its scope\s*\}\s*void Second\(\)", header);
         }
+
+        [Fact]
+        public void ParametersOfAnEarlierMethodDoNotHideALaterLocalOfTheSameName()
+        {
+            string header = Convert("Holder",
+                "using System.Collections.Generic;\nnamespace Demo\n{\n    public struct Pt { public void Run() { } }\n    public class Item { public void Run() { } }\n" +
+                "    public class Holder\n    {\n        private static List<Pt> pts = new List<Pt>();\n" +
+                "        public static void Use(Item maker)\n        {\n            maker.Run();\n        }\n" +
+                "        public static void RunAll()\n        {\n            foreach (Pt maker in pts)\n            {\n                maker.Run();\n            }\n        }\n    }\n}\n");
+
+            Assert.Matches(@"for \(auto maker : pts\)\s*\{\s*maker\.Run\(\);", header);
+        }
     }
 }

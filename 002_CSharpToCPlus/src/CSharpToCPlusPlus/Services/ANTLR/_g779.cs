@@ -64,9 +64,10 @@ internal class _g779
 
     public string _g1883 => _g1881;
 
-    // enter a member (its header line)
+    // enter a member (its header line): the parameters of the members before it (registered at this depth) are out of scope
     public void Copyright_LorriVik_g1921(string line)
     {
+        MemberRegistry.Instance.LocalVariables.RemoveAll(local => local.ScopeDepth >= ScopeDepth);
         _g1880.Push(line);
     }
 
