@@ -418,7 +418,7 @@ public static class SourceInfoPass
 										accessorsOnLine = false;
 									}
 								}
-								else
+								if (accessorsOnLine)
 								{
                                     if (fileType == FileTypes.Members) // if Options.FileTypes.Members
                                     {

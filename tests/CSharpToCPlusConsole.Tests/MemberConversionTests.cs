@@ -84,5 +84,23 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Contains("    public:\n        virtual int getCount() const = 0;\n        virtual std::wstring getName() const = 0;\n        virtual void setName(const std::wstring& value) = 0;\n        virtual void Reset() = 0;", header);
             Assert.DoesNotContain("{get;", header);
         }
+
+        [Fact]
+        public void VirtualAutoPropertyBecomesAFieldLikeAPlainOne()
+        {
+            const string code = "namespace Demo\n{\n    public class B\n    {\n        public virtual string Name { get; set; }\n    }\n}\n";
+            string header = ProgramRun.ConvertFile("B", code).Replace("\r\n", "\n");
+            Assert.Contains("    public:\n        std::wstring Name = L\"\";", header);
+            Assert.DoesNotContain("virtual", header);
+        }
+
+        [Fact]
+        public void AutoPropertyImplementingAnInterfaceGetsItsBackingField()
+        {
+            const string code = "namespace Demo\n{\n    public interface INamed { string Name { get; set; } }\n    public class A : INamed\n    {\n        public string Name { get; set; }\n    }\n    public class C : INamed\n    {\n        string INamed.Name { get; set; }\n    }\n}\n";
+            string header = ProgramRun.ConvertFile("A", code).Replace("\r\n", "\n");
+            Assert.Contains("class A : public INamed\n    {\n    private:\n        std::wstring Name = L\"\";\n\n    public:\n        std::wstring getName() const", header);
+            Assert.Contains("class C : public INamed\n    {\n    private:\n        std::wstring Name = L\"\";\n\n    public:\n        std::wstring getName() const", header);
+        }
     }
 }

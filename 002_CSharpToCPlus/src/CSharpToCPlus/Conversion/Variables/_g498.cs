@@ -60,6 +60,7 @@ internal static class VariableConversions
             int overrideIndex = _g1963._g2005(line, "override ", 0, true);
             if (overrideIndex > -1)
                 line = line.Remove(overrideIndex, "override ".Length);
+            line = _g1963._g1998(line, "virtual ", "", false, true);
 
             if (isReadOnly && _g815.Copyright_LorriVik_g826(line, "readonly") == -1)
             {

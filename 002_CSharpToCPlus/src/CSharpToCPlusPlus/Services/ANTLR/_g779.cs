@@ -257,7 +257,7 @@ internal class _g779
     public void EnterMember(string line) => Copyright_LorriVik_g1921(line);
     public void ExitMember() => _g1885();
     public bool MemberContext => _g1887;
-    public IReadOnlyList<string> MemberScope => _g787;
+    public IReadOnlyList<string> MemberScope => _g787 ?? MemberRegistry.Instance.CurrentType?.Interfaces.ConvertAll(baseType => baseType.Name + (baseType.TypeArguments is { Count: > 0 } ? "<" + string.Join(", ", baseType.TypeArguments) + ">" : "")); // the gathering pass pushes types without their base types: those it recorded for the type
     public string CurrentTypeName() => _g1908();
     public string GetCurrentTypeName() => _g1908();
     public _g350 CurrentTypeKind => Copyright_LorriVik_g1901;
