@@ -26,6 +26,15 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void ClashingConstructorOverloadsAreChosenByTheirArgumentTypes()
+        {
+            string header = Convert("namespace Shop\n{\n    public class Reader\n    {\n        public Reader(string text, out double ratio) { ratio = 0.5; }\n" +
+                "        public Reader(int start, out int count) { count = start; }\n        public void Reopen(Reader r)\n        {\n            r = new Reader(5, out var count);\n        }\n    }\n}\n");
+
+            Assert.Contains("int count;", header);
+        }
+
+        [Fact]
         public void MembersReachedByATypeNameAndQualifiedTypeNamesTakeScopeOperators()
         {
             string header = Convert("namespace Shop\n{\n    public enum Color { Red, Green }\n    public class Book\n    {\n        public static int Count = 0;\n        public static Book Create(string name) { return null; }\n    }\n}\nnamespace Other\n{\n    public class User\n    {\n        public void Run()\n        {\n            var b = Shop.Book.Create(\"A\");\n            int n = Shop.Book.Count;\n            var c = Shop.Color.Green;\n            var w = new System.IO.StringWriter();\n            var o = new Shop.Book();\n        }\n    }\n}\n");
