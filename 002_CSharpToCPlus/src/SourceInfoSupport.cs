@@ -274,10 +274,12 @@ public static class BaseMembers
 			return;
 
 		var visited = new HashSet<string>();
-		for (string typeName = ScopeState.Instance.CurrentTypeFullName; baseClasses.TryGetValue(typeName, out BaseTypeRef baseClass) && visited.Add(baseClass.QualifiedName); typeName = MemberDatabase.Instance.FindType(baseClass.QualifiedName)?.QualifiedName ?? baseClass.QualifiedName)
+		string typeName = ScopeState.Instance.CurrentTypeFullName;
+		while (baseClasses.TryGetValue(typeName, out BaseTypeRef baseClass) && visited.Add(baseClass.QualifiedName))
 		{
+			typeName = FullName(baseClass.QualifiedName);
 			if (TypeDatabase.IsUserType(baseClass.QualifiedName))
-				Inherit(baseClass.QualifiedName);
+				Inherit(typeName);
 		}
 		TypeLookup.ApplyBaseParameterNames(derivedType as TypeEntry); // and the methods of its project base types
 	}
@@ -286,7 +288,7 @@ public static class BaseMembers
 	public static void LoadInterface(string name, string qualifiedName, string suffix)
 	{
 		if (TypeDatabase.IsUserType(qualifiedName) || TypeDatabase.IsUserType(name))
-			Inherit(CodeHelpers.QualifyTypeName(qualifiedName));
+			Inherit(FullName(CodeHelpers.QualifyTypeName(qualifiedName)));
 	}
 
 	public static void Reset()
@@ -294,9 +296,11 @@ public static class BaseMembers
 		baseClasses.Clear();
 	}
 
-	private static void Inherit(string baseName)
+	// a base type's name as written, as the project records it ("Circle" -> "Demo.Circle")
+	private static string FullName(string name) => MemberDatabase.Instance.FindType(name)?.QualifiedName ?? name;
+
+	private static void Inherit(string qualifiedBaseName)
 	{
-		string qualifiedBaseName = MemberDatabase.Instance.FindType(baseName)?.QualifiedName ?? baseName;
 		MemberDatabase.Instance.InheritEvents(qualifiedBaseName, ScopeState.Instance.CurrentNamespace, "", ScopeState.Instance.CurrentTypeName());
 		MemberDatabase.Instance.InheritFields(qualifiedBaseName);
 	}

@@ -700,9 +700,12 @@ static class GeneralConverter
         if (kind != _g349.None)
             return kind != _g349.Object;
 
-        return _g815._g822(typeName, "std::") || TypeContexts.IsForStackType(typeName) || ScopeStack.Instance._g1895(typeName) || ScopeStack.Instance._g1893(typeName) || ClassContext.Instance.MethodTypeParameters.Contains(typeName)
-            || MemberRegistry.Instance.FindType(typeName)?.Kind is _g350.EnumType // project enums
-            || (MemberRegistry.Instance.FindType(typeName) == null && _g2569._g2570.IsEnumType(typeName)) // library enums, unless a project type has the name
+        if (_g815._g822(typeName, "std::") || TypeContexts.IsForStackType(typeName) || ScopeStack.Instance._g1895(typeName) || ScopeStack.Instance._g1893(typeName) || ClassContext.Instance.MethodTypeParameters.Contains(typeName))
+            return true;
+
+        _g2943 projectType = MemberRegistry.Instance.FindType(typeName);
+        return projectType?.Kind is _g350.EnumType // project enums
+            || (projectType == null && _g2569._g2570.IsEnumType(typeName)) // library enums, unless a project type has the name
             || MemberRegistry.Instance.FindDelegate(typeName, -1) != null || typeName.Replace("::", ".") is "System.Func" or "System.Action" // delegates are std::function values
             || TypeLookup.IsKnownQualifiedMember(typeName); // project and library structs
     }
