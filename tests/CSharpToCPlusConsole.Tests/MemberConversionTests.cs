@@ -102,5 +102,16 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Contains("class A : public INamed\n    {\n    private:\n        std::wstring Name = L\"\";\n\n    public:\n        std::wstring getName() const", header);
             Assert.Contains("class C : public INamed\n    {\n    private:\n        std::wstring Name = L\"\";\n\n    public:\n        std::wstring getName() const", header);
         }
+
+        [Fact]
+        public void PropertyUsedInsideItsOwnClassCallsTheGetterAndSetter()
+        {
+            const string code = "public class P\n{\n    private string name = \"x\";\n    public string Name { get { return name; } set { name = value; } }\n    public string A() { return Name; }\n    public string B() { return \"n: \" + Name; }\n    public string E(P other) { return other.Name; }\n    public void F() { Name = \"y\"; }\n}\n";
+            string header = ProgramRun.ConvertFile("P", code);
+            Assert.Contains("return getName();", header);
+            Assert.Contains("return L\"n: \" + getName();", header);
+            Assert.Contains("return other->getName();", header);
+            Assert.Contains("setName(L\"y\");", header);
+        }
     }
 }

@@ -121,6 +121,19 @@ internal sealed class MethodSymbol
     // unqualified (or this.) calls of the method from within its own type
     public void ConvertCalls(ref string line, string qualifier, bool isStatic, List<string> lines, int lineIndex, ref int position, LineContext context)
     {
+        if (IsProperty && !Options._g712._g729 && line.IndexOf(Name, StringComparison.Ordinal) > -1 && MemberRegistry.Instance.FindType(Name) == null)
+        {
+            var use = new Regex(@"(?<=^|[^\w.>:@]|this\.|this->)" + Regex.Escape(Name) + @"\b(?!\s*\()");
+            int at = 0;
+            for (Match match = use.Match(line); match.Success; match = use.Match(line, at))
+            {
+                at = match.Index;
+                if (CodeText.IsInsideLiteral(line, at))
+                    at += Name.Length;
+                else
+                    ConvertPropertyAccess(ref line, ref at, at + Name.Length, lines, lineIndex, context);
+            }
+        }
         if (!IsMethod || !IsRenamed || line.IndexOf(Name, StringComparison.Ordinal) == -1)
             return;
         line = ReplaceOutsideLiterals(line, new Regex(CallPattern(@"(?<=^|[^\w.>:@]|this\.|this->)")), FormattedName);
@@ -166,16 +179,16 @@ internal sealed class MethodSymbol
     private void ConvertPropertyAccess(ref string line, ref int afterDot, int after, List<string> lines, int lineIndex, LineContext context)
     {
         // "x.Size++;" -> "x.Size = x.Size + 1;" (within an expression the setter call becomes a statement of its own); _g2737 reads the C# form "x.Size"
-        string instance = TypeNames.GetQualifierBefore(line, afterDot - 1, QualifierOptions.None);
-        string separator = afterDot > 1 && (line.Substring(afterDot - 2, 2) == "->" || line.Substring(afterDot - 2, 2) == "::") ? line.Substring(afterDot - 2, 2) : ".";
+        string separator = afterDot > 1 && (line.Substring(afterDot - 2, 2) == "->" || line.Substring(afterDot - 2, 2) == "::") ? line.Substring(afterDot - 2, 2) : afterDot > 0 && line[afterDot - 1] == '.' ? "." : "";
+        string instance = separator.Length > 0 ? TypeNames.GetQualifierBefore(line, afterDot - 1, QualifierOptions.None) : "", dot = separator.Length > 0 ? "." : "";
         if (HasSetter && (line.Contains("++") || line.Contains("--")))
         {
-            int shift = separator.Length - 1, accessStart = afterDot - separator.Length - instance.Length;
-            line = line.Remove(afterDot - separator.Length, separator.Length).Insert(afterDot - separator.Length, ".");
+            int shift = separator.Length - dot.Length, accessStart = afterDot - separator.Length - instance.Length;
+            line = line.Remove(afterDot - separator.Length, separator.Length).Insert(afterDot - separator.Length, dot);
             afterDot -= shift;
             after -= shift;
             _g2727._g2737(ref line, Name, ref accessStart, ref afterDot, ref after, instance, lines, ref lineIndex, context._g2679, Modifiers.IsStatic, context);
-            line = CodeText.ReplaceWord(line, instance + "." + Name, instance + separator + Name, true, true);
+            line = CodeText.ReplaceWord(line, instance + dot + Name, instance + separator + Name, true, true);
             afterDot += shift;
             after += shift;
         }

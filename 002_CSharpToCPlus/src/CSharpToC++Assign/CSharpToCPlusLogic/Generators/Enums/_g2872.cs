@@ -1051,7 +1051,7 @@ internal sealed class MemberRegistry : SymbolTableBase
                 afterDot = index + 1;
             }
 
-            if (typeReference != null && typeReference.TypeName != ConversionState.Instance.CurrentTypeFullName
+            if (typeReference != null
                 && Methods.TryGetValue(typeReference.TypeName, out var typeMethods))
             {
                 foreach (var method in typeMethods)
