@@ -113,5 +113,16 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Contains("return other->getName();", header);
             Assert.Contains("setName(L\"y\");", header);
         }
+
+        [Fact]
+        public void ForeachVariablesOfAClassTypeUseArrowsAndDictionaryPairsTheirMembers()
+        {
+            const string code = "using System.Collections.Generic;\npublic class Item\n{\n    public int Weight;\n    public string Label { get; set; }\n}\npublic class Bag\n{\n    private List<Item> items = new List<Item>();\n    private Dictionary<string, Item> byName = new Dictionary<string, Item>();\n    public string M()\n    {\n        int total = 0;\n        string text = \"\";\n        foreach (Item item in items) total += item.Weight;\n        foreach (var each in items) total += each.Weight;\n        foreach (KeyValuePair<string, Item> pair in byName) text += pair.Key + pair.Value.Label;\n        foreach (var entry in byName) text += entry.Key + entry.Value.Label;\n        return text;\n    }\n}\n";
+            string header = ProgramRun.ConvertFile("Bag", code);
+            Assert.Contains("total += item->Weight;", header);
+            Assert.Contains("total += each->Weight;", header);
+            Assert.Contains("text += pair.first + pair.second->Label;", header);
+            Assert.Contains("text += entry.first + entry.second->Label;", header);
+        }
     }
 }

@@ -295,7 +295,8 @@ namespace CSharpToCPlusLogic
                 return false;
             }
 
-            string variableType = MemberRegistry.Instance._g2063(text, "");
+            var variable = MemberRegistry.Instance._g2117(text)?.VariableType;
+            string variableType = variable != null ? variable.TypeName + variable.LeadingText + variable.TrailingText : "";
             if (variableType.Length > 0)
             {
                 Copyright_LorriVik_g2121._g2163(variableType, out typeName, out genericPart, out arraySuffix);

@@ -4971,6 +4971,12 @@ sealed partial class Copyright_LorriVik_g2661
                         elementGenerics = itemGenerics;
                         elementArray = itemArray;
                     }
+                    else if (collectionType == "std::unordered_map" || collectionType == "std::map")
+                    {
+                        elementType = "KeyValuePair";
+                        cppElementType = elementType;
+                        elementGenerics = resolvedGenerics;
+                    }
                     else
                     {
                         string itemType, itemGenerics, itemArray;
@@ -5026,7 +5032,7 @@ sealed partial class Copyright_LorriVik_g2661
             line = _g1963._g1974(line) + _g517._g537 + " (auto " + variableName + " : " + dereference + collection + ")";
         }
 
-        MemberRegistry.Instance.AddLocalVariable(variableName, cppElementType, false, _g2678.Count + 1, false, elementGenerics, elementArray, true, iteratesKeys, iteratesValues, false, elementType, false, false);
+        MemberRegistry.Instance.AddLocalVariable(variableName, cppElementType, false, _g2678.Count + 1, false, elementGenerics, elementArray, true, iteratesKeys, iteratesValues, true, elementType, false, false);
     }
 
     private void ParenthesizeCastMemberAccess(ref string line)

@@ -117,9 +117,10 @@ internal sealed class MemberRegistry : SymbolTableBase
             OnNameConflict(name, conflictKind);
 
         var variable = new VariableSymbol(name, "", "", typeName, scopeDepth, isConstant,
-            false, false, genericPart, typeSuffix, false, isRef || isOut, isParams, false,
+            false, false, genericPart, typeSuffix, false, (isRef || isOut) && !isForeachVariable, isParams, false,
             false, false, false, originalTypeName, false, conflictKind,
             formattedName, isParameter, false, false);
+        variable.VariableType.IsForEachVariable = isForeachVariable;
 
         if (IsDuplicateLocal(name))
             LocalScope.RemoveDuplicate(name, LocalVariables);
