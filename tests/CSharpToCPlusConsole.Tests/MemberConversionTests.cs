@@ -124,5 +124,14 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Contains("text += pair.first + pair.second->Label;", header);
             Assert.Contains("text += entry.first + entry.second->Label;", header);
         }
+
+        [Fact]
+        public void MemberOfACallResultOfAClassTypeTakesAnArrow()
+        {
+            const string code = "public class Item\n{\n    public int Weight;\n    public Item Self() { return this; }\n    public int Heavier() { return Self().Weight + 1; }\n    public int Other(Item o) { return o.Self().Weight; }\n}\n";
+            string header = ProgramRun.ConvertFile("Item", code);
+            Assert.Contains("return Self()->Weight + 1;", header);
+            Assert.Contains("return o->Self()->Weight;", header);
+        }
     }
 }

@@ -134,9 +134,26 @@ internal sealed class MethodSymbol
                     ConvertPropertyAccess(ref line, ref at, at + Name.Length, lines, lineIndex, context);
             }
         }
-        if (!IsMethod || !IsRenamed || line.IndexOf(Name, StringComparison.Ordinal) == -1)
+        if (!IsMethod || line.IndexOf(Name, StringComparison.Ordinal) == -1)
             return;
-        line = ReplaceOutsideLiterals(line, new Regex(CallPattern(@"(?<=^|[^\w.>:@]|this\.|this->)")), FormattedName);
+        var call = new Regex(CallPattern(@"(?<=^|[^\w.>:@]|this\.|this->)"));
+        foreach (Match match in call.Matches(line).Reverse())
+        {
+            if (!CodeText.IsInsideLiteral(line, match.Index))
+                ConvertResultAccess(ref line, match.Index + match.Length);
+        }
+        if (IsRenamed)
+            line = ReplaceOutsideLiterals(line, call, FormattedName);
+    }
+
+    // a member of the call's result, when the method returns a class held by a smart pointer: "Self().Weight" -> "Self()->Weight"
+    private void ConvertResultAccess(ref string line, int nameEnd)
+    {
+        Match call = Regex.Match(line.Substring(nameEnd), @"^\s*(<[^()]*>)?\s*\(");
+        int close = call.Success ? _g304._g309(line, nameEnd + call.Length - 1) : -1;
+        if (close > -1 && close + 1 < line.Length && line[close + 1] == '.'
+            && new ConvertedType(OriginalReturnType, ReturnType, ReturnGenericPart, ReturnTypeSuffix, false, false, false, false, null, false, false).IsSmartPointer)
+            line = line.Remove(close + 1, 1).Insert(close + 1, "->");
     }
 
     // references to a static method of the enclosing type from a nested type: its reference record qualifies them with the outer type
@@ -172,6 +189,8 @@ internal sealed class MethodSymbol
         {
             afterDot = after;
         }
+        if (IsMethod)
+            ConvertResultAccess(ref line, afterDot);
         return true;
     }
 
