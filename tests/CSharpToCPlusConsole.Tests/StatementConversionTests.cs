@@ -54,5 +54,34 @@ namespace CSharpToCPlusConsole.Tests
 
             Assert.Matches(@"for \(auto maker : pts\)\s*\{\s*maker\.Run\(\);", header);
         }
+
+        [Fact]
+        public void RefAndOutArgumentsLoseTheirKeywordAtTheCall()
+        {
+            string header = Convert("R",
+                "namespace Demo\n{\n    public class R\n    {\n        public static void Swap(ref int a, ref int b) { int t = a; a = b; b = t; }\n" +
+                "        public static bool Get(int k, out int v) { v = k; return true; }\n        public void Use()\n        {\n            int x = 1, y = 2, v;\n" +
+                "            Swap(ref x, ref y);\n            R.Swap(ref x, ref y);\n            Get(3, out v);\n            Get(4, out int w);\n" +
+                "            if (Get(6, out v)) x = v;\n        }\n    }\n}\n");
+
+            Assert.Contains("Swap(x, y);", header);
+            Assert.Contains("R::Swap(x, y);", header);
+            Assert.Contains("Get(3, v);", header);
+            Assert.Matches(@"int w;\s*Get\(4, w\);", header);
+            Assert.Contains("if (Get(6, v))", header);
+        }
+
+        [Fact]
+        public void TryGetValueDeclaresTheIteratorAndReadsTheValueWhereTheKeyWasFound()
+        {
+            string header = Convert("Ages",
+                "using System.Collections.Generic;\nnamespace Demo\n{\n    public class Ages\n    {\n" +
+                "        private Dictionary<string, int> ages = new Dictionary<string, int>();\n        public int Age(string key)\n        {\n" +
+                "            int age;\n            if (ages.TryGetValue(key, out age)) return age;\n            return -1;\n        }\n" +
+                "        public int Age2(string key)\n        {\n            return ages.TryGetValue(key, out int v) ? v : 0;\n        }\n    }\n}\n");
+
+            Assert.Matches(@"std::unordered_map<std::wstring, int>::const_iterator ages_iterator = ages.find\(key\);\s*if \(ages_iterator != ages.end\(\)\)\s*\{\s*age = ages_iterator->second;\s*return age;", header);
+            Assert.Matches(@"const_iterator ages_iterator = ages.find\(key\);[^}]*return ages_iterator != ages.end\(\) \? v : 0;", header);
+        }
     }
 }

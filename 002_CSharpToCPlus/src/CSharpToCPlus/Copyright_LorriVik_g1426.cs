@@ -1140,7 +1140,7 @@ internal static class Copyright_LorriVik_g1426
 
 						bool assignmentInserted = false;
 
-						Copyright_LorriVik_g2121._g2205(ref line, statementInfo, lines, lineIndex, valueAssignment, ref assignmentInserted, true);
+						Copyright_LorriVik_g2121._g2205(ref line, statementInfo, lines, lineIndex, valueAssignment, ref assignmentInserted, statementInfo != _g2120.OtherBlock || _g1963._g2002(line, iteratorName + " == ", 0, true) > -1);
 					}
 				}
 			}

@@ -3318,6 +3318,12 @@ sealed partial class Copyright_LorriVik_g2661
 
                     var argument = arguments[k].Trim();
 
+                    if ((_g815._g822(argument, _g517.Copyright_LorriVik_g556 + " ") || _g815._g822(argument, _g517._g550 + " ")) && _g1963._g1999(argument, ' ', false).Count == 2)
+                    {
+                        changed = true;
+                        argument = argument.Substring(argument.IndexOf(' ') + 1).Trim();
+                    }
+
                     if (_g815._g822(argument, _g517._g550 + " "))
                     {
                         var parts = _g1963._g1999(argument, ' ', false);
@@ -3327,7 +3333,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                             var variableType = parts[1].Trim();
                             var variableName = parts[2].Trim();
-                            var outArgument = _g517._g550 + " " + variableName;
+                            var outArgument = variableName;
 
                             newArguments = newArguments + outArgument;
 
