@@ -160,5 +160,25 @@ namespace Demo
 
             Assert.Contains("std::vector<int> Items = std::vector<int>();", header);
         }
+
+        [Fact]
+        public void StructParametersAreConstReferencesAndEnumParametersValues()
+        {
+            string header = ProgramRun.ConvertFile("D", "namespace Demo\n{\n    public struct Point { public int X; public Point(int x) { X = x; } }\n    public enum Mode { Off, On }\n" +
+                "    public class D\n    {\n        public int Plot(Point p, Mode m, int k) { return k; }\n        public int Use() { return Plot(new Point(1), Mode.On, 2); }\n" +
+                "        public void Move(ref Point p, out Mode m) { m = Mode.On; }\n    }\n}\n");
+
+            Assert.Contains("int Plot(const Point& p, Mode m, int k)", header);
+            Assert.Contains("void Move(Point& p, Mode& m)", header);
+        }
+
+        [Fact]
+        public void AStringArrayCreationBecomesAVectorOfStrings()
+        {
+            string header = ProgramRun.ConvertFile("S", "namespace Demo\n{\n    public class S\n    {\n        public void Make(int n)\n        {\n" +
+                "            string[] names = new string[n];\n        }\n    }\n}\n");
+
+            Assert.Contains("std::vector<std::wstring> names = std::vector<std::wstring>(n);", header);
+        }
     }
 }

@@ -4447,6 +4447,7 @@ sealed partial class Copyright_LorriVik_g2661
 
             if (bracketIndex > -1 && (parenIndex == -1 || bracketIndex < parenIndex))
             {
+                typeName = _g1530._g1540(line.Substring(typeStart).Replace("::", "."), 0).Replace(".", "::");
                 var pointerSuffix = _g954._g999(typeName, false);
 
                 var closeBracket = _g304._g325(line, bracketIndex);

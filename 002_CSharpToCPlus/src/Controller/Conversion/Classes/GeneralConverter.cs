@@ -340,7 +340,7 @@ static class GeneralConverter
 
     public static void GetConstAndReference(string cppTypeName, bool isString, bool passedByConstReference, bool isOperator, bool isByReference, bool isSetterValue, bool isCopyConstructorParameter, out bool addConst, out bool addReference)
     {
-        if (isByReference)
+        if (isByReference && !(passedByConstReference && TypeLookup.IsKnownQualifiedMember(cppTypeName)))
         {
             addConst = false;
             addReference = true;
@@ -627,7 +627,7 @@ static class GeneralConverter
         if (kind != _g349.None)
             return kind == _g349.String && Options._g1064.Copyright_LorriVik_g1091;
 
-        return IsValueType(cppTypeName) && !ScopeStack.Instance._g1895(cppTypeName) && !ClassContext.Instance.MethodTypeParameters.Contains(cppTypeName);
+        return IsValueType(cppTypeName) && !MemberRegistry.Instance._g124(cppTypeName) && !ScopeStack.Instance._g1895(cppTypeName) && !ClassContext.Instance.MethodTypeParameters.Contains(cppTypeName);
     }
 
     // a type argument of a std::function signature
