@@ -3318,6 +3318,12 @@ sealed partial class Copyright_LorriVik_g2661
 
                     var argument = arguments[k].Trim();
 
+                    if ((_g815._g822(argument, _g517.Copyright_LorriVik_g556 + " ") || _g815._g822(argument, _g517._g550 + " ")) && _g1963._g1999(argument, ' ', false).Count == 2)
+                    {
+                        changed = true;
+                        argument = argument.Substring(argument.IndexOf(' ') + 1).Trim();
+                    }
+
                     if (_g815._g822(argument, _g517._g550 + " "))
                     {
                         var parts = _g1963._g1999(argument, ' ', false);
@@ -3327,7 +3333,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                             var variableType = parts[1].Trim();
                             var variableName = parts[2].Trim();
-                            var outArgument = _g517._g550 + " " + variableName;
+                            var outArgument = variableName;
 
                             newArguments = newArguments + outArgument;
 
@@ -4441,6 +4447,7 @@ sealed partial class Copyright_LorriVik_g2661
 
             if (bracketIndex > -1 && (parenIndex == -1 || bracketIndex < parenIndex))
             {
+                typeName = _g1530._g1540(line.Substring(typeStart).Replace("::", "."), 0).Replace(".", "::");
                 var pointerSuffix = _g954._g999(typeName, false);
 
                 var closeBracket = _g304._g325(line, bracketIndex);
