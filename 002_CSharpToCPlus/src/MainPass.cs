@@ -85,6 +85,7 @@ public static class MainPass
 			HasTopLevelStatements = CommonDeclarations.HasTopLevelStatements(lines);
 			TypeScope.Current.Reset(false, fileName);
 			IncludeManager.Reset();
+			ImportTracker.Reset();
 			IncludeManager.Initialize();
 			IncludeManager.Attach(instanceData.OutputCode, 0);
 			CSToJavaDelegates.Reset();

@@ -187,6 +187,18 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void UsingDirectiveOfAProjectNamespaceBecomesUsingNamespace()
+        {
+            using ProgramRun run = new();
+            run.Write("in/Helper.cs", "namespace Lib { public class Helper { public int Value; public static int Twice(int v) { return v * 2; } } }\n");
+            run.Write("in/User.cs", "using Lib; namespace App { public class User { public int Run() { Helper h = new Helper(); return Helper.Twice(h.Value); } } }\n");
+
+            run.Run("", Path.Combine(run.Folder, "in"), Path.Combine(run.Folder, "out"));
+
+            Assert.Contains("using namespace Lib;", run.Read("out/User.h"));
+        }
+
+        [Fact]
         public void EmptyFileHasNoConversionResultsToSave()
         {
             using ProgramRun run = new();
