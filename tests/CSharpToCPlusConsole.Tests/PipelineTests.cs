@@ -199,6 +199,19 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void ExceptionTypesAreMappedWhereThrownAndInTheBaseList()
+        {
+            string header = ProgramRun.ConvertFile("MyError",
+                "using System;\n\npublic class MyError : Exception { public MyError(string m) : base(m) { } }\n\n" +
+                "public class Work\n{\n    public void Check(string s)\n    {\n" +
+                "        if (s == null) throw new ArgumentNullException(nameof(s));\n        throw new Exception(\"plain\");\n    }\n}\n");
+
+            Assert.Contains("class MyError : public std::runtime_error", header);
+            Assert.Contains("throw std::invalid_argument(", header);
+            Assert.Contains("throw std::runtime_error(", header);
+        }
+
+        [Fact]
         public void EmptyFileHasNoConversionResultsToSave()
         {
             using ProgramRun run = new();

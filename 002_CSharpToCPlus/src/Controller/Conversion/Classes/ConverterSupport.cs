@@ -325,19 +325,18 @@ internal static class Copyright_LorriVik_g386
         }
     }
 
-    // 'new SomeException(...)' that is thrown: C++ throws exception objects by value
+    // 'new SomeException(...)': the C++ standard exception, created by value
     public static void _g394(ref string line, string typeName, int newIndex, ref int parenIndex)
     {
         if (!StandardExceptionHeaders.ContainsKey(typeName) || newIndex < 0 || parenIndex < 0)
         {
             return;
         }
-        var typeStart = line.IndexOf(typeName, newIndex, StringComparison.Ordinal);
-        if (typeStart > -1 && typeStart < parenIndex && line.IndexOf('*', typeStart, parenIndex - typeStart) > -1)
+        var typeStart = newIndex + "new ".Length;
+        if (typeStart < parenIndex)
         {
-            var pointerIndex = line.IndexOf('*', typeStart, parenIndex - typeStart);
-            line = line.Remove(pointerIndex, 1);
-            parenIndex--;
+            line = _g815._g820(line, typeStart, parenIndex - typeStart, typeName);
+            parenIndex = typeStart + typeName.Length;
         }
     }
 }

@@ -5192,7 +5192,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         _g2727.Copyright_LorriVik_g2731(ref firstType);
 
-        result = "public " + firstType.TrimEnd('*');
+        result = "public " + TypeConversion.GetPrimitiveTypeEquivalent(firstType.TrimEnd('*'));
 
         for (int k = 1; k < baseTypes.Count; k++)
         {
