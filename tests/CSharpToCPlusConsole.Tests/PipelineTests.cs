@@ -212,6 +212,16 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void StringFormatBringsTheFormatInclude()
+        {
+            string header = ProgramRun.ConvertFile("Shower",
+                "public class Shower { public string Show(string name, int count) { return string.Format(\"{0}: {1}\", name, count); } }\n");
+
+            Assert.Contains("std::format(", header);
+            Assert.Contains("#include <format>", header);
+        }
+
+        [Fact]
         public void EmptyFileHasNoConversionResultsToSave()
         {
             using ProgramRun run = new();

@@ -49,7 +49,7 @@ public sealed class _g395
     private static readonly (string Name, string Header)[] StandardNames =
     {
         ("std::wstring", "string"), ("std::string", "string"), ("std::u16string", "string"), ("std::u32string", "string"),
-        ("std::to_wstring", "string"), ("std::stoi", "string"), ("std::stol", "string"), ("std::stoll", "string"), ("std::stoul", "string"), ("std::stoull", "string"), ("std::stod", "string"), ("std::stof", "string"),
+        ("std::to_wstring", "string"), ("std::format", "format"), ("std::stoi", "string"), ("std::stol", "string"), ("std::stoll", "string"), ("std::stoul", "string"), ("std::stoull", "string"), ("std::stod", "string"), ("std::stof", "string"),
         ("std::vector", "vector"), ("std::unordered_map", "unordered_map"), ("std::map", "map"), ("std::unordered_set", "unordered_set"),
         ("std::set", "set"), ("std::list", "list"), ("std::deque", "deque"), ("std::stack", "stack"), ("std::queue", "queue"),
         ("std::shared_ptr", "memory"), ("std::make_shared", "memory"), ("std::unique_ptr", "memory"), ("std::make_unique", "memory"), ("std::enable_shared_from_this", "memory"),
