@@ -187,6 +187,41 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void UsingDirectiveOfAProjectNamespaceBecomesUsingNamespace()
+        {
+            using ProgramRun run = new();
+            run.Write("in/Helper.cs", "namespace Lib { public class Helper { public int Value; public static int Twice(int v) { return v * 2; } } }\n");
+            run.Write("in/User.cs", "using Lib; namespace App { public class User { public int Run() { Helper h = new Helper(); return Helper.Twice(h.Value); } } }\n");
+
+            run.Run("", Path.Combine(run.Folder, "in"), Path.Combine(run.Folder, "out"));
+
+            Assert.Contains("using namespace Lib;", run.Read("out/User.h"));
+        }
+
+        [Fact]
+        public void ExceptionTypesAreMappedWhereThrownAndInTheBaseList()
+        {
+            string header = ProgramRun.ConvertFile("MyError",
+                "using System;\n\npublic class MyError : Exception { public MyError(string m) : base(m) { } }\n\n" +
+                "public class Work\n{\n    public void Check(string s)\n    {\n" +
+                "        if (s == null) throw new ArgumentNullException(nameof(s));\n        throw new Exception(\"plain\");\n    }\n}\n");
+
+            Assert.Contains("class MyError : public std::runtime_error", header);
+            Assert.Contains("throw std::invalid_argument(", header);
+            Assert.Contains("throw std::runtime_error(", header);
+        }
+
+        [Fact]
+        public void StringFormatBringsTheFormatInclude()
+        {
+            string header = ProgramRun.ConvertFile("Shower",
+                "public class Shower { public string Show(string name, int count) { return string.Format(\"{0}: {1}\", name, count); } }\n");
+
+            Assert.Contains("std::format(", header);
+            Assert.Contains("#include <format>", header);
+        }
+
+        [Fact]
         public void EmptyFileHasNoConversionResultsToSave()
         {
             using ProgramRun run = new();

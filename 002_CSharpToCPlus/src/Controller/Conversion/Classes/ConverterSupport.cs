@@ -49,7 +49,7 @@ public sealed class _g395
     private static readonly (string Name, string Header)[] StandardNames =
     {
         ("std::wstring", "string"), ("std::string", "string"), ("std::u16string", "string"), ("std::u32string", "string"),
-        ("std::to_wstring", "string"), ("std::stoi", "string"), ("std::stol", "string"), ("std::stoll", "string"), ("std::stoul", "string"), ("std::stoull", "string"), ("std::stod", "string"), ("std::stof", "string"),
+        ("std::to_wstring", "string"), ("std::format", "format"), ("std::stoi", "string"), ("std::stol", "string"), ("std::stoll", "string"), ("std::stoul", "string"), ("std::stoull", "string"), ("std::stod", "string"), ("std::stof", "string"),
         ("std::vector", "vector"), ("std::unordered_map", "unordered_map"), ("std::map", "map"), ("std::unordered_set", "unordered_set"),
         ("std::set", "set"), ("std::list", "list"), ("std::deque", "deque"), ("std::stack", "stack"), ("std::queue", "queue"),
         ("std::shared_ptr", "memory"), ("std::make_shared", "memory"), ("std::unique_ptr", "memory"), ("std::make_unique", "memory"), ("std::enable_shared_from_this", "memory"),
@@ -325,19 +325,18 @@ internal static class Copyright_LorriVik_g386
         }
     }
 
-    // 'new SomeException(...)' that is thrown: C++ throws exception objects by value
+    // 'new SomeException(...)': the C++ standard exception, created by value
     public static void _g394(ref string line, string typeName, int newIndex, ref int parenIndex)
     {
         if (!StandardExceptionHeaders.ContainsKey(typeName) || newIndex < 0 || parenIndex < 0)
         {
             return;
         }
-        var typeStart = line.IndexOf(typeName, newIndex, StringComparison.Ordinal);
-        if (typeStart > -1 && typeStart < parenIndex && line.IndexOf('*', typeStart, parenIndex - typeStart) > -1)
+        var typeStart = newIndex + "new ".Length;
+        if (typeStart < parenIndex)
         {
-            var pointerIndex = line.IndexOf('*', typeStart, parenIndex - typeStart);
-            line = line.Remove(pointerIndex, 1);
-            parenIndex--;
+            line = _g815._g820(line, typeStart, parenIndex - typeStart, typeName);
+            parenIndex = typeStart + typeName.Length;
         }
     }
 }
