@@ -222,5 +222,13 @@ namespace Demo
             Assert.Contains("#include \"fabrikam_rectangular_vectors.h\"\n", main);
             Assert.Contains("static std::vector<std::vector<int>> rectangularIntVector(int size1, int size2)", RectangularVectorsFileGenerator.Contents);
         }
+
+        [Fact]
+        public void GenericMethodTemplateLineFollowsItsAccessLabel()
+        {
+            string header = ProgramRun.ConvertFile("Util", "public class Util { private int count; public static T Pick<T>(T a, T b) { return a; } }\n").Replace("\r\n", "\n");
+
+            Assert.Contains("    int count = 0;\npublic:\n    template<typename T>\n    static T Pick(T a, T b)\n", header);
+        }
     }
 }

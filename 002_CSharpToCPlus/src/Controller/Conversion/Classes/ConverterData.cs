@@ -25,7 +25,7 @@ sealed partial class Copyright_LorriVik_g2661
     public Copyright_LorriVik_g2661 Owner => _g742;
     public StringBuilder OutputCode => _g2679;
     public StringBuilder PendingLines => _g2679;
-    public StringBuilder TemplateDeclarations => _g2679;
+    public StringBuilder TemplateDeclarations { get; } = new StringBuilder();
     public StringBuilder TrailingText => _g2679;
     public _g395 IncludeTracker => _g2687;
     public List<string> ClassInfo => _g2689;

@@ -1684,6 +1684,8 @@ sealed partial class Copyright_LorriVik_g2661
                 }
             }
 
+            _g2679.Append(TemplateDeclarations);
+            TemplateDeclarations.Clear();
             if (CSToJavaDelegates.InsertLambdaBodies(ref line, this, writeToSourceFile) == false)
             {
                 if (_g2679.Length == 0)
