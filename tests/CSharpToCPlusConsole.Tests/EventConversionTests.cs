@@ -53,5 +53,17 @@ namespace CSharpToCPlusConsole.Tests
             Assert.DoesNotContain("std::shared_ptr<", header);
             Assert.DoesNotContain("op->", header);
         }
+
+        [Fact]
+        public void MethodGroupHandlersAreBoundAsMembersOfTheirClassAndStaticOnesWithoutThis()
+        {
+            string header = ConvertFile("Form",
+                "using System;\npublic class Button\n{\n    public event EventHandler Clicked;\n}\npublic class Form\n{\n    private Button button = new Button();\n" +
+                "    public Form() { button.Clicked += OnClick; }\n    private void OnClick(object sender, EventArgs e) { }\n" +
+                "    private static void Log(object sender, EventArgs e) { }\n    public static void Wire(Button b) { b.Clicked += Log; }\n}\n");
+
+            Assert.Contains("std::bind(&Form::OnClick, this, std::placeholders::_1, std::placeholders::_2)", header);
+            Assert.Contains("std::bind(&Form::Log, std::placeholders::_1, std::placeholders::_2)", header);
+        }
     }
 }

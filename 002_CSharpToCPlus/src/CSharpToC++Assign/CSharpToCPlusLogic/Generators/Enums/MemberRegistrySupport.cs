@@ -314,6 +314,9 @@ namespace CSharpToCPlusLogic.Generators.Delegates
                 if (end > -1)
                     method = method.Substring(open + 1, end - open - 1).Trim();
             }
+            MethodSymbol target = MemberRegistry.Instance.FindMethod(method);
+            if (target != null && method.IndexOf('.') == -1)
+                method = ScopeStack.Instance.GetCurrentTypeName() + "." + method;
             method = method.Replace(".", "::");
             int count = parameters?.Count ?? -1;
             if (count == -1 && typeArguments.Length > 0)
@@ -321,7 +324,8 @@ namespace CSharpToCPlusLogic.Generators.Delegates
             if (count == -1)
                 count = 2;
             string placeholders = string.Join(", ", Enumerable.Range(1, count).Select(i => "std::placeholders::_" + i));
-            return "std::bind(&" + method + (count > 0 ? ", this, " + placeholders : ", this") + ")";
+            string instance = target != null && target.Modifiers.IsStatic ? "" : ", this";
+            return "std::bind(&" + method + instance + (count > 0 ? ", " + placeholders : "") + ")";
         }
     }
 }
