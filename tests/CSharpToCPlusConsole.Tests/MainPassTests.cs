@@ -230,5 +230,19 @@ namespace Demo
 
             Assert.Contains("    int count = 0;\npublic:\n    template<typename T>\n    static T Pick(T a, T b)\n", header);
         }
+
+        [Fact]
+        public void ClassWithOnlyInterfacesInItsBaseListInheritsEnableSharedFromThis()
+        {
+            using ProgramRun run = new();
+            run.Write("src/Things.cs", "public interface IThing { int Size(); }\n" +
+                "public abstract class Root : IThing { public abstract int Size(); public Root Self() { return this; } }\n" +
+                "public class Leaf : Root { public override int Size() { return 1; } }\n");
+            run.Run("", Path.Combine(run.Folder, "src"), Path.Combine(run.Folder, "out"));
+            string header = run.Read("out/Things.h");
+
+            Assert.Contains("class Root : public IThing, public std::enable_shared_from_this<Root>", header);
+            Assert.Contains("return std::static_pointer_cast<Leaf>(Root::shared_from_this());", header);
+        }
     }
 }

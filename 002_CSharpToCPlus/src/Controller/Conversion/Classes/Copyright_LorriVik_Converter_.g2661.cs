@@ -763,7 +763,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 {
                                                     var convertedBaseTypes = ConvertBaseTypeList(classBaseTypeList);
                                                     line = line + " : " + convertedBaseTypes;
-                                                    if (Options._g1064._g1125 == true && ScopeStack.Instance.IsStdBaseType == true && (Copyright_LorriVik_g466._g475 == false || MainPass.HasTopLevelStatements == true))
+                                                    if (Options._g1064._g1125 == true && (ScopeStack.Instance.IsStdBaseType == true || baseClassName.Length == 0) && (Copyright_LorriVik_g466._g475 == false || MainPass.HasTopLevelStatements == true))
                                                     {
                                                         line = line + ", public std::enable_shared_from_this<" + className + classGenericText + ">";
                                                         _g2687._g433();
