@@ -79,7 +79,8 @@ sealed class ConvertedType
         string elementTypeName = type.GenericArguments.Length > 2 ? _g1963._g1999(type.GenericArguments.Substring(1, type.GenericArguments.Length - 2), ',', true)[^1] : ""; // 'List<Book>', 'Dictionary<string, Book>': the last type argument
         bool isElementOfClass = type.TrailingText == "[]" ? type.IsClassType : elementTypeName.StartsWith("std::shared_ptr<") || (elementTypeName.Length > 0 && new ConvertedType(elementTypeName, elementTypeName, "", "", false, false, false, false, null, false, false).IsClassType);
         bool isClassElement = endIndex < line.Length && line[endIndex - 1] == ']' && isElementOfClass && Options.Current.UseSmartPointers; // 'dogs[0].Bark()', 'books[0].AddAuthor()'
-        if (endIndex >= line.Length || !(type.IsSmartPointer || type.IsPointer || isClassElement))
+        bool isClassVariable = type.IsClassType && !type.IsReference && type.TrailingText.Length == 0; // held by a smart pointer, or by a raw one without UseSmartPointers
+        if (endIndex >= line.Length || !(isClassVariable || type.IsPointer || isClassElement))
             return;
         int next = endIndex;
         while (next < line.Length && line[next] == ' ')

@@ -69,5 +69,18 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Matches(@"b(\.|->)setSize\(b(\.|->)getSize\(\) - 1\);", header);
             Assert.Matches(@"b(\.|->)setSize\(b(\.|->)getSize\(\) \+ 2\);", header);
         }
+
+        [Fact]
+        public void WithoutSmartPointersMembersOfClassVariablesAreReachedWithArrows()
+        {
+            string header = Convert("Drawing", "using System;\nusing System.Collections.Generic;\npublic class Shape\n{\n    private string name;\n" +
+                "    public string Name { get { return name; } }\n}\npublic class Circle : Shape\n{\n    public Circle(int r) { }\n}\npublic class Drawing\n{\n" +
+                "    private List<Shape> shapes = new List<Shape>();\n    public void Add(Shape shape) { shapes.Add(shape); Console.WriteLine(shape.Name); }\n" +
+                "    public static void Main(string[] args) { Drawing drawing = new Drawing(); drawing.Add(new Circle(1)); }\n}\n", "UseSmartPointers=false\n");
+            Assert.Contains("std::wcout << shape->getName() << std::endl;", header);
+            Assert.Contains("Drawing* drawing = new Drawing();", header);
+            Assert.Contains("drawing->Add(new Circle(1));", header);
+            Assert.Contains("shapes.push_back(shape);", header);
+        }
     }
 }
