@@ -82,5 +82,31 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Contains("drawing->Add(new Circle(1));", header);
             Assert.Contains("shapes.push_back(shape);", header);
         }
+
+        [Fact]
+        public void WithSeparateHeaderFilesAHeaderIncludesTheHeadersOfTheTypesItsDeclarationsName()
+        {
+            using ProgramRun run = new();
+            run.Write(Path.Combine("src", "Shape.cs"), "public class Shape { }\n");
+            run.Write(Path.Combine("src", "Circle.cs"), "public class Circle : Shape\n{\n    public int Size() { return 1; }\n}\n");
+            run.Write(Path.Combine("src", "Outer.cs"), "public class Outer { public int X; }\n");
+            run.Write(Path.Combine("src", "User.cs"), "public class User { public Outer Owner; public Outer Get() { return Owner; } public void Make() { Shape s = new Shape(); } }\n");
+            var (exitCode, _) = run.Run("", Path.Combine(run.Folder, "src"), Path.Combine(run.Folder, "out"), run.Write("a.opt", "SeparateHeaderFiles=true\n"));
+
+            Assert.Equal(0, exitCode);
+            Assert.Contains("#include \"Shape.h\"", run.Read(Path.Combine("out", "Circle.h")));
+            string user = run.Read(Path.Combine("out", "User.h"));
+            Assert.True(user.IndexOf("#include \"Outer.h\"") > -1 && user.IndexOf("#include \"Outer.h\"") < user.IndexOf("class User"));
+            Assert.DoesNotContain("Shape.h", user);
+            Assert.Contains("#include \"Shape.h\"", run.Read(Path.Combine("out", "User.cpp")));
+        }
+
+        [Fact]
+        public void AClassUsedBeforeItsDeclarationIsDeclaredAhead()
+        {
+            string header = Convert("Visitor", "public interface IVisitor { void Visit(Node node); } public class Node { public int Depth; public void Accept(IVisitor visitor) { visitor.Visit(this); } }\n");
+            Assert.Contains("class Node;\r\nclass IVisitor", header);
+            Assert.DoesNotContain("class IVisitor;", header);
+        }
     }
 }

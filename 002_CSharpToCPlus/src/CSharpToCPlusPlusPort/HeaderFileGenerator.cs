@@ -480,7 +480,7 @@ namespace CSharpToCPlus
                 }
             }
 
-            return additionalIncludes;
+            return additionalIncludes.Length > 0 ? additionalIncludes : codeBetweenIncludesAndNamespace;
         }
     }
 }

@@ -109,7 +109,7 @@ internal static class IncludeManager
 
         foreach (TypeIncludeInfo type in types)
         {
-            type.ProcessLine(line, "", !isDefinition, writeToSourceFile && !isDefinition, declaredTypeNames, assumeReference, includes, deferredIncludes, forwardDeclarations);
+            type.ProcessLine(line, "", !isDefinition, writeToSourceFile && isDefinition, declaredTypeNames, assumeReference, includes, deferredIncludes, forwardDeclarations);
         }
 
         if (output == null)
