@@ -108,5 +108,20 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Contains("class Node;\r\nclass IVisitor", header);
             Assert.DoesNotContain("class IVisitor;", header);
         }
+
+        [Fact]
+        public void OutOfLineDefinitionsQualifyTheNestedTypesTheyReturn()
+        {
+            using ProgramRun run = new();
+            string source = run.Write("Outer.cs", "public class Outer\n{\n    public class Inner { public int V; }\n    public enum Mode { A, B }\n" +
+                "    public Inner Make() { return new Inner(); }\n    public Mode Current() { return Mode.A; }\n}\n");
+            var (exitCode, _) = run.Run("", source, Path.Combine(run.Folder, "out"), run.Write("a.opt", "SeparateHeaderFiles=true\n"));
+
+            Assert.Equal(0, exitCode);
+            string definitions = run.Read(Path.Combine("out", "Outer.cpp"));
+            Assert.Contains("std::shared_ptr<Outer::Inner> Outer::Make()", definitions);
+            Assert.Contains("Outer::Mode Outer::Current()", definitions);
+            Assert.Contains("std::shared_ptr<Inner> Make();", run.Read(Path.Combine("out", "Outer.h")));
+        }
     }
 }

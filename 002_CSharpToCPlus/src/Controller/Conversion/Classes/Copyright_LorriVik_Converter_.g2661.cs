@@ -2399,6 +2399,15 @@ sealed partial class Copyright_LorriVik_g2661
                 CppConversionHelpers.RemoveDefaultParameterValues(ref line, openParen);
 
                 var methodName = _g1530._g1537(line, openParen - 1);
+                // the return type precedes the class scope: a type nested in the class is qualified as the name is
+                for (int index = openParen - methodName.Length - 1; index > -1; index--)
+                {
+                    if (_g1530._g1532(line[index]) && (index == 0 || !_g1530._g1532(line[index - 1])) && !_g1530._g1538(line, index)
+                        && MemberRegistry.Instance.Copyright_LorriVik_g2051(ScopeStack.Instance._g1917 + "." + _g1530._g1539(line, index), -1) != null)
+                    {
+                        line = line.Insert(index, ScopeStack.Instance.QualifiedScopePrefix);
+                    }
+                }
                 line = _g1963._g1998(line, methodName + "(", qualifier + methodName + "(", false, true);
 
                 if (constructorInitializer.Length > 0)
