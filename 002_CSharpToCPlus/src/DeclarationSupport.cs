@@ -83,7 +83,8 @@ sealed class ConvertedType
         if (isPairValue)
             endIndex += ".second".Length;
         bool isClassElement = endIndex < line.Length && (line[endIndex - 1] == ']' || isPairValue) && isElementOfClass && Options.Current.UseSmartPointers; // 'dogs[0].Bark()', 'books[0].AddAuthor()'
-        if (endIndex >= line.Length || !(type.IsSmartPointer || type.IsPointer || isClassElement))
+        bool isClassVariable = type.IsClassType && !type.IsReference && type.TrailingText.Length == 0; // held by a smart pointer, or by a raw one without UseSmartPointers
+        if (endIndex >= line.Length || !(isClassVariable || type.IsPointer || isClassElement))
             return;
         int next = endIndex;
         while (next < line.Length && line[next] == ' ')

@@ -69,5 +69,59 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Matches(@"b(\.|->)setSize\(b(\.|->)getSize\(\) - 1\);", header);
             Assert.Matches(@"b(\.|->)setSize\(b(\.|->)getSize\(\) \+ 2\);", header);
         }
+
+        [Fact]
+        public void WithoutSmartPointersMembersOfClassVariablesAreReachedWithArrows()
+        {
+            string header = Convert("Drawing", "using System;\nusing System.Collections.Generic;\npublic class Shape\n{\n    private string name;\n" +
+                "    public string Name { get { return name; } }\n}\npublic class Circle : Shape\n{\n    public Circle(int r) { }\n}\npublic class Drawing\n{\n" +
+                "    private List<Shape> shapes = new List<Shape>();\n    public void Add(Shape shape) { shapes.Add(shape); Console.WriteLine(shape.Name); }\n" +
+                "    public static void Main(string[] args) { Drawing drawing = new Drawing(); drawing.Add(new Circle(1)); }\n}\n", "UseSmartPointers=false\n");
+            Assert.Contains("std::wcout << shape->getName() << std::endl;", header);
+            Assert.Contains("Drawing* drawing = new Drawing();", header);
+            Assert.Contains("drawing->Add(new Circle(1));", header);
+            Assert.Contains("shapes.push_back(shape);", header);
+        }
+
+        [Fact]
+        public void WithSeparateHeaderFilesAHeaderIncludesTheHeadersOfTheTypesItsDeclarationsName()
+        {
+            using ProgramRun run = new();
+            run.Write(Path.Combine("src", "Shape.cs"), "public class Shape { }\n");
+            run.Write(Path.Combine("src", "Circle.cs"), "public class Circle : Shape\n{\n    public int Size() { return 1; }\n}\n");
+            run.Write(Path.Combine("src", "Outer.cs"), "public class Outer { public int X; }\n");
+            run.Write(Path.Combine("src", "User.cs"), "public class User { public Outer Owner; public Outer Get() { return Owner; } public void Make() { Shape s = new Shape(); } }\n");
+            var (exitCode, _) = run.Run("", Path.Combine(run.Folder, "src"), Path.Combine(run.Folder, "out"), run.Write("a.opt", "SeparateHeaderFiles=true\n"));
+
+            Assert.Equal(0, exitCode);
+            Assert.Contains("#include \"Shape.h\"", run.Read(Path.Combine("out", "Circle.h")));
+            string user = run.Read(Path.Combine("out", "User.h"));
+            Assert.True(user.IndexOf("#include \"Outer.h\"") > -1 && user.IndexOf("#include \"Outer.h\"") < user.IndexOf("class User"));
+            Assert.DoesNotContain("Shape.h", user);
+            Assert.Contains("#include \"Shape.h\"", run.Read(Path.Combine("out", "User.cpp")));
+        }
+
+        [Fact]
+        public void AClassUsedBeforeItsDeclarationIsDeclaredAhead()
+        {
+            string header = Convert("Visitor", "public interface IVisitor { void Visit(Node node); } public class Node { public int Depth; public void Accept(IVisitor visitor) { visitor.Visit(this); } }\n");
+            Assert.Contains("class Node;\r\nclass IVisitor", header);
+            Assert.DoesNotContain("class IVisitor;", header);
+        }
+
+        [Fact]
+        public void OutOfLineDefinitionsQualifyTheNestedTypesTheyReturn()
+        {
+            using ProgramRun run = new();
+            string source = run.Write("Outer.cs", "public class Outer\n{\n    public class Inner { public int V; }\n    public enum Mode { A, B }\n" +
+                "    public Inner Make() { return new Inner(); }\n    public Mode Current() { return Mode.A; }\n}\n");
+            var (exitCode, _) = run.Run("", source, Path.Combine(run.Folder, "out"), run.Write("a.opt", "SeparateHeaderFiles=true\n"));
+
+            Assert.Equal(0, exitCode);
+            string definitions = run.Read(Path.Combine("out", "Outer.cpp"));
+            Assert.Contains("std::shared_ptr<Outer::Inner> Outer::Make()", definitions);
+            Assert.Contains("Outer::Mode Outer::Current()", definitions);
+            Assert.Contains("std::shared_ptr<Inner> Make();", run.Read(Path.Combine("out", "Outer.h")));
+        }
     }
 }
