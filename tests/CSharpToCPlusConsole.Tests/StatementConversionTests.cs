@@ -81,7 +81,7 @@ namespace CSharpToCPlusConsole.Tests
                 "        public int Age2(string key)\n        {\n            return ages.TryGetValue(key, out int v) ? v : 0;\n        }\n    }\n}\n");
 
             Assert.Matches(@"std::unordered_map<std::wstring, int>::const_iterator ages_iterator = ages.find\(key\);\s*if \(ages_iterator != ages.end\(\)\)\s*\{\s*age = ages_iterator->second;\s*return age;", header);
-            Assert.Matches(@"const_iterator ages_iterator = ages.find\(key\);[^}]*return ages_iterator != ages.end\(\) \? v : 0;", header);
+            Assert.Matches(@"const_iterator ages_iterator = ages.find\(key\);\s*int v = ages_iterator != ages.end\(\) \? ages_iterator->second : int\(\);\s*return ages_iterator != ages.end\(\) \? v : 0;", header);
         }
     }
 }

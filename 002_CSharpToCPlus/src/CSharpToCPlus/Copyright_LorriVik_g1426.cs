@@ -1137,10 +1137,12 @@ internal static class Copyright_LorriVik_g1426
 						}
 
 						string valueAssignment = valueTarget + " = " + iteratorName + "->second;";
+						if (statementInfo == _g2120.Statement) // the value where the key was found, else its type's default, as C# gives it
+							valueAssignment = valueTarget + " = " + iteratorName + " != " + name + ".end() ? " + iteratorName + "->second : " + _g1963._g1999(typeArguments.Substring(1, typeArguments.Length - 2), ',', true)[^1].Trim() + "();";
 
 						bool assignmentInserted = false;
 
-						Copyright_LorriVik_g2121._g2205(ref line, statementInfo, lines, lineIndex, valueAssignment, ref assignmentInserted, statementInfo != _g2120.OtherBlock || _g1963._g2002(line, iteratorName + " == ", 0, true) > -1);
+						Copyright_LorriVik_g2121._g2205(ref line, statementInfo, lines, lineIndex, valueAssignment, ref assignmentInserted, statementInfo != _g2120.OtherBlock ? !line.EndsWith(iteratorDeclaration) : _g1963._g2002(line, iteratorName + " == ", 0, true) > -1);
 					}
 				}
 			}
