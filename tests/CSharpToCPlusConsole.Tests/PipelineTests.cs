@@ -207,6 +207,7 @@ namespace CSharpToCPlusConsole.Tests
                 "        if (s == null) throw new ArgumentNullException(nameof(s));\n        throw new Exception(\"plain\");\n    }\n}\n");
 
             Assert.Contains("class MyError : public std::runtime_error", header);
+            Assert.Contains("MyError(const std::wstring& m) : std::runtime_error(m)", header);
             Assert.Contains("throw std::invalid_argument(", header);
             Assert.Contains("throw std::runtime_error(", header);
         }

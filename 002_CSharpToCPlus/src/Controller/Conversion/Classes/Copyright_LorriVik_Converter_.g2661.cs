@@ -2078,7 +2078,7 @@ sealed partial class Copyright_LorriVik_g2661
                     var arguments = _g304.Copyright_LorriVik_g306(convertedInitializer, openParen);
                     if (callsBase)
                     {
-                        initializer = ScopeStack.Instance._g792.Replace(".", "::") + "(" + arguments + ")";
+                        initializer = TypeConversion.GetPrimitiveTypeEquivalent(ScopeStack.Instance._g792).Replace(".", "::") + "(" + arguments + ")";
                     }
                     else if (callsThis)
                     {
