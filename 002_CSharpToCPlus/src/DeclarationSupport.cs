@@ -77,7 +77,7 @@ sealed class ConvertedType
         // the members of .NET types ("items.Add(x)" -> "items.push_back(x)"): ConvertedType is TypeName (_g2767) by shape
         int unusedIndex = -1;
         Types.TypeName.ConvertMemberAccess(new Types.TypeName(type.OriginalTypeName, type.TypeName, type.LeadingText, type.TrailingText, false, type.IsForEachVariable && type.GenericArguments.Length > 0, false, false, type.GenericParameter, false, false), ref line, ref startIndex, ref endIndex, pendingLines, lineNumber, ref unusedIndex, context._g2679, context);
-        string elementTypeName = type.GenericArguments.Length > 2 ? _g1963._g1999(type.GenericArguments.Substring(1, type.GenericArguments.Length - 2), ',', true)[^1] : ""; // 'List<Book>', 'Dictionary<string, Book>': the last type argument
+        string elementTypeName = Generics.SplitArguments(type.GenericArguments).LastOrDefault() ?? ""; // 'List<Book>', 'Dictionary<string, Book>': the last type argument
         bool isElementOfClass = type.TrailingText == "[]" ? type.IsClassType : elementTypeName.StartsWith("std::shared_ptr<") || (elementTypeName.Length > 0 && new ConvertedType(elementTypeName, elementTypeName, "", "", false, false, false, false, null, false, false).IsClassType);
         bool isPairValue = type.IsForEachVariable && string.CompareOrdinal(line, endIndex, ".second", 0, ".second".Length) == 0; // 'pair.second.Label'
         if (isPairValue)

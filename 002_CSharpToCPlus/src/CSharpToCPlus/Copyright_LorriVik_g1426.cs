@@ -1138,7 +1138,7 @@ internal static class Copyright_LorriVik_g1426
 
 						string valueAssignment = valueTarget + " = " + iteratorName + "->second;";
 						if (statementInfo == _g2120.Statement) // the value where the key was found, else its type's default, as C# gives it
-							valueAssignment = valueTarget + " = " + iteratorName + " != " + name + ".end() ? " + iteratorName + "->second : " + _g1963._g1999(typeArguments.Substring(1, typeArguments.Length - 2), ',', true)[^1].Trim() + "();";
+							valueAssignment = valueTarget + " = " + iteratorName + " != " + name + ".end() ? " + iteratorName + "->second : " + Generics.SplitArguments(typeArguments)[^1] + "();";
 
 						bool assignmentInserted = false;
 

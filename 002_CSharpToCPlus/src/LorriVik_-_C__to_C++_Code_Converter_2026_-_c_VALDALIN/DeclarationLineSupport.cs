@@ -87,11 +87,8 @@ internal sealed class ClassContext
     public void BeginMember(string typeParameterList)
     {
         MethodTypeParameters.Clear();
-        if (typeParameterList.Length > 2)
-        {
-            foreach (string typeParameter in StringHelper.Split(typeParameterList.Substring(1, typeParameterList.Length - 2), ',', false))
-                MethodTypeParameters.Add(typeParameter.Trim().Split(' ')[^1]);
-        }
+        foreach (string typeParameter in Generics.SplitArguments(typeParameterList))
+            MethodTypeParameters.Add(typeParameter.Split(' ')[^1]);
     }
 
     public bool IsStructMember(string line) => ScopeStack.Instance.IsCurrentTypeValueType;
