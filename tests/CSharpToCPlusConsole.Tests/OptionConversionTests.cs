@@ -110,6 +110,13 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void AClassUsedBeforeItsDeclarationInsideANamespaceIsDeclaredAheadInItsNamespace()
+        {
+            string header = Convert("Visitor", "namespace Shop\n{\n    public interface IPricer { int Price(Item item); }\n    public class Item { public int Weight; }\n}\n");
+            Assert.Contains("namespace Shop { class Item; }\r\nnamespace Shop\r\n{\r\n    class IPricer", header);
+        }
+
+        [Fact]
         public void OutOfLineDefinitionsQualifyTheNestedTypesTheyReturn()
         {
             using ProgramRun run = new();

@@ -157,6 +157,8 @@ namespace CSharpToCPlusLogic
             fullName = fullName.Replace("::", ".");
             if (name == fullName)
                 return true;
+            if (name.Length == 0) // no qualifier: the namespace that the use stands in (or one enclosing it)
+                return (ScopeStack.Instance._g1913() + ".").StartsWith(fullName + ".", StringComparison.Ordinal);
             if (name.Length < fullName.Length)
                 return fullName.EndsWith("." + name, StringComparison.Ordinal);
             return name.EndsWith("." + fullName, StringComparison.Ordinal);
