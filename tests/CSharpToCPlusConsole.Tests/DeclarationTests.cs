@@ -180,5 +180,15 @@ namespace Demo
 
             Assert.Contains("std::vector<std::wstring> names = std::vector<std::wstring>(n);", header);
         }
+
+        [Fact]
+        public void ANestedEnumNamedWithItsClassIsAValueType()
+        {
+            string code = "namespace Demo\n{\n    public class Outer\n    {\n        public enum Mode { A, B }\n    }\n" +
+                "    public class F\n    {\n        public Outer.Mode Pick(Outer.Mode m) { return m; }\n    }\n}\n";
+
+            Assert.Contains("Outer::Mode Pick(Outer::Mode m)", ProgramRun.ConvertFile("F", code));
+            Assert.Contains("Outer::Mode Pick(Outer::Mode m)", ProgramRun.ConvertFile("F", code, "UseSmartPointers=false"));
+        }
     }
 }

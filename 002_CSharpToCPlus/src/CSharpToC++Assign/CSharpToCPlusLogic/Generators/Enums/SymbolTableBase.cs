@@ -95,6 +95,7 @@ internal abstract class SymbolTableBase
     // by qualified or simple name; typeParameterCount -1 matches any count
     public TypeSymbol FindType(string name, int typeParameterCount)
     {
+        name = name.Replace("::", "."); // a C++ spelling of a qualified name ("Outer::Mode")
         TypeSymbol exact = Copyright_LorriVik_g2051(name, typeParameterCount);
         if (exact != null)
             return exact;
