@@ -65,5 +65,16 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Contains("std::bind(&Form::OnClick, this, std::placeholders::_1, std::placeholders::_2)", header);
             Assert.Contains("std::bind(&Form::Log, std::placeholders::_1, std::placeholders::_2)", header);
         }
+
+        [Fact]
+        public void ThisQualifiedHandlerIsSubscribedAsTheUnqualifiedOne()
+        {
+            string header = ConvertFile("Form",
+                "using System;\npublic class Form\n{\n    public event EventHandler Clicked;\n" +
+                "    public Form() { Clicked += this.OnClicked; }\n    private void OnClicked(object sender, EventArgs e) { }\n}\n");
+
+            Assert.Contains("Clicked->addListener(L\"OnClicked\", std::bind(&Form::OnClicked, this, std::placeholders::_1, std::placeholders::_2));", header);
+            Assert.DoesNotContain("this->OnClicked", header);
+        }
     }
 }

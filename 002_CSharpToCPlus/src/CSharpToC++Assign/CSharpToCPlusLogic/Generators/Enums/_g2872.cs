@@ -541,6 +541,8 @@ internal sealed class MemberRegistry : SymbolTableBase
                 {
                     int valueStart = line.IndexOf('=', end) + 1;
                     string handler = line.Substring(valueStart).Trim().TrimEnd(';');
+                    if (StringSearch.IsAt(handler, 0, Keywords.This + ".", false, true))
+                        handler = handler.Substring(Keywords.This.Length + 1);
 
                     bool isLambda = false;
                     if (handler.StartsWith('('))
