@@ -52,5 +52,15 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Contains("int n = list.size();", header);
             Assert.Contains("return n + list.size();", header);
         }
+
+        [Fact]
+        public void MembersOfAClassReturnedAsARawPointerUseTheArrowAndValueTypesKeepTheDot()
+        {
+            string header = ProgramRun.ConvertFile("Chain", Animals + "public class Chain\n{\n    public Dog Pet;\n    public Pt Spot;\n    public Dog GetPet() { return Pet; }\n" +
+                "    public Pt GetSpot() { return Spot; }\n    public int F(Chain c)\n    {\n        c.GetPet().Bark();\n        return c.GetSpot().X;\n    }\n}\n", "UseSmartPointers=false\n");
+
+            Assert.Contains("c->GetPet()->Bark();", header);
+            Assert.Contains("return c->GetSpot().X;", header);
+        }
     }
 }

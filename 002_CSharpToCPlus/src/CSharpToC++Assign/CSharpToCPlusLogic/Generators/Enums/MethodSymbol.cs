@@ -146,13 +146,13 @@ internal sealed class MethodSymbol
             line = ReplaceOutsideLiterals(line, call, FormattedName);
     }
 
-    // a member of the call's result, when the method returns a class held by a smart pointer: "Self().Weight" -> "Self()->Weight"
+    // a member of the call's result, when the method returns a class held by a pointer (smart or raw): "Self().Weight" -> "Self()->Weight"
     private void ConvertResultAccess(ref string line, int nameEnd)
     {
         Match call = Regex.Match(line.Substring(nameEnd), @"^\s*(<[^()]*>)?\s*\(");
         int close = call.Success ? _g304._g309(line, nameEnd + call.Length - 1) : -1;
         if (close > -1 && close + 1 < line.Length && line[close + 1] == '.'
-            && new ConvertedType(OriginalReturnType, ReturnType, ReturnGenericPart, ReturnTypeSuffix, false, false, false, false, null, false, false).IsSmartPointer)
+            && new ConvertedType(OriginalReturnType, ReturnType, ReturnGenericPart, ReturnTypeSuffix, false, false, false, false, null, true, false).IsSmartPointer)
             line = line.Remove(close + 1, 1).Insert(close + 1, "->");
     }
 
