@@ -24,6 +24,8 @@ sealed class ConvertedType
     public bool IsSmartPointer { get; }
     public bool IsNullable { get; }
     public bool IsForEachVariable { get; set; }
+    public bool IteratesKeys { get; set; } // 'foreach (var k in d.Keys)': k stands for the pair, read as k.first
+    public bool IteratesValues { get; set; } // 'foreach (var v in d.Values)': v stands for the pair, read as v.second
 
     public ConvertedType(string originalTypeName, string typeName, string leadingText, string trailingText, bool isConstType, bool isPointer, bool isReference, bool isArray, TypeDetails genericParameter, bool useSmartPointers, bool isNullable)
     {
@@ -77,6 +79,8 @@ sealed class ConvertedType
         // the members of .NET types ("items.Add(x)" -> "items.push_back(x)"): ConvertedType is TypeName (_g2767) by shape
         int unusedIndex = -1;
         Types.TypeName.ConvertMemberAccess(new Types.TypeName(type.OriginalTypeName, type.TypeName, type.LeadingText, type.TrailingText, false, type.IsForEachVariable && type.GenericArguments.Length > 0, false, false, type.GenericParameter, false, false), ref line, ref startIndex, ref endIndex, pendingLines, lineNumber, ref unusedIndex, context._g2679, context);
+        if (type.IteratesKeys || type.IteratesValues) // 'k' of 'foreach (string k in d.Keys)' is the pair: 'k.Length' -> 'k.length()' above -> 'k.first.length()'
+            Types.TypeName.ConvertMemberAccess(new Types.TypeName(type.OriginalTypeName, type.TypeName, type.LeadingText, type.TrailingText, false, true, type.IteratesKeys, type.IteratesValues, type.GenericParameter, false, false), ref line, ref startIndex, ref endIndex, pendingLines, lineNumber, ref unusedIndex, context._g2679, context);
         string elementTypeName = Generics.SplitArguments(type.GenericArguments).LastOrDefault() ?? ""; // 'List<Book>', 'Dictionary<string, Book>': the last type argument
         bool isElementOfClass = type.TrailingText == "[]" ? type.IsClassType : elementTypeName.StartsWith("std::shared_ptr<") || (elementTypeName.Length > 0 && new ConvertedType(elementTypeName, elementTypeName, "", "", false, false, false, false, null, false, false).IsClassType);
         bool isPairValue = type.IsForEachVariable && string.CompareOrdinal(line, endIndex, ".second", 0, ".second".Length) == 0; // 'pair.second.Label'

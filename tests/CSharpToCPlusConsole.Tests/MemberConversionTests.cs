@@ -126,6 +126,16 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void ForeachOverADictionarysValuesOrKeysReadsThePairsSecondOrFirst()
+        {
+            const string code = "using System.Collections.Generic;\npublic class Item\n{\n    public int Weight;\n}\npublic class Form\n{\n    private Dictionary<string, Item> items = new Dictionary<string, Item>();\n    public int Total()\n    {\n        int total = 0;\n        foreach (Item v in items.Values)\n            total += v.Weight;\n        foreach (string k in items.Keys)\n            total += k.Length;\n        return total;\n    }\n}\n";
+            string header = ProgramRun.ConvertFile("Form", code);
+            Assert.Contains("for (auto v : items)", header);
+            Assert.Contains("total += v.second->Weight;", header);
+            Assert.Contains("total += k.first.length();", header);
+        }
+
+        [Fact]
         public void MemberOfACallResultOfAClassTypeTakesAnArrow()
         {
             const string code = "public class Item\n{\n    public int Weight;\n    public Item Self() { return this; }\n    public int Heavier() { return Self().Weight + 1; }\n    public int Other(Item o) { return o.Self().Weight; }\n}\n";

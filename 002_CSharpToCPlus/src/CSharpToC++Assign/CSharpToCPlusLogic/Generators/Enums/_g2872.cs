@@ -121,6 +121,8 @@ internal sealed class MemberRegistry : SymbolTableBase
             false, false, false, originalTypeName, false, conflictKind,
             formattedName, isParameter, false, false);
         variable.VariableType.IsForEachVariable = isForeachVariable;
+        variable.VariableType.IteratesKeys = isForeachVariable && isOut; // the foreach conversion passes the keys and values flags as isOut and isParams
+        variable.VariableType.IteratesValues = isForeachVariable && isParams;
 
         if (IsDuplicateLocal(name))
             LocalScope.RemoveDuplicate(name, LocalVariables);
