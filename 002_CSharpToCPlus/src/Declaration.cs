@@ -13,7 +13,7 @@ sealed class VariableDeclaration
     public List<string> EnclosingScopes { get; private set; } = new List<string>();
     public string OwnerClassName { get; private set; }
     public string ScopeName { get; private set; }
-    public int ScopeDepth { get; private set; }
+    public int ScopeDepth { get; set; }
     public bool IsStatic { get; }
     public bool IsConstant { get; }
     public int DeclarationIndex { get; }

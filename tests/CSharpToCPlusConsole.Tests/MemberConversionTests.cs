@@ -128,11 +128,12 @@ namespace CSharpToCPlusConsole.Tests
         [Fact]
         public void ForeachOverADictionarysValuesOrKeysReadsThePairsSecondOrFirst()
         {
-            const string code = "using System.Collections.Generic;\npublic class Item\n{\n    public int Weight;\n}\npublic class Form\n{\n    private Dictionary<string, Item> items = new Dictionary<string, Item>();\n    public int Total()\n    {\n        int total = 0;\n        foreach (Item v in items.Values)\n            total += v.Weight;\n        foreach (string k in items.Keys)\n            total += k.Length;\n        return total;\n    }\n}\n";
+            const string code = "using System.Collections.Generic;\npublic class Item\n{\n    public int Weight;\n}\npublic class Form\n{\n    private Dictionary<string, Item> items = new Dictionary<string, Item>();\n    public int Total()\n    {\n        int total = 0;\n        foreach (Item v in items.Values)\n            total += v.Weight;\n        foreach (string k in items.Keys)\n            total += k.Length;\n        if (total > 0)\n        {\n            foreach (string k in items.Keys)\n                total -= k.Length;\n        }\n        return total;\n    }\n}\n";
             string header = ProgramRun.ConvertFile("Form", code);
             Assert.Contains("for (auto v : items)", header);
             Assert.Contains("total += v.second->Weight;", header);
             Assert.Contains("total += k.first.length();", header);
+            Assert.Contains("total -= k.first.length();", header); // a loop variable goes out of scope with its loop: a later 'k' is read once
         }
 
         [Fact]

@@ -120,6 +120,8 @@ internal sealed class MemberRegistry : SymbolTableBase
             false, false, genericPart, typeSuffix, false, (isRef || isOut) && !isForeachVariable, isParams, false,
             false, false, false, originalTypeName, false, conflictKind,
             formattedName, isParameter, false, false);
+        if (isForeachVariable) // the loop variable belongs to the loop body (scopeDepth), not to the block that holds the loop
+            variable.ScopeDepth = scopeDepth;
         variable.VariableType.IsForEachVariable = isForeachVariable;
         variable.VariableType.IteratesKeys = isForeachVariable && isOut; // the foreach conversion passes the keys and values flags as isOut and isParams
         variable.VariableType.IteratesValues = isForeachVariable && isParams;
