@@ -213,6 +213,18 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void StandardExceptionMessagesAreNarrowStrings()
+        {
+            string header = ProgramRun.ConvertFile("Form",
+                "using System;\n\npublic class Form\n{\n    public void Check(string name, string msg)\n    {\n" +
+                "        if (name.Length == 0)\n            throw new ArgumentException(\"empty name\");\n        throw new ArgumentException(msg);\n    }\n}\n");
+
+            Assert.Contains("throw std::invalid_argument(\"empty name\");", header);
+            Assert.Contains("throw std::invalid_argument(std::wstring_convert<std::codecvt_utf8<wchar_t>, wchar_t>().to_bytes(msg));", header);
+            Assert.Contains("#include <codecvt>", header);
+        }
+
+        [Fact]
         public void StringFormatBringsTheFormatInclude()
         {
             string header = ProgramRun.ConvertFile("Shower",

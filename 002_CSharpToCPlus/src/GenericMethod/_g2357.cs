@@ -59,7 +59,7 @@ namespace CSharpToCPlusLogic
             Add(PrimitiveKind.IntPtr, "nint", "IntPtr");
             Add(PrimitiveKind.UIntPtr, "nuint", "UIntPtr");
             // the C++ spellings the conversion writes
-            kindsByName["std::wstring"] = PrimitiveKind.String;
+            kindsByName["std.wstring"] = PrimitiveKind.String; // _g2420 reads "::" as "."
             kindsByName["wchar_t"] = PrimitiveKind.Char;
             kindsByName["TangibleCoreTempUnsignedChar"] = PrimitiveKind.Byte;
             kindsByName["TangibleCoreTempSignedChar"] = PrimitiveKind.SByte;

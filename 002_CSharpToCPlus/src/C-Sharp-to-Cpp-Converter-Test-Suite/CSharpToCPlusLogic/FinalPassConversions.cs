@@ -69,6 +69,10 @@ internal static class cppConversion
 		string text = line;
 		line = StringOrCharLiteral.Replace(text, match =>
 		{
+			// a standard exception takes a narrow message: its literal stays as the main pass's thrown-argument code left it, without the prefix given to a library argument
+			Match exceptionType = Regex.Match(text.Substring(0, match.Index), @"(std::\w+)\(\s*$");
+			if (exceptionType.Success && Copyright_LorriVik_g386._g389(exceptionType.Groups[1].Value) && match.Groups["prefix"].Value != "R" && text.Substring(match.Index + match.Length).TrimStart().StartsWith(')'))
+				return match.Groups["literal"].Value;
 			if (match.Groups["prefix"].Success || (match.Index > 0 && (char.IsLetterOrDigit(text[match.Index - 1]) || text[match.Index - 1] == '_')))
 				return match.Value;
 			return prefix + match.Value;

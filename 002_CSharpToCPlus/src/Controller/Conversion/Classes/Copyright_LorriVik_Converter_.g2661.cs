@@ -4652,7 +4652,7 @@ sealed partial class Copyright_LorriVik_g2661
             {
                 var thrownTypeIndex = newIndex + _g517.Copyright_LorriVik_g546.Length;
 
-                var thrownType = _g1530._g1540(line, thrownTypeIndex);
+                var thrownType = _g1530._g1540(line.Substring(thrownTypeIndex).Replace("::", "."), 0).Replace(".", "::");
 
                 if (thrownType.Length > 0 && parenIndex > -1)
                 {
