@@ -273,7 +273,7 @@ namespace CSharpToCPlusLogic.Handlers
         // the project type a qualifier names: the type itself (isTypeName) or the type of the variable
         public static QualifierType ResolveQualifier(string qualifier, out bool isTypeName, bool searchVariables)
         {
-            _g2943 type = MemberRegistry.Instance.FindType(qualifier.Replace("::", ".")); // an outer type may already be written 'Outer::Inner'
+            _g2943 type = MemberRegistry.Instance.FindType(qualifier); // FindType reads a C++ spelling ('Outer::Inner') too
             if (type != null)
             {
                 isTypeName = true;
