@@ -81,12 +81,10 @@ sealed class ConvertedType
         Types.TypeName.ConvertMemberAccess(new Types.TypeName(type.OriginalTypeName, type.TypeName, type.LeadingText, type.TrailingText, false, type.IsForEachVariable && type.GenericArguments.Length > 0, false, false, type.GenericParameter, false, false), ref line, ref startIndex, ref endIndex, pendingLines, lineNumber, ref unusedIndex, context._g2679, context);
         if (type.IteratesKeys || type.IteratesValues) // 'k' of 'foreach (string k in d.Keys)' is the pair: 'k.Length' -> 'k.length()' above -> 'k.first.length()'
             Types.TypeName.ConvertMemberAccess(new Types.TypeName(type.OriginalTypeName, type.TypeName, type.LeadingText, type.TrailingText, false, true, type.IteratesKeys, type.IteratesValues, type.GenericParameter, false, false), ref line, ref startIndex, ref endIndex, pendingLines, lineNumber, ref unusedIndex, context._g2679, context);
-        string elementTypeName = Generics.SplitArguments(type.GenericArguments).LastOrDefault() ?? ""; // 'List<Book>', 'Dictionary<string, Book>': the last type argument
-        bool isElementOfClass = type.TrailingText == "[]" ? type.IsClassType : elementTypeName.StartsWith("std::shared_ptr<") || (elementTypeName.Length > 0 && new ConvertedType(elementTypeName, elementTypeName, "", "", false, false, false, false, null, false, false).IsClassType);
         bool isPairValue = type.IsForEachVariable && string.CompareOrdinal(line, endIndex, ".second", 0, ".second".Length) == 0; // 'pair.second.Label'
         if (isPairValue)
             endIndex += ".second".Length;
-        bool isClassElement = endIndex < line.Length && (line[endIndex - 1] == ']' || isPairValue) && isElementOfClass && Options.Current.UseSmartPointers; // 'dogs[0].Bark()', 'books[0].AddAuthor()'
+        bool isClassElement = endIndex < line.Length && (line[endIndex - 1] == ']' || isPairValue) && Options.Current.UseSmartPointers && IsElementOfClass(type); // 'dogs[0].Bark()', 'books[0].AddAuthor()'
         bool isClassVariable = type.IsClassType && !type.IsReference && type.TrailingText.Length == 0; // held by a smart pointer, or by a raw one without UseSmartPointers
         if (endIndex >= line.Length || !(isClassVariable || type.IsPointer || isClassElement))
             return;
@@ -95,6 +93,13 @@ sealed class ConvertedType
             next++;
         if (next < line.Length && line[next] == '.' && (next + 1 >= line.Length || !char.IsDigit(line[next + 1])))
             line = line.Remove(next, 1).Insert(next, "->");
+    }
+
+    // is the element of the array or collection (the last type argument: 'List<Book>', 'Dictionary<string, Book>') a class?
+    private static bool IsElementOfClass(ConvertedType type)
+    {
+        string elementTypeName = Generics.SplitArguments(type.GenericArguments).LastOrDefault() ?? "";
+        return type.TrailingText == "[]" ? type.IsClassType : elementTypeName.StartsWith("std::shared_ptr<") || (elementTypeName.Length > 0 && new ConvertedType(elementTypeName, elementTypeName, "", "", false, false, false, false, null, false, false).IsClassType);
     }
 }
 
