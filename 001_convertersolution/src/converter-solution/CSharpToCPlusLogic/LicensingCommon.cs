@@ -12,6 +12,8 @@ namespace CSharpToCPlusLogic
     {
         static readonly HttpClient _client = new() { Timeout = TimeSpan.FromSeconds(5) };
 
+        static readonly HttpClient _downloadClient = new() { Timeout = Timeout.InfiniteTimeSpan };
+
         public static string SettingsFilePath { get; set; } = Path.Combine(AppContext.BaseDirectory, "CSharpToCPlusConsole.settings");
 
         // the newest version that the update server knows, when it is newer than this one
@@ -63,7 +65,7 @@ namespace CSharpToCPlusLogic
                 return null;
             try
             {
-                using HttpResponseMessage response = await _client.GetAsync(server.TrimEnd('/') + "/download/" + Uri.EscapeDataString(version));
+                using HttpResponseMessage response = await _downloadClient.GetAsync(server.TrimEnd('/') + "/download/" + Uri.EscapeDataString(version));
                 return response.IsSuccessStatusCode ? await response.Content.ReadAsByteArrayAsync() : null;
             }
             catch (Exception ex) when (ex is HttpRequestException || ex is TaskCanceledException)
