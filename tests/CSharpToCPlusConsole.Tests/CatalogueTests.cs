@@ -19,13 +19,14 @@ namespace CSharpToCPlusConsole.Tests
         public void ConversionWritesLibraryStaticMembersWithTheScopeOperator()
         {
             using ProgramRun run = new();
-            string source = run.Write("Clock.cs", "using System;\nclass Clock\n{\n    public TimeSpan Wait(string text)\n    {\n        DateTime now = DateTime.Now;\n        return TimeSpan.FromSeconds(text.Length);\n    }\n}\n");
+            string source = run.Write("Clock.cs", "using System;\nclass Clock\n{\n    public TimeSpan Wait(string text)\n    {\n        DateTime now = DateTime.Now;\n        string shown = Convert.ToString(1.5);\n        return TimeSpan.FromSeconds(text.Length);\n    }\n}\n");
 
             run.Run("", source, Path.Combine(run.Folder, "out"));
             string header = File.ReadAllText(Path.Combine(run.Folder, "out", "Clock.h"));
 
             Assert.Contains("DateTime now = DateTime::Now;", header);
             Assert.Contains("TimeSpan::FromSeconds(", header);
+            Assert.Contains("std::wstring shown = std::to_wstring(1.5);", header);
         }
 
         [Fact]

@@ -411,7 +411,7 @@ internal abstract class AssemblyTypeCatalog
 		TypeKind kind)
 	{
 		SpecialType special = SpecialType.NothinSpecial;
-		if (kind == TypeKind.None)
+		if (kind == TypeKind.ClassType)
 		{
 			if (!_stringTypeFound && IsPackage && fullName == "System.String")
 			{
