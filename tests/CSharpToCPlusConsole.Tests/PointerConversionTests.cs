@@ -25,10 +25,11 @@ namespace CSharpToCPlusConsole.Tests
         public void CastsOfClassTypesArePointerCastsAndTheirMembersUseTheArrow()
         {
             string header = Convert("Casts",
-                "public class Casts\n{\n    public int H(Animal a, double x)\n    {\n        Dog d = (Dog)a;\n        ((Dog)a).Bark();\n        return (int)x;\n    }\n}\n");
+                "public class Casts\n{\n    public int H(Animal a, double x)\n    {\n        Dog d = (Dog)a;\n        ((Dog)a).Bark();\n        int n = (int)-Math.Floor(x);\n        return (int)x;\n    }\n}\n");
 
             Assert.Contains("std::shared_ptr<Dog> d = std::static_pointer_cast<Dog>(a);", header);
             Assert.Contains("(std::static_pointer_cast<Dog>(a))->Bark();", header);
+            Assert.Contains("int n = static_cast<int>(-std::floor(x));", header);
             Assert.Contains("return static_cast<int>(x);", header);
         }
 

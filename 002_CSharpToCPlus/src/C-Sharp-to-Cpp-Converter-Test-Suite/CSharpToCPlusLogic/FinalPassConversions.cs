@@ -13,7 +13,7 @@ internal static class cppConversion
 	private const string MultilinePreserveMarker = "//Tangible multiline preserve";
 
 	private static readonly Regex StringOrCharLiteral = new Regex(@"(?<prefix>u8|[LuUR])?(?<literal>""(?:[^""\\]|\\.)*""|'(?:[^'\\]|\\.)+')");
-	private static readonly Regex CStyleCast = new Regex(@"(?<![\w\)\]>])\((?<type>(?:unsigned |signed )?(?:int|double|float|char|wchar_t|char8_t|char16_t|char32_t|bool|short|long long|long|TangibleCoreTemp\w+))\)\s*(?<operand>-?[\w\.]+(?:\([^()]*\))?)");
+	private static readonly Regex CStyleCast = new Regex(@"(?<![\w\)\]>])\((?<type>(?:unsigned |signed )?(?:int|double|float|char|wchar_t|char8_t|char16_t|char32_t|bool|short|long long|long|TangibleCoreTemp\w+))\)\s*(?<operand>-?[\w\.]+(?:::[\w\.]+)*(?:\([^()]*\)|\[[^\[\]]*\])*)");
 
 	public static string ManualCheckText
 	{
