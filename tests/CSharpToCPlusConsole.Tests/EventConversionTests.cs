@@ -71,9 +71,11 @@ namespace CSharpToCPlusConsole.Tests
         {
             string header = ConvertFile("Form",
                 "using System;\npublic class Form\n{\n    public event EventHandler Clicked;\n" +
-                "    public Form() { Clicked += this.OnClicked; }\n    private void OnClicked(object sender, EventArgs e) { }\n}\n");
+                "    public Form() { Clicked += this.OnClicked; }\n    public void Swap() { Clicked += new EventHandler(this.OnClicked); Clicked -= this.OnClicked; }\n    private void OnClicked(object sender, EventArgs e) { }\n}\n");
 
             Assert.Contains("Clicked->addListener(L\"OnClicked\", std::bind(&Form::OnClicked, this, std::placeholders::_1, std::placeholders::_2));", header);
+            Assert.Contains("Clicked->removeListener(L\"OnClicked\");", header);
+            Assert.DoesNotContain("&this::", header);
             Assert.DoesNotContain("this->OnClicked", header);
         }
     }

@@ -625,6 +625,8 @@ internal sealed class MemberRegistry : SymbolTableBase
                 {
                     int valueStart = line.IndexOf('=', end) + 1;
                     string handler = line.Substring(valueStart).Trim().TrimEnd(';');
+                    if (StringSearch.IsAt(handler, 0, Keywords.This + ".", false, true))
+                        handler = handler.Substring(Keywords.This.Length + 1);
                     if (Identifiers.IsIdentifier(handler))
                     {
                         line = StringSearch.GetIndent(line) + (qualifier.Length > 0 ? qualifier + "." : "")
