@@ -3,7 +3,7 @@ namespace CSharpToCPlusConsole.Tests
     // Constructors and properties, through the program as a user runs it.
     public class MemberConversionTests
     {
-        private const string Properties = "namespace Demo\n{\n    public class Box\n    {\n        private int size;\n        public int Count { get; private set; } = 7;\n        public int Size\n        {\n            get { return size; }\n            set { size = value; }\n        }\n        public int Simple { get; set; }\n    }\n    public class User\n    {\n        public void Run(Box b)\n        {\n            b.Size = 5; // set\n            int x = b.Size;\n            b.Size += x;\n            b.Simple = 3;\n            int y = b.Count;\n        }\n    }\n}\n";
+        private const string Properties = "namespace Demo\n{\n    public class Box\n    {\n        private int size;\n        public int Count { get; private set; } = 7;\n        public int Size\n        {\n            get { return size; }\n            set { size = value; }\n        }\n        public int Simple { get; set; }\n    }\n    public class User\n    {\n        public void Run(Box b)\n        {\n            b.Size = 5; // set\n            int x = b.Size;\n            b.Size += x;\n            b.Size *= x + 1;\n            b.Simple = 3;\n            int y = b.Count;\n        }\n    }\n}\n";
 
         private static string Convert(ProgramRun run, string code, string options = null, string output = "A.h")
         {
@@ -52,6 +52,7 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Matches(@"b(\.|->)setSize\(5\); // set", header);
             Assert.Matches(@"int x = b(\.|->)getSize\(\);", header);
             Assert.Matches(@"b(\.|->)setSize\(b(\.|->)getSize\(\) \+ x\);", header);
+            Assert.Matches(@"b(\.|->)setSize\(b(\.|->)getSize\(\) \* \(x \+ 1\)\);", header);
             Assert.Matches(@"int y = b(\.|->)getCount\(\);", header);
             Assert.Contains("int Simple = 0;", header);
             Assert.Matches(@"b(\.|->)Simple = 3;", header);

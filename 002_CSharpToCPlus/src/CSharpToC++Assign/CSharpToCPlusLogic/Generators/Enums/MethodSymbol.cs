@@ -222,7 +222,7 @@ internal sealed class MethodSymbol
                 end = line.Length;
             string value = line.Substring(valueStart, end - valueStart).Trim();
             if (assignment.Groups[1].Success)
-                value = instance + separator + getter + " " + assignment.Groups[1].Value + " " + value;
+                value = instance + separator + getter + " " + assignment.Groups[1].Value + " " + (Regex.IsMatch(value, @"^[\w\.]+$") ? value : "(" + value + ")");
             access = NameConverter.SetterName(Name) + "(" + value + ")";
             line = line.Substring(0, afterDot) + access + line.Substring(end);
             afterDot += access.Length - value.Length - 1; // the value's own property uses are converted next
