@@ -231,6 +231,7 @@ namespace CSharpToCPlusConsole.Tests
                 "public class Shower { public string Show(string name, int count) { return string.Format(\"{0}: {1}\", name, count); } }\n");
 
             Assert.Contains("std::format(", header);
+            Assert.Contains("std::format(L\"{0:}: {1:}\", name, count)", header);
             Assert.Contains("#include <format>", header);
         }
 

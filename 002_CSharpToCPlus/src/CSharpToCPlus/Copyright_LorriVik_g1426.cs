@@ -904,7 +904,7 @@ internal static class Copyright_LorriVik_g1426
 				switch (specifier)
 				{
 					case '\0':
-						cplusSpecifier = 's';
+						cplusSpecifier = '\0';
 						break;
 
 					case 'D':
@@ -1364,7 +1364,7 @@ internal static class Copyright_LorriVik_g1426
 		else if (end < line.Length && _g1963._g1979(line, end, ".Contains(", false, true))
 		{
 			int openParen = line.IndexOf('(', end);
-			int closeParen = line.IndexOf(')', end);
+			int closeParen = _g304._g309(line, openParen);
 
 			if (closeParen > -1)
 			{
@@ -1415,7 +1415,7 @@ internal static class Copyright_LorriVik_g1426
 		if (end < line.Length && _g1963._g1979(line, end, ".ForEach(", false, true))
 		{
 			int openParen = line.IndexOf('(', end);
-			int closeParen = line.IndexOf(')', end);
+			int closeParen = _g304._g309(line, openParen);
 
 			if (closeParen > -1)
 			{
@@ -1434,7 +1434,7 @@ internal static class Copyright_LorriVik_g1426
 		else if (end < line.Length && _g1963._g1979(line, end, ".Exists(", false, true))
 		{
 			int openParen = line.IndexOf('(', end);
-			int closeParen = line.IndexOf(')', end);
+			int closeParen = _g304._g309(line, openParen);
 
 			if (closeParen > -1)
 			{
@@ -1453,7 +1453,7 @@ internal static class Copyright_LorriVik_g1426
 		else if (end < line.Length && _g1963._g1979(line, end, ".TrueForAll(", false, true))
 		{
 			int openParen = line.IndexOf('(', end);
-			int closeParen = line.IndexOf(')', end);
+			int closeParen = _g304._g309(line, openParen);
 
 			if (closeParen > -1)
 			{
