@@ -162,10 +162,12 @@ namespace Demo
 {
     public class Calc
     {
+        public Calc Next;
         public int Apply(List<int> values)
         {
             int sum = 0;
             values.ForEach(v => { sum += v; });
+            Func<Calc, Calc> next = c => c?.Next;
             Action<int> add = (int v) =>
             {
                 sum += v;
@@ -180,6 +182,7 @@ namespace Demo
 
             Assert.Contains("[&] (void* v)\n            {\n                sum += v;\n            });\n", main);
             Assert.Matches(@"\n            \S.*add = \[&\] \(int v\)\n            \{\n                sum \+= v;\n            \};\n            add\(3\);\n", main);
+            Assert.Matches(@"next = \[&\] \(.*\)\s*\{\s*return \(c == null", main); // the value of a null-conditional body is returned
             Assert.DoesNotContain("=>", main);
         }
 

@@ -1720,7 +1720,8 @@ public static class Cleaner
                         {
                             int expressionIndex = TextUtil.IndexOf(line, expression, variableNameIndex);
                             string remainder = line.Substring(expressionIndex + expression.Length);
-                            string bodyLine = string.Concat(CodeText.GetLeadingWhitespace(line), precedingContent, "{ ", variableName, "?", conditionalChar.ToString(), postVariableName, "; }", remainder);
+                            string returnPrefix = postVariableName.TrimEnd().EndsWith(')') ? "" : CSharpKeywords.Return + " ";
+                            string bodyLine = string.Concat(CodeText.GetLeadingWhitespace(line), precedingContent, "{ ", returnPrefix, variableName, "?", conditionalChar.ToString(), postVariableName, "; }", remainder);
                             KeywordConverter.EscapeKeywords(ref bodyLine);
                             currentIndex++;
                             codeLines.Insert(currentIndex, bodyLine);
