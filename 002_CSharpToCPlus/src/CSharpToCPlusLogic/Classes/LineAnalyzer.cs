@@ -664,6 +664,9 @@ internal static class LineAnalyzer
         if (type.Length == 0 || _StatementKeywords.Contains(type.Trim()) || type.IndexOf('(') > -1)
             return false;
 
+        while (type.Length < trimmed.Length && (trimmed[type.Length] == '?' || trimmed[type.Length] == '*'))
+            type += trimmed[type.Length];
+
         string name = GetOperandAfter(trimmed, type.Length - 1, OperandBoundary.Equality).Trim();
         if (name.Length == 0 || !Identifiers.IsIdentifier(name))
             return false;
