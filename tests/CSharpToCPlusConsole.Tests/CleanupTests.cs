@@ -116,6 +116,14 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void AStaticMemberAfterAConstraintLineStaysStatic()
+        {
+            string[] lines = Clean(string.Join("\n", "class C<T>", "    where T : new()", "{", "    static T Make()", "    {", "        return new T();", "    }", "}"), out _);
+
+            Assert.Contains("    static T Make()", lines);
+        }
+
+        [Fact]
         public void SearchesSkipStringLiteralsCharLiteralsAndComments()
         {
             Assert.Equal(-1, CodeText.IndexOfWord("s = \"or\" + x; // or", "or", 0, true));

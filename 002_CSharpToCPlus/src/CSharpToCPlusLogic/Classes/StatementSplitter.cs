@@ -125,7 +125,7 @@ internal static class StatementSplitter
                         if (beforeBrace.Length > 0)
                             return beforeBrace;
                         int headerIndex = i - 1;
-                        while (headerIndex > -1 && (codeLines[headerIndex].Trim().Length == 0 || codeLines[headerIndex].TrimStart().StartsWith("//", StringComparison.Ordinal)))
+                        while (headerIndex > -1 && (codeLines[headerIndex].Trim().Length == 0 || codeLines[headerIndex].TrimStart().StartsWith("//", StringComparison.Ordinal) || codeLines[headerIndex].TrimStart().StartsWith("where ", StringComparison.Ordinal)))
                             headerIndex--;
                         return headerIndex > -1 ? codeLines[headerIndex].Trim() : "";
                     }
