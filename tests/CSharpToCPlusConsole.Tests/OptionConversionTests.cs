@@ -22,6 +22,8 @@ namespace CSharpToCPlusConsole.Tests
             string utf16 = Convert("Greeter", Greeter, "CharType=StdU16String\n");
             Assert.Contains("char16_t Initial = u'B';", utf16);
             Assert.Contains("std::u16string text = u\"Hi \" + who;", utf16);
+            string helper = Convert("Lower", "public class Lower { public string Low(string s) { return s.ToLower(); } }\n", "CharType=StdU16String\n");
+            Assert.Contains("std::istringstream ss(convert.to_bytes(subject));", helper);
 
             string wide = Convert("Greeter", Greeter);
             Assert.Contains("std::wstring text = L\"Hi \" + who;", wide);

@@ -274,19 +274,20 @@ internal static class DotNetToCPlusHelperClasses
 				"#include <sstream>" + "\r" +
 				"#include <vector>" + "\r" +
 				"#include <algorithm>" + "\r" +
+				"#include <cwctype>" + "\r" +
 				 "\r" +
 				"class " + StringHelperClassName + "\r" +
 				"{" + "\r" +
 				"public:" + "\r" +
 				"	static std::wstring toLower(std::wstring source)" + "\r" +
 				"	{" + "\r" +
-				"		std::transform(source.begin(), source.end(), source.begin(), [](unsigned char c){ return std::tolower(c); });" + "\r" +
+				"		std::transform(source.begin(), source.end(), source.begin(), [](wchar_t c){ return static_cast<wchar_t>(std::towlower(c)); });" + "\r" +
 				"		return source;" + "\r" +
 				"	}" + "\r" +
 				 "\r" +
 				"	static std::wstring toUpper(std::wstring source)" + "\r" +
 				"	{" + "\r" +
-				"		std::transform(source.begin(), source.end(), source.begin(), [](unsigned char c){ return std::toupper(c); });" + "\r" +
+				"		std::transform(source.begin(), source.end(), source.begin(), [](wchar_t c){ return static_cast<wchar_t>(std::towupper(c)); });" + "\r" +
 				"		return source;" + "\r" +
 				"	}" + "\r" +
 				 "\r" +
@@ -524,19 +525,20 @@ internal static class DotNetToCPlusHelperClasses
 				"#include <algorithm>" + "\r" +
 				"#include <codecvt>" + "\r" +
 				"#include <locale>" + "\r" +
+				"#include <cwctype>" + "\r" +
 				 "\r" +
 				"class " + StringHelperClassName + "\r" +
 				"{" + "\r" +
 				"public:" + "\r" +
 				"	static std::u16string toLower(std::u16string source)" + "\r" +
 				"	{" + "\r" +
-				"		std::transform(source.begin(), source.end(), source.begin(), [](unsigned char c){ return std::tolower(c); });" + "\r" +
+				"		std::transform(source.begin(), source.end(), source.begin(), [](char16_t c){ return static_cast<char16_t>(std::towlower(static_cast<std::wint_t>(c))); });" + "\r" +
 				"		return source;" + "\r" +
 				"	}" + "\r" +
 				 "\r" +
 				"	static std::u16string toUpper(std::u16string source)" + "\r" +
 				"	{" + "\r" +
-				"		std::transform(source.begin(), source.end(), source.begin(), [](unsigned char c){ return std::toupper(c); });" + "\r" +
+				"		std::transform(source.begin(), source.end(), source.begin(), [](char16_t c){ return static_cast<char16_t>(std::towupper(static_cast<std::wint_t>(c))); });" + "\r" +
 				"		return source;" + "\r" +
 				"	}" + "\r" +
 				 "\r" +
@@ -612,7 +614,8 @@ internal static class DotNetToCPlusHelperClasses
 				"	template<typename T>" + "\r" +
 				"	static T fromString(const std::u16string &subject)" + "\r" +
 				"	{" + "\r" +
-				"		std::istringstream ss(subject);" + "\r" +
+				"		std::wstring_convert<std::codecvt_utf8_utf16<char16_t>, char16_t> convert;" + "\r" +
+				"		std::istringstream ss(convert.to_bytes(subject));" + "\r" +
 				"		T target;" + "\r" +
 				"		ss >> target;" + "\r" +
 				"		return target;" + "\r" +
@@ -656,19 +659,20 @@ internal static class DotNetToCPlusHelperClasses
 				"#include <algorithm>" + "\r" +
 				"#include <codecvt>" + "\r" +
 				"#include <locale>" + "\r" +
+				"#include <cwctype>" + "\r" +
 				 "\r" +
 				"class " + StringHelperClassName + "\r" +
 				"{" + "\r" +
 				"public:" + "\r" +
 				"	static std::u32string toLower(std::u32string source)" + "\r" +
 				"	{" + "\r" +
-				"		std::transform(source.begin(), source.end(), source.begin(), [](unsigned char c){ return std::tolower(c); });" + "\r" +
+				"		std::transform(source.begin(), source.end(), source.begin(), [](char32_t c){ return static_cast<char32_t>(static_cast<wchar_t>(c)) == c ? static_cast<char32_t>(std::towlower(static_cast<std::wint_t>(c))) : c; });" + "\r" +
 				"		return source;" + "\r" +
 				"	}" + "\r" +
 				 "\r" +
 				"	static std::u32string toUpper(std::u32string source)" + "\r" +
 				"	{" + "\r" +
-				"		std::transform(source.begin(), source.end(), source.begin(), [](unsigned char c){ return std::toupper(c); });" + "\r" +
+				"		std::transform(source.begin(), source.end(), source.begin(), [](char32_t c){ return static_cast<char32_t>(static_cast<wchar_t>(c)) == c ? static_cast<char32_t>(std::towupper(static_cast<std::wint_t>(c))) : c; });" + "\r" +
 				"		return source;" + "\r" +
 				"	}" + "\r" +
 				 "\r" +
@@ -744,7 +748,8 @@ internal static class DotNetToCPlusHelperClasses
 				"	template<typename T>" + "\r" +
 				"	static T fromString(const std::u32string &subject)" + "\r" +
 				"	{" + "\r" +
-				"		std::istringstream ss(subject);" + "\r" +
+				"		std::wstring_convert<std::codecvt_utf8<char32_t>, char32_t> convert;" + "\r" +
+				"		std::istringstream ss(convert.to_bytes(subject));" + "\r" +
 				"		T target;" + "\r" +
 				"		ss >> target;" + "\r" +
 				"		return target;" + "\r" +
@@ -848,8 +853,7 @@ internal static class DotNetToCPlusHelperClasses
 				 "\r" +
 				"	static std::vector<std::u8string> split(const std::u8string &source, char8_t delimiter)" + "\r" +
 				"	{" + "\r" +
-				"		std::wstring_convert<std::codecvt_utf8<char8_t>, char8_t> convert;" + "\r" +
-				"		std::string stdstring = convert.to_bytes(source);" + "\r" +
+				"		std::string stdstring(source.begin(), source.end());" + "\r" +
 				"		std::vector<std::u8string> output;" + "\r" +
 				"		std::istringstream ss(stdstring);" + "\r" +
 				"		std::string nextItem;" + "\r" +
@@ -857,7 +861,7 @@ internal static class DotNetToCPlusHelperClasses
 				 "\r" +
 				"		while (std::getline(ss, nextItem, charDelimiter))" + "\r" +
 				"		{" + "\r" +
-				"			std::u8string convertedString = convert.from_bytes(nextItem);" + "\r" +
+				"			std::u8string convertedString(nextItem.begin(), nextItem.end());" + "\r" +
 				"			output.push_back(convertedString);" + "\r" +
 				"		}" + "\r" +
 				 "\r" +
@@ -869,14 +873,14 @@ internal static class DotNetToCPlusHelperClasses
 				"	{" + "\r" +
 				"		std::ostringstream ss;" + "\r" +
 				"		ss << subject;" + "\r" +
-				"		std::wstring_convert<std::codecvt_utf8<char8_t>, char8_t> convert;" + "\r" +
-				"		return convert.from_bytes(ss.str());" + "\r" +
+				"		std::string stdstring = ss.str();" + "\r" +
+				"		return std::u8string(stdstring.begin(), stdstring.end());" + "\r" +
 				"	}" + "\r" +
 				 "\r" +
 				"	template<typename T>" + "\r" +
 				"	static T fromString(const std::u8string &subject)" + "\r" +
 				"	{" + "\r" +
-				"		std::istringstream ss(subject);" + "\r" +
+				"		std::istringstream ss(std::string(subject.begin(), subject.end()));" + "\r" +
 				"		T target;" + "\r" +
 				"		ss >> target;" + "\r" +
 				"		return target;" + "\r" +
@@ -2211,8 +2215,8 @@ internal static class DotNetToCPlusHelperClasses
 				"	{" + "\r" +
 				"		std::ostringstream ss;" + "\r" +
 				"		ss << subject;" + "\r" +
-				"		std::wstring_convert<std::codecvt_utf8<char8_t>, char8_t> convert;" + "\r" +
-				"		return convert.from_bytes(ss.str());" + "\r" +
+				"		std::string stdstring = ss.str();" + "\r" +
+				"		return std::u8string(stdstring.begin(), stdstring.end());" + "\r" +
 				"	}" + "\r" +
 				"};";
 		}
