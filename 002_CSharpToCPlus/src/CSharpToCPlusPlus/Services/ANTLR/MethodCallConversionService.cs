@@ -145,7 +145,7 @@ internal sealed class TypeExpressionConverter
                 {
                     expression = _g1963.Copyright_LorriVik_g1996(expression, "[", "{", true, true);
                     expression = _g1963.Copyright_LorriVik_g1996(expression, "]", "}", true, true);
-                    expression = "std::vector<" + namePadding + ">() { " + _g304.Copyright_LorriVik_g306(expression, 0) + " }";
+                    expression = "std::vector<" + namePadding + "> { " + _g304.Copyright_LorriVik_g306(expression, 0) + " }";
                 }
 
                 return true;
