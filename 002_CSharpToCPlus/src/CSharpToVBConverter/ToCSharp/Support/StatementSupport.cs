@@ -1668,6 +1668,19 @@ namespace ICSharpCode.CodeConverter.Util.Completion
                         }
                     }
                 }
+                else
+                {
+                    originalParameters = 1;
+                    string singleParam = methodParams;
+                    if (TextSupport.StartsWithAt(singleParam, 0, '[', true))
+                    {
+                        Brackets.RemoveLeadingAttributes(ref singleParam);
+                    }
+                    if (singleParam.IndexOf('=') == -1)
+                    {
+                        requiredParameters = 1;
+                    }
+                }
             }
         }
 
@@ -2078,7 +2091,7 @@ namespace ICSharpCode.CodeConverter.Util.Completion
                 }
                 if (methodTypeParameterIndex > -1 && generics.Length > 0)
                 {
-                    return typeName + "<T" + typeParameterIndex.ToString() + ">" + arraySuffix;
+                    return typeName + "<T" + (typeParameterIndex > -1 ? typeParameterIndex : methodTypeParameterIndex).ToString() + ">" + arraySuffix;
                 }
             }
             string result = ToFrameworkTypeName(typeName);
