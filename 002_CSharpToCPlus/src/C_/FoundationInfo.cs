@@ -402,7 +402,7 @@ internal sealed class FoundationInfoClass
 					ref offset, lhsPhraseTrimmed, conditionalCompilationSymbols, ref lnLPP, removeMethodInfo.Context, Definition.IsStatic, removeMethodInfo);
 			}
 
-			if (!Identifier.IsProperty || Options.General.ConvertProperties)
+			if (Identifier != null && (!Identifier.IsProperty || Options.General.ConvertProperties))
 			{
 				if (!Identifier.IsMethod || SyntaxHelper.IsCallAt(lhsPhrase, fullWordPattern, position))
 				{
