@@ -123,6 +123,8 @@ internal static class BlockFinder
         int bodyEnd;
         if (OpensBlock(lines[index], lines, index, out int braceIndex))
             bodyEnd = GetBlockEnd(lines, braceIndex);
+        else if (CodeOf(lines[index]).EndsWith(';') || CodeOf(lines[index]).EndsWith('}'))
+            bodyEnd = index;
         else
         {
             int bodyStart = NextCodeLine(lines, index + 1);
