@@ -3631,7 +3631,15 @@ sealed partial class Copyright_LorriVik_g2661
 
                             var indent = _g1963._g1974(line);
 
-                            if (leftOperand.EndsWith(')'))
+                            if (Copyright_LorriVik_g2121._g2193(line, out _))
+                            {
+                                var declaredName = _g1530._g1537(assignTarget, -1);
+
+                                lines.Insert(index + 1, indent + assignTarget + " = " + leftOperand + ";");
+                                lines.Insert(index + 2, indent + "if (" + declaredName + " == null)");
+                                lines.Insert(index + 3, indent + _g2483._g2498 + rightOperand + ";");
+                            }
+                            else if (leftOperand.EndsWith(')'))
                             {
                                 var tempName = _g2483.Copyright_LorriVik_g2511;
 
