@@ -278,6 +278,8 @@ public static class SourceInfoPass
 												valueName = enumValue;
 												valueExpression = null;
 											}
+
+											MemberDatabase.Instance.AddEnumMember(valueName, enumName, qualifiedEnumName);
 										}
 										else
 										{

@@ -68,6 +68,7 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Equal("Animal", dog.BaseClass?.Name);
             Assert.Null(registry.FindType("Demo.Animal").BaseClass);
             Assert.Equal(TypeKind.EnumType, registry.FindType("Demo.Color")?.Kind);
+            Assert.Equal(["Red", "Green", "Blue"], registry.FindType("Demo.Color").MemberNames);
             Assert.Same(registry.FindType("Demo.Part"), registry.FindType("Part"));
 
             EnterType("Dog");
