@@ -455,7 +455,7 @@ internal static class CppConversionHelpers
                             {
                                 char beforeSpace = line[spaceIndex - 1];
                                 if (beforeSpace == '*' || beforeSpace == '&')
-                                    line = line.Remove(spaceIndex - 1, 1);
+                                    line = line.Remove(--spaceIndex, 1);
                             }
                             line = _g815._g820(line, spaceIndex, 1, _g954._g998("&"));
                             line = line.Insert(openParenIndex + 1, "const ");

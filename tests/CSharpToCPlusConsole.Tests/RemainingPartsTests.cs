@@ -53,11 +53,13 @@ namespace CSharpToCPlusConsole.Tests
             string property = FinalPass.Execute("int Box::Size::get()\r\n{\r\n    return size;\r\n}\r\nvoid Box::Size::set(int value)\r\n{\r\n    size = value;\r\n}", true, "");
             string indexer = FinalPass.Execute("int Box::Indexer::get(int index)\r\n{\r\n    return items[index];\r\n}\r\nvoid Box::Indexer::set(int index, int value)\r\n{\r\n    items[index] = value;\r\n}", true, "");
             string template = FinalPass.Execute("template<typename T> where T : new()\r\nclass Box\r\n{\r\npublic:\r\n    int Size = 0;\r\n};", false, "");
+            string reference = FinalPass.Execute("void Box::Items::set(std::vector<int>& value)\r\n{\r\n    items = value;\r\n}", true, "");
 
             Assert.Contains("int Box::getSize() const", property);
             Assert.Contains("void Box::setSize(", property);
             Assert.Contains("int& Box::operator [](int index)", indexer);
             Assert.DoesNotContain("Indexer::set", indexer);
+            Assert.Contains("void Box::setItems(const std::vector<int>& value)", reference);
             Assert.Contains("template<typename T> requires std::default_constructible<T>", template);
         }
 
