@@ -96,7 +96,7 @@ sealed class VariableDeclaration
         string mappedValue = TypeConversion.GetPrimitiveTypeEquivalent(value);
 
         return new VariableDeclaration(property.Name, ownerClassName, ConversionState.Instance.ScopeName, mappedValue, 0, 
-            false, property.IsStatic, false, standardAttribute, semicolonAttribute, false, false, false, false, false, property.IsInternal, useSmartPointers, value, false, 
+            false, property.IsStatic, false, standardAttribute, semicolonAttribute, false, false, false, false, property.IsPublic, property.IsInternal, useSmartPointers, value, false, 
             RenameReason.None, "", false, true, false) { EnclosingScopes = { property.ScopeName } };
     }
 

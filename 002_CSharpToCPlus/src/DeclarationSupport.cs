@@ -316,14 +316,16 @@ sealed class PropertyDeclaration
     public string Name { get; }
     public string Declaration { get; }
     public bool IsStatic { get; }
+    public bool IsPublic { get; }
     public bool IsInternal { get; }
     public string ScopeName { get; }
 
-    public PropertyDeclaration(string name, string declaration, bool isStatic, bool isInternal, string scopeName)
+    public PropertyDeclaration(string name, string declaration, bool isStatic, bool isPublic, bool isInternal, string scopeName)
     {
         Name = name;
         Declaration = declaration;
         IsStatic = isStatic;
+        IsPublic = isPublic;
         IsInternal = isInternal;
         ScopeName = scopeName;
     }
