@@ -398,7 +398,7 @@ namespace CSharpToCPlusLogic
                                         return true;
                                     }
                                     _g2943 templateBaseStruct = MemberRegistry.Instance.FindType(templateStructType._g289._g378, templateStructType._g289._g285);
-                                    if (templateBaseStruct != null)
+                                    if (templateBaseStruct != null && templateBaseStruct._g809 != null)
                                     {
                                         foreach (_g375 interfaceStruct in templateBaseStruct._g809)
                                         {
