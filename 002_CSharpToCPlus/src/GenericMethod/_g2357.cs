@@ -126,6 +126,9 @@ namespace CSharpToCPlusLogic
         {
             if (source == target)
                 return true;
+            if (source == PrimitiveKind.Char)
+                return target is PrimitiveKind.UnsignedShort or PrimitiveKind.Int or PrimitiveKind.UnsignedInt or PrimitiveKind.Long
+                    or PrimitiveKind.UnsignedLong or PrimitiveKind.Float or PrimitiveKind.Double or PrimitiveKind.Decimal;
             if (!_g2415(source) || !_g2415(target))
                 return false;
             if (target is PrimitiveKind.Float or PrimitiveKind.Double)
