@@ -141,6 +141,8 @@ namespace Demo
         public void ClassHeaderInheritsPublicly()
         {
             Assert.Contains("class Shape : public Base, public IComparable<std::shared_ptr<Shape>>, public IDisposable {", ConvertFile(Shape));
+            // an omitted IDisposable leaves no comma before the interfaces after it
+            Assert.Contains("class Sink : public IShape\r\n", ProgramRun.ConvertFile("Sink", "using System;\ninterface IShape { }\nclass Sink : IDisposable, IShape\n{\n    public void Dispose() { }\n}\n", "OmitDisposableInterface=true\n"));
         }
 
         [Fact]

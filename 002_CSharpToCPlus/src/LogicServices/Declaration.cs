@@ -99,7 +99,7 @@ static class TypeDeclarationConverter
                         }
                     }
 
-                    if (i > 0)
+                    if (baseList.Length > 0)
                         baseList = baseList + ", ";
                     baseList = baseList + interfaceName;
 
