@@ -47,5 +47,15 @@ namespace CSharpToCPlusConsole.Tests
             string header = Convert("Sizes", code);
             Assert.Matches(@"(?s)long long (switchResult\d*);.*\1 = 10L;.*long long s = \1;", header);
         }
+
+        [Fact]
+        public void IndexerWithItsSetterFirstBecomesTheOperatorItsGetterGives()
+        {
+            string header = Convert("Bag", "public class Bag\n{\n    private int[] items = new int[4];\n    public int this[int i]\n    {\n" +
+                "        set\n        {\n            items[i] = value;\n        }\n        get\n        {\n            return items[i];\n        }\n    }\n}\n");
+
+            Assert.Matches(@"int& operator \[\]\(int i\)\s*\{\s*return items\[i\];\s*\}", header);
+            Assert.DoesNotContain("= value", header);
+        }
     }
 }

@@ -487,7 +487,7 @@ internal static class DeclarationLineConversion
                             {
                                 List<string> setterLines = [];
                                 BlockLines.MoveBlock(blockLines, setterLine, setterLines);
-                                blockLines.InsertRange(getterBodyEnd + 1, setterLines);
+                                blockLines.InsertRange(getterBodyEnd + 1 - setterLines.Count, setterLines);
                             }
                         }
 

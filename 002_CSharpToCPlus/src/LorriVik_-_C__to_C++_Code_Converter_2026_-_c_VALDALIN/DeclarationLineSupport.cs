@@ -21,7 +21,14 @@ internal static class BlockLines
 {
     public static bool FindLineStartingWith(List<string> lines, string text, int startIndex, bool skipNestedBlocks, bool matchAtStart, out int foundIndex, string stopText, bool searchToEnd) => BlockFinder.FindNextLine(lines, text, startIndex, skipNestedBlocks, matchAtStart, out foundIndex, stopText, searchToEnd);
     public static int FindBlockEnd(List<string> lines, int startIndex) => BlockFinder.GetBlockEnd(lines, startIndex);
-    public static void MoveBlock(List<string> lines, int index, List<string> blockLines) => BlockFinder._g515(lines, index, blockLines);
+    // takes the block that starts at index (its header line through its closing brace) out of lines, into blockLines
+    public static void MoveBlock(List<string> lines, int index, List<string> blockLines)
+    {
+        FindLineStartingWith(lines, "{", index + 1, true, false, out int braceIndex, "", false);
+        int count = FindBlockEnd(lines, braceIndex) + 1 - index;
+        blockLines.AddRange(lines.GetRange(index, count));
+        lines.RemoveRange(index, count);
+    }
 }
 
 internal static class AccessModifier_Shared
