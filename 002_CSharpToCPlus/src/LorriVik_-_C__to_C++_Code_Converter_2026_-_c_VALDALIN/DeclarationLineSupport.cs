@@ -67,7 +67,8 @@ internal static class Conversion_Shared
     // "int X { get; set; } = 5;" -> "int X { get; set; }" (the initializer goes to the backing field)
     public static void PreparePropertyDeclaration(ref string line)
     {
-        int closeBrace = line.LastIndexOf('}');
+        int openBrace = line.IndexOf('{');
+        int closeBrace = openBrace == -1 ? -1 : Convert_Shared.GetIndexOfClosingBracket(line, openBrace);
         if (closeBrace > -1 && closeBrace < line.Length - 1 && line.Substring(closeBrace + 1).TrimStart().StartsWith('='))
             line = line.Substring(0, closeBrace + 1);
         line = line.TrimEnd();
