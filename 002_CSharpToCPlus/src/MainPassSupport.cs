@@ -137,7 +137,9 @@ internal static class SymbolCollector
 						ExistenceChecker.Instance.Add((namespaceName.Length > 0 ? namespaceName + "." : "") + (containingType.Length > 0 ? containingType + "." : "") + typeMatch.Groups[2].Value);
 						IncludeManager.AddType(new TypeIncludeInfo(typeName, fileName, "", namespaceName, containingType, isEnum || containingType.Length > 0, typeParameters));
 					}
-					types.Push((typeMatch.Groups[2].Value, depth));
+					string headerCode = StripLiterals(line).TrimEnd();
+					if (!headerCode.EndsWith(";", StringComparison.Ordinal) || headerCode.IndexOf('{') > -1)
+						types.Push((typeMatch.Groups[2].Value, depth));
 				}
 			}
 

@@ -116,6 +116,9 @@ namespace CSharpToCPlusConsole.Tests
         {
             string header = Convert("Visitor", "namespace Shop\n{\n    public interface IPricer { int Price(Item item); }\n    public class Item { public int Weight; }\n}\n");
             Assert.Contains("namespace Shop { class Item; }\r\nnamespace Shop\r\n{\r\n    class IPricer", header);
+            // a bodiless positional record before it does not take it as a nested type
+            header = Convert("Visitor", "namespace Shop\n{\n    public interface IPricer { int Price(Item item); }\n    public record Point(int X, int Y);\n    public class Item { public int Weight; }\n}\n");
+            Assert.Contains("namespace Shop { class Item; }", header);
         }
 
         [Fact]
