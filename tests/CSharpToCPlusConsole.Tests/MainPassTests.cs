@@ -211,6 +211,7 @@ namespace Demo
         }
 
         private int[,] cells = new int[3, 4];
+        private static readonly double low, high;
     }
 }
 ";
@@ -222,6 +223,7 @@ namespace Demo
             Assert.Matches(@"\n    public:\n        virtual int Price\(\) = 0;\n[^:]*\n +int get\(\)\n[^:]*\n    private:\n +void set\(int value\)\n", main);
             Assert.Contains("\n    public:\n        class Chapter\n        {\n        public:\n            int Number = 0;\n        };\n\n    private:\n", main);
             Assert.Contains(" cells = RectangularVectors::rectangularIntVector(3, 4);\n", main);
+            Assert.Contains("        static inline const double low = 0, high = 0;\n", main);
             Assert.Contains("#include \"fabrikam_rectangular_vectors.h\"\n", main);
             Assert.Contains("static std::vector<std::vector<int>> rectangularIntVector(int size1, int size2)", RectangularVectorsFileGenerator.Contents);
         }

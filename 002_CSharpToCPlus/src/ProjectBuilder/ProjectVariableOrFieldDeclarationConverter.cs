@@ -508,8 +508,9 @@ internal static class ProjectVariableOrFieldDeclarationConverter
                         {
                             string defaultValue = GeneralConverter.GetDefaultValue(type, translatedTemplateTypes, false);
                             if (defaultValue.Length > 0 && refOrPointer.Length == 0 && arrayString.Length == 0 && GeneralConverter.IsValueType(type))
-                                line = line.TrimEnd(';') + " = " + defaultValue + ";";
-                            line = StringParser.ReplaceWord(line, "static", "static inline", false, true);
+                                line = line.TrimEnd(';') + " = " + defaultValue + (j == variableNames.Count - 1 ? ";" : "");
+                            if (!line.Contains("static inline"))
+                                line = StringParser.ReplaceWord(line, "static", "static inline", false, true);
                         }
                     }
                 }
@@ -532,7 +533,8 @@ internal static class ProjectVariableOrFieldDeclarationConverter
                         if (!registerFields)
                         {
                             line = line.TrimEnd(';');
-                            line = StringParser.ReplaceWord(line, "static", "static inline", false, true);
+                            if (!line.Contains("static inline"))
+                                line = StringParser.ReplaceWord(line, "static", "static inline", false, true);
                             line = line + " = " + valueStrings[j];
                         }
                     }
