@@ -124,7 +124,14 @@ internal sealed class TypeName
       _arrayRank = 0;
     }
     else if (!isTupleType)
+    {
       GetSpecialTypes(isDotNetType, out genericParameter, out dotNetType, out dotNetName, out aliasName);
+      if (CSharpTypeArgs != cSharpTypeArgs)
+      {
+        CPlusTypeArgs = ConvertName.ToCPlusTypeArgs(CSharpTypeArgs);
+        _typeArgCount = Helpers.CountTypeArgs(CPlusTypeArgs);
+      }
+    }
 
     TypeReference? constraint = null;
     if (genericParameter != null)
