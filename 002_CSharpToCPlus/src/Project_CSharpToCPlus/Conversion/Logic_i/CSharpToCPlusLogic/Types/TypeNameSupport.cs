@@ -365,7 +365,7 @@ namespace CSharpToCPlusPortLibrary.Conversion
         {
           string elementType = element.Trim();
           int nameIndex = elementType.LastIndexOf(' ');
-          if (nameIndex > -1 && elementType.IndexOf('<') == -1)
+          if (nameIndex > -1 && nameIndex > elementType.LastIndexOf('>'))
             elementType = elementType.Substring(0, nameIndex);
           elements.Add(elementType);
         }
