@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
@@ -536,10 +537,10 @@ public static class ReflectionHelper
 					typeName = StripGenericArity(runtimeType.ToString().Replace('+', '.')).TrimEnd('&');
 				else
 					typeName = runtimeType.ToString().Replace('/', '.').TrimEnd('&');
-				var txtVal = val.ToString();
+				var txtVal = Convert.ToString(val, CultureInfo.InvariantCulture);
 				if (typeName == "System.String" || typeName == "System.Char")
 				{
-					result = "\"" + Convert.ToString(val) + "\"";
+					result = "\"" + EscapeStringLiteral(Convert.ToString(val, CultureInfo.InvariantCulture)) + "\"";
 				}
 				else if (txtVal == "System.Reflection.Missing")
 				{
@@ -576,6 +577,21 @@ public static class ReflectionHelper
 
 		_defaultValueCache.TryAdd(parameter, result);
 		return result;
+	}
+
+	private static string EscapeStringLiteral(string s)
+	{
+		var sb = new System.Text.StringBuilder(s.Length);
+		foreach (var c in s)
+		{
+			if (c == '"' || c == '\\')
+				sb.Append('\\').Append(c);
+			else if (char.IsControl(c))
+				sb.Append("\\u").Append(((int)c).ToString("x4", CultureInfo.InvariantCulture));
+			else
+				sb.Append(c);
+		}
+		return sb.ToString();
 	}
 
 	private sealed class PropertyAccessorInfo
