@@ -67,6 +67,14 @@ namespace CSharpToCPlusConsole.Tests
         }
 
         [Fact]
+        public void LinqSumOfANumericArrayHasTheElementType()
+        {
+            string header = ProgramRun.ConvertFile("Prices", "using System.Linq;\nclass Prices\n{\n    public void Run(double[] prices)\n    {\n        var summary = new { Total = prices.Sum() };\n    }\n}\n");
+
+            Assert.Contains("double Total;", header);
+        }
+
+        [Fact]
         public void TypeConversionMapsBuiltInTypesToTheirCppNames()
         {
             Catalogue();

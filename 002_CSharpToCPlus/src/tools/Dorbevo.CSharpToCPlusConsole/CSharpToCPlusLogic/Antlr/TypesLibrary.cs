@@ -109,7 +109,8 @@ public abstract class TypesLibrary
    internal string ResolveTypeName(string name, int arity)
    {
       string cached;
-      if (typeNameCache.TryGetValue(name, out cached))
+      string cacheKey = name + "`" + arity;
+      if (typeNameCache.TryGetValue(cacheKey, out cached))
       {
          return cached;
       }
@@ -118,7 +119,7 @@ public abstract class TypesLibrary
          string projectName = projectLibrary.GetFullTypeName(name, arity);
          if (projectName.Length > 0)
          {
-            typeNameCache.TryAdd(name, projectName);
+            typeNameCache.TryAdd(cacheKey, projectName);
             return projectName;
          }
       }
@@ -127,11 +128,11 @@ public abstract class TypesLibrary
          string referenceName = referenceLibrary.GetFullTypeName(name, arity);
          if (referenceName.Length > 0)
          {
-            typeNameCache.TryAdd(name, referenceName);
+            typeNameCache.TryAdd(cacheKey, referenceName);
             return referenceName;
          }
       }
-      typeNameCache.TryAdd(name, "");
+      typeNameCache.TryAdd(cacheKey, "");
       return "";
    }
    internal string ResolveReferenceTypeName(string name, int arity)
@@ -429,7 +430,7 @@ public abstract class TypesLibrary
    internal bool IsProjectEnumType(string name)
    {
       bool cached;
-      if (enumTypeCache.TryGetValue(name, out cached))
+      if (enumTypeCache.TryGetValue(name, out cached) && !cached)
       {
          return cached;
       }
@@ -727,8 +728,10 @@ public abstract class TypesLibrary
       switch (methodName) 
       {
          case "Count":
-         case "Sum":
             typeName = _g2357._g2424(_g349.Int);
+            return true;
+         case "Sum":
+            typeName = _g2357._g2415(_g2357._g2420(elementType)) ? elementType : _g2357._g2424(_g349.Int);
             return true;
          case "LongCount":
             typeName = _g2357._g2424(_g349.Long);
