@@ -2,7 +2,7 @@ using CSharpToCPlusLogic;
 
 namespace CSharpToCPlusConsole.Tests
 {
-    // Parts of the first commit that nothing called before issue 10, as a conversion reaches them now.
+    // Parts of the first commit that only particular input reaches, as a conversion reaches them.
     public class RemainingPartsTests
     {
         private static string Convert(ProgramRun run, string code)
