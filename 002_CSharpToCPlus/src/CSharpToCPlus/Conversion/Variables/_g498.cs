@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 internal static class VariableConversions
 {
-    public static bool ConvertAutoPropertyToField(ref string line, ref Copyright_LorriVik_g1231 declarationKind, IReadOnlyList<string> baseTypes)
+    public static bool ConvertAutoPropertyToField(ref string line, ref LineType declarationKind, IReadOnlyList<string> baseTypes)
     {
         int braceIndex = line.IndexOf('{');
 
@@ -55,7 +55,7 @@ internal static class VariableConversions
             else
                 line = line.Substring(0, braceIndex).TrimEnd() + ";";
 
-            declarationKind = Copyright_LorriVik_g1231.FieldDeclaration;
+            declarationKind = LineType.FieldDeclaration;
 
             int overrideIndex = _g1963._g2005(line, "override ", 0, true);
             if (overrideIndex > -1)

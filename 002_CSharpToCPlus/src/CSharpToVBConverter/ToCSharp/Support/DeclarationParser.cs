@@ -1,5 +1,4 @@
 global using LineKind = ICSharpCode.CodeConverter.Util.Completion.LineType;
-global using Copyright_LorriVik_g1231 = ICSharpCode.CodeConverter.Util.Completion.LineType;
 global using DeclarationInfo = ICSharpCode.CodeConverter.Util.Completion.DeclarationParser;
 global using Member_Shared = ICSharpCode.CodeConverter.Util.Completion.DeclarationParser;
 global using SupportedConversion = ConversionNote;

@@ -97,7 +97,7 @@ sealed partial class Copyright_LorriVik_g2661
         bool isGetter = false;
         bool isSetter = false;
         bool isInline = false;
-        var lineType = Copyright_LorriVik_g1231.MethodLogic;
+        var lineType = LineType.MethodLogic;
 
         try
         {
@@ -243,7 +243,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                             CSToJavaDelegates.Execute(ref line, lines, index, ref insertIndex, this);
 
-                            var headerType = Copyright_LorriVik_g1231.None;
+                            var headerType = LineType.None;
                             if (inEnum == true)
                             {
                                 ConvertEnumMembers(line, ref trailingComment, ref hasAttribute, ref attributeText, out bool enumHandled);
@@ -256,7 +256,7 @@ sealed partial class Copyright_LorriVik_g2661
                             {
                                 line = line.TrimEnd();
                                 headerType = StatementSupport.GetLineType(line, Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, index), "", true, out bool isTupleField);
-                                if (headerType == Copyright_LorriVik_g1231.FieldDeclaration)
+                                if (headerType == LineType.FieldDeclaration)
                                 {
                                     if (isTupleField)
                                     {
@@ -268,7 +268,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 }
                                 else
                                 {
-                                    if (headerType == Copyright_LorriVik_g1231.StandardMethodHeader || (headerType == Copyright_LorriVik_g1231.PropertyMethodHeader && !StatementSupport.IsAutoProperty(line)))
+                                    if (headerType == LineType.StandardMethodHeader || (headerType == LineType.PropertyMethodHeader && !StatementSupport.IsAutoProperty(line)))
                                     {
                                         if (!StatementSupport.IsAbstractMember(line))
                                         {
@@ -307,7 +307,7 @@ sealed partial class Copyright_LorriVik_g2661
                                         line = _g330.Copyright_LorriVik_g341(line);
                                         goto WriteLine;
                                     }
-                                    if (StatementSupport.IsMethodHeaderType(headerType) == false || headerType == Copyright_LorriVik_g1231.PropertyMethodHeader)
+                                    if (StatementSupport.IsMethodHeaderType(headerType) == false || headerType == LineType.PropertyMethodHeader)
                                     {
                                         if (StatementSupport.HasSecondParameterList(line))
                                         {
@@ -378,9 +378,9 @@ sealed partial class Copyright_LorriVik_g2661
                                                 _g1128.Copyright_LorriVik_g1136(line, writeToSourceFile, _g2679 == sourceOutput, declaredTypeNames, true);
                                             }
 
-                                            if (headerType != Copyright_LorriVik_g1231.PropertyMethodHeader)
+                                            if (headerType != LineType.PropertyMethodHeader)
                                             {
-                                                headerType = Copyright_LorriVik_g1231.StandardMethodHeader;
+                                                headerType = LineType.StandardMethodHeader;
                                             }
                                         }
                                     }
@@ -388,17 +388,17 @@ sealed partial class Copyright_LorriVik_g2661
                             }
 
                         ClassifyLine:
-                            if (headerType == Copyright_LorriVik_g1231.FieldDeclaration)
+                            if (headerType == LineType.FieldDeclaration)
                             {
-                                lineType = Copyright_LorriVik_g1231.FieldDeclaration;
+                                lineType = LineType.FieldDeclaration;
                             }
-                            else if (headerType == Copyright_LorriVik_g1231.StandardMethodHeader)
+                            else if (headerType == LineType.StandardMethodHeader)
                             {
-                                lineType = Copyright_LorriVik_g1231.StandardMethodHeader;
+                                lineType = LineType.StandardMethodHeader;
                             }
-                            else if (headerType == Copyright_LorriVik_g1231.PropertyMethodHeader)
+                            else if (headerType == LineType.PropertyMethodHeader)
                             {
-                                lineType = Copyright_LorriVik_g1231.PropertyMethodHeader;
+                                lineType = LineType.PropertyMethodHeader;
                             }
                             else
                             {
@@ -406,15 +406,15 @@ sealed partial class Copyright_LorriVik_g2661
 
                                 if (_g2683 == true || string.IsNullOrWhiteSpace(line))
                                 {
-                                    lineType = Copyright_LorriVik_g1231.MethodLogic;
+                                    lineType = LineType.MethodLogic;
                                 }
                                 else
                                 {
                                     var spansBlock = Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, index);
 
                                     lineType = StatementSupport.GetLineType(line, spansBlock, ScopeStack.Instance._g1908(), false, out bool isTupleDeclaration);
-                                    var isBodilessMember = (lineType == Copyright_LorriVik_g1231.StandardMethodHeader || lineType == Copyright_LorriVik_g1231.PropertyMethodHeader) && StatementSupport.IsAbstractMember(line);
-                                    var isAutoProperty = lineType == Copyright_LorriVik_g1231.PropertyMethodHeader && isBodilessMember == false && ScopeStack.Instance.Copyright_LorriVik_g1901 != _g350.InterfaceType && StatementSupport.IsAutoProperty(line);
+                                    var isBodilessMember = (lineType == LineType.StandardMethodHeader || lineType == LineType.PropertyMethodHeader) && StatementSupport.IsAbstractMember(line);
+                                    var isAutoProperty = lineType == LineType.PropertyMethodHeader && isBodilessMember == false && ScopeStack.Instance.Copyright_LorriVik_g1901 != _g350.InterfaceType && StatementSupport.IsAutoProperty(line);
                                     if (isAutoProperty == true && Options._g712._g720 == true && _g815.Copyright_LorriVik_g826(line, "private set") == -1 && _g815.Copyright_LorriVik_g826(line, "private get") == -1)
                                     {
                                         if (VariableConversions.ConvertAutoPropertyToField(ref line, ref lineType, ScopeStack.Instance._g787))
@@ -425,13 +425,13 @@ sealed partial class Copyright_LorriVik_g2661
 
                                     switch (lineType)
                                     {
-                                        case Copyright_LorriVik_g1231.ExtensionBlock:
+                                        case LineType.ExtensionBlock:
                                             line = Copyright_LorriVik_g466._g469;
 
                                             Copyright_LorriVik_g501._g504(ref line, lines, index);
                                             _g1720._g1742(Copyright_LorriVik_g381.ExtensionBlock);
                                             goto WriteLine;
-                                        case Copyright_LorriVik_g1231.APIDeclaration:
+                                        case LineType.APIDeclaration:
                                             if (StatementSupport.ContainsUnsafeCode(line))
                                             {
                                                 line = _g330.Copyright_LorriVik_g341(line);
@@ -470,7 +470,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 line = _g1963._g1998(line, apiMethodName + "(", apiReplacementName + "(", false, true);
                                             }
                                             break;
-                                        case Copyright_LorriVik_g1231.DelegateDeclaration:
+                                        case LineType.DelegateDeclaration:
                                             if (StatementSupport.ContainsUnsafeCode(line))
                                             {
                                                 line = _g330.Copyright_LorriVik_g341(line);
@@ -500,11 +500,11 @@ sealed partial class Copyright_LorriVik_g2661
                                             line = _g1963._g1998(line, "delegate ", "using " + delegateName + " = std::function<", false, true);
                                             line = line.TrimEnd() + ">;";
                                             break;
-                                        case Copyright_LorriVik_g1231.PartialConstructorDefinition:
+                                        case LineType.PartialConstructorDefinition:
                                             _g1720._g1742(Copyright_LorriVik_g381.PartialConstructors);
                                             line = _g330.Copyright_LorriVik_g341(line);
                                             goto WriteLine;
-                                        case Copyright_LorriVik_g1231.ConstructorMethodHeader:
+                                        case LineType.ConstructorMethodHeader:
                                             var constructorPartialIndex = _g1963._g2005(line, "partial ", 0, true);
                                             if (constructorPartialIndex > -1 && line.LastIndexOf('(', constructorPartialIndex) == -1)
                                             {
@@ -524,7 +524,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 return;
                                             }
                                             break;
-                                        case Copyright_LorriVik_g1231.OperatorMethodHeader:
+                                        case LineType.OperatorMethodHeader:
                                             if (StatementSupport.IsInstanceCompoundAssignmentOperator(line))
                                             {
                                                 Copyright_LorriVik_g501._g504(ref line, lines, index);
@@ -557,9 +557,9 @@ sealed partial class Copyright_LorriVik_g2661
 
                                             ConvertOperatorHeader(ref line, lines, index, isInline, ref writeToSourceFile, defaultWriteToSourceFile, ref isMethodDefinitionStart);
                                             break;
-                                        case Copyright_LorriVik_g1231.StandardMethodHeader:
-                                        case Copyright_LorriVik_g1231.PropertyMethodHeader:
-                                            if (lineType == Copyright_LorriVik_g1231.PropertyMethodHeader)
+                                        case LineType.StandardMethodHeader:
+                                        case LineType.PropertyMethodHeader:
+                                            if (lineType == LineType.PropertyMethodHeader)
                                             {
                                                 CSharpToCPlusHelpers.ConvertFieldKeywordProperty(line, lines, index, _g2679, currentAccessSpecifier);
                                             }
@@ -582,7 +582,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 _g1720._g1735(_g2679);
                                                 return;
                                             }
-                                            else if (lineType == Copyright_LorriVik_g1231.StandardMethodHeader && StatementSupport.IsPartialMember(line, spansBlock))
+                                            else if (lineType == LineType.StandardMethodHeader && StatementSupport.IsPartialMember(line, spansBlock))
                                             {
                                                 _g1720._g1742(Copyright_LorriVik_g381.PartialMethods);
                                                 line = _g330.Copyright_LorriVik_g341(line);
@@ -627,7 +627,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             }
                                             else
                                             {
-                                                if (lineType == Copyright_LorriVik_g1231.StandardMethodHeader)
+                                                if (lineType == LineType.StandardMethodHeader)
                                                 {
                                                     var methodPartialIndex = _g1963._g2005(line, "partial ", 0, true);
                                                     if (methodPartialIndex > -1 && line.LastIndexOf('(', methodPartialIndex) == -1)
@@ -640,7 +640,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 ConvertMethodHeader(ref line, lines, index, isInline, out templateHeader, out isPureVirtual, ref writeToSourceFile, defaultWriteToSourceFile, ref isMethodDefinitionStart);
                                             }
                                             break;
-                                        case Copyright_LorriVik_g1231.ClassHeader:
+                                        case LineType.ClassHeader:
                                             {
                                                 Copyright_LorriVik_g851._g102();
                                                 if (StatementSupport.ContainsUnsafeCode(line))
@@ -794,7 +794,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 }
                                             }
                                             break;
-                                        case Copyright_LorriVik_g1231.StructureHeader:
+                                        case LineType.StructureHeader:
                                             {
                                                 Copyright_LorriVik_g851._g102();
                                                 if (StatementSupport.ContainsUnsafeCode(line))
@@ -876,7 +876,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 }
                                             }
                                             break;
-                                        case Copyright_LorriVik_g1231.InterfaceHeader:
+                                        case LineType.InterfaceHeader:
                                             {
                                                 currentAccessSpecifier = "";
 
@@ -930,7 +930,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 }
                                             }
                                             break;
-                                        case Copyright_LorriVik_g1231.RecordHeader:
+                                        case LineType.RecordHeader:
                                             _g1720._g1742(Copyright_LorriVik_g381.RecordsNotConverted);
 
                                             if (spansBlock)
@@ -940,7 +940,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             }
                                             line = _g330.Copyright_LorriVik_g341(line);
                                             goto WriteLine;
-                                        case Copyright_LorriVik_g1231.EnumHeader:
+                                        case LineType.EnumHeader:
                                             inEnum = true;
                                             _g2685 = StatementSupport.GetNameBeforeBaseList(line);
                                             TypeDeclarationConverter.ConvertEnumDeclaration(ref line, _g2685);
@@ -948,7 +948,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                             declaredTypeNames.Add((ScopeStack.Instance._g1917.Length > 0 ? ScopeStack.Instance._g1917 + "." : "") + _g2685);
                                             break;
-                                        case Copyright_LorriVik_g1231.EventDeclaration:
+                                        case LineType.EventDeclaration:
                                             if (StatementSupport.IsPartialEvent(line, spansBlock))
                                             {
                                                 _g1720._g1742(Copyright_LorriVik_g381.PartialEvents);
@@ -968,11 +968,11 @@ sealed partial class Copyright_LorriVik_g2661
                                             }
                                             ConvertEventDeclaration(ref line);
                                             goto WriteLine;
-                                        case Copyright_LorriVik_g1231.CustomEventHeader:
+                                        case LineType.CustomEventHeader:
                                             _g1720._g1742(Copyright_LorriVik_g381.EventCannotBeConvertedToCPlus);
                                             Copyright_LorriVik_g501._g504(ref line, lines, index);
                                             goto WriteLine;
-                                        case Copyright_LorriVik_g1231.FieldDeclaration:
+                                        case LineType.FieldDeclaration:
                                             {
                                                 if (StatementSupport.ContainsUnsafeCode(line))
                                                 {
@@ -1002,7 +1002,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 ProjectVariableOrFieldDeclarationConverter.ConvertFieldDeclaration(ref line, false);
                                             }
                                             break;
-                                        case Copyright_LorriVik_g1231.UsingDirective:
+                                        case LineType.UsingDirective:
                                             {
                                                 _g2727._g2729(ref line, _g2680, Copyright_LorriVik_g2681, _g2682, out bool skipUsing, out string usingAlias, out bool isTypeAlias, out string extraUsing);
 
@@ -1066,7 +1066,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                                 goto WriteLine;
                                             }
-                                        case Copyright_LorriVik_g1231.NamespaceStatement:
+                                        case LineType.NamespaceStatement:
                                             {
                                                 currentNamespace = line.Trim().Substring("namespace".Length).Trim();
 
@@ -1097,12 +1097,12 @@ sealed partial class Copyright_LorriVik_g2661
                                 }
                             }
 
-                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
+                            if (lineType == LineType.MethodLogic || lineType == LineType.FieldDeclaration)
                             {
                                 CSharpToCPlusHelpers.ConvertNameOf(ref line);
                             }
 
-                            if (lineType == Copyright_LorriVik_g1231.MethodLogic)
+                            if (lineType == LineType.MethodLogic)
                             {
                                 ConvertObjectInitializers(ref line, lines, ref insertIndex, isReprocessing);
 
@@ -1404,17 +1404,17 @@ sealed partial class Copyright_LorriVik_g2661
                                 }
                             }
 
-                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration || lineType == Copyright_LorriVik_g1231.StandardMethodHeader || lineType == Copyright_LorriVik_g1231.PropertyMethodHeader || lineType == Copyright_LorriVik_g1231.OperatorMethodHeader || lineType == Copyright_LorriVik_g1231.ConstructorMethodHeader || lineType == Copyright_LorriVik_g1231.DelegateDeclaration)
+                            if (lineType == LineType.MethodLogic || lineType == LineType.FieldDeclaration || lineType == LineType.StandardMethodHeader || lineType == LineType.PropertyMethodHeader || lineType == LineType.OperatorMethodHeader || lineType == LineType.ConstructorMethodHeader || lineType == LineType.DelegateDeclaration)
                             {
                                 ImportTracker.ProcessStaticImports(ref line, isDeclaration);
                             }
 
-                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
+                            if (lineType == LineType.MethodLogic || lineType == LineType.FieldDeclaration)
                             {
                                 ConvertUnsignedRightShift(ref line);
                             }
 
-                            if (lineType == Copyright_LorriVik_g1231.MethodLogic)
+                            if (lineType == LineType.MethodLogic)
                             {
                                 if (TryConvertDeconstruction(line, out string deconstructedLine))
                                 {
@@ -1485,10 +1485,10 @@ sealed partial class Copyright_LorriVik_g2661
 
                             if (isReprocessing == false)
                             {
-                                _g1128.Copyright_LorriVik_g1136(line, writeToSourceFile, _g2679 == sourceOutput, declaredTypeNames, (lineType == Copyright_LorriVik_g1231.StandardMethodHeader || lineType == Copyright_LorriVik_g1231.PropertyMethodHeader || lineType == Copyright_LorriVik_g1231.ConstructorMethodHeader || lineType == Copyright_LorriVik_g1231.OperatorMethodHeader));
+                                _g1128.Copyright_LorriVik_g1136(line, writeToSourceFile, _g2679 == sourceOutput, declaredTypeNames, (lineType == LineType.StandardMethodHeader || lineType == LineType.PropertyMethodHeader || lineType == LineType.ConstructorMethodHeader || lineType == LineType.OperatorMethodHeader));
                             }
 
-                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
+                            if (lineType == LineType.MethodLogic || lineType == LineType.FieldDeclaration)
                             {
                                 Copyright_LorriVik_g1426._g1473(ref line);
                                 _g2727._g2730(ref line);
@@ -1538,7 +1538,7 @@ sealed partial class Copyright_LorriVik_g2661
                                     return;
                                 }
                             }
-                            if (lineType == Copyright_LorriVik_g1231.MethodLogic)
+                            if (lineType == LineType.MethodLogic)
                             {
                                 MemberRegistry.Instance.ConvertLocalVariableReferences(ref line, isDeclaration, lines, index, ref insertIndex, this);
                                 if (line.Length == 0)
@@ -1546,12 +1546,12 @@ sealed partial class Copyright_LorriVik_g2661
                                     return;
                                 }
                             }
-                            else if (lineType == Copyright_LorriVik_g1231.StandardMethodHeader || lineType == Copyright_LorriVik_g1231.ConstructorMethodHeader || lineType == Copyright_LorriVik_g1231.OperatorMethodHeader)
+                            else if (lineType == LineType.StandardMethodHeader || lineType == LineType.ConstructorMethodHeader || lineType == LineType.OperatorMethodHeader)
                             {
                                 MemberRegistry.Instance.ConvertQualifiedFieldReferences(ref line, ScopeStack.Instance._g1908(), isDeclaration, lines, index, ref insertIndex, this);
                             }
 
-                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
+                            if (lineType == LineType.MethodLogic || lineType == LineType.FieldDeclaration)
                             {
                                 StatementSupport.CheckThrowExpression(line);
 
@@ -1568,12 +1568,12 @@ sealed partial class Copyright_LorriVik_g2661
 
                             _g954._g1004(ref line);
 
-                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration || lineType == Copyright_LorriVik_g1231.StandardMethodHeader || lineType == Copyright_LorriVik_g1231.PropertyMethodHeader || lineType == Copyright_LorriVik_g1231.OperatorMethodHeader || lineType == Copyright_LorriVik_g1231.APIDeclaration || lineType == Copyright_LorriVik_g1231.DelegateDeclaration || lineType == Copyright_LorriVik_g1231.EventDeclaration || lineType == Copyright_LorriVik_g1231.ConstructorMethodHeader)
+                            if (lineType == LineType.MethodLogic || lineType == LineType.FieldDeclaration || lineType == LineType.StandardMethodHeader || lineType == LineType.PropertyMethodHeader || lineType == LineType.OperatorMethodHeader || lineType == LineType.APIDeclaration || lineType == LineType.DelegateDeclaration || lineType == LineType.EventDeclaration || lineType == LineType.ConstructorMethodHeader)
                             {
                                 _g2727.Copyright_LorriVik_g2731(ref line);
                             }
 
-                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
+                            if (lineType == LineType.MethodLogic || lineType == LineType.FieldDeclaration)
                             {
                                 CSharpToCPlusHelpers.ConvertArrayInitializers(ref line);
 
@@ -1609,7 +1609,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                             _g1543._g1600(ref line);
 
-                            if (lineType == Copyright_LorriVik_g1231.MethodLogic || lineType == Copyright_LorriVik_g1231.FieldDeclaration)
+                            if (lineType == LineType.MethodLogic || lineType == LineType.FieldDeclaration)
                             {
                                 _g954._g989(ref line);
 
@@ -1622,7 +1622,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 Copyright_LorriVik_g1426.Copyright_LorriVik_g1486(ref line);
                             }
 
-                            if (lineType == Copyright_LorriVik_g1231.MethodLogic)
+                            if (lineType == LineType.MethodLogic)
                             {
                                 ConvertOutDeclarations(ref line, lines, index);
 
@@ -1663,8 +1663,8 @@ sealed partial class Copyright_LorriVik_g2661
                     }
                 }
 
-                var isTypeHeader = (lineType == Copyright_LorriVik_g1231.ClassHeader || lineType == Copyright_LorriVik_g1231.StructureHeader);
-                _g954.Copyright_LorriVik_g1011(ref line, StatementSupport.IsMethodHeaderType(lineType), isTypeHeader, lineType == Copyright_LorriVik_g1231.DelegateDeclaration, isSetter | isGetter, false, _g2679, ref currentAccessSpecifier);
+                var isTypeHeader = (lineType == LineType.ClassHeader || lineType == LineType.StructureHeader);
+                _g954.Copyright_LorriVik_g1011(ref line, StatementSupport.IsMethodHeaderType(lineType), isTypeHeader, lineType == LineType.DelegateDeclaration, isSetter | isGetter, false, _g2679, ref currentAccessSpecifier);
             }
 
             if (isReprocessing == false)
@@ -3198,9 +3198,9 @@ sealed partial class Copyright_LorriVik_g2661
         }
     }
 
-    private void CheckAwait(ref string line, Copyright_LorriVik_g1231 lineType)
+    private void CheckAwait(ref string line, LineType lineType)
     {
-        if (lineType != Copyright_LorriVik_g1231.MethodLogic)
+        if (lineType != LineType.MethodLogic)
         {
             return;
         }
