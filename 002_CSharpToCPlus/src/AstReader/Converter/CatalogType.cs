@@ -3,7 +3,6 @@ global using _g350 = CSharpToCPlusLogic.TypeKind;
 global using DefinitionKind = CSharpToCPlusLogic.TypeKind;
 global using _g347 = CSharpToCPlusLogic.MemberCategory;
 global using ConversionGlobals = CSharpToCPlusLogic.MemberCategory;
-global using Copyright_LorriVik_g136 = CSharpToCPlusLogic.SpecialType;
 global using _g704 = CSharpToCPlusLogic.InterfaceReference;
 global using _g670 = CSharpToCPlusLogic.IndexerSignature;
 global using Copyright_LorriVik_g1941 = CSharpToCPlusLogic.BaseTypeReference;

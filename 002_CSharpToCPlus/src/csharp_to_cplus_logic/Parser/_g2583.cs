@@ -113,7 +113,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 		}
 		else if (typeInfo._g283 == _g350.InterfaceType || typeInfo._g283 == _g350._g368)
 		{
-			if (typeInfo._g288 != Copyright_LorriVik_g136.SystemString)
+			if (typeInfo._g288 != SpecialType.SystemString)
 			{
 				typeNamesByKey.Copyright_LorriVik_g2481(typeInfo._g287, typeInfo.Copyright_LorriVik_g286);
 				AddIndexers(typeInfo);
@@ -221,7 +221,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	}
 	private void AddProperties(Type type, string qualifiedName, string typeName, int genericCount, _g279 typeInfo)
 	{
-		bool isStringType = typeInfo._g288 == Copyright_LorriVik_g136.SystemString;
+		bool isStringType = typeInfo._g288 == SpecialType.SystemString;
 		HashSet<string> indexerCandidates = ReflectionHelper.GetDefaultMemberNames(type);
 		PropertyInfo[] properties = type.GetProperties(ReflectionHelper.AllMembersBindingFlags);
 		foreach (PropertyInfo property in properties)
@@ -282,7 +282,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	private void AddMethods(Type type, string qualifiedName, string typeName, int genericCount, Type[] genericArguments, _g279 typeInfo)
 	{
 		List<_g2597> overloads = null;
-		bool isConvertType = typeInfo._g288 == Copyright_LorriVik_g136.SystemConvert;
+		bool isConvertType = typeInfo._g288 == SpecialType.SystemConvert;
 		MethodInfo[] methods = type.GetMethods(ReflectionHelper.AllMembersBindingFlags);
 		foreach (MethodInfo method in methods)
 		{
@@ -390,7 +390,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	}
 	private void AddFields(Type type, string qualifiedName, string typeName, int genericCount, _g279 typeInfo)
 	{
-		bool isStringType = typeInfo._g288 == Copyright_LorriVik_g136.SystemString;
+		bool isStringType = typeInfo._g288 == SpecialType.SystemString;
 		foreach (FieldInfo field in type.GetFields(ReflectionHelper.AllMembersBindingFlags))
 		{
 			if (field.IsSpecialName || (!field.IsPublic && !field.IsFamily && !field.IsFamilyOrAssembly) || !IsPackage && AssemblyTypeCatalog.IsCompilerGeneratedName(field.Name))
