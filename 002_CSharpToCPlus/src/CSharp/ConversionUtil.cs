@@ -220,7 +220,7 @@ public static class TypeLookup
 		return true;
 	}
 
-	internal static List<Copyright_LorriVik_g1941>? GetEnumMembers(string namespaceName, int index, string name)
+	internal static List<BaseTypeReference>? GetEnumMembers(string namespaceName, int index, string name)
 	{
 		try {
 			string typeName = (namespaceName.Length > 0 ? namespaceName + '.' : "") + name;
@@ -228,10 +228,10 @@ public static class TypeLookup
 			if (enumDeclaration != null)
 				return enumDeclaration._g280;
 
-			if (_g2569._g2570.TryGetReferenceTypeMembers(typeName, index, out List<Copyright_LorriVik_g1941> enumUsage))
+			if (_g2569._g2570.TryGetReferenceTypeMembers(typeName, index, out List<BaseTypeReference> enumUsage))
 				return enumUsage;
 
-			if (_g2569._g2570.TryGetProjectTypeMembers(typeName, index, out List<Copyright_LorriVik_g1941> memberUsage))
+			if (_g2569._g2570.TryGetProjectTypeMembers(typeName, index, out List<BaseTypeReference> memberUsage))
 				return memberUsage;
 		}
 		catch {

@@ -11,14 +11,14 @@ internal sealed class _g753
     private readonly List<string> memberNames = new List<string>();
     private readonly string namespaceName;
 
-    public _g753(string typeName, string genericPart, List<Copyright_LorriVik_g1941> enumMembers, List<string> staticMemberNames, string namespaceName, bool checkOnly)
+    public _g753(string typeName, string genericPart, List<BaseTypeReference> enumMembers, List<string> staticMemberNames, string namespaceName, bool checkOnly)
     {
         this.typeName = typeName;
         this.genericPart = genericPart;
         this.namespaceName = namespaceName;
         if (enumMembers != null)
         {
-            foreach (Copyright_LorriVik_g1941 member in enumMembers)
+            foreach (BaseTypeReference member in enumMembers)
                 memberNames.Add(member.Name);
         }
         if (staticMemberNames != null)

@@ -16,7 +16,7 @@ internal sealed class TypeSymbol
     public int TypeParameterCount => TypeParameters?.Count ?? 0;
     public List<string> BaseTypeNames { get; } = new List<string>();
     public List<_g670> Usages { get; } = new List<_g670>();
-    public List<Copyright_LorriVik_g1941> EnumMembers { get; } = new List<Copyright_LorriVik_g1941>();
+    public List<BaseTypeReference> EnumMembers { get; } = new List<BaseTypeReference>();
     public bool IsDeclared { get; private set; }
     public bool HasConstructor { get; private set; }
     public bool HasDefaultConstructor { get; private set; }
@@ -39,7 +39,7 @@ internal sealed class TypeSymbol
     public string _g452 => Name;
     public TypeKind _g283 => Kind;
     public int _g285 => TypeParameterCount;
-    public List<Copyright_LorriVik_g1941> _g280 => EnumMembers;
+    public List<BaseTypeReference> _g280 => EnumMembers;
     public _g375 _g289 => BaseClass;
     public IReadOnlyList<_g375> _g809 => Interfaces;
     public IReadOnlyList<string> _g803 => TypeParameters;

@@ -235,7 +235,7 @@ public abstract class TypesLibrary
       fullName = "";
       return false;
    }
-   internal bool TryGetReferenceTypeMembers(string name, int arity, out List<Copyright_LorriVik_g1941> members)
+   internal bool TryGetReferenceTypeMembers(string name, int arity, out List<BaseTypeReference> members)
    {
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
@@ -247,7 +247,7 @@ public abstract class TypesLibrary
       members = null;
       return false;
    }
-   internal bool TryGetProjectTypeMembers(string name, int arity, out List<Copyright_LorriVik_g1941> members)
+   internal bool TryGetProjectTypeMembers(string name, int arity, out List<BaseTypeReference> members)
    {
       foreach (_g2583 library in ProjectLibraries._g230)
       {
