@@ -1,7 +1,6 @@
 global using CatalogMember = CSharpToCPlusLogic.SourceFile;
 global using _g2597 = CSharpToCPlusLogic.SourceFile;
 global using _g2607 = CSharpToCPlusLogic.AttributeSimplifier;
-global using Copyright_LorriVik_g2611 = CSharpToCPlusLogic.SwitchConversionState;
 global using PreprocessorDefine = CSharpToCPlusPlus.ConvertedParameter;
 global using ProcessedNodes = CSharpToCPlusLogic.Handlers.Symbols.DeclaredType;
 global using StringHelperMethods = CSharpToCPlusLogic._g2357;

@@ -29,8 +29,8 @@ sealed partial class Copyright_LorriVik_g2661
     public StringBuilder TrailingText => _g2679;
     public _g395 IncludeTracker => _g2687;
     public List<string> ClassInfo => _g2689;
-    public Stack<Copyright_LorriVik_g2611> ConvertedLines => _g2678;
-    public Stack<Copyright_LorriVik_g2611> Scopes => _g2678;
+    public Stack<SwitchConversionState> ConvertedLines => _g2678;
+    public Stack<SwitchConversionState> Scopes => _g2678;
     public string Scope => _g2684;
     public string PropertyName => _g2684;
     public Dictionary<string, string> NestedMethodDelegateBody => _g2680;

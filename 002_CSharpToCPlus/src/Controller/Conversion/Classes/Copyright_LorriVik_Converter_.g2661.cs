@@ -22,7 +22,7 @@ sealed partial class Copyright_LorriVik_g2661
     private bool inSetter;
     private _g2758 currentProperty;
 
-    public Stack<Copyright_LorriVik_g2611> _g2678 { get; private set; } = new Stack<Copyright_LorriVik_g2611>();
+    public Stack<SwitchConversionState> _g2678 { get; private set; } = new Stack<SwitchConversionState>();
     public StringBuilder _g2679 { get; private set; }
     public Dictionary<string, string> _g2680 { get; private set; } = new Dictionary<string, string>();
     public Dictionary<string, string> Copyright_LorriVik_g2681 { get; private set; } = new Dictionary<string, string>();
@@ -51,7 +51,7 @@ sealed partial class Copyright_LorriVik_g2661
         get
         {
             var copy = (Copyright_LorriVik_g2661)this.MemberwiseClone();
-            copy._g2678 = _g852._g742<Copyright_LorriVik_g2611>(_g2678, (block) => { return block.Clone; });
+            copy._g2678 = _g852._g742<SwitchConversionState>(_g2678, (block) => { return block.Clone; });
             copy._g2680 = _g852._g742<string, string>(_g2680);
             copy.Copyright_LorriVik_g2681 = _g852._g742<string, string>(Copyright_LorriVik_g2681);
             copy._g2689 = _g852._g742<string>(_g2689);
@@ -136,7 +136,7 @@ sealed partial class Copyright_LorriVik_g2661
                 {
                     _g2683 = true;
 
-                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.FixedBlock, _g1963._g1974(line)));
+                    _g2678.Push(new SwitchConversionState(_g2610.FixedBlock, _g1963._g1974(line)));
 
                     line = _g330.Copyright_LorriVik_g341(line);
 
@@ -664,7 +664,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 string classGenericText, classBaseTypeList;
                                                 TypeDeclarationConverter.ConvertClassDeclaration(ref line, className, isTopLevelClass, out baseClass, out isStaticClass, out isAbstractClass, out classGenericText, classImplementedTypes, out classBaseTypeList);
 
-                                                _g2678.Push(new Copyright_LorriVik_g2611(_g2610.ClassBlock, _g1963._g1974(line)));
+                                                _g2678.Push(new SwitchConversionState(_g2610.ClassBlock, _g1963._g1974(line)));
 
                                                 Copyright_LorriVik_g2121._g2162(baseClass, out string baseClassName, out string baseClassGenerics);
                                                 var baseClassGenericCount = _g1512.Copyright_LorriVik_g1521(baseClassGenerics);
@@ -853,7 +853,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                     }
                                                 }
 
-                                                _g2678.Push(new Copyright_LorriVik_g2611(_g2610.StructBlock, _g1963._g1974(line)));
+                                                _g2678.Push(new SwitchConversionState(_g2610.StructBlock, _g1963._g1974(line)));
 
                                                 ScopeStack.Instance.PushType(structName, structTypeParameters, structConstraints, _g350.DotNetStructType, false, false, structImplementedTypes, true, structTemplateText);
                                                 ScopeStack.Instance._g798(structImplementedTypes);
@@ -913,7 +913,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                     }
                                                 }
 
-                                                _g2678.Push(new Copyright_LorriVik_g2611(_g2610.InterfaceBlock, _g1963._g1974(line)));
+                                                _g2678.Push(new SwitchConversionState(_g2610.InterfaceBlock, _g1963._g1974(line)));
 
                                                 ScopeStack.Instance.PushType(interfaceName, interfaceTypeParameters, interfaceConstraints, _g350.InterfaceType, false, true, new string[] { }, false, "");
                                                 declaredTypeNames.Add(ScopeStack.Instance._g1917);
@@ -944,7 +944,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             inEnum = true;
                                             _g2685 = StatementSupport.GetNameBeforeBaseList(line);
                                             TypeDeclarationConverter.ConvertEnumDeclaration(ref line, _g2685);
-                                            _g2678.Push(new Copyright_LorriVik_g2611(_g2610.EnumBlock, _g1963._g1974(line)));
+                                            _g2678.Push(new SwitchConversionState(_g2610.EnumBlock, _g1963._g1974(line)));
 
                                             declaredTypeNames.Add((ScopeStack.Instance._g1917.Length > 0 ? ScopeStack.Instance._g1917 + "." : "") + _g2685);
                                             break;
@@ -1072,7 +1072,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                                 ScopeStack.Instance._g1905(currentNamespace);
 
-                                                _g2678.Push(new Copyright_LorriVik_g2611(_g2610.NamespaceBlock, _g1963._g1974(line)));
+                                                _g2678.Push(new SwitchConversionState(_g2610.NamespaceBlock, _g1963._g1974(line)));
 
                                                 line = line.Replace(".", "::");
 
@@ -1138,13 +1138,13 @@ sealed partial class Copyright_LorriVik_g2661
 
                                     Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
 
-                                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.IfBlock, _g1963._g1974(line)));
+                                    _g2678.Push(new SwitchConversionState(_g2610.IfBlock, _g1963._g1974(line)));
                                 }
                                 else if (Copyright_LorriVik_g1311._g1327(line))
                                 {
                                     _g2683 = true;
 
-                                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.ElseIfBlock, _g1963._g1974(line)));
+                                    _g2678.Push(new SwitchConversionState(_g2610.ElseIfBlock, _g1963._g1974(line)));
                                 }
                                 else if (Copyright_LorriVik_g1311._g1328(line))
                                 {
@@ -1154,7 +1154,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                     ConvertForLoopDeclarations(ref line);
 
-                                    var forBlock = new Copyright_LorriVik_g2611(_g2610.ForBlock, _g1963._g1974(line));
+                                    var forBlock = new SwitchConversionState(_g2610.ForBlock, _g1963._g1974(line));
                                     _g2678.Push(forBlock);
                                 }
                                 else
@@ -1173,7 +1173,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                         ConvertForEachHeader(ref line);
 
-                                        var forEachBlock = new Copyright_LorriVik_g2611(_g2610.ForEachBlock, _g1963._g1974(line));
+                                        var forEachBlock = new SwitchConversionState(_g2610.ForEachBlock, _g1963._g1974(line));
                                         _g2678.Push(forEachBlock);
 
                                         if (isAwaitForEach)
@@ -1197,7 +1197,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                             _g954._g1055(line, out string whileCondition);
 
-                                            var whileBlock = new Copyright_LorriVik_g2611(_g2610.WhileBlock, _g1963._g1974(line), whileCondition);
+                                            var whileBlock = new SwitchConversionState(_g2610.WhileBlock, _g1963._g1974(line), whileCondition);
                                             _g2678.Push(whileBlock);
                                         }
                                         else if (isDoWhileEnd && _g2678.Count > 0 && _g2678.Peek().BlockState == _g2610.DoWhileBlock)
@@ -1224,7 +1224,7 @@ sealed partial class Copyright_LorriVik_g2661
                                     {
                                         ConvertCatchHeader(ref line, lines, index);
 
-                                        _g2678.Push(new Copyright_LorriVik_g2611(_g2610.CatchBlock, _g1963._g1974(line)));
+                                        _g2678.Push(new SwitchConversionState(_g2610.CatchBlock, _g1963._g1974(line)));
                                     }
                                     else if (_g1963._g1979(line, 0, _g517._g522, true, true))
                                     {
@@ -1276,7 +1276,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             goto WriteLine;
                                         }
 
-                                        var switchBlock = new Copyright_LorriVik_g2611(_g2610.SwitchBlock, _g1963._g1974(line));
+                                        var switchBlock = new SwitchConversionState(_g2610.SwitchBlock, _g1963._g1974(line));
                                         _g2678.Push(switchBlock);
 
                                         switchBlock.ProcessSwitchHeader(ref line, switchExpression, lines, index);
@@ -1306,7 +1306,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                         Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
 
-                                        var lockBlock = new Copyright_LorriVik_g2611(_g2610.LockBlock, _g1963._g1974(line));
+                                        var lockBlock = new SwitchConversionState(_g2610.LockBlock, _g1963._g1974(line));
                                         _g2678.Push(lockBlock);
 
                                         if (Options._g1064._g1087)
@@ -1379,7 +1379,7 @@ sealed partial class Copyright_LorriVik_g2661
                                         }
                                         ConvertUsingBlock(line, usingBraceIndex, lines, out string usingDeclarations, out string usingDisposals);
 
-                                        var usingBlock = new Copyright_LorriVik_g2611(_g2610.UsingBlock, _g1963._g1974(line), usingDisposals);
+                                        var usingBlock = new SwitchConversionState(_g2610.UsingBlock, _g1963._g1974(line), usingDisposals);
                                         _g2678.Push(usingBlock);
 
                                         usingBlock.BeginWaitingForClosingBrace();
@@ -1939,7 +1939,7 @@ sealed partial class Copyright_LorriVik_g2661
             inProperty = true;
         }
 
-        _g2678.Push(new Copyright_LorriVik_g2611(blockType, _g1963._g1974(line)));
+        _g2678.Push(new SwitchConversionState(blockType, _g1963._g1974(line)));
 
         var methodName = _g2684;
         _g834._g850(ref line, ref methodName, nameIndex, isStaticMember == false);
@@ -2126,7 +2126,7 @@ sealed partial class Copyright_LorriVik_g2661
             }
         }
 
-        _g2678.Push(new Copyright_LorriVik_g2611(blockType, _g1963._g1974(line)));
+        _g2678.Push(new SwitchConversionState(blockType, _g1963._g1974(line)));
 
         if (Options._g712._g718 == true)
         {
@@ -2208,7 +2208,7 @@ sealed partial class Copyright_LorriVik_g2661
         isMethodDefinitionStart = true;
         _g2688 = _g1963._g1974(line);
 
-        _g2678.Push(new Copyright_LorriVik_g2611(_g2610.OperatorBlock, _g1963._g1974(line)));
+        _g2678.Push(new SwitchConversionState(_g2610.OperatorBlock, _g1963._g1974(line)));
 
         if (Options._g712._g718 == true)
         {
@@ -2580,14 +2580,14 @@ sealed partial class Copyright_LorriVik_g2661
 
             if (isOpeningBrace)
             {
-                Copyright_LorriVik_g2611 currentBlock;
+                SwitchConversionState currentBlock;
                 if (_g2678.Count > 0)
                 {
                     currentBlock = _g2678.Peek();
                 }
                 else
                 {
-                    currentBlock = new Copyright_LorriVik_g2611(_g2610.UnknownBlock, "");
+                    currentBlock = new SwitchConversionState(_g2610.UnknownBlock, "");
                 }
                 if (_g2678.Count > 0 && currentBlock.BraceState != BraceState.WaitingForClosingBrace)
                 {
@@ -2610,7 +2610,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                 if (_g2678.Count == 0 || currentBlock.BraceState != BraceState.WaitingForOpeningBrace)
                 {
-                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.UnknownBlock, BraceState.WaitingForClosingBrace, _g1963._g1974(line)));
+                    _g2678.Push(new SwitchConversionState(_g2610.UnknownBlock, BraceState.WaitingForClosingBrace, _g1963._g1974(line)));
                 }
                 else
                 {
@@ -2817,7 +2817,7 @@ sealed partial class Copyright_LorriVik_g2661
             {
                 if (isBreak && _g2678.Count > 0)
                 {
-                    Copyright_LorriVik_g2611 firstKnownBlock = null;
+                    SwitchConversionState firstKnownBlock = null;
                     var blocks = _g2678.ToArray();
                     for (int k = 0; k < blocks.Length; k++)
                     {
@@ -2836,23 +2836,23 @@ sealed partial class Copyright_LorriVik_g2661
 
                 if (isElse)
                 {
-                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.ElseBlock, _g1963._g1974(line)));
+                    _g2678.Push(new SwitchConversionState(_g2610.ElseBlock, _g1963._g1974(line)));
                 }
                 else if (isTry)
                 {
                     _g2683 = true;
 
-                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.TryBlock, _g1963._g1974(line)));
+                    _g2678.Push(new SwitchConversionState(_g2610.TryBlock, _g1963._g1974(line)));
                 }
                 else if (isCatchAll)
                 {
                     line = line + "(...)";
 
-                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.CatchBlock, _g1963._g1974(line)));
+                    _g2678.Push(new SwitchConversionState(_g2610.CatchBlock, _g1963._g1974(line)));
                 }
                 else if (isFinally)
                 {
-                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.FinallyBlock, _g1963._g1974(line)));
+                    _g2678.Push(new SwitchConversionState(_g2610.FinallyBlock, _g1963._g1974(line)));
                 }
                 else if (isGetter)
                 {
@@ -2861,7 +2861,7 @@ sealed partial class Copyright_LorriVik_g2661
                     Copyright_LorriVik_g2686 = true;
                     inSetter = false;
 
-                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.GetBlock, _g1963._g1974(line)));
+                    _g2678.Push(new SwitchConversionState(_g2610.GetBlock, _g1963._g1974(line)));
 
                     if (currentProperty != null)
                     {
@@ -2904,7 +2904,7 @@ sealed partial class Copyright_LorriVik_g2661
                     Copyright_LorriVik_g2686 = false;
                     inSetter = true;
 
-                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.SetBlock, _g1963._g1974(line)));
+                    _g2678.Push(new SwitchConversionState(_g2610.SetBlock, _g1963._g1974(line)));
 
                     if (currentProperty != null)
                     {
@@ -2957,13 +2957,13 @@ sealed partial class Copyright_LorriVik_g2661
 
                     Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
 
-                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.DoWhileBlock, _g1963._g1974(line)));
+                    _g2678.Push(new SwitchConversionState(_g2610.DoWhileBlock, _g1963._g1974(line)));
                 }
                 else if (isChecked)
                 {
                     _g2683 = true;
 
-                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.CheckedBlock, _g1963._g1974(line)));
+                    _g2678.Push(new SwitchConversionState(_g2610.CheckedBlock, _g1963._g1974(line)));
 
                     line = _g330.Copyright_LorriVik_g341(line);
                 }
@@ -2971,7 +2971,7 @@ sealed partial class Copyright_LorriVik_g2661
                 {
                     _g2683 = true;
 
-                    _g2678.Push(new Copyright_LorriVik_g2611(_g2610.UncheckedBlock, _g1963._g1974(line)));
+                    _g2678.Push(new SwitchConversionState(_g2610.UncheckedBlock, _g1963._g1974(line)));
 
                     line = _g330.Copyright_LorriVik_g341(line);
                 }
@@ -5240,7 +5240,7 @@ sealed partial class Copyright_LorriVik_g2661
         return result;
     }
 
-    private Copyright_LorriVik_g2611 PopBlock(List<string> lines, int index, bool requireClosingBrace, out bool classEnded, out bool structEnded, out bool memberEnded, out bool getterEnded, out bool setterEnded, out bool enumEnded, out bool interfaceEnded, out bool namespaceEnded, out bool bodyEnded, out bool keepBrace)
+    private SwitchConversionState PopBlock(List<string> lines, int index, bool requireClosingBrace, out bool classEnded, out bool structEnded, out bool memberEnded, out bool getterEnded, out bool setterEnded, out bool enumEnded, out bool interfaceEnded, out bool namespaceEnded, out bool bodyEnded, out bool keepBrace)
     {
         classEnded = false;
         structEnded = false;
