@@ -1,4 +1,3 @@
-global using Copyright_LorriVik_g381 = ConversionNote;
 global using ElvaLin_g381 = ConversionNote;
 global using ConversionComments = ConversionNote;
 global using CraFailureMessages = ConversionNote;
