@@ -23,7 +23,7 @@ internal static class CppConversionHelpers
 
     public static bool TryConvertAssemblyAttribute(string line, string fileName, List<string> members)
     {
-        if (Copyright_LorriVik_g466._g475 || fileName == "AssemblyInfo.h")
+        if (ConversionSettings._g475 || fileName == "AssemblyInfo.h")
         {
             if (Options._g712._g714)
             {

@@ -5,7 +5,7 @@ namespace CSharpToCPlusLogic
     {
         public static void BeginConversion(bool isSnippet)
         {
-            Copyright_LorriVik_g466._g475 = isSnippet;
+            ConversionSettings._g475 = isSnippet;
             CSharpToCPlusLogic.Handlers.Symbols.ConversionMode.IsSnippet = false; // a snippet too gathers its own declarations into the tables reset below
             TypesLibrary.LoadRuntimeLibraries();
             Copyright_LorriVik_g1426._g1440(); // System.Object maps to std::any or Object as this conversion's options say

@@ -2,7 +2,6 @@ global using SwitchBlockState = _g2610;
 global using DeclarationType = _g2610;
 global using ConversionType = _g395;
 global using _g1128 = IncludeManager;
-global using Copyright_LorriVik_g466 = ConversionSettings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -398,7 +397,7 @@ internal static class _g747
     }
 }
 
-// The statics ConverterData keeps for the current line (ConversionSettings is Copyright_LorriVik_g466).
+// The statics ConverterData keeps for the current line (ConversionSettings is ConversionSettings).
 public static partial class ConversionSettings
 {
     // the current line as the conversion left it

@@ -73,8 +73,8 @@ sealed partial class Copyright_LorriVik_g2661
         {
             _g1720._g1734();
 
-            Copyright_LorriVik_g466._g468 = line;
-            Copyright_LorriVik_g466._g469 = line;
+            ConversionSettings._g468 = line;
+            ConversionSettings._g469 = line;
         }
 
         if (!isReprocessing || resetIndent)
@@ -175,7 +175,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                     if (_g1963._g1979(line, 0, '[', true))
                     {
-                        Copyright_LorriVik_g466._g468 = line;
+                        ConversionSettings._g468 = line;
 
                         if (CppConversionHelpers.TryConvertAssemblyAttribute(line, fileName, _g2689) == true)
                         {
@@ -214,7 +214,7 @@ sealed partial class Copyright_LorriVik_g2661
                     }
                     else if (isReprocessing == false)
                     {
-                        Copyright_LorriVik_g466._g468 = line;
+                        ConversionSettings._g468 = line;
                     }
 
                     CSharpToCPlusHelpers.ConvertNullableReferenceTypes(ref line);
@@ -426,7 +426,7 @@ sealed partial class Copyright_LorriVik_g2661
                                     switch (lineType)
                                     {
                                         case LineType.ExtensionBlock:
-                                            line = Copyright_LorriVik_g466._g469;
+                                            line = ConversionSettings._g469;
 
                                             Copyright_LorriVik_g501._g504(ref line, lines, index);
                                             _g1720._g1742(ConversionNote.ExtensionBlock);
@@ -763,7 +763,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 {
                                                     var convertedBaseTypes = ConvertBaseTypeList(classBaseTypeList);
                                                     line = line + " : " + convertedBaseTypes;
-                                                    if (Options._g1064._g1125 == true && (ScopeStack.Instance.IsStdBaseType == true || baseClassName.Length == 0) && (Copyright_LorriVik_g466._g475 == false || MainPass.HasTopLevelStatements == true))
+                                                    if (Options._g1064._g1125 == true && (ScopeStack.Instance.IsStdBaseType == true || baseClassName.Length == 0) && (ConversionSettings._g475 == false || MainPass.HasTopLevelStatements == true))
                                                     {
                                                         line = line + ", public std::enable_shared_from_this<" + className + classGenericText + ">";
                                                         _g2687._g433();
@@ -771,7 +771,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 }
                                                 else if (Options._g1064._g1125 == true && isStaticClass == false)
                                                 {
-                                                    if (Copyright_LorriVik_g466._g475 == false || MainPass.HasTopLevelStatements == true)
+                                                    if (ConversionSettings._g475 == false || MainPass.HasTopLevelStatements == true)
                                                     {
                                                         line = line + " : public std::enable_shared_from_this<" + className + classGenericText + ">";
                                                         _g2687._g433();
@@ -1270,7 +1270,7 @@ sealed partial class Copyright_LorriVik_g2661
                                         {
                                             _g1720._g1742(ConversionNote.SwitchOnTuplePattern);
 
-                                            line = _g330.Copyright_LorriVik_g341(Copyright_LorriVik_g466._g468);
+                                            line = _g330.Copyright_LorriVik_g341(ConversionSettings._g468);
 
                                             Copyright_LorriVik_g501._g505(lines, index);
                                             goto WriteLine;
@@ -1676,7 +1676,7 @@ sealed partial class Copyright_LorriVik_g2661
             {
                 if (isLocalFunction)
                 {
-                    _g2679.Append("\r\n" + _g330.Copyright_LorriVik_g341(_g1963._g1974(Copyright_LorriVik_g466._g468) + attributeText));
+                    _g2679.Append("\r\n" + _g330.Copyright_LorriVik_g341(_g1963._g1974(ConversionSettings._g468) + attributeText));
                 }
                 else
                 {
@@ -2722,7 +2722,7 @@ sealed partial class Copyright_LorriVik_g2661
                     {
                         if (Options._g1064._g1125 == true && ScopeStack.Instance._g792.Length > 0 && ScopeStack.Instance.IsStdBaseType == false)
                         {
-                            if (Copyright_LorriVik_g466._g475 == false || MainPass.HasTopLevelStatements == true)
+                            if (ConversionSettings._g475 == false || MainPass.HasTopLevelStatements == true)
                             {
                                 _g2687._g433();
 

@@ -715,7 +715,7 @@ int nullableIndex = -1;
 		  line = _g815._g820(line, nullableIndex, 1 + closeAngle - nullableIndex, typeArgument);
 		  if (!ScopeStack.Instance._g1879)
 		  {
-			Copyright_LorriVik_g466._g468 = Copyright_LorriVik_g466._g468.Replace("System.Nullable<" + typeArgument + ">", typeArgument + "?");
+			ConversionSettings._g468 = ConversionSettings._g468.Replace("System.Nullable<" + typeArgument + ">", typeArgument + "?");
 			_g1720._g1742(ConversionNote.NullableReferenceType);
 		  }
 		}
