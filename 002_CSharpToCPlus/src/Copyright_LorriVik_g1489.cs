@@ -540,7 +540,7 @@ internal static class CppConversionHelpers
             string propertyType = line[..nameIndex][typeStartIndex..].Trim();
             string baseType = StripPointerAndReference(propertyType);
             bool hasGetter = false;
-            if (Copyright_LorriVik_g501._g508(lines, " get(", lineIndex + 1, false, false, out int getterLineIndex) || Copyright_LorriVik_g501._g508(lines, "*get(", lineIndex + 1, false, false, out getterLineIndex))
+            if (BlockFinder._g508(lines, " get(", lineIndex + 1, false, false, out int getterLineIndex) || BlockFinder._g508(lines, "*get(", lineIndex + 1, false, false, out getterLineIndex))
             {
                 hasGetter = true;
                 string getterLine;
@@ -575,9 +575,9 @@ internal static class CppConversionHelpers
                     outdent = getterIndent;
                 getterLine = _g1963._g2030(getterLine, outdent);
                 lines[getterLineIndex] = getterLine;
-                if (!getterLine.EndsWith(';') && Copyright_LorriVik_g501._g508(lines, "{", getterLineIndex + 1, true, false, out int bodyOpenIndex))
+                if (!getterLine.EndsWith(';') && BlockFinder._g508(lines, "{", getterLineIndex + 1, true, false, out int bodyOpenIndex))
                 {
-                    int bodyCloseIndex = Copyright_LorriVik_g501._g507(lines, bodyOpenIndex);
+                    int bodyCloseIndex = BlockFinder._g507(lines, bodyOpenIndex);
                     for (int i = bodyOpenIndex; i <= bodyCloseIndex; i++)
                     {
                         string bodyLine = lines[i];
@@ -587,7 +587,7 @@ internal static class CppConversionHelpers
                 }
             }
             bool hasSetter = false;
-            if (Copyright_LorriVik_g501._g508(lines, "void set(", lineIndex + 1, false, false, out int setterLineIndex))
+            if (BlockFinder._g508(lines, "void set(", lineIndex + 1, false, false, out int setterLineIndex))
             {
                 hasSetter = true;
                 string setterLine;
@@ -627,9 +627,9 @@ internal static class CppConversionHelpers
                 if (endsWithSemicolon)
                     setterLine += ";";
                 lines[setterLineIndex] = setterLine;
-                if (!setterLine.EndsWith(';') && Copyright_LorriVik_g501._g508(lines, "{", setterLineIndex + 1, true, false, out int bodyOpenIndex))
+                if (!setterLine.EndsWith(';') && BlockFinder._g508(lines, "{", setterLineIndex + 1, true, false, out int bodyOpenIndex))
                 {
-                    int bodyCloseIndex = Copyright_LorriVik_g501._g507(lines, bodyOpenIndex);
+                    int bodyCloseIndex = BlockFinder._g507(lines, bodyOpenIndex);
                     for (int i = bodyOpenIndex; i <= bodyCloseIndex; i++)
                     {
                         string bodyLine = lines[i];
@@ -642,9 +642,9 @@ internal static class CppConversionHelpers
                 line = _g1963._g1974(line) + propertyType + " __declspec(property(" + (hasGetter ? "get=" + _g1543.Copyright_LorriVik_g1561(propertyName) + (hasSetter ? ", " : "") : "") + (hasSetter ? "put=" + _g1543._g1564(propertyName) : "") + ")) " + propertyName + ";";
             else
                 line = "ignore";
-            if (Copyright_LorriVik_g501._g508(lines, "{", lineIndex + 1, false, false, out int propertyOpenIndex, "", true))
+            if (BlockFinder._g508(lines, "{", lineIndex + 1, false, false, out int propertyOpenIndex, "", true))
             {
-                int propertyCloseIndex = Copyright_LorriVik_g501._g507(lines, propertyOpenIndex);
+                int propertyCloseIndex = BlockFinder._g507(lines, propertyOpenIndex);
                 if (propertyCloseIndex > -1)
                 {
                     lines[propertyOpenIndex] = "ignore";
@@ -660,7 +660,7 @@ internal static class CppConversionHelpers
         if (getterIndex > -1)
         {
             string className = _g1530._g1537(line, getterIndex - 1);
-            if (Copyright_LorriVik_g501._g508(lines, className + "::Indexer::set(", lineIndex + 1, false, false, out int setterLineIndex, "", true))
+            if (BlockFinder._g508(lines, className + "::Indexer::set(", lineIndex + 1, false, false, out int setterLineIndex, "", true))
             {
                 string returnType = _g1530._g1540(line, 0);
                 if (returnType.Length > 0)
@@ -670,18 +670,18 @@ internal static class CppConversionHelpers
                     line = _g1963.Copyright_LorriVik_g1996(line, returnType + " ", returnType + _g954._g998("&"), false, true);
                 }
                 string returnedExpression = "";
-                if (Copyright_LorriVik_g501._g508(lines, "{", lineIndex + 1, true, false, out int getterOpenIndex))
+                if (BlockFinder._g508(lines, "{", lineIndex + 1, true, false, out int getterOpenIndex))
                 {
-                    for (int getterCloseIndex = Copyright_LorriVik_g501._g507(lines, getterOpenIndex), i = getterOpenIndex + 1; i < getterCloseIndex; i++)
+                    for (int getterCloseIndex = BlockFinder._g507(lines, getterOpenIndex), i = getterOpenIndex + 1; i < getterCloseIndex; i++)
                     {
                         string bodyLine = lines[i].Trim();
                         if (_g815._g822(bodyLine, "return"))
                             returnedExpression = bodyLine["return".Length..].Trim().TrimEnd(';', ' ');
                     }
                 }
-                if (returnedExpression.Length > 0 && Copyright_LorriVik_g501._g508(lines, "{", setterLineIndex + 1, true, false, out int setterOpenIndex))
+                if (returnedExpression.Length > 0 && BlockFinder._g508(lines, "{", setterLineIndex + 1, true, false, out int setterOpenIndex))
                 {
-                    int setterCloseIndex = Copyright_LorriVik_g501._g507(lines, setterOpenIndex);
+                    int setterCloseIndex = BlockFinder._g507(lines, setterOpenIndex);
                     if (setterCloseIndex > -1)
                     {
                         bool isSimpleAssignment = false;
@@ -715,7 +715,7 @@ internal static class CppConversionHelpers
         if (_g1963._g2002(line, "::Indexer::set(", 0, true) > -1)
         {
             _g1720._g1742(ConversionNote.CannotSpecifySeparateIndexerSetLogic);
-            Copyright_LorriVik_g501._g504(ref line, lines, lineIndex);
+            BlockFinder._g504(ref line, lines, lineIndex);
             return;
         }
         if (_g1963._g2005(line, "property", 0, true) == -1)
@@ -747,7 +747,7 @@ internal static class CppConversionHelpers
             bool returnsPointer = false;
             string indexParameters = "";
             bool isDeclarationOnly = false;
-            if (Copyright_LorriVik_g501._g508(lines, " get(", lineIndex + 1, false, false, out int getterLineIndex) || Copyright_LorriVik_g501._g508(lines, "*get(", lineIndex + 1, false, false, out getterLineIndex))
+            if (BlockFinder._g508(lines, " get(", lineIndex + 1, false, false, out int getterLineIndex) || BlockFinder._g508(lines, "*get(", lineIndex + 1, false, false, out getterLineIndex))
             {
                 string getterLine = lines[getterLineIndex].Trim();
                 _g954._g1052(ref getterLine);
@@ -765,9 +765,9 @@ internal static class CppConversionHelpers
                     isDeclarationOnly = true;
                 else
                 {
-                    if (Copyright_LorriVik_g501._g508(lines, "{", getterLineIndex + 1, true, false, out int getterOpenIndex))
+                    if (BlockFinder._g508(lines, "{", getterLineIndex + 1, true, false, out int getterOpenIndex))
                     {
-                        int getterCloseIndex = Copyright_LorriVik_g501._g507(lines, getterOpenIndex);
+                        int getterCloseIndex = BlockFinder._g507(lines, getterOpenIndex);
                         lines[getterLineIndex] = "ignore";
                         lines[getterOpenIndex] = "ignore";
                         lines[getterCloseIndex] = "ignore";
@@ -784,7 +784,7 @@ internal static class CppConversionHelpers
             }
             else
                 return;
-            if (Copyright_LorriVik_g501._g508(lines, "void set(", lineIndex + 1, false, false, out int setterLineIndex))
+            if (BlockFinder._g508(lines, "void set(", lineIndex + 1, false, false, out int setterLineIndex))
             {
                 hasSetter = true;
                 string setterLine = lines[setterLineIndex].TrimEnd();
@@ -796,9 +796,9 @@ internal static class CppConversionHelpers
                 else
                 {
                     bool setterRemoved = false;
-                    if (returnedExpression.Length > 0 && Copyright_LorriVik_g501._g508(lines, "{", setterLineIndex + 1, true, false, out int setterOpenIndex))
+                    if (returnedExpression.Length > 0 && BlockFinder._g508(lines, "{", setterLineIndex + 1, true, false, out int setterOpenIndex))
                     {
-                        int setterCloseIndex = Copyright_LorriVik_g501._g507(lines, setterOpenIndex);
+                        int setterCloseIndex = BlockFinder._g507(lines, setterOpenIndex);
                         if (setterCloseIndex > -1)
                         {
                             bool isSimpleAssignment = false;
@@ -828,7 +828,7 @@ internal static class CppConversionHelpers
                     }
                     if (!setterRemoved)
                     {
-                        Copyright_LorriVik_g501._g504(ref setterLine, lines, setterLineIndex);
+                        BlockFinder._g504(ref setterLine, lines, setterLineIndex);
                         lines[setterLineIndex] = _g330.Copyright_LorriVik_g341(_g1963._g1974(lines[setterLineIndex]) + "set");
                         _g1720._g1742(ConversionNote.CannotSpecifySeparateIndexerSetLogic);
                     }
@@ -845,9 +845,9 @@ internal static class CppConversionHelpers
             if (isDeclarationOnly)
             {
                 line += ";";
-                if (Copyright_LorriVik_g501._g508(lines, "{", lineIndex + 1, false, false, out int indexerOpenIndex, "", true))
+                if (BlockFinder._g508(lines, "{", lineIndex + 1, false, false, out int indexerOpenIndex, "", true))
                 {
-                    int indexerCloseIndex = Copyright_LorriVik_g501._g507(lines, indexerOpenIndex);
+                    int indexerCloseIndex = BlockFinder._g507(lines, indexerOpenIndex);
                     if (indexerCloseIndex > -1)
                     {
                         lines[indexerOpenIndex] = "ignore";

@@ -278,7 +278,7 @@ internal static class Copyright_LorriVik_g1426
 	public static void Copyright_LorriVik_g1441(ref string signature, List<string> lines, int lineIndex)
 	{
 		int bodyStart;
-		if (Copyright_LorriVik_g501._g508(lines, "{", lineIndex + 1, true, false, out int braceIndex, "", false))
+		if (BlockFinder._g508(lines, "{", lineIndex + 1, true, false, out int braceIndex, "", false))
 			bodyStart = braceIndex + 1;
 		else
 			return;

@@ -85,7 +85,7 @@ internal static class PartialTypeCollector
                     hasOtherTypes = true;
                     afterFirstDeclaration = true;
                 }
-                else if (Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, lineIndex))
+                else if (BlockFinder.Copyright_LorriVik_g506(line, lines, lineIndex))
                 {
                     if (_g1963._g1979(line, 0, _g517._g545 + " ", true, true))
                     {
@@ -150,12 +150,12 @@ internal static class PartialTypeCollector
                                         key += " - generic " + genericCount;
                                 }
 
-                                int endIndex = Copyright_LorriVik_g501._g507(lines, lineIndex + 1);
+                                int endIndex = BlockFinder._g507(lines, lineIndex + 1);
 
                                 System.Collections.Generic.List<string> bodyLines =
                                     new System.Collections.Generic.List<string>();
 
-                                Copyright_LorriVik_g501._g515(lines, lineIndex, bodyLines);
+                                BlockFinder._g515(lines, lineIndex, bodyLines);
 
                                 if (partialTypes.ContainsKey(key))
                                     partialTypes[key].Merge(declarationStart, genericParameters, constraints, leadingLines, pendingComments, inheritance, bodyLines);

@@ -80,7 +80,7 @@ internal static class VariableConversions
 
     public static bool SplitChainedAssignment(ref string line, List<string> lines, int lineIndex, ref int insertIndex, bool skip)
     {
-        if (!skip && line.IndexOf('=') > -1 && !Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, lineIndex))
+        if (!skip && line.IndexOf('=') > -1 && !BlockFinder.Copyright_LorriVik_g506(line, lines, lineIndex))
         {
             int lastEquals = _g1963._g2007(line, '=', -1);
             if (lastEquals > -1 && !_g304.Copyright_LorriVik_g316(line, lastEquals, _g302.Curly))

@@ -1,4 +1,3 @@
-global using Copyright_LorriVik_g501 = BlockFinder;
 global using HeaderCursor = BlockFinder;
 global using Blocks = BlockFinder;
 

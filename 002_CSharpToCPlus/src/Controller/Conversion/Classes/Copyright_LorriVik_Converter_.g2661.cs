@@ -255,7 +255,7 @@ sealed partial class Copyright_LorriVik_g2661
                             else if (ScopeStack.Instance.Copyright_LorriVik_g1901 == _g350.InterfaceType && _g2683 == false)
                             {
                                 line = line.TrimEnd();
-                                headerType = StatementSupport.GetLineType(line, Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, index), "", true, out bool isTupleField);
+                                headerType = StatementSupport.GetLineType(line, BlockFinder.Copyright_LorriVik_g506(line, lines, index), "", true, out bool isTupleField);
                                 if (headerType == LineType.FieldDeclaration)
                                 {
                                     if (isTupleField)
@@ -274,7 +274,7 @@ sealed partial class Copyright_LorriVik_g2661
                                         {
                                             if (StatementSupport.ContainsUnsafeCode(line))
                                             {
-                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                BlockFinder._g504(ref line, lines, index);
                                                 goto WriteLine;
                                             }
 
@@ -410,7 +410,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 }
                                 else
                                 {
-                                    var spansBlock = Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, index);
+                                    var spansBlock = BlockFinder.Copyright_LorriVik_g506(line, lines, index);
 
                                     lineType = StatementSupport.GetLineType(line, spansBlock, ScopeStack.Instance._g1908(), false, out bool isTupleDeclaration);
                                     var isBodilessMember = (lineType == LineType.StandardMethodHeader || lineType == LineType.PropertyMethodHeader) && StatementSupport.IsAbstractMember(line);
@@ -428,7 +428,7 @@ sealed partial class Copyright_LorriVik_g2661
                                         case LineType.ExtensionBlock:
                                             line = ConversionSettings._g469;
 
-                                            Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                            BlockFinder._g504(ref line, lines, index);
                                             _g1720._g1742(ConversionNote.ExtensionBlock);
                                             goto WriteLine;
                                         case LineType.APIDeclaration:
@@ -514,7 +514,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                             if (StatementSupport.ContainsUnsafeCode(line))
                                             {
-                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                BlockFinder._g504(ref line, lines, index);
                                                 goto WriteLine;
                                             }
                                             ConvertConstructorHeader(ref line, lines, index, isInline, out templateHeader, ref writeToSourceFile, defaultWriteToSourceFile, ref isMethodDefinitionStart, ref constructorInitializer);
@@ -527,31 +527,31 @@ sealed partial class Copyright_LorriVik_g2661
                                         case LineType.OperatorMethodHeader:
                                             if (StatementSupport.IsInstanceCompoundAssignmentOperator(line))
                                             {
-                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                BlockFinder._g504(ref line, lines, index);
                                                 _g1720._g1742(ConversionNote.CompoundAssignmentOperator);
                                                 goto WriteLine;
                                             }
                                             else if (StatementSupport.IsInstanceIncrementOperator(line))
                                             {
-                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                BlockFinder._g504(ref line, lines, index);
                                                 _g1720._g1742(ConversionNote.NonStaticIncrementOrDecrementOperator);
                                                 goto WriteLine;
                                             }
                                             else if (StatementSupport.HasSecondParameterList(line))
                                             {
-                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                BlockFinder._g504(ref line, lines, index);
                                                 _g1720._g1742(ConversionNote.TupleReturningMethod);
                                                 goto WriteLine;
                                             }
                                             else if (StatementSupport.HasRefModifier(line))
                                             {
-                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                BlockFinder._g504(ref line, lines, index);
                                                 _g1720._g1742(ConversionNote._g1262);
                                                 goto WriteLine;
                                             }
                                             else if (StatementSupport.ContainsUnsafeCode(line))
                                             {
-                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                BlockFinder._g504(ref line, lines, index);
                                                 goto WriteLine;
                                             }
 
@@ -568,7 +568,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             {
                                                 if (spansBlock)
                                                 {
-                                                    Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                    BlockFinder._g504(ref line, lines, index);
                                                     goto WriteLine;
                                                 }
                                                 line = _g330.Copyright_LorriVik_g341(line);
@@ -590,14 +590,14 @@ sealed partial class Copyright_LorriVik_g2661
                                             }
                                             else if (StatementSupport.HasSecondParameterList(line))
                                             {
-                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                BlockFinder._g504(ref line, lines, index);
                                                 _g1720._g1742(ConversionNote.TupleReturningMethod);
                                                 goto WriteLine;
                                             }
                                             else if (StatementSupport.HasRefModifier(line))
                                             {
                                                 if (spansBlock)
-                                                    Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                    BlockFinder._g504(ref line, lines, index);
                                                 else
                                                     line = _g330.Copyright_LorriVik_g341(line);
                                                 _g1720._g1742(ConversionNote._g1262);
@@ -645,7 +645,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 Copyright_LorriVik_g851._g102();
                                                 if (StatementSupport.ContainsUnsafeCode(line))
                                                 {
-                                                    Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                    BlockFinder._g504(ref line, lines, index);
                                                     goto WriteLine;
                                                 }
                                                 var className = StatementSupport.GetClassName(line);
@@ -799,7 +799,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 Copyright_LorriVik_g851._g102();
                                                 if (StatementSupport.ContainsUnsafeCode(line))
                                                 {
-                                                    Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                    BlockFinder._g504(ref line, lines, index);
                                                     goto WriteLine;
                                                 }
                                                 var structName = StatementSupport.GetStructName(line);
@@ -884,7 +884,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                                 if (StatementSupport.ContainsUnsafeCode(line))
                                                 {
-                                                    Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                    BlockFinder._g504(ref line, lines, index);
                                                     goto WriteLine;
                                                 }
                                                 var interfaceName = StatementSupport.GetInterfaceName(line);
@@ -935,7 +935,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                             if (spansBlock)
                                             {
-                                                Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                                BlockFinder._g504(ref line, lines, index);
                                                 goto WriteLine;
                                             }
                                             line = _g330.Copyright_LorriVik_g341(line);
@@ -970,7 +970,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             goto WriteLine;
                                         case LineType.CustomEventHeader:
                                             _g1720._g1742(ConversionNote.EventCannotBeConvertedToCPlus);
-                                            Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                            BlockFinder._g504(ref line, lines, index);
                                             goto WriteLine;
                                         case LineType.FieldDeclaration:
                                             {
@@ -1136,7 +1136,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 {
                                     _g2683 = true;
 
-                                    Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
+                                    BlockFinder.Copyright_LorriVik_g516(lines, index);
 
                                     _g2678.Push(new SwitchConversionState(_g2610.IfBlock, _g1963._g1974(line)));
                                 }
@@ -1150,7 +1150,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 {
                                     _g2683 = true;
 
-                                    Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
+                                    BlockFinder.Copyright_LorriVik_g516(lines, index);
 
                                     ConvertForLoopDeclarations(ref line);
 
@@ -1169,7 +1169,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             _g1720._g1742(ConversionNote.NoEquivalentToAwait);
                                         }
 
-                                        Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
+                                        BlockFinder.Copyright_LorriVik_g516(lines, index);
 
                                         ConvertForEachHeader(ref line);
 
@@ -1193,7 +1193,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 line = line.TrimEnd(';');
                                             }
 
-                                            Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
+                                            BlockFinder.Copyright_LorriVik_g516(lines, index);
 
                                             _g954._g1055(line, out string whileCondition);
 
@@ -1272,7 +1272,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                             line = _g330.Copyright_LorriVik_g341(ConversionSettings._g468);
 
-                                            Copyright_LorriVik_g501._g505(lines, index);
+                                            BlockFinder._g505(lines, index);
                                             goto WriteLine;
                                         }
 
@@ -1304,7 +1304,7 @@ sealed partial class Copyright_LorriVik_g2661
                                     {
                                         _g2683 = true;
 
-                                        Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
+                                        BlockFinder.Copyright_LorriVik_g516(lines, index);
 
                                         var lockBlock = new SwitchConversionState(_g2610.LockBlock, _g1963._g1974(line));
                                         _g2678.Push(lockBlock);
@@ -1360,15 +1360,15 @@ sealed partial class Copyright_LorriVik_g2661
 
                                         CSharpToCPlusHelpers.ConvertUsingDeclaration(ref line, lines, index);
 
-                                        Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
+                                        BlockFinder.Copyright_LorriVik_g516(lines, index);
 
-                                        var usingHasBlock = Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, index, out int usingBraceIndex);
+                                        var usingHasBlock = BlockFinder.Copyright_LorriVik_g506(line, lines, index, out int usingBraceIndex);
                                         if (_g815._g819(line) == "using(nullptr)")
                                         {
                                             if (usingHasBlock)
                                             {
                                                 var usingOpenBraceIndex = Copyright_LorriVik_g2121.Copyright_LorriVik_g2176(lines, index + 1, true);
-                                                var usingCloseBraceIndex = Copyright_LorriVik_g501._g507(lines, usingOpenBraceIndex);
+                                                var usingCloseBraceIndex = BlockFinder._g507(lines, usingOpenBraceIndex);
                                                 if (usingCloseBraceIndex > -1)
                                                 {
                                                     lines[usingOpenBraceIndex] = "ignore";
@@ -1392,11 +1392,11 @@ sealed partial class Copyright_LorriVik_g2661
                                         }
                                         return;
                                     }
-                                    else if (_g815._g824(line, "=>") == false && Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, index) && StatementSupport.IsMethodHeader(line, "", out bool localFunctionFlagA, out bool localFunctionFlagB, out bool localFunctionFlagC))
+                                    else if (_g815._g824(line, "=>") == false && BlockFinder.Copyright_LorriVik_g506(line, lines, index) && StatementSupport.IsMethodHeader(line, "", out bool localFunctionFlagA, out bool localFunctionFlagB, out bool localFunctionFlagC))
                                     {
                                         _g1720._g1742(ConversionNote.LocalFunction);
 
-                                        Copyright_LorriVik_g501._g504(ref line, lines, index);
+                                        BlockFinder._g504(ref line, lines, index);
 
                                         isLocalFunction = true;
                                         goto WriteLine;
@@ -1795,7 +1795,7 @@ sealed partial class Copyright_LorriVik_g2661
                     {
                         var disposeCalls = new List<string>();
 
-                        Copyright_LorriVik_g501._g509(lines, ".Dispose()", braceIndex + 1, false, false, disposeCalls);
+                        BlockFinder._g509(lines, ".Dispose()", braceIndex + 1, false, false, disposeCalls);
 
                         for (int k = 0; k < disposeCalls.Count; k++)
                         {
@@ -2097,7 +2097,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         if (ScopeStack.Instance._g1900 > 0 && isStaticMember == false)
         {
-            int closeBraceIndex = Copyright_LorriVik_g501._g507(lines, index);
+            int closeBraceIndex = BlockFinder._g507(lines, index);
             if (closeBraceIndex > -1 && callsOtherConstructor == false)
             {
                 _g954._g1007(ref line, lines, index + 1, closeBraceIndex, out string memberInitializers);
@@ -2955,7 +2955,7 @@ sealed partial class Copyright_LorriVik_g2661
                 {
                     _g2683 = true;
 
-                    Copyright_LorriVik_g501.Copyright_LorriVik_g516(lines, index);
+                    BlockFinder.Copyright_LorriVik_g516(lines, index);
 
                     _g2678.Push(new SwitchConversionState(_g2610.DoWhileBlock, _g1963._g1974(line)));
                 }
@@ -2981,7 +2981,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                     _g1720._g1742(ConversionNote.CSharpUnsafeCode);
 
-                    Copyright_LorriVik_g501._g504(ref line, lines, index);
+                    BlockFinder._g504(ref line, lines, index);
                 }
             }
         }

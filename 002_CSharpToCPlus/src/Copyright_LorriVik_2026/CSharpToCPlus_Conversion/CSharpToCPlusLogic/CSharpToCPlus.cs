@@ -603,7 +603,7 @@ int asyncIndex = _g1963._g2005(line, "async ", 0, true);
 public static void ConvertGotoCase(System.Collections.Generic.List<string> lines, int switchLineIndex, ref int caseLabelCounter)
 {
  System.Collections.Generic.List<string> gotoLines = new System.Collections.Generic.List<string>();
-	Copyright_LorriVik_g501._g509(lines, _g517._g540, switchLineIndex + 1, false, true, gotoLines);
+	BlockFinder._g509(lines, _g517._g540, switchLineIndex + 1, false, true, gotoLines);
 
 	for (int gotoIndex = 0; gotoIndex < gotoLines.Count; gotoIndex++)
 	{
@@ -614,7 +614,7 @@ public static void ConvertGotoCase(System.Collections.Generic.List<string> lines
 	  {
 		string caseTarget = gotoLine.Trim().Substring(_g517._g540.Length).Trim().TrimEnd(';');
 		int caseLineIndex;
-		if (Copyright_LorriVik_g501._g508(lines, caseTarget + ":", switchLineIndex + 1, true, false, out caseLineIndex))
+		if (BlockFinder._g508(lines, caseTarget + ":", switchLineIndex + 1, true, false, out caseLineIndex))
 		{
 		  string labelName;
 		  if (_g815._g822(lines[caseLineIndex + 1].TrimStart(), "CaseLabel"))
@@ -630,7 +630,7 @@ public static void ConvertGotoCase(System.Collections.Generic.List<string> lines
 		  }
 
 		  int gotoLineIndex;
-		  if (Copyright_LorriVik_g501._g508(lines, gotoLine.Trim(), switchLineIndex + 1, true, false, out gotoLineIndex))
+		  if (BlockFinder._g508(lines, gotoLine.Trim(), switchLineIndex + 1, true, false, out gotoLineIndex))
 		  {
 			lines[gotoLineIndex] = _g1963._g1974(gotoLine) + _g517._g540 + " " + labelName + ";";
 			if (comment.Length > 0)
@@ -643,7 +643,7 @@ public static void ConvertGotoCase(System.Collections.Generic.List<string> lines
 	  else if (gotoLine.Trim() == _g517._g540 + " " + _g517._g527 + ";")
 	  {
 		int defaultLineIndex;
-		if (Copyright_LorriVik_g501._g508(lines, _g517._g527 + ":", switchLineIndex + 1, true, false, out defaultLineIndex))
+		if (BlockFinder._g508(lines, _g517._g527 + ":", switchLineIndex + 1, true, false, out defaultLineIndex))
 		{
 		  string defaultLabel;
 		  if (_g815._g822(lines[defaultLineIndex + 1].TrimStart(), "CaseLabel"))
@@ -659,7 +659,7 @@ public static void ConvertGotoCase(System.Collections.Generic.List<string> lines
 		  }
 
 		  int defaultGotoIndex;
-		  if (Copyright_LorriVik_g501._g508(lines, gotoLine.Trim(), switchLineIndex + 1, true, false, out defaultGotoIndex))
+		  if (BlockFinder._g508(lines, gotoLine.Trim(), switchLineIndex + 1, true, false, out defaultGotoIndex))
 		  {
 			lines[defaultGotoIndex] = _g1963._g1974(gotoLine) + _g517._g540 + " " + defaultLabel + ";";
 			if (comment.Length > 0)
@@ -675,7 +675,7 @@ public static void ConvertGotoCase(System.Collections.Generic.List<string> lines
 public static void ConvertUsingDeclaration(ref string line, System.Collections.Generic.List<string> lines, int lineIndex)
 {
 int matchIndex;
-	if (!_g815._g822(_g815._g819(line), _g517._g567 + "(") && !Copyright_LorriVik_g501.Copyright_LorriVik_g506(line, lines, lineIndex, out matchIndex))
+	if (!_g815._g822(_g815._g819(line), _g517._g567 + "(") && !BlockFinder.Copyright_LorriVik_g506(line, lines, lineIndex, out matchIndex))
 	{
 	  int scopeEnd = StatementSupport.FindBlockEnd(lines, lineIndex);
 	  if (scopeEnd > -1)
