@@ -691,7 +691,7 @@ internal sealed class _g2739
         return duplicate;
     }
 
-    public static _g2739 Copyright_LorriVik_g2746(Copyright_LorriVik_g696 source)
+    public static _g2739 Copyright_LorriVik_g2746(AliasMember source)
     {
         return new _g2739(source._name, ScopeStack.Instance._g1917, false, source._g698, source._g699, false, false) { _g2744 = { source._g697 } };
     }
@@ -706,7 +706,7 @@ internal sealed class _g2739
     public _g2747 Delegate => _g2740;
     public _g2747 DeclaredDelegate => Copyright_LorriVik_g2741;
     public static _g2739 Inherit(_g2739 source, string typeName, string parameter) => _g2745(source, typeName, parameter);
-    public static _g2739 FromParsed(Copyright_LorriVik_g696 source) => Copyright_LorriVik_g2746(source);
+    public static _g2739 FromParsed(AliasMember source) => Copyright_LorriVik_g2746(source);
 }
 
 internal sealed class _g2747 : _g2348

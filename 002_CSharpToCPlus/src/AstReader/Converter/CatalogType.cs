@@ -5,7 +5,6 @@ global using _g347 = CSharpToCPlusLogic.MemberCategory;
 global using ConversionGlobals = CSharpToCPlusLogic.MemberCategory;
 global using _g704 = CSharpToCPlusLogic.InterfaceReference;
 global using _g670 = CSharpToCPlusLogic.IndexerSignature;
-global using Copyright_LorriVik_g696 = CSharpToCPlusLogic.AliasMember;
 global using IndexerGroup = AdjacentStructGroup;
 global using NamespaceType = CSharpToCPlusLogic._g2747;
 

@@ -152,7 +152,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 							if (eventInfo.AddMethod == null || eventInfo.AddMethod.IsPublic || eventInfo.AddMethod.IsFamily || eventInfo.AddMethod.IsFamilyOrAssembly)
 							{
 								ReflectionHelper.SplitTypeName(eventInfo.EventHandlerType, out string handlerTypeName, out string handlerTypeSuffix, out string handlerTypeText);
-								Copyright_LorriVik_g696 eventEntry = new Copyright_LorriVik_g696(eventInfo.Name, typeInfo.Copyright_LorriVik_g286, handlerTypeName, handlerTypeSuffix);
+								AliasMember eventEntry = new AliasMember(eventInfo.Name, typeInfo.Copyright_LorriVik_g286, handlerTypeName, handlerTypeSuffix);
 								AddAliasMember(typeInfo._g287, eventEntry);
 							}
 						}
