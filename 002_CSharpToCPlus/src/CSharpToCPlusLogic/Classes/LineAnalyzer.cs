@@ -1,5 +1,4 @@
 global using Copyright_LorriVik_g2121 = LineAnalyzer;
-global using ElvaLin_g2121 = LineAnalyzer;
 global using TypeParser = LineAnalyzer;
 global using _g2121 = LineAnalyzer;
 global using _g2119 = OperandBoundary;
