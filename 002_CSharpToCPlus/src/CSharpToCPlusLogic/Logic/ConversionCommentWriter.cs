@@ -1,4 +1,3 @@
-global using ElvaLin_g381 = ConversionNote;
 global using ConversionComments = ConversionNote;
 global using CraFailureMessages = ConversionNote;
 global using ConversionWarnings = ConversionNote;
