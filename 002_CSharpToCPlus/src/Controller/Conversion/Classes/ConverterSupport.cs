@@ -1,7 +1,6 @@
 global using SwitchBlockState = _g2610;
 global using DeclarationType = _g2610;
 global using ConversionType = _g395;
-global using _g1128 = IncludeManager;
 using System;
 using System.Collections.Generic;
 using System.Linq;

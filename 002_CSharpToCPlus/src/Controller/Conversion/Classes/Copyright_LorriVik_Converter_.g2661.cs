@@ -291,7 +291,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             {
                                                 goto ClassifyLine;
                                             }
-                                            _g1128.Copyright_LorriVik_g1136(line, writeToSourceFile, _g2679 == sourceOutput, declaredTypeNames, true);
+                                            IncludeManager.Copyright_LorriVik_g1136(line, writeToSourceFile, _g2679 == sourceOutput, declaredTypeNames, true);
                                             goto ClassifyLine;
                                         }
                                     }
@@ -375,7 +375,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                             if (isReprocessing == false)
                                             {
-                                                _g1128.Copyright_LorriVik_g1136(line, writeToSourceFile, _g2679 == sourceOutput, declaredTypeNames, true);
+                                                IncludeManager.Copyright_LorriVik_g1136(line, writeToSourceFile, _g2679 == sourceOutput, declaredTypeNames, true);
                                             }
 
                                             if (headerType != LineType.PropertyMethodHeader)
@@ -1017,7 +1017,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 }
                                                 if (isTypeAlias)
                                                 {
-                                                    _g1128.Copyright_LorriVik_g1136(line, writeToSourceFile, _g2679 == sourceOutput, declaredTypeNames, false);
+                                                    IncludeManager.Copyright_LorriVik_g1136(line, writeToSourceFile, _g2679 == sourceOutput, declaredTypeNames, false);
                                                 }
 
                                                 var skipAliasLine = false;
@@ -1485,7 +1485,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                             if (isReprocessing == false)
                             {
-                                _g1128.Copyright_LorriVik_g1136(line, writeToSourceFile, _g2679 == sourceOutput, declaredTypeNames, (lineType == LineType.StandardMethodHeader || lineType == LineType.PropertyMethodHeader || lineType == LineType.ConstructorMethodHeader || lineType == LineType.OperatorMethodHeader));
+                                IncludeManager.Copyright_LorriVik_g1136(line, writeToSourceFile, _g2679 == sourceOutput, declaredTypeNames, (lineType == LineType.StandardMethodHeader || lineType == LineType.PropertyMethodHeader || lineType == LineType.ConstructorMethodHeader || lineType == LineType.OperatorMethodHeader));
                             }
 
                             if (lineType == LineType.MethodLogic || lineType == LineType.FieldDeclaration)
@@ -4652,7 +4652,7 @@ sealed partial class Copyright_LorriVik_g2661
                 }
             }
 
-            _g1128._g1135(cppType, _g1512.Copyright_LorriVik_g1521(genericText));
+            IncludeManager._g1135(cppType, _g1512.Copyright_LorriVik_g1521(genericText));
 
             Copyright_LorriVik_g386._g394(ref line, cppType, newIndex, ref parenIndex);
 

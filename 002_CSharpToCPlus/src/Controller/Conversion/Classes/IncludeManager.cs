@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 
-// Includes and forward declarations that the user types used in a file need (_g1128 in ConverterData).
+// Includes and forward declarations that the user types used in a file need (IncludeManager in ConverterData).
 // The types come from SymbolCollector; includes are written where Attach points, forward declarations go
 // to the preamble (DeclarationHandler) and the includes that only the definitions (.cpp) need to HeaderBuilder.
 internal static class IncludeManager
