@@ -1,4 +1,3 @@
-global using _g1339 = BraceCounter;
 
 using System.Collections.Generic;
 

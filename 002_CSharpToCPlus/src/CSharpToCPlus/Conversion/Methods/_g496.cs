@@ -13,7 +13,7 @@ internal static class PartialTypeCollector
         System.Collections.Generic.List<string> leadingLines = new System.Collections.Generic.List<string>();
         System.Collections.Generic.List<string> pendingComments = new System.Collections.Generic.List<string>();
         System.Collections.Generic.Stack<string> namespaces = new System.Collections.Generic.Stack<string>();
-        _g1339 braceCounter = new _g1339();
+        BraceCounter braceCounter = new BraceCounter();
 
         bool afterFirstDeclaration = false;
 
