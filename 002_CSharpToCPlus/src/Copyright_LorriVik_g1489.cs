@@ -714,7 +714,7 @@ internal static class CppConversionHelpers
         }
         if (_g1963._g2002(line, "::Indexer::set(", 0, true) > -1)
         {
-            _g1720._g1742(ConversionNote.CannotSpecifySeparateIndexerSetLogic);
+            ConversionCommentWriter._g1742(ConversionNote.CannotSpecifySeparateIndexerSetLogic);
             BlockFinder._g504(ref line, lines, lineIndex);
             return;
         }
@@ -830,7 +830,7 @@ internal static class CppConversionHelpers
                     {
                         BlockFinder._g504(ref setterLine, lines, setterLineIndex);
                         lines[setterLineIndex] = _g330.Copyright_LorriVik_g341(_g1963._g1974(lines[setterLineIndex]) + "set");
-                        _g1720._g1742(ConversionNote.CannotSpecifySeparateIndexerSetLogic);
+                        ConversionCommentWriter._g1742(ConversionNote.CannotSpecifySeparateIndexerSetLogic);
                     }
                 }
             }
@@ -903,9 +903,9 @@ internal static class CppConversionHelpers
                                 if (constraint == "class")
                                     continue;
                                 else if (constraint == "struct")
-                                    _g1720._g1742(ConversionNote.NoEquivalentToTheGenericStructConstraint);
+                                    ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToTheGenericStructConstraint);
                                 else if (constraint == "allows ref struct")
-                                    _g1720._g1742(ConversionNote.NoEquivalentToAllowRefStructConstraint);
+                                    ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToAllowRefStructConstraint);
                                 else
                                 {
                                     if (requiresClause.Length > 1)
@@ -932,9 +932,9 @@ internal static class CppConversionHelpers
                             {
                                 string constraint = constraints[i].Trim();
                                 if (constraint == "struct")
-                                    _g1720._g1742(ConversionNote.NoEquivalentToTheGenericStructConstraint);
+                                    ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToTheGenericStructConstraint);
                                 else if (constraint == "allows ref struct")
-                                    _g1720._g1742(ConversionNote.NoEquivalentToAllowRefStructConstraint);
+                                    ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToAllowRefStructConstraint);
                                 else
                                 {
                                     constraintCount++;

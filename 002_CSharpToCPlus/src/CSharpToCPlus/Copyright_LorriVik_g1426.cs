@@ -347,7 +347,7 @@ internal static class Copyright_LorriVik_g1426
 		}
 
 		if (converted)
-			_g1720._g1742(ConversionNote.ContractsConverted);
+			ConversionCommentWriter._g1742(ConversionNote.ContractsConverted);
 	}
 
 	public static void _g1442(ref string line, string name, string defaultValue, ref int start, ref int end)
@@ -687,7 +687,7 @@ internal static class Copyright_LorriVik_g1426
 						line = _g815._g820(line, index, 1 + closeParen - index, arguments[0].Trim() + " == " + arguments[1].Trim());
 				}
 				else
-					_g1720._g1742(ConversionNote.StringEqualsNotConverted);
+					ConversionCommentWriter._g1742(ConversionNote.StringEqualsNotConverted);
 			}
 		}
 
@@ -707,7 +707,7 @@ internal static class Copyright_LorriVik_g1426
 				List<string> arguments = _g1963._g1999(argumentList, ',', false);
 
 				if (arguments.Count == 2)
-					_g1720._g1742(ConversionNote.StringCompareNotConverted);
+					ConversionCommentWriter._g1742(ConversionNote.StringCompareNotConverted);
 				else if (arguments.Count == 3)
 				{
 					if (arguments[2].Trim() == "StringComparison.Ordinal" || arguments[2].Trim() == "System.StringComparison.Ordinal")
@@ -718,7 +718,7 @@ internal static class Copyright_LorriVik_g1426
 						line = _g815._g820(line, index, 1 + closeParen - index, first + ".compare(" + second + ")");
 					}
 					else
-						_g1720._g1742(ConversionNote.StringCompareNotConverted);
+						ConversionCommentWriter._g1742(ConversionNote.StringCompareNotConverted);
 				}
 				else if (arguments.Count == 6)
 				{
@@ -736,10 +736,10 @@ internal static class Copyright_LorriVik_g1426
 							line = _g815._g820(line, index, 1 + closeParen - index, first + ".compare(" + firstIndex + ", " + length + ", " + second + ", " + secondIndex + ", " + length + ")");
 					}
 					else
-						_g1720._g1742(ConversionNote.StringCompareNotConverted);
+						ConversionCommentWriter._g1742(ConversionNote.StringCompareNotConverted);
 				}
 				else
-					_g1720._g1742(ConversionNote.StringCompareNotConverted);
+					ConversionCommentWriter._g1742(ConversionNote.StringCompareNotConverted);
 			}
 		}
 
@@ -801,7 +801,7 @@ internal static class Copyright_LorriVik_g1426
 						if (MemberRegistry.Instance.Copyright_LorriVik_g2116(qualifier + ".ReferenceEquals") == null)
 						{
 							if (_g2357._g133(arguments[0].Trim(), out string baseType, out _, out _, false, false) && TypeConversion.IsExcludedFromFormatSpecifiers(baseType))
-								_g1720._g1742(ConversionNote.ReferenceEqualsNotConverted);
+								ConversionCommentWriter._g1742(ConversionNote.ReferenceEqualsNotConverted);
 							else
 							{
 								int qualifierIndex = _g815.Copyright_LorriVik_g831(line, qualifier, index);
@@ -930,7 +930,7 @@ internal static class Copyright_LorriVik_g1426
 				}
 
 				if (notConvertible)
-					_g1720._g1742(ConversionNote.FormatSpecifierIsNotConverted, originalPlaceholder);
+					ConversionCommentWriter._g1742(ConversionNote.FormatSpecifierIsNotConverted, originalPlaceholder);
 				else
 				{
 					string cplusPlaceholder = "{";
@@ -1247,7 +1247,7 @@ internal static class Copyright_LorriVik_g1426
 		}
 		else if (end < line.Length && _g1963._g1979(line, end, ".GetLowerBound", false, true))
 		{
-			_g1720._g1742(ConversionNote.NoEquivalentToGetLowerBoundForVector);
+			ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToGetLowerBoundForVector);
 			return;
 		}
 		else if (start > 0 && _g1963._g1980(line, start - 1, "Array.Sort(", false, true))
@@ -1398,7 +1398,7 @@ internal static class Copyright_LorriVik_g1426
 				}
 				else if (_g1963._g1999(argument, ',', false).Count == 1)
 				{
-					_g1720._g1742(ConversionNote.NoEquivalentToCompareParameterOfSort);
+					ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToCompareParameterOfSort);
 
 					string comparer = argument;
 
@@ -2368,7 +2368,7 @@ internal static class Copyright_LorriVik_g1426
 					line = _g815._g820(line, end, 1 + closeParen - end, " == " + argumentList);
 				}
 				else
-					_g1720._g1742(ConversionNote.StringEqualsNotConverted);
+					ConversionCommentWriter._g1742(ConversionNote.StringEqualsNotConverted);
 			}
 
 			return;
@@ -2376,7 +2376,7 @@ internal static class Copyright_LorriVik_g1426
 
 		if (_g1963._g1979(line, end, ".CompareTo", false, true))
 		{
-			_g1720._g1742(ConversionNote.StringCompareNotConverted);
+			ConversionCommentWriter._g1742(ConversionNote.StringCompareNotConverted);
 			return;
 		}
 
@@ -2410,10 +2410,10 @@ internal static class Copyright_LorriVik_g1426
 					ConvertChainedCall(ref line, "System.String", ref start, ref end);
 				}
 				else if (_g1530._g1535(name) && !_g815._g822(line.TrimStart(), name + " ="))
-					_g1720._g1742(ConversionNote.NoEquivalentForStringRemoveUnlessAssigningToString);
+					ConversionCommentWriter._g1742(ConversionNote.NoEquivalentForStringRemoveUnlessAssigningToString);
 			}
 			else if (_g1530._g1535(name) && !_g815._g822(line.TrimStart(), name + " ="))
-				_g1720._g1742(ConversionNote.NoEquivalentForStringRemoveUnlessAssigningToString);
+				ConversionCommentWriter._g1742(ConversionNote.NoEquivalentForStringRemoveUnlessAssigningToString);
 		}
 
 		if (_g1963._g1979(line, end, ".Insert(", false, true))
@@ -2437,10 +2437,10 @@ internal static class Copyright_LorriVik_g1426
 					ConvertChainedCall(ref line, "System.String", ref start, ref end);
 				}
 				else if (_g1530._g1535(name) && !_g815._g822(line.TrimStart(), name + " ="))
-					_g1720._g1742(ConversionNote.NoEquivalentForStringInsertUnlessAssigningToString);
+					ConversionCommentWriter._g1742(ConversionNote.NoEquivalentForStringInsertUnlessAssigningToString);
 			}
 			else if (_g1530._g1535(name) && !_g815._g822(line.TrimStart(), name + " ="))
-				_g1720._g1742(ConversionNote.NoEquivalentForStringInsertUnlessAssigningToString);
+				ConversionCommentWriter._g1742(ConversionNote.NoEquivalentForStringInsertUnlessAssigningToString);
 		}
 
 		if (_g1775._g1777(ref line, end, "Length", "length()"))
@@ -3448,7 +3448,7 @@ internal static class Copyright_LorriVik_g1426
 										break;
 
 									default:
-										_g1720._g1742(ConversionNote.FormatSpecifierIsNotConverted, placeholder[position].ToString());
+										ConversionCommentWriter._g1742(ConversionNote.FormatSpecifierIsNotConverted, placeholder[position].ToString());
 										break;
 								}
 
@@ -3476,7 +3476,7 @@ internal static class Copyright_LorriVik_g1426
 
 						if (argumentIndex == -1 || argumentIndex >= arguments.Count - 1)
 						{
-							_g1720._g1742(ConversionNote.ConsoleMethod, isWriteLine ? "WriteLine" : "Write");
+							ConversionCommentWriter._g1742(ConversionNote.ConsoleMethod, isWriteLine ? "WriteLine" : "Write");
 							return;
 						}
 
@@ -3728,7 +3728,7 @@ internal static class Copyright_LorriVik_g1426
 						}
 					}
 					else
-						_g1720._g1742(ConversionNote.NoEquivalentToConvertClassMethod);
+						ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToConvertClassMethod);
 				}
 			}
 		}
@@ -3795,7 +3795,7 @@ internal static class Copyright_LorriVik_g1426
 		}
 
 		if (unconvertedToString)
-			_g1720._g1742(ConversionNote.NoEquivalentToToString);
+			ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToToString);
 	}
 
 	public static void _g1487(ref string line)
@@ -3925,7 +3925,7 @@ internal static class Copyright_LorriVik_g1426
 				if (arguments.Count == 1 || arguments.Count == 2)
 					line = _g815._g820(line, index, "IndexOf".Length, "find");
 				else
-					_g1720._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
+					ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
 			}
 		}
 
@@ -3940,7 +3940,7 @@ internal static class Copyright_LorriVik_g1426
 				if (arguments.Count == 1 || arguments.Count == 2)
 					line = _g815._g820(line, index, "LastIndexOf".Length, "rfind");
 				else
-					_g1720._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
+					ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
 			}
 		}
 
@@ -3955,7 +3955,7 @@ internal static class Copyright_LorriVik_g1426
 				if (arguments.Count == 1 || arguments.Count == 2)
 					line = _g815._g820(line, index, "IndexOfAny".Length, "find_first_of");
 				else
-					_g1720._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
+					ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
 			}
 		}
 
@@ -3970,21 +3970,21 @@ internal static class Copyright_LorriVik_g1426
 				if (arguments.Count == 1 || arguments.Count == 2)
 					line = _g815._g820(line, index, "LastIndexOfAny".Length, "find_last_of");
 				else
-					_g1720._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
+					ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
 			}
 		}
 
 		if (_g1963._g2002(line, ".ToUpperInvariant()", 0, true) > -1 || _g1963._g2002(line, "->ToUpperInvariant()", 0, true) > -1)
-			_g1720._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
+			ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
 
 		if (_g1963._g2002(line, ".ToLowerInvariant()", 0, true) > -1 || _g1963._g2002(line, "->ToLowerInvariant()", 0, true) > -1)
-			_g1720._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
+			ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
 
 		if (_g1963._g2002(line, "ToUpper(System.Globalization.CultureInfo.InvariantCulture)", 0, true) > -1 || _g1963._g2002(line, "ToUpper(CultureInfo.InvariantCulture)", 0, true) > -1)
-			_g1720._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
+			ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
 
 		if (_g1963._g2002(line, "ToLower(System.Globalization.CultureInfo.InvariantCulture)", 0, true) > -1 || _g1963._g2002(line, "ToLower(CultureInfo.InvariantCulture)", 0, true) > -1)
-			_g1720._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
+			ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToDotNetStringMethod);
 
 		line = _g1963._g1998(line, "bool::FalseString", "\"False\"", true, true);
 		line = _g1963._g1998(line, "bool::TrueString", "\"True\"", true, true);
@@ -3999,7 +3999,7 @@ internal static class Copyright_LorriVik_g1426
 		{
 			line = _g330.Copyright_LorriVik_g341(line);
 
-			_g1720._g1742(ConversionNote.NoGarbageCollector);
+			ConversionCommentWriter._g1742(ConversionNote.NoGarbageCollector);
 		}
 
 		line = _g1963.Copyright_LorriVik_g1996(line, ".Dispose()", ".dispose()", false, true);

@@ -182,7 +182,7 @@ internal static class _g2727
         {
             if (!CppConversionHelpers.IsSystemUsing(line))
             {
-                _g1720._g1742(ConversionNote.UsingStaticCannotBeConverted);
+                ConversionCommentWriter._g1742(ConversionNote.UsingStaticCannotBeConverted);
                 line = _g330.Copyright_LorriVik_g341(line);
 
                 if (!isUsingNamespace && typeName.Length > 0)
@@ -243,7 +243,7 @@ internal static class _g2727
                 else
                 {
                     removedAliases.TryAdd(alias, item);
-                    _g1720._g1742(ConversionNote.CouldNotConfirmAliasAsNamespaceOrType);
+                    ConversionCommentWriter._g1742(ConversionNote.CouldNotConfirmAliasAsNamespaceOrType);
                     line = _g330.Copyright_LorriVik_g341(line);
                 }
             }
@@ -368,7 +368,7 @@ internal static class _g2727
             line = line.Replace(", ", " ");
             line = line.Replace(",", " ");
 
-            _g1720._g1742(ConversionNote.PragmaWarning);
+            ConversionCommentWriter._g1742(ConversionNote.PragmaWarning);
             return;
         }
 
@@ -530,14 +530,14 @@ internal static class _g2727
                 _g1963._g2015(line, memberAccessString + propertyName + "--") +
                 _g1963._g2015(line, "--" + memberAccessString + propertyName) > 1)
             {
-                _g1720._g1742(ConversionNote.MultipleUsesOfIncrementOrDecrementOperatorsOnProperties);
+                ConversionCommentWriter._g1742(ConversionNote.MultipleUsesOfIncrementOrDecrementOperatorsOnProperties);
                 return;
             }
 
             _g2120 controlStatementType = Copyright_LorriVik_g2121._g2203(line);
             if (controlStatementType == _g2120.DoWhileBlock && (prefixIncrement || prefixDecrement) || controlStatementType == _g2120.SwitchBlock && (prefixIncrement || prefixDecrement) || controlStatementType == _g2120.OtherBlock)
             {
-                _g1720._g1742(ConversionNote.IncrementOrDecrementOperatorsOnPropertiesWithinControlStatements);
+                ConversionCommentWriter._g1742(ConversionNote.IncrementOrDecrementOperatorsOnPropertiesWithinControlStatements);
                 return;
             }
 

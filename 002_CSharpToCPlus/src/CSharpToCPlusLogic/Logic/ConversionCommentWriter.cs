@@ -2,7 +2,6 @@ global using ConversionComments = ConversionNote;
 global using CraFailureMessages = ConversionNote;
 global using ConversionWarnings = ConversionNote;
 global using UnsupportedFeature = ConversionNote;
-global using _g1720 = ConversionCommentWriter;
 global using ConversionNotes = ConversionCommentWriter;
 global using OutputCommentGenerator = ConversionCommentWriter;
 global using UnsupportedFeatures = ConversionCommentWriter;

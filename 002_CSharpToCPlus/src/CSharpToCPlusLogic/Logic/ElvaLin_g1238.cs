@@ -6,7 +6,7 @@ internal static class AccessModifierConverter
 		{
 			if (_g1963._g2005(line, _g517._g553 + " " + _g517._g265, 0, true) > -1)
 			{
-				_g1720._g1742(ConversionNote.PrivateProtectedAccess);
+				ConversionCommentWriter._g1742(ConversionNote.PrivateProtectedAccess);
 				line = _g1963._g1998(line, _g517._g553 + " " + _g517._g265, _g517._g265, false, true);
 			}
 			else

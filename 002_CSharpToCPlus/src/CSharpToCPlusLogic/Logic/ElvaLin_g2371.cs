@@ -2,7 +2,7 @@ internal static class ConversionMessages
 {
 	public static void AddMessages(System.Collections.Generic.Dictionary<ConversionNote, _g382> messages)
 	{
-		_g1720._g1728(messages);
+		ConversionCommentWriter._g1728(messages);
 		_g1309._g952(messages);
 		CppConversionMessages.AddMessages(messages);
 		ElvaLin_g1511._g952(messages);

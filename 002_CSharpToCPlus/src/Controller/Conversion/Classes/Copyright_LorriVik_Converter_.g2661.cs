@@ -71,7 +71,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         if (isReprocessing == false)
         {
-            _g1720._g1734();
+            ConversionCommentWriter._g1734();
 
             ConversionSettings._g468 = line;
             ConversionSettings._g469 = line;
@@ -140,11 +140,11 @@ sealed partial class Copyright_LorriVik_g2661
 
                     line = _g330.Copyright_LorriVik_g341(line);
 
-                    _g1720._g1742(ConversionNote.NoFixedBlockEquivalent);
+                    ConversionCommentWriter._g1742(ConversionNote.NoFixedBlockEquivalent);
                 }
                 else if (_g1963._g1979(line, 0, "extern alias", true, true))
                 {
-                    _g1720._g1742(ConversionNote.NoExternAlias);
+                    ConversionCommentWriter._g1742(ConversionNote.NoExternAlias);
                 }
                 else
                 {
@@ -189,14 +189,14 @@ sealed partial class Copyright_LorriVik_g2661
                             var compactAttribute = _g815._g819(attributeText);
                             if (_g1963._g1979(compactAttribute, 0, "[assembly:", false, false) || _g1963._g1979(compactAttribute, 0, "[module:", false, false))
                             {
-                                _g1720._g1742(ConversionNote.NoEquivalentToAttributes);
+                                ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToAttributes);
                             }
                             else
                             {
                                 var nextLineIndex = Copyright_LorriVik_g2121._g2174(lines, index + 1);
                                 if (nextLineIndex > -1 && _g1963._g1979(lines[nextLineIndex], 0, "#", true, true) && _g1963._g1979(lines[nextLineIndex], 0, "#region", true, true) == false)
                                 {
-                                    _g1720._g1742(ConversionNote.NoEquivalentToAttributes);
+                                    ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToAttributes);
                                 }
                             }
                             attributeText = "";
@@ -260,7 +260,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 {
                                     if (isTupleField)
                                     {
-                                        _g1720._g1742(ConversionNote.TupleField);
+                                        ConversionCommentWriter._g1742(ConversionNote.TupleField);
                                         goto WriteLine;
                                     }
                                     CSharpToCPlusHelpers.ConvertToStaticReadonly(ref line);
@@ -303,7 +303,7 @@ sealed partial class Copyright_LorriVik_g2661
                                     }
                                     if (StatementSupport.IsEventLine(line))
                                     {
-                                        _g1720._g1742(ConversionNote.EventCannotBeConvertedToCPlus);
+                                        ConversionCommentWriter._g1742(ConversionNote.EventCannotBeConvertedToCPlus);
                                         line = _g330.Copyright_LorriVik_g341(line);
                                         goto WriteLine;
                                     }
@@ -311,13 +311,13 @@ sealed partial class Copyright_LorriVik_g2661
                                     {
                                         if (StatementSupport.HasSecondParameterList(line))
                                         {
-                                            _g1720._g1742(ConversionNote.TupleReturningMethod);
+                                            ConversionCommentWriter._g1742(ConversionNote.TupleReturningMethod);
                                             line = _g330.Copyright_LorriVik_g341(line);
                                             goto WriteLine;
                                         }
                                         else if (StatementSupport.HasRefModifier(line))
                                         {
-                                            _g1720._g1742(ConversionNote._g1262);
+                                            ConversionCommentWriter._g1742(ConversionNote._g1262);
                                             line = _g330.Copyright_LorriVik_g341(line);
                                             goto WriteLine;
                                         }
@@ -429,7 +429,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             line = ConversionSettings._g469;
 
                                             BlockFinder._g504(ref line, lines, index);
-                                            _g1720._g1742(ConversionNote.ExtensionBlock);
+                                            ConversionCommentWriter._g1742(ConversionNote.ExtensionBlock);
                                             goto WriteLine;
                                         case LineType.APIDeclaration:
                                             if (StatementSupport.ContainsUnsafeCode(line))
@@ -455,7 +455,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                             if (attributeText.Length > 0)
                                             {
-                                                _g1720._g1743(_g2679, ConversionNote.DllImportConversion);
+                                                ConversionCommentWriter._g1743(_g2679, ConversionNote.DllImportConversion);
                                                 _g2679.Append("\r\n" + _g330.Copyright_LorriVik_g341(attributeText.TrimStart()));
                                                 hasAttribute = false;
                                                 attributeText = "";
@@ -501,7 +501,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             line = line.TrimEnd() + ">;";
                                             break;
                                         case LineType.PartialConstructorDefinition:
-                                            _g1720._g1742(ConversionNote.PartialConstructors);
+                                            ConversionCommentWriter._g1742(ConversionNote.PartialConstructors);
                                             line = _g330.Copyright_LorriVik_g341(line);
                                             goto WriteLine;
                                         case LineType.ConstructorMethodHeader:
@@ -509,7 +509,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             if (constructorPartialIndex > -1 && line.LastIndexOf('(', constructorPartialIndex) == -1)
                                             {
                                                 line = line.Remove(constructorPartialIndex, "partial ".Length);
-                                                _g1720._g1742(ConversionNote.PartialConstructors);
+                                                ConversionCommentWriter._g1742(ConversionNote.PartialConstructors);
                                             }
 
                                             if (StatementSupport.ContainsUnsafeCode(line))
@@ -520,7 +520,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             ConvertConstructorHeader(ref line, lines, index, isInline, out templateHeader, ref writeToSourceFile, defaultWriteToSourceFile, ref isMethodDefinitionStart, ref constructorInitializer);
                                             if (_g1963._g2005(line, _g517._g364, 0, true) > -1)
                                             {
-                                                _g1720._g1735(_g2679);
+                                                ConversionCommentWriter._g1735(_g2679);
                                                 return;
                                             }
                                             break;
@@ -528,25 +528,25 @@ sealed partial class Copyright_LorriVik_g2661
                                             if (StatementSupport.IsInstanceCompoundAssignmentOperator(line))
                                             {
                                                 BlockFinder._g504(ref line, lines, index);
-                                                _g1720._g1742(ConversionNote.CompoundAssignmentOperator);
+                                                ConversionCommentWriter._g1742(ConversionNote.CompoundAssignmentOperator);
                                                 goto WriteLine;
                                             }
                                             else if (StatementSupport.IsInstanceIncrementOperator(line))
                                             {
                                                 BlockFinder._g504(ref line, lines, index);
-                                                _g1720._g1742(ConversionNote.NonStaticIncrementOrDecrementOperator);
+                                                ConversionCommentWriter._g1742(ConversionNote.NonStaticIncrementOrDecrementOperator);
                                                 goto WriteLine;
                                             }
                                             else if (StatementSupport.HasSecondParameterList(line))
                                             {
                                                 BlockFinder._g504(ref line, lines, index);
-                                                _g1720._g1742(ConversionNote.TupleReturningMethod);
+                                                ConversionCommentWriter._g1742(ConversionNote.TupleReturningMethod);
                                                 goto WriteLine;
                                             }
                                             else if (StatementSupport.HasRefModifier(line))
                                             {
                                                 BlockFinder._g504(ref line, lines, index);
-                                                _g1720._g1742(ConversionNote._g1262);
+                                                ConversionCommentWriter._g1742(ConversionNote._g1262);
                                                 goto WriteLine;
                                             }
                                             else if (StatementSupport.ContainsUnsafeCode(line))
@@ -579,19 +579,19 @@ sealed partial class Copyright_LorriVik_g2661
                                                 ExpandAutoProperty(ref line, lines, ref insertIndex, out bool propertyExpanded);
                                                 if (propertyExpanded == false)
                                                 { break; }
-                                                _g1720._g1735(_g2679);
+                                                ConversionCommentWriter._g1735(_g2679);
                                                 return;
                                             }
                                             else if (lineType == LineType.StandardMethodHeader && StatementSupport.IsPartialMember(line, spansBlock))
                                             {
-                                                _g1720._g1742(ConversionNote.PartialMethods);
+                                                ConversionCommentWriter._g1742(ConversionNote.PartialMethods);
                                                 line = _g330.Copyright_LorriVik_g341(line);
                                                 goto WriteLine;
                                             }
                                             else if (StatementSupport.HasSecondParameterList(line))
                                             {
                                                 BlockFinder._g504(ref line, lines, index);
-                                                _g1720._g1742(ConversionNote.TupleReturningMethod);
+                                                ConversionCommentWriter._g1742(ConversionNote.TupleReturningMethod);
                                                 goto WriteLine;
                                             }
                                             else if (StatementSupport.HasRefModifier(line))
@@ -600,7 +600,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                     BlockFinder._g504(ref line, lines, index);
                                                 else
                                                     line = _g330.Copyright_LorriVik_g341(line);
-                                                _g1720._g1742(ConversionNote._g1262);
+                                                ConversionCommentWriter._g1742(ConversionNote._g1262);
                                                 goto WriteLine;
                                             }
                                             else if (isBodilessMember == true)
@@ -632,7 +632,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                     var methodPartialIndex = _g1963._g2005(line, "partial ", 0, true);
                                                     if (methodPartialIndex > -1 && line.LastIndexOf('(', methodPartialIndex) == -1)
                                                     {
-                                                        _g1720._g1742(ConversionNote.PartialMethods);
+                                                        ConversionCommentWriter._g1742(ConversionNote.PartialMethods);
                                                         line = line.Remove(methodPartialIndex, "partial ".Length);
                                                     }
                                                 }
@@ -931,7 +931,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             }
                                             break;
                                         case LineType.RecordHeader:
-                                            _g1720._g1742(ConversionNote.RecordsNotConverted);
+                                            ConversionCommentWriter._g1742(ConversionNote.RecordsNotConverted);
 
                                             if (spansBlock)
                                             {
@@ -951,7 +951,7 @@ sealed partial class Copyright_LorriVik_g2661
                                         case LineType.EventDeclaration:
                                             if (StatementSupport.IsPartialEvent(line, spansBlock))
                                             {
-                                                _g1720._g1742(ConversionNote.PartialEvents);
+                                                ConversionCommentWriter._g1742(ConversionNote.PartialEvents);
                                                 var eventPartialIndex = _g1963._g2005(line, "partial ", 0, true);
                                                 if (eventPartialIndex > -1 && line.LastIndexOf('(', eventPartialIndex) == -1)
                                                 {
@@ -969,7 +969,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             ConvertEventDeclaration(ref line);
                                             goto WriteLine;
                                         case LineType.CustomEventHeader:
-                                            _g1720._g1742(ConversionNote.EventCannotBeConvertedToCPlus);
+                                            ConversionCommentWriter._g1742(ConversionNote.EventCannotBeConvertedToCPlus);
                                             BlockFinder._g504(ref line, lines, index);
                                             goto WriteLine;
                                         case LineType.FieldDeclaration:
@@ -989,7 +989,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 }
                                                 if (isTupleDeclaration)
                                                 {
-                                                    _g1720._g1742(ConversionNote.TupleField);
+                                                    ConversionCommentWriter._g1742(ConversionNote.TupleField);
                                                     goto WriteLine;
                                                 }
                                                 CSharpToCPlusHelpers.RemoveCheckedExpressions(ref line, out bool fieldHandled);
@@ -1109,7 +1109,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 CSharpToCPlusHelpers.RemoveRefLocals(ref line);
                                 if (_g1963._g2005(line, "with {", 0, true) > -1 || _g1963._g2005(line, "with{", 0, true) > -1)
                                 {
-                                    _g1720._g1742(ConversionNote.WithExpressions);
+                                    ConversionCommentWriter._g1742(ConversionNote.WithExpressions);
                                     line = _g330.Copyright_LorriVik_g341(line);
                                     goto WriteLine;
                                 }
@@ -1126,7 +1126,7 @@ sealed partial class Copyright_LorriVik_g2661
                                     isDeclaration = true;
                                     if (isTupleVariable)
                                     {
-                                        _g1720._g1742(ConversionNote.TupleVariable);
+                                        ConversionCommentWriter._g1742(ConversionNote.TupleVariable);
                                         goto WriteLine;
                                     }
 
@@ -1166,7 +1166,7 @@ sealed partial class Copyright_LorriVik_g2661
                                         if (isAwaitForEach)
                                         {
                                             line = _g1963._g1998(line, "await ", "", false, true);
-                                            _g1720._g1742(ConversionNote.NoEquivalentToAwait);
+                                            ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToAwait);
                                         }
 
                                         BlockFinder.Copyright_LorriVik_g516(lines, index);
@@ -1234,22 +1234,22 @@ sealed partial class Copyright_LorriVik_g2661
 
                                         if (hasPatternVariable)
                                         {
-                                            _g1720._g1742(ConversionNote.CasePatternVariable);
+                                            ConversionCommentWriter._g1742(ConversionNote.CasePatternVariable);
                                         }
                                         else if (hasPositionalPattern)
                                         {
-                                            _g1720._g1742(ConversionNote.CasePositionalPattern);
+                                            ConversionCommentWriter._g1742(ConversionNote.CasePositionalPattern);
                                         }
                                         else if (_g1963._g2005(line, "when", 0, true) > -1)
                                         {
-                                            _g1720._g1742(ConversionNote.CaseWhenKeyword);
+                                            ConversionCommentWriter._g1742(ConversionNote.CaseWhenKeyword);
                                         }
 
                                         var afterCaseIndex = _g815.Copyright_LorriVik_g826(line, _g517._g522) + _g517._g522.Length;
 
                                         if (_g1963._g1979(line, afterCaseIndex, '<', true) || _g1963._g1979(line, afterCaseIndex, '>', true))
                                         {
-                                            _g1720._g1742(ConversionNote.CaseStatementRelationalPattern);
+                                            ConversionCommentWriter._g1742(ConversionNote.CaseStatementRelationalPattern);
                                         }
 
                                         _g954._g969(line, lines, index, ref insertIndex);
@@ -1268,7 +1268,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                         if (_g1963._g1999(switchExpression, ',', false).Count > 1)
                                         {
-                                            _g1720._g1742(ConversionNote.SwitchOnTuplePattern);
+                                            ConversionCommentWriter._g1742(ConversionNote.SwitchOnTuplePattern);
 
                                             line = _g330.Copyright_LorriVik_g341(ConversionSettings._g468);
 
@@ -1351,7 +1351,7 @@ sealed partial class Copyright_LorriVik_g2661
                                         }
                                         else
                                         {
-                                            _g1720._g1742(ConversionNote.MultithreadLocking);
+                                            ConversionCommentWriter._g1742(ConversionNote.MultithreadLocking);
                                         }
                                     }
                                     else if (_g1963._g1979(line, 0, _g517._g567, true, true))
@@ -1384,7 +1384,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                         usingBlock.BeginWaitingForClosingBrace();
 
-                                        _g1720._g1735(_g2679);
+                                        ConversionCommentWriter._g1735(_g2679);
 
                                         if (usingDeclarations.Length > 0)
                                         {
@@ -1394,7 +1394,7 @@ sealed partial class Copyright_LorriVik_g2661
                                     }
                                     else if (_g815._g824(line, "=>") == false && BlockFinder.Copyright_LorriVik_g506(line, lines, index) && StatementSupport.IsMethodHeader(line, "", out bool localFunctionFlagA, out bool localFunctionFlagB, out bool localFunctionFlagC))
                                     {
-                                        _g1720._g1742(ConversionNote.LocalFunction);
+                                        ConversionCommentWriter._g1742(ConversionNote.LocalFunction);
 
                                         BlockFinder._g504(ref line, lines, index);
 
@@ -1423,7 +1423,7 @@ sealed partial class Copyright_LorriVik_g2661
                                         goto WriteLine;
                                     }
                                     line = deconstructedLine;
-                                    _g1720._g1742(ConversionNote.DecompositionDeclarationRequiresCPlus17);
+                                    ConversionCommentWriter._g1742(ConversionNote.DecompositionDeclarationRequiresCPlus17);
                                 }
 
                                 var classAliases = ScopeStack.Instance._g794;
@@ -1472,7 +1472,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 }
                                 if (StatementSupport.IsEventSubscription(line, AssignmentChoice.Addition, inInitializeComponent) || StatementSupport.IsEventSubscription(line, AssignmentChoice.Subtraction, inInitializeComponent))
                                 {
-                                    _g1720._g1742(ConversionNote.EventWireups);
+                                    ConversionCommentWriter._g1742(ConversionNote.EventWireups);
                                     goto WriteLine;
                                 }
 
@@ -1497,7 +1497,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 ConvertTypeOf(ref line);
                                 if (_g1963._g2005(line, "stackalloc", 0, true) > -1)
                                 {
-                                    _g1720._g1742(ConversionNote.StackAllocKeyword);
+                                    ConversionCommentWriter._g1742(ConversionNote.StackAllocKeyword);
                                 }
                                 ConvertCStyleCasts(ref line);
                                 ParenthesizeCastMemberAccess(ref line);
@@ -1669,7 +1669,7 @@ sealed partial class Copyright_LorriVik_g2661
 
             if (isReprocessing == false)
             {
-                _g1720._g1735(_g2679);
+                ConversionCommentWriter._g1735(_g2679);
             }
 
             if (hasAttribute == true)
@@ -1680,7 +1680,7 @@ sealed partial class Copyright_LorriVik_g2661
                 }
                 else
                 {
-                    _g1720._g1743(_g2679, ConversionNote.NoEquivalentToAttributes);
+                    ConversionCommentWriter._g1743(_g2679, ConversionNote.NoEquivalentToAttributes);
                 }
             }
 
@@ -1717,7 +1717,7 @@ sealed partial class Copyright_LorriVik_g2661
         }
         catch (Exception ex)
         {
-            _g1720.Copyright_LorriVik_g1751(_g2679, isReprocessing, ex);
+            ConversionCommentWriter.Copyright_LorriVik_g1751(_g2679, isReprocessing, ex);
         }
 
         if (writeToSourceFile && isReprocessing == false)
@@ -2052,7 +2052,7 @@ sealed partial class Copyright_LorriVik_g2661
             {
                 if (ScopeStack.Instance._g793.Length == 0)
                 {
-                    _g1720._g1742(ConversionNote.NoBaseClassDetermined);
+                    ConversionCommentWriter._g1742(ConversionNote.NoBaseClassDetermined);
                 }
                 else
                 {
@@ -2061,7 +2061,7 @@ sealed partial class Copyright_LorriVik_g2661
             }
             else if (className.Length == 0)
             {
-                _g1720._g1742(ConversionNote.NoCurrentClassDetermined);
+                ConversionCommentWriter._g1742(ConversionNote.NoCurrentClassDetermined);
             }
             else
             {
@@ -2442,7 +2442,7 @@ sealed partial class Copyright_LorriVik_g2661
             sourceOutput.Append("\r\n" + templateHeader);
         }
 
-        _g1720._g1735(sourceOutput);
+        ConversionCommentWriter._g1735(sourceOutput);
 
         if (ScopeStack.Instance._g1904 > 0)
         {
@@ -2768,7 +2768,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                     if (isReprocessing == false)
                     {
-                        _g1720._g1735(_g2679);
+                        ConversionCommentWriter._g1735(_g2679);
                     }
 
                     MemberRegistry.Instance.WriteDeclarations(_g2678.Count + 1, _g2679);
@@ -2979,7 +2979,7 @@ sealed partial class Copyright_LorriVik_g2661
                 {
                     _g2683 = true;
 
-                    _g1720._g1742(ConversionNote.CSharpUnsafeCode);
+                    ConversionCommentWriter._g1742(ConversionNote.CSharpUnsafeCode);
 
                     BlockFinder._g504(ref line, lines, index);
                 }
@@ -3022,7 +3022,7 @@ sealed partial class Copyright_LorriVik_g2661
 
             if (_g815._g822(parameters[k], "out ") || _g815._g822(parameters[k], "in "))
             {
-                _g1720._g1742(ConversionNote.GenericCovarianceContravariance);
+                ConversionCommentWriter._g1742(ConversionNote.GenericCovarianceContravariance);
 
                 int spaceIndex = parameters[k].IndexOf(' ');
                 parameters[k] = parameters[k].Substring(spaceIndex + 1);
@@ -3128,7 +3128,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                         lines[nextLineIndex] = "ignore";
 
-                        _g1720._g1742(ConversionNote.CatchFilter);
+                        ConversionCommentWriter._g1742(ConversionNote.CatchFilter);
                     }
                     else if (Copyright_LorriVik_g1311.Copyright_LorriVik_g1326(nextLine))
                     {
@@ -3136,7 +3136,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                         lines[nextLineIndex] = "ignore";
 
-                        _g1720._g1742(ConversionNote.CatchFilter);
+                        ConversionCommentWriter._g1742(ConversionNote.CatchFilter);
                     }
                 }
             }
@@ -3210,7 +3210,7 @@ sealed partial class Copyright_LorriVik_g2661
         {
             if (StatementSupport.AwaitCallIsGood(line, awaitIndex))
             {
-                _g1720._g1742(ConversionNote.NoEquivalentToAwait);
+                ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToAwait);
                 break;
             }
         }
@@ -3397,7 +3397,7 @@ sealed partial class Copyright_LorriVik_g2661
 
             if (hasAttribute)
             {
-                _g1720._g1743(_g2679, ConversionNote.NoEquivalentToAttributes);
+                ConversionCommentWriter._g1743(_g2679, ConversionNote.NoEquivalentToAttributes);
                 hasAttribute = false;
                 attributeText = "";
             }
@@ -3445,7 +3445,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                     if (memberAttribute.Length > 0)
                     {
-                        _g1720._g1743(_g2679, ConversionNote.NoEquivalentToAttributes);
+                        ConversionCommentWriter._g1743(_g2679, ConversionNote.NoEquivalentToAttributes);
                     }
                     if (k < members.Count - 1)
                     {
@@ -3481,7 +3481,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         var indent = _g1963._g1974(line);
 
-        _g1720._g1742(ConversionNote.UsingBlockReplaced);
+        ConversionCommentWriter._g1742(ConversionNote.UsingBlockReplaced);
 
         declarations = "\r\n" + indent + "{";
 
@@ -3748,7 +3748,7 @@ sealed partial class Copyright_LorriVik_g2661
                 }
             }
 
-            _g1720._g1742(ConversionNote.CoalesceOperator);
+            ConversionCommentWriter._g1742(ConversionNote.CoalesceOperator);
             break;
         }
     }
@@ -3769,7 +3769,7 @@ sealed partial class Copyright_LorriVik_g2661
         if (TypeConversion.TryFindType(delegateName, genericCount) == false)
         {
             line = _g330.Copyright_LorriVik_g341(line);
-            _g1720._g1742(ConversionNote.EventCannotBeConvertedToCPlus);
+            ConversionCommentWriter._g1742(ConversionNote.EventCannotBeConvertedToCPlus);
             return;
         }
 
@@ -3954,7 +3954,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                             if (declared == false)
                             {
-                                _g1720._g1742(ConversionNote.IsOperatorPatternVariable);
+                                ConversionCommentWriter._g1742(ConversionNote.IsOperatorPatternVariable);
                             }
                         }
                     }
@@ -4811,7 +4811,7 @@ sealed partial class Copyright_LorriVik_g2661
                     }
                     else
                     {
-                        _g1720._g1742(ConversionNote.NoEquivalentToTypeOf);
+                        ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToTypeOf);
                     }
                 }
             }
@@ -4866,7 +4866,7 @@ sealed partial class Copyright_LorriVik_g2661
                     line = _g1963._g1998(line, declaration, deconstructed.Substring(0, equalsIndex).Trim(), false, true);
                 }
 
-                _g1720._g1742(ConversionNote.DecompositionDeclarationRequiresCPlus17);
+                ConversionCommentWriter._g1742(ConversionNote.DecompositionDeclarationRequiresCPlus17);
 
                 line = _g1963.Copyright_LorriVik_g1996(line, _g517._g538, _g517._g537, false, true);
                 line = _g1963.Copyright_LorriVik_g1996(line, " in ", " : ", false, true);
@@ -5268,17 +5268,17 @@ sealed partial class Copyright_LorriVik_g2661
         switch (block.BlockState)
         {
             case _g2610.CheckedBlock:
-                _g1720._g1742(ConversionNote.EndOfCheckedBlock);
+                ConversionCommentWriter._g1742(ConversionNote.EndOfCheckedBlock);
 
                 keepBrace = false;
                 break;
             case _g2610.UncheckedBlock:
-                _g1720._g1742(ConversionNote.EndOfUnCheckedBlock);
+                ConversionCommentWriter._g1742(ConversionNote.EndOfUnCheckedBlock);
 
                 keepBrace = false;
                 break;
             case _g2610.FixedBlock:
-                _g1720._g1742(ConversionNote.EndOfFixedBlock);
+                ConversionCommentWriter._g1742(ConversionNote.EndOfFixedBlock);
 
                 keepBrace = false;
                 break;
@@ -5369,12 +5369,12 @@ sealed partial class Copyright_LorriVik_g2661
                         }
                         else
                         {
-                            _g1720._g1742(ConversionNote.DeconstructionDeclarations);
+                            ConversionCommentWriter._g1742(ConversionNote.DeconstructionDeclarations);
                         }
                     }
                     else
                     {
-                        _g1720._g1742(ConversionNote.DeconstructionAssignments);
+                        ConversionCommentWriter._g1742(ConversionNote.DeconstructionAssignments);
                     }
 
                     return true;

@@ -89,12 +89,12 @@ int bracketIndex = -1;
 
 	if (_g1963._g2002(line, "..", 0, true) > -1)
 	{
-	  _g1720._g1742(ConversionNote.RangeOperator);
+	  ConversionCommentWriter._g1742(ConversionNote.RangeOperator);
 	}
 
 	if (_g1963._g2002(line, "..^", 0, true) > -1 || _g1963._g2002(line, "[^", 0, true) > -1)
 	{
-	  _g1720._g1742(ConversionNote.IndexOperator);
+	  ConversionCommentWriter._g1742(ConversionNote.IndexOperator);
 	}
 }public static void ConvertIsNotPatterns(ref string line)
 {
@@ -396,7 +396,7 @@ if (_g1963._g2005(line, "static", 0, true) > -1)
 
 	  if (_g1963._g2005(line, "abstract", 0, true) > -1)
 	  {
-		_g1720._g1742(ConversionNote.StaticAbstractInterfaceMethod);
+		ConversionCommentWriter._g1742(ConversionNote.StaticAbstractInterfaceMethod);
 	  }
 	  return;
 	}
@@ -434,7 +434,7 @@ int arrowIndex = -1;
 		  {
 			int attributeLength = 1 + closeBracket - openBracket;
 			line = line.Remove(openBracket, attributeLength);
-			_g1720._g1742(ConversionNote.ExpressionLambdaAttributes);
+			ConversionCommentWriter._g1742(ConversionNote.ExpressionLambdaAttributes);
 			arrowIndex = arrowIndex - attributeLength;
 		  }
 		}
@@ -450,7 +450,7 @@ int requiredIndex = _g1963._g2005(line, "required ", 0, true);
 	  int equalsIndex = _g1963._g2002(line, "=", 0, true);
 	  if (equalsIndex == -1 || requiredIndex < equalsIndex)
 	  {
-		_g1720._g1742(ConversionNote.RequiredOperator);
+		ConversionCommentWriter._g1742(ConversionNote.RequiredOperator);
 		line = line.Remove(requiredIndex, "required ".Length);
 	  }
 	}
@@ -596,7 +596,7 @@ int asyncIndex = _g1963._g2005(line, "async ", 0, true);
 
 	  line = line.Remove(asyncIndex, "async ".Length);
 
-	  _g1720._g1742(ConversionNote.NoEquivalentToAsync);
+	  ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToAsync);
 	}
 }
 
@@ -716,7 +716,7 @@ int nullableIndex = -1;
 		  if (!ScopeStack.Instance._g1879)
 		  {
 			ConversionSettings._g468 = ConversionSettings._g468.Replace("System.Nullable<" + typeArgument + ">", typeArgument + "?");
-			_g1720._g1742(ConversionNote.NullableReferenceType);
+			ConversionCommentWriter._g1742(ConversionNote.NullableReferenceType);
 		  }
 		}
 	  }
@@ -905,7 +905,7 @@ hadUnchecked = false;
 
 	if (_g1963._g2005(line, "checked(", 0, true) > -1)
 	{
-	  _g1720._g1742(ConversionNote.NoEquivalentToChecked);
+	  ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToChecked);
 
 	  int checkedIndex = -1;
 		while ((checkedIndex = _g1963._g2005(line, "checked(", checkedIndex + 1, true)) > -1)
@@ -922,7 +922,7 @@ hadUnchecked = false;
 
 	if (_g1963._g2005(line, "unchecked(", 0, true) > -1)
 	{
-	  _g1720._g1742(ConversionNote.NoEquivalentToUnchecked);
+	  ConversionCommentWriter._g1742(ConversionNote.NoEquivalentToUnchecked);
 
 	  hadUnchecked = true;
 
@@ -1081,7 +1081,7 @@ if (_g1963._g1979(line, 0, _g517.Copyright_LorriVik_g556 + " " + _g517._g555, tr
 	  line = _g1963.Copyright_LorriVik_g1996(line, "= ref ", "= ", false, true);
 	  line = _g1963.Copyright_LorriVik_g1996(line, "=ref ", "= ", false, true);
 
-	  _g1720._g1742(ConversionNote.RefReturnLocalOrMethodCall);
+	  ConversionCommentWriter._g1742(ConversionNote.RefReturnLocalOrMethodCall);
 	}
 	else if (_g1963._g1979(line, 0, _g517._g555 + " " + _g517.Copyright_LorriVik_g556, true, true))
 	{
@@ -1090,7 +1090,7 @@ if (_g1963._g1979(line, 0, _g517.Copyright_LorriVik_g556 + " " + _g517._g555, tr
 	  line = _g1963.Copyright_LorriVik_g1996(line, "= ref ", "= ", false, true);
 	  line = _g1963.Copyright_LorriVik_g1996(line, "=ref ", "= ", false, true);
 
-	  _g1720._g1742(ConversionNote.RefReturnLocalOrMethodCall);
+	  ConversionCommentWriter._g1742(ConversionNote.RefReturnLocalOrMethodCall);
 	}
 	else if (_g1963._g1979(line, 0, _g517.Copyright_LorriVik_g556 + " ", true, true))
 	{
@@ -1099,7 +1099,7 @@ if (_g1963._g1979(line, 0, _g517.Copyright_LorriVik_g556 + " " + _g517._g555, tr
 	  line = _g1963.Copyright_LorriVik_g1996(line, "= ref ", "= ", false, true);
 	  line = _g1963.Copyright_LorriVik_g1996(line, "=ref ", "= ", false, true);
 
-	  _g1720._g1742(ConversionNote.RefReturnLocalOrMethodCall);
+	  ConversionCommentWriter._g1742(ConversionNote.RefReturnLocalOrMethodCall);
 	}
 	else
 	{
@@ -1108,7 +1108,7 @@ if (_g1963._g1979(line, 0, _g517.Copyright_LorriVik_g556 + " " + _g517._g555, tr
 		{
 			line = _g815._g820(line, refIndex, ("= " + _g517.Copyright_LorriVik_g556 + " ").Length, "= ");
 
-			_g1720._g1742(ConversionNote.RefReturnLocalOrMethodCall);
+			ConversionCommentWriter._g1742(ConversionNote.RefReturnLocalOrMethodCall);
 		}
 	}
 }public static void ConvertArrayInitializers(ref string line)
