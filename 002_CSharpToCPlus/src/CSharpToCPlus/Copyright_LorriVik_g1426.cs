@@ -786,7 +786,7 @@ internal static class Copyright_LorriVik_g1426
 					{
 						string qualifier;
 						if (_g1530._g1538(line, index))
-							qualifier = Copyright_LorriVik_g2121._g2184(line, index - 1, _g2119.None);
+							qualifier = Copyright_LorriVik_g2121._g2184(line, index - 1, OperandBoundary.None);
 						else
 						{
 							qualifier = "this";
@@ -837,7 +837,7 @@ internal static class Copyright_LorriVik_g1426
 					{
 						string qualifier;
 						if (_g1530._g1538(line, index))
-							qualifier = Copyright_LorriVik_g2121._g2184(line, index - 1, _g2119.None);
+							qualifier = Copyright_LorriVik_g2121._g2184(line, index - 1, OperandBoundary.None);
 						else
 						{
 							qualifier = "this";
@@ -3752,7 +3752,7 @@ internal static class Copyright_LorriVik_g1426
 
 			if (accessIndex > -1)
 			{
-				string target = Copyright_LorriVik_g2121._g2184(line, accessIndex, _g2119.None).Trim();
+				string target = Copyright_LorriVik_g2121._g2184(line, accessIndex, OperandBoundary.None).Trim();
 
 				if (target.Length > 0)
 				{

@@ -423,8 +423,8 @@ internal static class _g2727
             if (AppCore._g32)
                 return;
 
-            string statement = Copyright_LorriVik_g2121._g2184(line, asPos, _g2119.None).Trim();
-            string type = Copyright_LorriVik_g2121._g2185(line, asPos + 2, _g2119.None).Trim();
+            string statement = Copyright_LorriVik_g2121._g2184(line, asPos, OperandBoundary.None).Trim();
+            string type = Copyright_LorriVik_g2121._g2185(line, asPos + 2, OperandBoundary.None).Trim();
 
             string className = _g954._g1008(type);
             string castText = "dynamic_cast";

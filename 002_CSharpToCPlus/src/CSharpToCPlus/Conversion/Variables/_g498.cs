@@ -94,7 +94,7 @@ internal static class VariableConversions
                         char beforePrevious = line[previousEquals - 1];
                         if (beforePrevious != '=' && beforePrevious != '!' && beforePrevious != '<' && beforePrevious != '>')
                         {
-                            string valueType = Copyright_LorriVik_g2121._g2184(line, lastEquals, _g2119.None).Trim();
+                            string valueType = Copyright_LorriVik_g2121._g2184(line, lastEquals, OperandBoundary.None).Trim();
 
                             if (valueType.Length > 0)
                             {

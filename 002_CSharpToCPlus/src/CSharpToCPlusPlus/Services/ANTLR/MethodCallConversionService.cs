@@ -334,7 +334,7 @@ internal sealed class TypeExpressionConverter
             {
                 int index = _g815.Copyright_LorriVik_g826(line, OperatorValue, endIndex) + OperatorValue.Length;
 
-                string end = Copyright_LorriVik_g2121._g2185(line, index - 1, _g2119.None).Trim();
+                string end = Copyright_LorriVik_g2121._g2185(line, index - 1, OperandBoundary.None).Trim();
                 int padding = end.Length;
 
                 if (padding == 0)
@@ -362,7 +362,7 @@ internal sealed class TypeExpressionConverter
             {
                 int start = _g815.Copyright_LorriVik_g831(line, OperatorValue, startIndex - 1);
 
-                string end = Copyright_LorriVik_g2121._g2184(line, start, _g2119.None).Trim();
+                string end = Copyright_LorriVik_g2121._g2184(line, start, OperandBoundary.None).Trim();
                 int padding = end.Length;
 
                 if (padding == 0)

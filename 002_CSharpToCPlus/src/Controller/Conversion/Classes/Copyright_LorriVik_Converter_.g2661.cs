@@ -3158,7 +3158,7 @@ sealed partial class Copyright_LorriVik_g2661
             var genericStart = _g304._g328(line, shiftIndex + 2);
             if (genericStart <= -1)
             {
-                string leftOperand = Copyright_LorriVik_g2121._g2184(line, shiftIndex, _g2119.None).Trim();
+                string leftOperand = Copyright_LorriVik_g2121._g2184(line, shiftIndex, OperandBoundary.None).Trim();
 
                 var operandType = _g2357._g2063(leftOperand, false);
                 var leftIndex = _g815.Copyright_LorriVik_g831(line, leftOperand, shiftIndex);
@@ -3182,7 +3182,7 @@ sealed partial class Copyright_LorriVik_g2661
                         break;
                 }
 
-                var rightOperand = Copyright_LorriVik_g2121._g2185(line, shiftIndex + 2, _g2119.None);
+                var rightOperand = Copyright_LorriVik_g2121._g2185(line, shiftIndex + 2, OperandBoundary.None);
 
                 if (rightOperand.Length > 0)
                 {
@@ -3591,11 +3591,11 @@ sealed partial class Copyright_LorriVik_g2661
                 return;
             }
 
-            var leftOperand = Copyright_LorriVik_g2121._g2184(line, operatorIndex, _g2119.None).Trim();
+            var leftOperand = Copyright_LorriVik_g2121._g2184(line, operatorIndex, OperandBoundary.None).Trim();
 
             if (leftOperand.Length > 0)
             {
-                var rightOperand = Copyright_LorriVik_g2121._g2185(line, operatorIndex + 1, _g2119.None).Trim();
+                var rightOperand = Copyright_LorriVik_g2121._g2185(line, operatorIndex + 1, OperandBoundary.None).Trim();
 
                 if (rightOperand.Length > 0)
                 {
@@ -3821,7 +3821,7 @@ sealed partial class Copyright_LorriVik_g2661
                 line = line.Insert(afterIs, " ");
             }
 
-            var pattern = Copyright_LorriVik_g2121._g2185(line, afterIs, _g2119.None);
+            var pattern = Copyright_LorriVik_g2121._g2185(line, afterIs, OperandBoundary.None);
 
             if (pattern.Length == 0)
             {
@@ -3847,7 +3847,7 @@ sealed partial class Copyright_LorriVik_g2661
                     var typeName = pattern;
 
                     int typeIndex = _g815.Copyright_LorriVik_g826(line, typeName, afterIs);
-                    var operand = Copyright_LorriVik_g2121._g2184(line, isIndex, _g2119.None);
+                    var operand = Copyright_LorriVik_g2121._g2184(line, isIndex, OperandBoundary.None);
 
                     var operandType = MemberRegistry.Instance._g2109(operand.Trim());
 
@@ -3909,7 +3909,7 @@ sealed partial class Copyright_LorriVik_g2661
                             bool declared = false;
                             if (lines != null && index > -1)
                             {
-                                var operandText = Copyright_LorriVik_g2121._g2184(line, isIndex, _g2119.None).Trim();
+                                var operandText = Copyright_LorriVik_g2121._g2184(line, isIndex, OperandBoundary.None).Trim();
 
                                 if (operandText.Length > 0 && _g1963._g1979(line, 0, _g517._g572, true, true) == false)
                                 {

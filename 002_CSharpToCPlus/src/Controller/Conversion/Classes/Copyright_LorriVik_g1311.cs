@@ -55,7 +55,7 @@ static class Copyright_LorriVik_g1311
         if (!(char.IsLetterOrDigit(next) || next == '_' || next == '(' || next == '@' || next == '"' || next == '\''))
             return false;
 
-        operand = Copyright_LorriVik_g2121._g2185(line, closeParen, _g2119.None);
+        operand = Copyright_LorriVik_g2121._g2185(line, closeParen, OperandBoundary.None);
         if (operand.Trim().Length == 0)
             return false;
 

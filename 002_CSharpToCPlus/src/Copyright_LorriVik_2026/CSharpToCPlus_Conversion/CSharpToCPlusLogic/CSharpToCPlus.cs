@@ -123,14 +123,14 @@ int isIndex = -1;
 		line = line.Insert(afterIs, " ");
 	  }
 
-	  string pattern = Copyright_LorriVik_g2121._g2185(line, afterIs, _g2119.None);
+	  string pattern = Copyright_LorriVik_g2121._g2185(line, afterIs, OperandBoundary.None);
 	  if (pattern.Length > 0)
 	  {
 		int patternEnd = _g815.Copyright_LorriVik_g826(line, pattern, afterIs) + pattern.Length;
 		if (_g815._g822(line.Substring(patternEnd).TrimStart(), "@and @not"))
 		{
 		  int andNotIndex = _g815.Copyright_LorriVik_g826(line, "@and @not", patternEnd);
-		  string leftOperand = Copyright_LorriVik_g2121._g2184(line, isIndex, _g2119.None);
+		  string leftOperand = Copyright_LorriVik_g2121._g2184(line, isIndex, OperandBoundary.None);
 		  line = _g815._g820(line, andNotIndex, "@and ".Length, "&& " + leftOperand.Trim() + " is ");
 		}
 	  }
@@ -286,7 +286,7 @@ hasUnresolvedNamedArguments = false;
 		unresolved = true;
 		break;
 	  }
-	  string qualifier = Copyright_LorriVik_g2121._g2184(line, dotIndex, _g2119.None);
+	  string qualifier = Copyright_LorriVik_g2121._g2184(line, dotIndex, OperandBoundary.None);
 	  if (qualifier.Length == 0)
 	  {
 		unresolved = true;

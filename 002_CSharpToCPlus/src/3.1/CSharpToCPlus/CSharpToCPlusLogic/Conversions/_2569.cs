@@ -304,7 +304,7 @@ public sealed class _g2569 : TypesLibrary
 
             //find base...
 
-            string baseObject = Copyright_LorriVik_g2121._g2184(cSharpSourceCode, searchStartPosition, _g2119.None);
+            string baseObject = Copyright_LorriVik_g2121._g2184(cSharpSourceCode, searchStartPosition, OperandBoundary.None);
             if (baseObject.Length == 0)
                 continue;
 
@@ -430,7 +430,7 @@ public sealed class _g2569 : TypesLibrary
 
             //find base...
 
-            string baseObject = Copyright_LorriVik_g2121._g2184(cSharpSourceCode, startGenericPos, _g2119.None);
+            string baseObject = Copyright_LorriVik_g2121._g2184(cSharpSourceCode, startGenericPos, OperandBoundary.None);
             if (baseObject.Length == 0)
                 continue;
 

@@ -452,7 +452,7 @@ public abstract class TypesLibrary
       {
          return false;
       }
-      string operand = Copyright_LorriVik_g2121._g2185(expression, -1, _g2119.None).Trim();
+      string operand = Copyright_LorriVik_g2121._g2185(expression, -1, OperandBoundary.None).Trim();
       if (operand.Length == 0)
       {
          return false;

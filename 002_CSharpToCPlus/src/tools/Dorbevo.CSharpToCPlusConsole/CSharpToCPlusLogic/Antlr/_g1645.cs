@@ -57,7 +57,7 @@ internal static class _g1645
    internal static string _g1655(string line, int index)
    {
       int dot = line.LastIndexOf('.', Math.Min(Math.Max(index, 0), line.Length - 1));
-      return dot > 0 ? Copyright_LorriVik_g2121._g2184(line, dot, _g2119.None).Trim() : "";
+      return dot > 0 ? Copyright_LorriVik_g2121._g2184(line, dot, OperandBoundary.None).Trim() : "";
    }
 
    // The type of a qualifier: a type name itself (isTypeName) or the type of a variable or expression.
