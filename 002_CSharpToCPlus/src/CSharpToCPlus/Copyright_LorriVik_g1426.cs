@@ -1106,7 +1106,7 @@ internal static class Copyright_LorriVik_g1426
 
 						string iteratorDeclaration = "std::unordered_map" + typeArguments + "::const_iterator " + iteratorName + " = " + name + ".find(" + key + ");";
 
-						_g2120 statementInfo = Copyright_LorriVik_g2121._g2203(line);
+						InsertionPoint statementInfo = Copyright_LorriVik_g2121._g2203(line);
 						if (string.IsNullOrWhiteSpace(line.Substring(0, start)))
 							line = _g1963._g1974(line) + iteratorDeclaration;
 						else
@@ -1137,12 +1137,12 @@ internal static class Copyright_LorriVik_g1426
 						}
 
 						string valueAssignment = valueTarget + " = " + iteratorName + "->second;";
-						if (statementInfo == _g2120.Statement) // the value where the key was found, else its type's default, as C# gives it
+						if (statementInfo == InsertionPoint.Statement) // the value where the key was found, else its type's default, as C# gives it
 							valueAssignment = valueTarget + " = " + iteratorName + " != " + name + ".end() ? " + iteratorName + "->second : " + Generics.SplitArguments(typeArguments)[^1] + "();";
 
 						bool assignmentInserted = false;
 
-						Copyright_LorriVik_g2121._g2205(ref line, statementInfo, lines, lineIndex, valueAssignment, ref assignmentInserted, statementInfo != _g2120.OtherBlock ? !line.EndsWith(iteratorDeclaration) : _g1963._g2002(line, iteratorName + " == ", 0, true) > -1);
+						Copyright_LorriVik_g2121._g2205(ref line, statementInfo, lines, lineIndex, valueAssignment, ref assignmentInserted, statementInfo != InsertionPoint.OtherBlock ? !line.EndsWith(iteratorDeclaration) : _g1963._g2002(line, iteratorName + " == ", 0, true) > -1);
 					}
 				}
 			}

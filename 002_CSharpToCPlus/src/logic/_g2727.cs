@@ -55,7 +55,7 @@ internal static class _g2727
                     param = _g517._g550 + " " + newVariableName;
                     parameters[i] = param;
 
-                    _g2120 controlStatementType = Copyright_LorriVik_g2121._g2203(line);
+                    InsertionPoint controlStatementType = Copyright_LorriVik_g2121._g2203(line);
 
                     string newLine = newTypeName + " " + newVariableName + ";";
                     newLine = MainPass.ConvertFragment(newLine, true, null, false);
@@ -534,8 +534,8 @@ internal static class _g2727
                 return;
             }
 
-            _g2120 controlStatementType = Copyright_LorriVik_g2121._g2203(line);
-            if (controlStatementType == _g2120.DoWhileBlock && (prefixIncrement || prefixDecrement) || controlStatementType == _g2120.SwitchBlock && (prefixIncrement || prefixDecrement) || controlStatementType == _g2120.OtherBlock)
+            InsertionPoint controlStatementType = Copyright_LorriVik_g2121._g2203(line);
+            if (controlStatementType == InsertionPoint.DoWhileBlock && (prefixIncrement || prefixDecrement) || controlStatementType == InsertionPoint.SwitchBlock && (prefixIncrement || prefixDecrement) || controlStatementType == InsertionPoint.OtherBlock)
             {
                 ConversionCommentWriter._g1742(ConversionNote.IncrementOrDecrementOperatorsOnPropertiesWithinControlStatements);
                 return;

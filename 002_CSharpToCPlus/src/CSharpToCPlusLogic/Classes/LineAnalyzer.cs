@@ -1,7 +1,6 @@
 global using Copyright_LorriVik_g2121 = LineAnalyzer;
 global using TypeParser = LineAnalyzer;
 global using _g2121 = LineAnalyzer;
-global using _g2120 = InsertionPoint;
 global using QualifierOptions = OperandBoundary;
 
 using System.Collections.Generic;

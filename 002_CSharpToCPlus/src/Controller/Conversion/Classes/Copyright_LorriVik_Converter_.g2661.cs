@@ -3622,7 +3622,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                     var blockKind = Copyright_LorriVik_g2121._g2203(line);
 
-                    if (_g2683 && blockKind == _g2120.OtherBlock && _g815._g822(rightOperand, "throw ") && leftIndex > 0 && _g1963._g2020(line, leftIndex - 1) == '=')
+                    if (_g2683 && blockKind == InsertionPoint.OtherBlock && _g815._g822(rightOperand, "throw ") && leftIndex > 0 && _g1963._g2020(line, leftIndex - 1) == '=')
                     {
                         var equalsIndex = line.LastIndexOf('=', leftIndex - 1);
                         if (Copyright_LorriVik_g2121._g2209(_g1963._g2020(line, equalsIndex - 1)) == false)
@@ -3667,7 +3667,7 @@ sealed partial class Copyright_LorriVik_g2661
                     }
 
                     var tempVariable = "";
-                    var canUseTemp = blockKind != _g2120.SwitchBlock && blockKind != _g2120.DoWhileBlock && blockKind != _g2120.OtherBlock;
+                    var canUseTemp = blockKind != InsertionPoint.SwitchBlock && blockKind != InsertionPoint.DoWhileBlock && blockKind != InsertionPoint.OtherBlock;
 
                     if (leftOperand.EndsWith(')') && _g304._g310(leftOperand, leftOperand.Length - 1) != 0 && _g2679 != null && canUseTemp)
                     {
@@ -3918,7 +3918,7 @@ sealed partial class Copyright_LorriVik_g2661
                                     var variableIndex = _g815.Copyright_LorriVik_g826(line, patternVariable, afterType);
 
                                     var variableEnd = variableIndex + patternVariable.Length;
-                                    if (blockKind == _g2120.OtherBlock && _g1963._g2005(line, patternVariable, variableEnd, true) == -1 && _g1963._g1979(line, 0, "return", true, true) == false)
+                                    if (blockKind == InsertionPoint.OtherBlock && _g1963._g2005(line, patternVariable, variableEnd, true) == -1 && _g1963._g1979(line, 0, "return", true, true) == false)
                                     {
                                         line = line.Remove(variableIndex - 1, patternVariable.Length + 1);
 
