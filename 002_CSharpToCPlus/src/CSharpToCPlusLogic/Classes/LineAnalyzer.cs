@@ -1,6 +1,5 @@
 global using Copyright_LorriVik_g2121 = LineAnalyzer;
 global using TypeParser = LineAnalyzer;
-global using _g2121 = LineAnalyzer;
 global using QualifierOptions = OperandBoundary;
 
 using System.Collections.Generic;
