@@ -187,7 +187,7 @@ internal static class SymbolCollector
 // Layout helpers of the main pass: the indent unit and the state kept per #if branch.
 internal static class CodeLayout
 {
-	public static string Indent => _g2483._g2498;
+	public static string Indent => Formatting._g2498;
 
 	// Each branch of an #if block starts from the state the converter had at the #if (both branches are
 	// converted and kept as directives); after #endif the state of the last branch goes on.
@@ -237,7 +237,7 @@ internal static class HeaderBuilder
 	// the definitions (.cpp) include their declarations (.h) first
 	public static string BuildHeaderIncludes(string path)
 	{
-		string ownHeader = path.Length > 0 ? "#include \"" + _g2483._g2495(System.IO.Path.GetFileNameWithoutExtension(path)) + "\"\r\n" : "";
+		string ownHeader = path.Length > 0 ? "#include \"" + Formatting._g2495(System.IO.Path.GetFileNameWithoutExtension(path)) + "\"\r\n" : "";
 		string includes = HeaderFileGenerator.GetFileIncludes(path);
 		string deferredIncludes = IncludeManager.DeferredIncludes;
 		if (ownHeader.Length == 0 && deferredIncludes.Length == 0)

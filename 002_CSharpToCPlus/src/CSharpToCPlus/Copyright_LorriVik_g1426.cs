@@ -3212,7 +3212,7 @@ internal static class Copyright_LorriVik_g1426
 		{
 			if (line.Trim().TrimEnd(';') == "Console.ReadLine()")
 			{
-				string tempName = _g2483.Copyright_LorriVik_g2511;
+				string tempName = Formatting.Copyright_LorriVik_g2511;
 				string indent = _g1963._g1974(line);
 
 				declarations.Append("\r\n" + indent + "std::wstring " + tempName + ";");

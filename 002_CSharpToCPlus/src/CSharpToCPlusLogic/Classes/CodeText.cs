@@ -424,7 +424,7 @@ public static class CodeText
     // the indentation of the given nesting depth
     public static string Indentation(int levels)
     {
-        return Repeat(levels, _g2483._g2498);
+        return Repeat(levels, Formatting._g2498);
     }
 
     public static string Repeat(int count, string text)

@@ -1,4 +1,3 @@
-global using _g2483 = Formatting;
 global using OutputFormatter = Formatting;
 
 using System.IO;

@@ -14,7 +14,7 @@ internal sealed class TypeIncludeInfo
     {
         _typeName = typeName;
         _fileName = fileName;
-        _headerFileName = _g2483._g2495(_fileName);
+        _headerFileName = Formatting._g2495(_fileName);
         _folderPrefix = folderPrefix;
         _namespaceName = namespaceName;
         _noForwardDeclaration = noForwardDeclaration;
