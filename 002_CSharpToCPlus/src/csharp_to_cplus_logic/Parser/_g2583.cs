@@ -186,7 +186,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	}
 	private void AddConstructors(Type type, string qualifiedName, string typeName, int genericCount, Type[] genericArguments)
 	{
-		List<_g2597> overloads = null;
+		List<SourceFile> overloads = null;
 		ConstructorInfo[] constructors = type.GetConstructors();
 		foreach (ConstructorInfo constructor in constructors)
 		{
@@ -198,12 +198,12 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 					continue;
 				}
 				IReadOnlyList<ConvertedParameter> parameters = ReflectionHelper.ConvertParameters(parameterInfos, genericArguments, null, out int requiredCount, out bool hasParamArray);
-				_g2597 constructorEntry = new _g2597(_g347.Methods, typeName, typeName, false, constructor.IsStatic, typeName, qualifiedName, genericCount, false, false, "", "", parameters, requiredCount, null, false, IsPackage, false, false);
+				SourceFile constructorEntry = new SourceFile(_g347.Methods, typeName, typeName, false, constructor.IsStatic, typeName, qualifiedName, genericCount, false, false, "", "", parameters, requiredCount, null, false, IsPackage, false, false);
 				if (constructorEntry._g268.Copyright_LorriVik_g366 > 0)
 				{
 					if (overloads == null)
 					{
-						overloads = new List<_g2597>();
+						overloads = new List<SourceFile>();
 					}
 					else
 					{
@@ -259,7 +259,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			Type propertyType = property.PropertyType;
 			ReflectionHelper.SplitTypeName(propertyType, out string propertyTypeName, out string propertyTypeSuffix, out string propertyTypeText);
 			_g738 typeParameterInfo = new _g738(propertyType.IsGenericParameter ? propertyType.GenericParameterPosition : -1, -1);
-			_g2597 propertyEntry = new _g2597(_g347.Properties, propertyName, propertyTypeName, isProtected, isStatic, typeName, qualifiedName, genericCount, canRead, canWrite, propertyTypeSuffix, propertyTypeText, null, 0, typeParameterInfo, false, IsPackage, isAbstract, false);
+			SourceFile propertyEntry = new SourceFile(_g347.Properties, propertyName, propertyTypeName, isProtected, isStatic, typeName, qualifiedName, genericCount, canRead, canWrite, propertyTypeSuffix, propertyTypeText, null, 0, typeParameterInfo, false, IsPackage, isAbstract, false);
 			if (!isAbstract)
 			{
 				AddStaticFunction(typeName, propertyEntry);
@@ -281,7 +281,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	}
 	private void AddMethods(Type type, string qualifiedName, string typeName, int genericCount, Type[] genericArguments, _g279 typeInfo)
 	{
-		List<_g2597> overloads = null;
+		List<SourceFile> overloads = null;
 		bool isConvertType = typeInfo._g288 == SpecialType.SystemConvert;
 		MethodInfo[] methods = type.GetMethods(ReflectionHelper.AllMembersBindingFlags);
 		foreach (MethodInfo method in methods)
@@ -349,12 +349,12 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			int parameterCount = parameters == null ? 0 : parameters.Count;
 			bool isGeneric = methodGenericArguments != null && methodGenericArguments.Length > 0;
 			bool isAbstract = method.IsAbstract;
-			_g2597 methodEntry = new _g2597(_g347.Methods, methodName, returnTypeName, isProtected, method.IsStatic, typeName, qualifiedName, genericCount, false, false, returnTypeSuffix, returnTypeText, parameters, requiredCount, returnTypeInfo, hasReturnValue, IsPackage, isAbstract, isGeneric);
+			SourceFile methodEntry = new SourceFile(_g347.Methods, methodName, returnTypeName, isProtected, method.IsStatic, typeName, qualifiedName, genericCount, false, false, returnTypeSuffix, returnTypeText, parameters, requiredCount, returnTypeInfo, hasReturnValue, IsPackage, isAbstract, isGeneric);
 			if (methodEntry._g268.Copyright_LorriVik_g366 > 0)
 			{
 				if (overloads == null)
 				{
-					overloads = new List<_g2597>();
+					overloads = new List<SourceFile>();
 				}
 				else
 				{
@@ -410,7 +410,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			ReflectionHelper.SplitTypeName(fieldType, out string fieldTypeName, out string fieldTypeSuffix, out string fieldTypeText);
 			bool isProtected = field.IsFamily;
 			_g738 typeParameterInfo = new _g738(fieldType.IsGenericParameter ? fieldType.GenericParameterPosition : -1, -1);
-			_g2597 fieldEntry = new _g2597(_g347.Fields, fieldName, fieldTypeName, isProtected, field.IsStatic, typeName, qualifiedName, genericCount, false, false, fieldTypeSuffix, fieldTypeText, null, 0, typeParameterInfo, false, IsPackage, false, false);
+			SourceFile fieldEntry = new SourceFile(_g347.Fields, fieldName, fieldTypeName, isProtected, field.IsStatic, typeName, qualifiedName, genericCount, false, false, fieldTypeSuffix, fieldTypeText, null, 0, typeParameterInfo, false, IsPackage, false, false);
 			AddField(typeName, fieldEntry);
 			if (isProtected)
 			{
@@ -565,9 +565,9 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	}
 	public bool _g2592(ref string line, List<string> lines, int lineIndex, Copyright_LorriVik_g2661 state, string typeName, string text, int position)
 	{
-		if (InstanceFunctionMembers.TryGetValue(typeName, out List<_g2597> constructors))
+		if (InstanceFunctionMembers.TryGetValue(typeName, out List<SourceFile> constructors))
 		{
-			foreach (_g2597 constructor in constructors)
+			foreach (SourceFile constructor in constructors)
 			{
 				int nameIndex = _g815.Copyright_LorriVik_g831(line, typeName, position);
 				if (constructor.TryConvertEventInvocation(ref line, nameIndex, text, position, state._g2679, lines, lineIndex, state._g2678.Count, state))
@@ -580,9 +580,9 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	}
 	public bool _g2593(ref string line, _g373 expression, bool flag, string text, string declaringName, int position, Copyright_LorriVik_g2661 state, List<string> lines, int lineIndex, bool requireFlag)
 	{
-		if (StaticFunctionMembers.TryGetValue(expression._g353, out List<_g2597> entries))
+		if (StaticFunctionMembers.TryGetValue(expression._g353, out List<SourceFile> entries))
 		{
-			foreach (_g2597 entry in entries)
+			foreach (SourceFile entry in entries)
 			{
 				if (requireFlag)
 				{
@@ -605,9 +605,9 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	}
 	public bool _g2594(ref string line, _g373 expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
 	{
-		if (FunctionMembers.TryGetValue(expression._g353, out List<_g2597> entries))
+		if (FunctionMembers.TryGetValue(expression._g353, out List<SourceFile> entries))
 		{
-			foreach (_g2597 entry in entries)
+			foreach (SourceFile entry in entries)
 			{
 				if (requireFlag)
 				{
@@ -630,9 +630,9 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	}
 	public bool _g2595(ref string line, _g373 expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
 	{
-		if (ExcludedExceptionMembers.TryGetValue(expression._g353, out List<_g2597> entries))
+		if (ExcludedExceptionMembers.TryGetValue(expression._g353, out List<SourceFile> entries))
 		{
-			foreach (_g2597 entry in entries)
+			foreach (SourceFile entry in entries)
 			{
 				if (requireFlag)
 				{
@@ -655,9 +655,9 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	}
 	public bool Copyright_LorriVik_g2596(ref string line, _g373 expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
 	{
-		if (ExceptionMembers.TryGetValue(expression._g353, out List<_g2597> entries))
+		if (ExceptionMembers.TryGetValue(expression._g353, out List<SourceFile> entries))
 		{
-			foreach (_g2597 entry in entries)
+			foreach (SourceFile entry in entries)
 			{
 				if (requireFlag)
 				{

@@ -686,7 +686,7 @@ public abstract class TypesLibrary
       {
          return false;
       }
-      _g2597 member;
+      SourceFile member;
       bool memberFlag;
       member = library.FindMember(expression, _g347.None, qualifier, qualifierType, memberName, hasSuffix, out memberFlag, qualifierFlag);
       if (member != null && member._g259)
