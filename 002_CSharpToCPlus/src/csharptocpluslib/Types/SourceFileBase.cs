@@ -1,5 +1,4 @@
 global using CatalogMember = CSharpToCPlusLogic.SourceFile;
-global using _g2607 = CSharpToCPlusLogic.AttributeSimplifier;
 global using PreprocessorDefine = CSharpToCPlusPlus.ConvertedParameter;
 global using ProcessedNodes = CSharpToCPlusLogic.Handlers.Symbols.DeclaredType;
 global using StringHelperMethods = CSharpToCPlusLogic._g2357;
