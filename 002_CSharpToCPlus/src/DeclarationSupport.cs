@@ -76,7 +76,7 @@ sealed class ConvertedType
     // member access through a variable held by pointer is written with '->'
     public static void ConvertReference(ConvertedType type, ref string line, ref int startIndex, ref int endIndex, List<string> pendingLines, int lineNumber, ref int insertIndex, LineContext context)
     {
-        // the members of .NET types ("items.Add(x)" -> "items.push_back(x)"): ConvertedType is TypeName (_g2767) by shape
+        // the members of .NET types ("items.Add(x)" -> "items.push_back(x)"): ConvertedType is TypeName (TypeName) by shape
         int unusedIndex = -1;
         Types.TypeName.ConvertMemberAccess(new Types.TypeName(type.OriginalTypeName, type.TypeName, type.LeadingText, type.TrailingText, false, type.IsForEachVariable && type.GenericArguments.Length > 0, false, false, type.GenericParameter, false, false), ref line, ref startIndex, ref endIndex, pendingLines, lineNumber, ref unusedIndex, context._g2679, context);
         if (type.IteratesKeys || type.IteratesValues) // 'k' of 'foreach (string k in d.Keys)' is the pair: 'k.Length' -> 'k.length()' above -> 'k.first.length()'

@@ -18,7 +18,7 @@ namespace CSharpToCPlusConsole.Tests
             return Regex.Replace(run.Read("out/A.h"), @"\s+", " ");
         }
 
-        // a member-access line as the main pass hands it to TypeName (g2661: new _g2767(type, C++ type, ...), ConvertMemberAccess)
+        // a member-access line as the main pass hands it to TypeName (g2661: new TypeName(type, C++ type, ...), ConvertMemberAccess)
         private static string ConvertMembers(string typeName, string typeArguments, string line, string variable)
         {
             TypeName type = new(typeName, TypeConversion.GetPrimitiveTypeEquivalent(typeName), typeArguments, "", false, false, false, false, new DeclaredType(), false, false);

@@ -1,4 +1,3 @@
-global using _g2767 = Types.TypeName;
 global using _g953 = CSharpToCPlusPortLibrary.Conversion.CollectionKind;
 global using DeclarationContext = CSharpToCPlusLogic.Handlers.Symbols.DeclaredType;
 global using Mapping = Copyright_LorriVik_g2661;
@@ -8,7 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-// The type catalogue, name and member helpers that TypeName (= _g2767) uses to convert member access on typed variables.
+// The type catalogue, name and member helpers that TypeName (= TypeName) uses to convert member access on typed variables.
 namespace CSharpToCPlusPortLibrary
 {
   internal enum EntityKind
