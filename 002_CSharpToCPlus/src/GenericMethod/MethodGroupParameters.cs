@@ -344,7 +344,7 @@ namespace CSharpToCPlusLogic
                         int argCargsCount = parameter.Copyright_LorriVik_g691.Length > 0 ? _g1512.Copyright_LorriVik_g1521(parameter.Copyright_LorriVik_g691) : 0;
                         
                         bool foundDirectly;
-                        _g279 templateClass = _g2569._g2570.FindReferenceType(dataType, templateCargsCount);
+                        CatalogType templateClass = _g2569._g2570.FindReferenceType(dataType, templateCargsCount);
 
                         if (templateClass == null)
                         {
@@ -358,7 +358,7 @@ namespace CSharpToCPlusLogic
 
                         if (templateClass != null)
                         {
-                            _g279 argClass = _g2569._g2570.FindReferenceType(parameter._g353, argCargsCount);
+                            CatalogType argClass = _g2569._g2570.FindReferenceType(parameter._g353, argCargsCount);
                             if (argClass == null && !foundDirectly)
                             {
                                 argClass = _g2569._g2570.FindProjectType(parameter._g353, argCargsCount);
@@ -422,7 +422,7 @@ namespace CSharpToCPlusLogic
                                 return false;
                             }
 
-                            _g279 argDelegatedType = _g2569._g2570.FindReferenceType(parameter._g353, argCargsCount);
+                            CatalogType argDelegatedType = _g2569._g2570.FindReferenceType(parameter._g353, argCargsCount);
                             if (argDelegatedType == null)
                             {
                                 argDelegatedType = _g2569._g2570.FindProjectType(parameter._g353, argCargsCount);

@@ -1,4 +1,3 @@
-global using _g279 = CSharpToCPlusLogic.CatalogType;
 global using _g350 = CSharpToCPlusLogic.TypeKind;
 global using DefinitionKind = CSharpToCPlusLogic.TypeKind;
 global using _g347 = CSharpToCPlusLogic.MemberCategory;

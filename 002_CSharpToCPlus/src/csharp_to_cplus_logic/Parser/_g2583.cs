@@ -60,7 +60,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	{
 		return TypeConversion.TryFindMemberInHierarchy(false, text, typeName, position, out result, flag, interfaceInfos._g2480);
 	}
-	protected override void OnTypeAdded(_g279 typeInfo)
+	protected override void OnTypeAdded(CatalogType typeInfo)
 	{
 		if (typeInfo._g283 == _g350.EnumType)
 		{
@@ -122,7 +122,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 					Type[] nestedTypes = typeInfo._type.GetNestedTypes(BindingFlags.Public);
 					if (nestedTypes != null)
 					{
-						_g279 classInfo;
+						CatalogType classInfo;
 						if (typeInfo._type.IsGenericType)
 						{
 							classInfo = FindTypeByFullName(typeInfo.Copyright_LorriVik_g286, typeInfo._g285);
@@ -161,7 +161,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			}
 		}
 	}
-	protected override void AddTypeMembers(Type type, _g279 typeInfo, string typeName, string qualifiedName, Type[] genericArguments, int genericCount, bool skipInterface)
+	protected override void AddTypeMembers(Type type, CatalogType typeInfo, string typeName, string qualifiedName, Type[] genericArguments, int genericCount, bool skipInterface)
 	{
 		if (typeInfo._g283 != _g350.InterfaceType && typeInfo._g283 != _g350.EnumType)
 		{
@@ -219,7 +219,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			}
 		}
 	}
-	private void AddProperties(Type type, string qualifiedName, string typeName, int genericCount, _g279 typeInfo)
+	private void AddProperties(Type type, string qualifiedName, string typeName, int genericCount, CatalogType typeInfo)
 	{
 		bool isStringType = typeInfo._g288 == SpecialType.SystemString;
 		HashSet<string> indexerCandidates = ReflectionHelper.GetDefaultMemberNames(type);
@@ -279,7 +279,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			}
 		}
 	}
-	private void AddMethods(Type type, string qualifiedName, string typeName, int genericCount, Type[] genericArguments, _g279 typeInfo)
+	private void AddMethods(Type type, string qualifiedName, string typeName, int genericCount, Type[] genericArguments, CatalogType typeInfo)
 	{
 		List<SourceFile> overloads = null;
 		bool isConvertType = typeInfo._g288 == SpecialType.SystemConvert;
@@ -388,7 +388,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			}
 		}
 	}
-	private void AddFields(Type type, string qualifiedName, string typeName, int genericCount, _g279 typeInfo)
+	private void AddFields(Type type, string qualifiedName, string typeName, int genericCount, CatalogType typeInfo)
 	{
 		bool isStringType = typeInfo._g288 == SpecialType.SystemString;
 		foreach (FieldInfo field in type.GetFields(ReflectionHelper.AllMembersBindingFlags))

@@ -300,7 +300,7 @@ hasUnresolvedNamedArguments = false;
 		break;
 	  }
 
-	  _g279 typeEntry = _g2569._g2570.FindReferenceType(typeInfo._g263, typeInfo._g264);
+	  CatalogType typeEntry = _g2569._g2570.FindReferenceType(typeInfo._g263, typeInfo._g264);
 	  if (typeEntry == null)
 	  {
 		typeEntry = _g2569._g2570.FindProjectType(typeInfo._g263, typeInfo._g264);

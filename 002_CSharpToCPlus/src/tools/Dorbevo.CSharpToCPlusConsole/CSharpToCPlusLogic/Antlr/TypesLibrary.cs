@@ -70,11 +70,11 @@ public abstract class TypesLibrary
       names = null;
       return false;
    }
-   internal _g279 FindReferenceEntry(string name, int arity)
+   internal CatalogType FindReferenceEntry(string name, int arity)
    {
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         _g279 entry = library.FindTypeByFullName(name, arity);
+         CatalogType entry = library.FindTypeByFullName(name, arity);
          if (entry != null)
          {
             return entry;
@@ -82,11 +82,11 @@ public abstract class TypesLibrary
       }
       return null;
    }
-   internal _g279 FindReferenceType(string name, int arity)
+   internal CatalogType FindReferenceType(string name, int arity)
    {
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         _g279 entry = library.LookupType(name, arity);
+         CatalogType entry = library.LookupType(name, arity);
          if (entry != null)
          {
             return entry;
@@ -94,11 +94,11 @@ public abstract class TypesLibrary
       }
       return null;
    }
-   internal _g279 FindProjectType(string name, int arity)
+   internal CatalogType FindProjectType(string name, int arity)
    {
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         _g279 entry = library.LookupType(name, arity);
+         CatalogType entry = library.LookupType(name, arity);
          if (entry != null)
          {
             return entry;
