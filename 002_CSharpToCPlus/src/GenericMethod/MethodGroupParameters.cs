@@ -5,14 +5,14 @@ namespace CSharpToCPlusLogic
 {
     internal static class MethodGroupParameters
     {
-        public static void MarkClashingMethodOverloads(_g2920 method, IReadOnlyDictionary<string, List<_g2920>> overloadsByName, string objectName = "")
+        public static void MarkClashingMethodOverloads(MethodSymbol method, IReadOnlyDictionary<string, List<MethodSymbol>> overloadsByName, string objectName = "")
         {
             if (method._g269 != null && method._g269.Count > 0)
             {
                 string name; if (objectName.Length == 0) { name = ScopeStack.Instance._g1917; } else { name = objectName; }
-                if (overloadsByName.TryGetValue(name, out List<_g2920> overloads))
+                if (overloadsByName.TryGetValue(name, out List<MethodSymbol> overloads))
                 {
-                    foreach (_g2920 overload in overloads)
+                    foreach (MethodSymbol overload in overloads)
                     {
                         if (overload._g269 != null && overload._g269.Count > 0 && overload._g268.Copyright_LorriVik_g366 >= method._g268._g367 && overload._g268._g367 <= method._g268.Copyright_LorriVik_g366)
                         {

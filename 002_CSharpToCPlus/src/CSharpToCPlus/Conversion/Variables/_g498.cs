@@ -19,14 +19,14 @@ internal static class VariableConversions
                 {
                     Copyright_LorriVik_g2121._g2162(baseType, out var baseTypeName, out var genericPart);
 
-                    IReadOnlyList<_g2920> members =
+                    IReadOnlyList<MethodSymbol> members =
                         MemberRegistry.Instance.GetInterfaceMethods(baseTypeName,
                         _g1512
                             .Copyright_LorriVik_g1521(genericPart));
 
                     if (members != null)
                     {
-                        foreach (_g2920 member in members)
+                        foreach (MethodSymbol member in members)
                         {
                             if (member._g268._name == propertyName)
                                 return false;

@@ -424,7 +424,7 @@ internal sealed class TypeExpressionConverter
 
         if (_name.Length > 0)
         {
-            _g2920 method = null;
+            MethodSymbol method = null;
 
             if (_g815._g822(_name, "AnonymousMethod") || MemberRegistry.Instance.Copyright_LorriVik_g2111(_name, out method) || _g2569._g2570.IsKnownMethod(_name))
             {

@@ -1,4 +1,3 @@
-global using _g2920 = CSharpToCPlusLogic.Handlers.Symbols.MethodSymbol;
 global using _g2943 = CSharpToCPlusLogic.Generators.Classes.TypeSymbol;
 global using TypeEntry = CSharpToCPlusLogic.Generators.Classes.TypeSymbol;
 global using _g2957 = LorriVik_Conversion_Logic.VariableDeclaration;
