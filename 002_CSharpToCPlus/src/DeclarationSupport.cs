@@ -55,7 +55,7 @@ sealed class ConvertedType
 
     private static bool IsValueTypeName(string typeName)
     {
-        _g2943 type = MemberRegistry.Instance.FindType(typeName);
+        TypeSymbol type = MemberRegistry.Instance.FindType(typeName);
         return type != null && type.Kind == _g350.DotNetStructType;
     }
 

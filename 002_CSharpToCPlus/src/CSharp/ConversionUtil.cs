@@ -224,7 +224,7 @@ public static class TypeLookup
 	{
 		try {
 			string typeName = (namespaceName.Length > 0 ? namespaceName + '.' : "") + name;
-			_g2943 enumDeclaration = MemberRegistry.Instance.Copyright_LorriVik_g2051(typeName, index);
+			TypeSymbol enumDeclaration = MemberRegistry.Instance.Copyright_LorriVik_g2051(typeName, index);
 			if (enumDeclaration != null)
 				return enumDeclaration._g280;
 
@@ -451,7 +451,7 @@ public static class TypeLookup
 
 	internal static void ApplyInterfaceParameterNames(string text, string methodName, string attributes)
 	{
-		_g2943 currentDeclaration = MemberRegistry.Instance.CurrentType;
+		TypeSymbol currentDeclaration = MemberRegistry.Instance.CurrentType;
 		if (currentDeclaration == null || currentDeclaration._g283 != _g350.InterfaceType)
 			return;
 
@@ -459,7 +459,7 @@ public static class TypeLookup
 			return;
 
 		var indexAfterAttributes = (attributes.Length > 0 ? _g1512.Copyright_LorriVik_g1521(attributes) : 0);
-		_g2943 unconvertedClass = MemberRegistry.Instance.FindType(text, indexAfterAttributes);
+		TypeSymbol unconvertedClass = MemberRegistry.Instance.FindType(text, indexAfterAttributes);
 		if (unconvertedClass == null)
 			return;
 
@@ -469,13 +469,13 @@ public static class TypeLookup
 		MemberRegistry.Instance._g132(unconvertedClass.Copyright_LorriVik_g286, null, currentDeclaration._g452, currentDeclaration._g285, convertedNames, parameters);
 	}
 
-	internal static void ApplyBaseParameterNames(_g2943 declaration)
+	internal static void ApplyBaseParameterNames(TypeSymbol declaration)
 	{
 		if (declaration == null || declaration._g283 == _g350.InterfaceType)
 			return;
 
 		bool isFirst = true;
-		foreach (_g2943 baseDeclaration in MemberRegistry.Instance._g2118(declaration)) {
+		foreach (TypeSymbol baseDeclaration in MemberRegistry.Instance._g2118(declaration)) {
 			IReadOnlyList<string>? parameters;
 			if (isFirst) {
 				parameters = baseDeclaration._g803;
@@ -513,7 +513,7 @@ public static class TypeLookup
 	internal static bool IsInterface(string name, int typeArgumentCount)
 	{
 		if (!IsNotConverted) {
-			_g2943 projectType = MemberRegistry.Instance.FindType(name, typeArgumentCount);
+			TypeSymbol projectType = MemberRegistry.Instance.FindType(name, typeArgumentCount);
 			if (projectType != null)
 				return projectType._g283 == _g350.InterfaceType;
 		}

@@ -379,11 +379,11 @@ namespace CSharpToCPlusLogic
                             return false;
                         }
 
-                        _g2943 templateStructType = MemberRegistry.Instance.FindType(dataType, templateCargsCount);
+                        TypeSymbol templateStructType = MemberRegistry.Instance.FindType(dataType, templateCargsCount);
 
                         if (templateStructType != null)
                         {
-                            _g2943 argStructType = MemberRegistry.Instance.FindType(parameter._g353, argCargsCount);
+                            TypeSymbol argStructType = MemberRegistry.Instance.FindType(parameter._g353, argCargsCount);
 
                             if (argStructType != null)
                             {
@@ -397,7 +397,7 @@ namespace CSharpToCPlusLogic
                                     {
                                         return true;
                                     }
-                                    _g2943 templateBaseStruct = MemberRegistry.Instance.FindType(templateStructType._g289._g378, templateStructType._g289._g285);
+                                    TypeSymbol templateBaseStruct = MemberRegistry.Instance.FindType(templateStructType._g289._g378, templateStructType._g289._g285);
                                     if (templateBaseStruct != null && templateBaseStruct._g809 != null)
                                     {
                                         foreach (_g375 interfaceStruct in templateBaseStruct._g809)

@@ -612,7 +612,7 @@ internal static class _g2727
     {
         int providedAmount = _g1512.Copyright_LorriVik_g1521(typeArguments);
 
-        _g2943 delegateData = MemberRegistry.Instance.FindType(delegateName, providedAmount);
+        TypeSymbol delegateData = MemberRegistry.Instance.FindType(delegateName, providedAmount);
         if (delegateData is not null)
         {
             int returnTypeArgumentCount = MemberRegistry.Instance.GetMaxTypeParameterCount(delegateData.Copyright_LorriVik_g286);

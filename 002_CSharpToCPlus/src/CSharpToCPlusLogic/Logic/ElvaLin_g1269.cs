@@ -132,7 +132,7 @@ internal static class TypeConversion
 				{
 					return false;
 				}
-				else if (!TypeLookup.IsNotConverted && MemberRegistry.Instance.TryFindType(typeName, out _g2943 projectType))
+				else if (!TypeLookup.IsNotConverted && MemberRegistry.Instance.TryFindType(typeName, out TypeSymbol projectType))
 				{
 					return projectType._g283 == _g350.EnumType || projectType._g283 == _g350.InterfaceType;
 				}

@@ -148,7 +148,7 @@ internal static class ImportTracker
         List<string> memberNames;
         string fullName = (namespaceName.Length > 0 ? namespaceName + "." : "") + typeName;
 
-        _g2943 typeInfo = MemberRegistry.Instance.Copyright_LorriVik_g2051(fullName, genericCount);
+        TypeSymbol typeInfo = MemberRegistry.Instance.Copyright_LorriVik_g2051(fullName, genericCount);
         if (typeInfo != null)
         {
             if (typeInfo.Copyright_LorriVik_g811(out memberNames))

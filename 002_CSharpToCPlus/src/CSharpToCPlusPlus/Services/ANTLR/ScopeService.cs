@@ -32,7 +32,7 @@ internal sealed class ConvertedParameter
         {
             int selectedIndex = genericPart.Length > 0 ? _g1512.Copyright_LorriVik_g1521(genericPart) : 0;
 
-            if (MemberRegistry.Instance.TryFindType(typeScopeName, selectedIndex, out _g2943 typeAlias))
+            if (MemberRegistry.Instance.TryFindType(typeScopeName, selectedIndex, out TypeSymbol typeAlias))
             {
                 ScopeName = typeAlias.Copyright_LorriVik_g286;
             }

@@ -703,7 +703,7 @@ static class GeneralConverter
         if (_g815._g822(typeName, "std::") || TypeContexts.IsForStackType(typeName) || ScopeStack.Instance._g1895(typeName) || ScopeStack.Instance._g1893(typeName) || ClassContext.Instance.MethodTypeParameters.Contains(typeName))
             return true;
 
-        _g2943 projectType = MemberRegistry.Instance.FindType(typeName);
+        TypeSymbol projectType = MemberRegistry.Instance.FindType(typeName);
         return projectType?.Kind is _g350.EnumType // project enums
             || (projectType == null && _g2569._g2570.IsEnumType(typeName)) // library enums, unless a project type has the name
             || MemberRegistry.Instance.FindDelegate(typeName, -1) != null || typeName.Replace("::", ".") is "System.Func" or "System.Action" // delegates are std::function values

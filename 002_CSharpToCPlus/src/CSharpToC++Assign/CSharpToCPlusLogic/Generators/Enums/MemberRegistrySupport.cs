@@ -139,7 +139,7 @@ namespace CSharpToCPlusLogic.Handlers.Errors
                 return true;
             if (isAbstract)
                 return false;
-            foreach (_g2943 baseType in MemberRegistry.Instance._g2118(MemberRegistry.Instance.CurrentType))
+            foreach (TypeSymbol baseType in MemberRegistry.Instance._g2118(MemberRegistry.Instance.CurrentType))
             {
                 if (baseType.MemberNames.Contains(name))
                     return true;
@@ -273,7 +273,7 @@ namespace CSharpToCPlusLogic.Handlers
         // the project type a qualifier names: the type itself (isTypeName) or the type of the variable
         public static QualifierType ResolveQualifier(string qualifier, out bool isTypeName, bool searchVariables)
         {
-            _g2943 type = MemberRegistry.Instance.FindType(qualifier); // FindType reads a C++ spelling ('Outer::Inner') too
+            TypeSymbol type = MemberRegistry.Instance.FindType(qualifier); // FindType reads a C++ spelling ('Outer::Inner') too
             if (type != null)
             {
                 isTypeName = true;

@@ -1,4 +1,3 @@
-global using _g2943 = CSharpToCPlusLogic.Generators.Classes.TypeSymbol;
 global using TypeEntry = CSharpToCPlusLogic.Generators.Classes.TypeSymbol;
 global using _g2957 = LorriVik_Conversion_Logic.VariableDeclaration;
 global using _g738 = CSharpToCPlusLogic.Handlers.Symbols.DeclaredType;
