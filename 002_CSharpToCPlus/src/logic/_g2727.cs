@@ -48,7 +48,7 @@ internal static class _g2727
                     else
                         newIncrementor = methodContext._g2678.Count;
 
-                    _g2957 outParam = MemberRegistry.Instance.AddLocalVariable(newVariableName, typeNameBeginning, false, newIncrementor, false, typeNameMiddle, typeNameEnd, false, false, false, false, typeNameBeginning, false, false);
+                    VariableDeclaration outParam = MemberRegistry.Instance.AddLocalVariable(newVariableName, typeNameBeginning, false, newIncrementor, false, typeNameMiddle, typeNameEnd, false, false, false, false, typeNameBeginning, false, false);
 
                     newVariableName = outParam._g2929.Length > 0 ? outParam._g2929 : newVariableName;
 

@@ -293,7 +293,7 @@ hasUnresolvedNamedArguments = false;
 		break;
 	  }
 
-	  _g2957 typeInfo = MemberRegistry.Instance._g2117(qualifier);
+	  VariableDeclaration typeInfo = MemberRegistry.Instance._g2117(qualifier);
 	  if (typeInfo == null)
 	  {
 		unresolved = true;
