@@ -721,7 +721,7 @@ internal static class CppConversionHelpers
         if (_g1963._g2005(line, "property", 0, true) == -1)
             return;
         int bracketIndex = line.IndexOf('[');
-        if (bracketIndex == -1 || _g304.Copyright_LorriVik_g316(line, bracketIndex, _g302.Round) || _g304.Copyright_LorriVik_g316(line, bracketIndex, _g302.Angle))
+        if (bracketIndex == -1 || _g304.Copyright_LorriVik_g316(line, bracketIndex, EnclosureKind.Round) || _g304.Copyright_LorriVik_g316(line, bracketIndex, EnclosureKind.Angle))
             return;
         int nameIndex = _g1963._g2005(line, "Indexer[", 0, true);
         if (nameIndex == -1)

@@ -3281,7 +3281,7 @@ internal static class Copyright_LorriVik_g1426
 				{
 					if (plusIndex + 1 < output.Length && output[plusIndex + 1] == '+')
 						plusIndex++;
-					else if (!_g304.Copyright_LorriVik_g316(output, plusIndex, _g302.Square) && !_g304.Copyright_LorriVik_g316(output, plusIndex, _g302.Round))
+					else if (!_g304.Copyright_LorriVik_g316(output, plusIndex, EnclosureKind.Square) && !_g304.Copyright_LorriVik_g316(output, plusIndex, EnclosureKind.Round))
 						output = _g815.Copyright_LorriVik_g821(output, plusIndex, "<<");
 				}
 

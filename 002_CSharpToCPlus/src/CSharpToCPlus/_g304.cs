@@ -1,4 +1,4 @@
-// numbered names of the bracket helpers (Enclosures); _g302 is EnclosureKind
+// numbered names of the bracket helpers (Enclosures); EnclosureKind is EnclosureKind
 public static class _g304
 {
 	public static string _g305(string text, int openIndex) => Enclosures.GetInnerContentRaw(text, openIndex);

@@ -1,4 +1,3 @@
-global using _g302 = EnclosureKind;
 
 using System;
 using System.Collections.Generic;

@@ -100,7 +100,7 @@ internal sealed class TypeIncludeInfo
                                 isReferenceUsage = _g1963._g2018(line, closeIndex + 1) == '*';
                             break;
                         default:
-                            isReferenceUsage = _g304.Copyright_LorriVik_g316(line, position, _g302.Angle);
+                            isReferenceUsage = _g304.Copyright_LorriVik_g316(line, position, EnclosureKind.Angle);
                             break;
                     }
 

@@ -83,13 +83,13 @@ internal static class VariableConversions
         if (!skip && line.IndexOf('=') > -1 && !BlockFinder.Copyright_LorriVik_g506(line, lines, lineIndex))
         {
             int lastEquals = _g1963._g2007(line, '=', -1);
-            if (lastEquals > -1 && !_g304.Copyright_LorriVik_g316(line, lastEquals, _g302.Curly))
+            if (lastEquals > -1 && !_g304.Copyright_LorriVik_g316(line, lastEquals, EnclosureKind.Curly))
             {
                 char beforeLast = line[lastEquals - 1];
                 if (beforeLast != '=' && beforeLast != '!' && beforeLast != '<' && beforeLast != '>')
                 {
                     int previousEquals = _g1963._g2007(line, '=', lastEquals - 1);
-                    if (previousEquals > -1 && !_g304.Copyright_LorriVik_g316(line, previousEquals, _g302.Curly))
+                    if (previousEquals > -1 && !_g304.Copyright_LorriVik_g316(line, previousEquals, EnclosureKind.Curly))
                     {
                         char beforePrevious = line[previousEquals - 1];
                         if (beforePrevious != '=' && beforePrevious != '!' && beforePrevious != '<' && beforePrevious != '>')

@@ -4186,7 +4186,7 @@ sealed partial class Copyright_LorriVik_g2661
                 var part = parts[k].Trim();
 
                 var partEqualsIndex = part.IndexOf('=');
-                if (partEqualsIndex > -1 && _g304.Copyright_LorriVik_g316(part, partEqualsIndex, _g302.Curly) == false && part.Contains("=>") == false)
+                if (partEqualsIndex > -1 && _g304.Copyright_LorriVik_g316(part, partEqualsIndex, EnclosureKind.Curly) == false && part.Contains("=>") == false)
                 {
                     assignments.Add(part);
                 }
@@ -4223,7 +4223,7 @@ sealed partial class Copyright_LorriVik_g2661
                     var originalNewIndex = newIndex;
 
                     string trailingDeclarations;
-                    if (closeBraceIndex + 1 < line.Length && _g1963._g2018(line, closeBraceIndex + 1) == ',' && _g304.Copyright_LorriVik_g316(line, closeBraceIndex + 1, _g302.Curly) == false)
+                    if (closeBraceIndex + 1 < line.Length && _g1963._g2018(line, closeBraceIndex + 1) == ',' && _g304.Copyright_LorriVik_g316(line, closeBraceIndex + 1, EnclosureKind.Curly) == false)
                     {
                         trailingDeclarations = line.Substring(closeBraceIndex + 1).TrimEnd(';');
                     }
@@ -4534,7 +4534,7 @@ sealed partial class Copyright_LorriVik_g2661
                     var arrayType = _g954._g1003(typeName, dimensions, genericArgs, pointerSuffix);
 
                     string sizeText;
-                    if (_g304._g317(dimensions, _g302.Square) > 1)
+                    if (_g304._g317(dimensions, EnclosureKind.Square) > 1)
                     {
                         var firstClose = _g304._g309(dimensions, 0);
                         dimensions = dimensions.Substring(0, firstClose + 1);
@@ -4549,14 +4549,14 @@ sealed partial class Copyright_LorriVik_g2661
                             {
                                 continue;
                             }
-                            if (_g304.Copyright_LorriVik_g316(dimensions, k, _g302.Square))
+                            if (_g304.Copyright_LorriVik_g316(dimensions, k, EnclosureKind.Square))
                             {
                                 sizeText = sizeText + dimensions[k];
                             }
                         }
                         else if (dimensions[k] == ']')
                         {
-                            if (k != dimensions.Length - 1 && _g304.Copyright_LorriVik_g316(dimensions, k, _g302.Square))
+                            if (k != dimensions.Length - 1 && _g304.Copyright_LorriVik_g316(dimensions, k, EnclosureKind.Square))
                             {
                                 sizeText = sizeText + dimensions[k];
                             }
@@ -4766,7 +4766,7 @@ sealed partial class Copyright_LorriVik_g2661
             }
             else if (_g2683)
             {
-                if (_g304.Copyright_LorriVik_g316(line, newIndex, _g302.Round))
+                if (_g304.Copyright_LorriVik_g316(line, newIndex, EnclosureKind.Round))
                 {
                     if (parenIndex > -1)
                     {

@@ -263,7 +263,7 @@ hasUnresolvedNamedArguments = false;
 		colonIndex++;
 		continue;
 	  }
-	  int openParen = _g304._g308(line, colonIndex, _g302.Round);
+	  int openParen = _g304._g308(line, colonIndex, EnclosureKind.Round);
 	  if (openParen == -1)
 	  {
 		return;
@@ -542,7 +542,7 @@ bool inserted = false;
 		if (context.Length == 0)
 		{
 			int firstKeywordIndex = _g1963._g2005(line, Copyright_LorriVik_g1601._g1638 + "(", 0, true);
-			if (firstKeywordIndex > -1 && !_g304.Copyright_LorriVik_g316(line, firstKeywordIndex, _g302.Round))
+			if (firstKeywordIndex > -1 && !_g304.Copyright_LorriVik_g316(line, firstKeywordIndex, EnclosureKind.Round))
 			{
 				inserted = true;
 				line = line.Insert(firstKeywordIndex + Copyright_LorriVik_g1601._g1638.Length, " " + prefix + suffix);
