@@ -1,6 +1,5 @@
 global using _g350 = CSharpToCPlusLogic.TypeKind;
 global using DefinitionKind = CSharpToCPlusLogic.TypeKind;
-global using _g347 = CSharpToCPlusLogic.MemberCategory;
 global using ConversionGlobals = CSharpToCPlusLogic.MemberCategory;
 global using _g704 = CSharpToCPlusLogic.InterfaceReference;
 global using _g670 = CSharpToCPlusLogic.IndexerSignature;

@@ -198,7 +198,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 					continue;
 				}
 				IReadOnlyList<ConvertedParameter> parameters = ReflectionHelper.ConvertParameters(parameterInfos, genericArguments, null, out int requiredCount, out bool hasParamArray);
-				SourceFile constructorEntry = new SourceFile(_g347.Methods, typeName, typeName, false, constructor.IsStatic, typeName, qualifiedName, genericCount, false, false, "", "", parameters, requiredCount, null, false, IsPackage, false, false);
+				SourceFile constructorEntry = new SourceFile(MemberCategory.Methods, typeName, typeName, false, constructor.IsStatic, typeName, qualifiedName, genericCount, false, false, "", "", parameters, requiredCount, null, false, IsPackage, false, false);
 				if (constructorEntry._g268.Copyright_LorriVik_g366 > 0)
 				{
 					if (overloads == null)
@@ -259,7 +259,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			Type propertyType = property.PropertyType;
 			ReflectionHelper.SplitTypeName(propertyType, out string propertyTypeName, out string propertyTypeSuffix, out string propertyTypeText);
 			_g738 typeParameterInfo = new _g738(propertyType.IsGenericParameter ? propertyType.GenericParameterPosition : -1, -1);
-			SourceFile propertyEntry = new SourceFile(_g347.Properties, propertyName, propertyTypeName, isProtected, isStatic, typeName, qualifiedName, genericCount, canRead, canWrite, propertyTypeSuffix, propertyTypeText, null, 0, typeParameterInfo, false, IsPackage, isAbstract, false);
+			SourceFile propertyEntry = new SourceFile(MemberCategory.Properties, propertyName, propertyTypeName, isProtected, isStatic, typeName, qualifiedName, genericCount, canRead, canWrite, propertyTypeSuffix, propertyTypeText, null, 0, typeParameterInfo, false, IsPackage, isAbstract, false);
 			if (!isAbstract)
 			{
 				AddStaticFunction(typeName, propertyEntry);
@@ -349,7 +349,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			int parameterCount = parameters == null ? 0 : parameters.Count;
 			bool isGeneric = methodGenericArguments != null && methodGenericArguments.Length > 0;
 			bool isAbstract = method.IsAbstract;
-			SourceFile methodEntry = new SourceFile(_g347.Methods, methodName, returnTypeName, isProtected, method.IsStatic, typeName, qualifiedName, genericCount, false, false, returnTypeSuffix, returnTypeText, parameters, requiredCount, returnTypeInfo, hasReturnValue, IsPackage, isAbstract, isGeneric);
+			SourceFile methodEntry = new SourceFile(MemberCategory.Methods, methodName, returnTypeName, isProtected, method.IsStatic, typeName, qualifiedName, genericCount, false, false, returnTypeSuffix, returnTypeText, parameters, requiredCount, returnTypeInfo, hasReturnValue, IsPackage, isAbstract, isGeneric);
 			if (methodEntry._g268.Copyright_LorriVik_g366 > 0)
 			{
 				if (overloads == null)
@@ -410,7 +410,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			ReflectionHelper.SplitTypeName(fieldType, out string fieldTypeName, out string fieldTypeSuffix, out string fieldTypeText);
 			bool isProtected = field.IsFamily;
 			_g738 typeParameterInfo = new _g738(fieldType.IsGenericParameter ? fieldType.GenericParameterPosition : -1, -1);
-			SourceFile fieldEntry = new SourceFile(_g347.Fields, fieldName, fieldTypeName, isProtected, field.IsStatic, typeName, qualifiedName, genericCount, false, false, fieldTypeSuffix, fieldTypeText, null, 0, typeParameterInfo, false, IsPackage, false, false);
+			SourceFile fieldEntry = new SourceFile(MemberCategory.Fields, fieldName, fieldTypeName, isProtected, field.IsStatic, typeName, qualifiedName, genericCount, false, false, fieldTypeSuffix, fieldTypeText, null, 0, typeParameterInfo, false, IsPackage, false, false);
 			AddField(typeName, fieldEntry);
 			if (isProtected)
 			{

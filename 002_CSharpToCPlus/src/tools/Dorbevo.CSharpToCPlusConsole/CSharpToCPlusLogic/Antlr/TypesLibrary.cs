@@ -688,7 +688,7 @@ public abstract class TypesLibrary
       }
       SourceFile member;
       bool memberFlag;
-      member = library.FindMember(expression, _g347.None, qualifier, qualifierType, memberName, hasSuffix, out memberFlag, qualifierFlag);
+      member = library.FindMember(expression, MemberCategory.None, qualifier, qualifierType, memberName, hasSuffix, out memberFlag, qualifierFlag);
       if (member != null && member._g259)
       {
          string resultType, resultGeneric, resultArray;
