@@ -50,14 +50,14 @@ internal static class CppConversionHelpers
                                         if (_g1963.Copyright_LorriVik_g1986(value) && value.Length > 2)
                                         {
                                             isString = true;
-                                            typeName = _g2357._g2424(_g349.String);
+                                            typeName = _g2357._g2424(PrimitiveKind.String);
                                         }
                                         else if (_g1963._g1984(value))
-                                            typeName = _g2357._g2424(_g349.Boolean);
+                                            typeName = _g2357._g2424(PrimitiveKind.Boolean);
                                         else if (Copyright_LorriVik_g1796.Copyright_LorriVik_g1801(value))
-                                            typeName = _g2357._g2424(_g349.Int);
+                                            typeName = _g2357._g2424(PrimitiveKind.Int);
                                         else if (Copyright_LorriVik_g1796._g1808(value))
-                                            typeName = _g2357._g2424(_g349.Double);
+                                            typeName = _g2357._g2424(PrimitiveKind.Double);
                                         else
                                             typeName = "";
                                         if (typeName.Length > 0)

@@ -51,7 +51,7 @@ sealed class ConvertedType
 
     // a project class or a library class (not a value type, enum or primitive)
     public bool IsClassType => TypeName.Length > 0 && !IsConstType && !GeneralConverter.IsValueType(GeneralConverter.ToCppType(TypeName))
-        && (MemberRegistry.Instance.IsClass(OriginalTypeName, -1) || (_g2357._g2428(OriginalTypeName) == _g349.None && !MemberRegistry.Instance._g124(OriginalTypeName) && !IsValueTypeName(OriginalTypeName)));
+        && (MemberRegistry.Instance.IsClass(OriginalTypeName, -1) || (_g2357._g2428(OriginalTypeName) == PrimitiveKind.None && !MemberRegistry.Instance._g124(OriginalTypeName) && !IsValueTypeName(OriginalTypeName)));
 
     private static bool IsValueTypeName(string typeName)
     {

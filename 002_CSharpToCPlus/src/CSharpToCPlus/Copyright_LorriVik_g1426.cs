@@ -92,25 +92,25 @@ internal static class Copyright_LorriVik_g1426
 			{
 				string argument = _g304.Copyright_LorriVik_g306(line, openParen, closeParen);
 
-				_g349 argumentType = _g349.None;
+				PrimitiveKind argumentType = PrimitiveKind.None;
 
-				_g349 directType = _g2357._g2420(argument);
-				if (directType != _g349.None)
+				PrimitiveKind directType = _g2357._g2420(argument);
+				if (directType != PrimitiveKind.None)
 					argumentType = directType;
 				else
 				{
 					string aliasedType = _g2357._g2063(argument, false);
 					if (aliasedType.Length > 0)
 					{
-						_g349 resolvedType = _g2357._g2420(aliasedType);
-						if (resolvedType != _g349.None)
+						PrimitiveKind resolvedType = _g2357._g2420(aliasedType);
+						if (resolvedType != PrimitiveKind.None)
 							argumentType = resolvedType;
 					}
 				}
 
-				if (argumentType != _g349.None)
+				if (argumentType != PrimitiveKind.None)
 				{
-					if ((_g2357._g2415(argumentType) && argumentType != _g349.Decimal) || argumentType == _g349.Char)
+					if ((_g2357._g2415(argumentType) && argumentType != PrimitiveKind.Decimal) || argumentType == PrimitiveKind.Char)
 						line = _g815._g820(line, index, (1 + closeParen - index), "sizeof(" + argument + ")");
 				}
 			}
@@ -849,7 +849,7 @@ internal static class Copyright_LorriVik_g1426
 							closeParen += "this.".Length;
 						}
 
-						if (_g2357._g2428(qualifier) != _g349.String && MemberRegistry.Instance.Copyright_LorriVik_g2116(qualifier + ".Equals") == null)
+						if (_g2357._g2428(qualifier) != PrimitiveKind.String && MemberRegistry.Instance.Copyright_LorriVik_g2116(qualifier + ".Equals") == null)
 						{
 							int qualifierIndex = _g815.Copyright_LorriVik_g831(line, qualifier, index);
 
@@ -3613,7 +3613,7 @@ internal static class Copyright_LorriVik_g1426
 								string argument = _g304.Copyright_LorriVik_g306(line, openParen);
 								if (argument.Length > 0 && _g1963._g1999(argument, ',', false).Count == 1)
 								{
-									_g349 argumentType = _g2357._g2428(argument);
+									PrimitiveKind argumentType = _g2357._g2428(argument);
 
 									bool converted = false;
 
@@ -3633,7 +3633,7 @@ internal static class Copyright_LorriVik_g1426
 											HelperClassLookup.EnableInsertion(HelperClassKind.StringHelper);
 										}
 									}
-									else if (argumentType == _g349.String)
+									else if (argumentType == PrimitiveKind.String)
 									{
 										if (methodName == "ToInt32")
 										{
@@ -3674,7 +3674,7 @@ internal static class Copyright_LorriVik_g1426
 											HelperClassLookup.EnableInsertion(HelperClassKind.StringHelper);
 										}
 									}
-									else if (argumentType == _g349.Double || argumentType == _g349.Float || argumentType == _g349.Decimal)
+									else if (argumentType == PrimitiveKind.Double || argumentType == PrimitiveKind.Float || argumentType == PrimitiveKind.Decimal)
 									{
 										string helperMethod = "";
 										switch (methodName)

@@ -124,13 +124,13 @@ namespace CSharpToCPlusLogic
             
             if (arg == Copyright_LorriVik_g1601._g1644)
             {
-                if (parameter.Copyright_LorriVik_g691.Length == 0 && parameter._g374.Length == 0 && parameter._g2768.BuiltInType != _g349.None)
+                if (parameter.Copyright_LorriVik_g691.Length == 0 && parameter._g374.Length == 0 && parameter._g2768.BuiltInType != PrimitiveKind.None)
                 {
-                    if (parameter._g2768.BuiltInType == _g349.Boolean) { return false; }
-                    else if (parameter._g2768.BuiltInType == _g349.Char) { return false; }
-                    else if (parameter._g2768.BuiltInType == _g349.IntPtr) { return false; }
-                    else if (parameter._g2768.BuiltInType == _g349.UIntPtr) { return false; }
-                    else if (parameter._g2768.BuiltInType == _g349.Date) { return false; }
+                    if (parameter._g2768.BuiltInType == PrimitiveKind.Boolean) { return false; }
+                    else if (parameter._g2768.BuiltInType == PrimitiveKind.Char) { return false; }
+                    else if (parameter._g2768.BuiltInType == PrimitiveKind.IntPtr) { return false; }
+                    else if (parameter._g2768.BuiltInType == PrimitiveKind.UIntPtr) { return false; }
+                    else if (parameter._g2768.BuiltInType == PrimitiveKind.Date) { return false; }
                     else if (_g2357._g2415(parameter._g2768.BuiltInType)) { return false; }
                 }
                 return true;
@@ -161,7 +161,7 @@ namespace CSharpToCPlusLogic
                 if (dataType.Length == 0)
                 {
                     //Give it the benefit of the doubt - a lambda can be the cause of this.
-                    if (parameter._g2768.BuiltInType == _g349.Object)
+                    if (parameter._g2768.BuiltInType == PrimitiveKind.Object)
                     {
                         return true;
                     }
@@ -195,18 +195,18 @@ namespace CSharpToCPlusLogic
                 return false;
             }
 
-            _g349 argSpecialType = parameter._g2768.BuiltInType;
-            _g349 variableCoreType;
+            PrimitiveKind argSpecialType = parameter._g2768.BuiltInType;
+            PrimitiveKind variableCoreType;
             if (modifiers.Length > 0 || templateInfo.Length > 0)
             {
-                variableCoreType = _g349.None;
+                variableCoreType = PrimitiveKind.None;
             }
             else
             {
                 variableCoreType = _g2357._g2420(dataType);
             }
 
-            if (variableCoreType != _g349.None && argSpecialType != _g349.None)
+            if (variableCoreType != PrimitiveKind.None && argSpecialType != PrimitiveKind.None)
             {
                 if (variableCoreType == argSpecialType) { return true; }
                 if (_g2357.Copyright_LorriVik_g2411(argSpecialType))
@@ -215,16 +215,16 @@ namespace CSharpToCPlusLogic
                     {
                         return IsIntegralConversionAllowed(variableCoreType, argSpecialType, parameter._g2840);
                     }
-                    else if (variableCoreType == _g349.Char) //special handling when assigning a 'char' value to an 'int'
+                    else if (variableCoreType == PrimitiveKind.Char) //special handling when assigning a 'char' value to an 'int'
                     {
-                        if (!ContainsConstraint(_g349.Char, parameter._g2840))
+                        if (!ContainsConstraint(PrimitiveKind.Char, parameter._g2840))
                         {
-                            if (IsIntegralConversionAllowed(_g349.UnsignedShort, argSpecialType, parameter._g2840))
+                            if (IsIntegralConversionAllowed(PrimitiveKind.UnsignedShort, argSpecialType, parameter._g2840))
                                 return true;
                         }
                     }
                 }
-                else if (argSpecialType == _g349.Float)
+                else if (argSpecialType == PrimitiveKind.Float)
                 {
                     if (_g2357.Copyright_LorriVik_g2411(variableCoreType))
                     {
@@ -233,64 +233,64 @@ namespace CSharpToCPlusLogic
                             return true;
                         }
                     }
-                    else if (variableCoreType == _g349.Char) //special handling when assigning a 'char' value to a 'float'
+                    else if (variableCoreType == PrimitiveKind.Char) //special handling when assigning a 'char' value to a 'float'
                     {
-                        if (!ContainsConstraint(_g349.Char, parameter._g2840) && !ContainsWideIntegerConstraint(parameter._g2840))
+                        if (!ContainsConstraint(PrimitiveKind.Char, parameter._g2840) && !ContainsWideIntegerConstraint(parameter._g2840))
                         {
                             return true;
                         }
                     }
                 }
-                else if (argSpecialType == _g349.Double)
+                else if (argSpecialType == PrimitiveKind.Double)
                 {
                     if (_g2357.Copyright_LorriVik_g2411(variableCoreType))
                     {
-                        if (!ContainsConvertibleIntegralConstraint(variableCoreType, parameter._g2840) && !ContainsConstraint(_g349.Float, parameter._g2840))
+                        if (!ContainsConvertibleIntegralConstraint(variableCoreType, parameter._g2840) && !ContainsConstraint(PrimitiveKind.Float, parameter._g2840))
                         {
                             return true;
                         }
                     }
-                    else if (variableCoreType == _g349.Float)
+                    else if (variableCoreType == PrimitiveKind.Float)
                     {
-                        if (!ContainsConstraint(_g349.Float, parameter._g2840))
+                        if (!ContainsConstraint(PrimitiveKind.Float, parameter._g2840))
                         {
                             return true;
                         }
                     }
-                    else if (variableCoreType == _g349.Char) //special handling when assigning a 'char' value to a 'double'
+                    else if (variableCoreType == PrimitiveKind.Char) //special handling when assigning a 'char' value to a 'double'
                     {
-                        if (!ContainsConstraint(_g349.Char, parameter._g2840) && !ContainsWideIntegerConstraint(parameter._g2840) && !ContainsConstraint(_g349.Float, parameter._g2840))
+                        if (!ContainsConstraint(PrimitiveKind.Char, parameter._g2840) && !ContainsWideIntegerConstraint(parameter._g2840) && !ContainsConstraint(PrimitiveKind.Float, parameter._g2840))
                         {
                             return true;
                         }
                     }
                 }
-                else if (argSpecialType == _g349.Object)
+                else if (argSpecialType == PrimitiveKind.Object)
                 {
                     if (_g2357.Copyright_LorriVik_g2411(variableCoreType))
                     {
-                        if (!ContainsConvertibleIntegralConstraint(variableCoreType, parameter._g2840) && !ContainsConstraint(_g349.Float, parameter._g2840) && !ContainsConstraint(_g349.Double, parameter._g2840))
+                        if (!ContainsConvertibleIntegralConstraint(variableCoreType, parameter._g2840) && !ContainsConstraint(PrimitiveKind.Float, parameter._g2840) && !ContainsConstraint(PrimitiveKind.Double, parameter._g2840))
                         {
                             return true;
                         }
                     }
-                    else if (variableCoreType == _g349.Float)
+                    else if (variableCoreType == PrimitiveKind.Float)
                     {
-                        if (!ContainsConstraint(_g349.Float, parameter._g2840) && !ContainsConstraint(_g349.Double, parameter._g2840))
+                        if (!ContainsConstraint(PrimitiveKind.Float, parameter._g2840) && !ContainsConstraint(PrimitiveKind.Double, parameter._g2840))
                         {
                             return true;
                         }
                     }
-                    else if (variableCoreType == _g349.Double)
+                    else if (variableCoreType == PrimitiveKind.Double)
                     {
-                        if (!ContainsConstraint(_g349.Double, parameter._g2840))
+                        if (!ContainsConstraint(PrimitiveKind.Double, parameter._g2840))
                         {
                             return true;
                         }
                     }
-                    else if (variableCoreType == _g349.Char)
+                    else if (variableCoreType == PrimitiveKind.Char)
                     {
-                        if (!ContainsConstraint(_g349.Char, parameter._g2840) && !ContainsWideIntegerConstraint(parameter._g2840) && !ContainsConstraint(_g349.Float, parameter._g2840) && !ContainsConstraint(_g349.Double, parameter._g2840))
+                        if (!ContainsConstraint(PrimitiveKind.Char, parameter._g2840) && !ContainsWideIntegerConstraint(parameter._g2840) && !ContainsConstraint(PrimitiveKind.Float, parameter._g2840) && !ContainsConstraint(PrimitiveKind.Double, parameter._g2840))
                         {
                             return true;
                         }
@@ -303,11 +303,11 @@ namespace CSharpToCPlusLogic
             }
             else// handle custom class type mismatches
             {
-                if (variableCoreType == _g349.None)
+                if (variableCoreType == PrimitiveKind.None)
                 {
-                    if (argSpecialType == _g349.Object)
+                    if (argSpecialType == PrimitiveKind.Object)
                         return true;
-                    if (argSpecialType == _g349.None)
+                    if (argSpecialType == PrimitiveKind.None)
                     {
                         if (dataType.Length == parameter._g353.Length)
                         {
@@ -454,46 +454,46 @@ namespace CSharpToCPlusLogic
             return false;
         }
 
-        private static bool ContainsConstraint(_g349 type, HashSet<_g349> constraints)
+        private static bool ContainsConstraint(PrimitiveKind type, HashSet<PrimitiveKind> constraints)
         {
             if (constraints != null)
             {
-                foreach (_g349 specialType in constraints)
+                foreach (PrimitiveKind specialType in constraints)
                 {
                     if (specialType == type) { return true; }
                 }
             }
             return false;
         }
-        private static bool ContainsWideIntegerConstraint(HashSet<_g349> constraints)
+        private static bool ContainsWideIntegerConstraint(HashSet<PrimitiveKind> constraints)
         {
             if (constraints != null)
             {
-                foreach (_g349 specialType in constraints)
+                foreach (PrimitiveKind specialType in constraints)
                 {
-                    if (specialType == _g349.UnsignedShort || specialType == _g349.Int || specialType == _g349.UnsignedInt || specialType == _g349.Long || specialType == _g349.UnsignedLong) { return true; }
+                    if (specialType == PrimitiveKind.UnsignedShort || specialType == PrimitiveKind.Int || specialType == PrimitiveKind.UnsignedInt || specialType == PrimitiveKind.Long || specialType == PrimitiveKind.UnsignedLong) { return true; }
                 }
             }
             return false;
         }
-        private static bool ContainsConvertibleIntegralConstraint(_g349 type, HashSet<_g349> constraints)
+        private static bool ContainsConvertibleIntegralConstraint(PrimitiveKind type, HashSet<PrimitiveKind> constraints)
         {
             if (constraints != null)
             {
-                foreach (_g349 specialType in constraints)
+                foreach (PrimitiveKind specialType in constraints)
                 {
                     if (_g2357.Copyright_LorriVik_g2411(specialType) && _g2357.Copyright_LorriVik_g2451(type, specialType)) { return true; }
                 }
             }
             return false;
         }
-        private static bool IsIntegralConversionAllowed(_g349 sourceType, _g349 targetType, HashSet<_g349> constraints)
+        private static bool IsIntegralConversionAllowed(PrimitiveKind sourceType, PrimitiveKind targetType, HashSet<PrimitiveKind> constraints)
         {
             if (_g2357.Copyright_LorriVik_g2451(sourceType, targetType))
             {
                 if (constraints != null)
                 {
-                    foreach (_g349 specialType in constraints)
+                    foreach (PrimitiveKind specialType in constraints)
                     {
                         if (_g2357.Copyright_LorriVik_g2411(specialType) && _g2357._g2408(specialType, targetType) == targetType && _g2357.Copyright_LorriVik_g2451(sourceType, specialType))
                         { return false; }

@@ -1,4 +1,3 @@
-global using _g349 = CSharpToCPlusLogic.PrimitiveKind;
 global using NameMatcher = CSharpToCPlusLogic._g2357;
 
 using System;

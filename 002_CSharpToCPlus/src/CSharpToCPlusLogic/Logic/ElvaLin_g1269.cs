@@ -127,7 +127,7 @@ internal static class TypeConversion
 
 		switch (_g2357._g2420(typeName))
 		{
-			case _g349.None:
+			case PrimitiveKind.None:
 				if (_g2357.ElvaLin_g2466(typeName))
 				{
 					return false;
@@ -144,8 +144,8 @@ internal static class TypeConversion
 				{
 					return false;
 				}
-			case _g349.String:
-			case _g349.Object:
+			case PrimitiveKind.String:
+			case PrimitiveKind.Object:
 				return true;
 		}
 
@@ -173,10 +173,10 @@ internal static class TypeConversion
 		{
 			switch (_g2357._g2420(typeName))
 			{
-				case _g349.None:
+				case PrimitiveKind.None:
 					break;
-				case _g349.String:
-				case _g349.Object:
+				case PrimitiveKind.String:
+				case PrimitiveKind.Object:
 					return false;
 				default:
 					return true;

@@ -14,7 +14,7 @@ internal sealed class TypeExpressionConverter
     private readonly bool _isString;
     private readonly bool _isNullable;
 
-    public _g349 BuiltInType { get; }
+    public PrimitiveKind BuiltInType { get; }
 
     public string ScopeName { get; }
     public string AfterScopeName { get; }
@@ -30,14 +30,14 @@ internal sealed class TypeExpressionConverter
 
         if (AfterScopeName.Length > 0 || GenericPart.Length > 0 || ScopeName.EndsWith('>') || ScopeName.EndsWith(']'))
         {
-            BuiltInType = _g349.None;
+            BuiltInType = PrimitiveKind.None;
         }
         else
         {
             BuiltInType = _g2357._g2420(ScopeName);
         }
 
-        if (AfterScopeName.Length == 0 && BuiltInType == _g349.None && GenericPart.Length > 0)
+        if (AfterScopeName.Length == 0 && BuiltInType == PrimitiveKind.None && GenericPart.Length > 0)
         {
             _isNullable = _g2357.Copyright_LorriVik_g2466(ScopeName);
         }
@@ -48,7 +48,7 @@ internal sealed class TypeExpressionConverter
 
             BuiltInType = _g2357._g2420(converted);
 
-            if (BuiltInType != _g349.None)
+            if (BuiltInType != PrimitiveKind.None)
             {
                 ScopeName = converted;
                 GenericPart = "";
@@ -57,7 +57,7 @@ internal sealed class TypeExpressionConverter
 
         if (AfterScopeName.Length == 0)
         {
-            if (BuiltInType == _g349.None)
+            if (BuiltInType == PrimitiveKind.None)
             {
                 if (GenericPart.Length > 0 && ScopeName == "std::vector")
                 {
@@ -105,7 +105,7 @@ internal sealed class TypeExpressionConverter
             {
                 ConvertedTypeName = ScopeName;
 
-                if (BuiltInType == _g349.String && GenericPart.Length == 0)
+                if (BuiltInType == PrimitiveKind.String && GenericPart.Length == 0)
                 {
                     _isString = true;
                 }
@@ -189,7 +189,7 @@ internal sealed class TypeExpressionConverter
             }
             else if (_isString)
             {
-                expression = _g954.Copyright_LorriVik_g1026(_g349.String);
+                expression = _g954.Copyright_LorriVik_g1026(PrimitiveKind.String);
 
                 return true;
             }
@@ -211,7 +211,7 @@ internal sealed class TypeExpressionConverter
                 {
                     expression = "std::nullopt";
                 }
-                else if (BuiltInType != _g349.None)
+                else if (BuiltInType != PrimitiveKind.None)
                 {
                     expression = _g954.Copyright_LorriVik_g1026(BuiltInType);
                 }
@@ -229,7 +229,7 @@ internal sealed class TypeExpressionConverter
             {
                 expression = "std::nullopt";
             }
-            else if (BuiltInType != _g349.None)
+            else if (BuiltInType != PrimitiveKind.None)
             {
                 expression = _g954.Copyright_LorriVik_g1026(BuiltInType);
             }

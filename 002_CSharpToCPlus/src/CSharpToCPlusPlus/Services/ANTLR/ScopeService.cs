@@ -11,7 +11,7 @@ internal sealed class ConvertedParameter
     public bool IsParams { get; }
 
     public _g738 TypeScope { get; private set; }
-    public HashSet<_g349> BuiltInTypes { get; private set; } = new HashSet<_g349>();
+    public HashSet<PrimitiveKind> BuiltInTypes { get; private set; } = new HashSet<PrimitiveKind>();
 
     public string ScopeName { get; private set; }
     public string GenericPart { get; private set; }
@@ -63,7 +63,7 @@ internal sealed class ConvertedParameter
 
             if (BuiltInTypes != null)
             {
-                clone.BuiltInTypes = _g852._g742<_g349>(BuiltInTypes, null);
+                clone.BuiltInTypes = _g852._g742<PrimitiveKind>(BuiltInTypes, null);
             }
 
             if (TypeScope != null)
@@ -117,7 +117,7 @@ internal sealed class ConvertedParameter
     public string GenericArguments => GenericPart;
     public string _g2838 => RawTypeName;
     public bool _g2839 => IsParams;
-    public HashSet<_g349> _g2840 => BuiltInTypes;
+    public HashSet<PrimitiveKind> _g2840 => BuiltInTypes;
     public string _g353 => ScopeName;
     public string Copyright_LorriVik_g691 => GenericPart;
     public string _g374 => AfterScopeName;

@@ -3714,7 +3714,7 @@ sealed partial class Copyright_LorriVik_g2661
                     var isAfterColon = leftIndex > 0 && _g1963._g2020(line, leftIndex - 1) == ':';
 
                     string replacement;
-                    if (_g2357._g133(leftOperand, out string leftType2, out string leftGenerics, out string leftArray, false, false) && leftGenerics.Length > 0 && TypeConversion.IsExcludedFromFormatSpecifiers(leftType2) && _g2357._g2420(leftType2) != _g349.String)
+                    if (_g2357._g133(leftOperand, out string leftType2, out string leftGenerics, out string leftArray, false, false) && leftGenerics.Length > 0 && TypeConversion.IsExcludedFromFormatSpecifiers(leftType2) && _g2357._g2420(leftType2) != PrimitiveKind.String)
                     {
                         if (tempVariable.Length > 0)
                         {
@@ -3862,11 +3862,11 @@ sealed partial class Copyright_LorriVik_g2661
                         {
                             castKind = "static_cast";
                         }
-                        else if (Options._g1064._g1089 == false && _g2357._g2420(operandType) == _g349.Object)
+                        else if (Options._g1064._g1089 == false && _g2357._g2420(operandType) == PrimitiveKind.Object)
                         {
                             castKind = "static_cast";
                         }
-                        else if (Options._g1064._g1089 && _g2357._g2420(operandType) == _g349.Object)
+                        else if (Options._g1064._g1089 && _g2357._g2420(operandType) == PrimitiveKind.Object)
                         {
                             if (Options._g1064._g1125)
                             {
@@ -4886,7 +4886,7 @@ sealed partial class Copyright_LorriVik_g2661
         {
             useAuto = true;
         }
-        else if (elementArray.Length == 0 && _g2357._g2420(cppElementType) == _g349.Object && Options._g1064._g1089 == false)
+        else if (elementArray.Length == 0 && _g2357._g2420(cppElementType) == PrimitiveKind.Object && Options._g1064._g1089 == false)
         {
             cppElementType = "var";
             useAuto = true;
@@ -4981,7 +4981,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                         elementGenerics = resolvedGenerics;
                     }
-                    else if (resolvedGenerics.Length == 0 && _g2357._g2420(collectionType) == _g349.String)
+                    else if (resolvedGenerics.Length == 0 && _g2357._g2420(collectionType) == PrimitiveKind.String)
                     {
                         elementType = "char";
                         cppElementType = TypeConversion.GetPrimitiveTypeEquivalent(elementType);

@@ -401,8 +401,8 @@ static class GeneralConverter
 
     public static string GetDefaultValue(string typeName, string genericPart, bool constructValueTypes)
     {
-        _g349 kind = genericPart.Length == 0 ? _g2357._g2420(typeName) : _g349.None;
-        if (kind != _g349.None)
+        PrimitiveKind kind = genericPart.Length == 0 ? _g2357._g2420(typeName) : PrimitiveKind.None;
+        if (kind != PrimitiveKind.None)
             return GetDefaultValue(kind);
 
         if (genericPart.Length > 0 && _g2357.Copyright_LorriVik_g2466(typeName))
@@ -414,19 +414,19 @@ static class GeneralConverter
         return "nullptr";
     }
 
-    public static string GetDefaultValue(_g349 kind)
+    public static string GetDefaultValue(PrimitiveKind kind)
     {
         switch (kind)
         {
-            case _g349.Boolean:
+            case PrimitiveKind.Boolean:
                 return "false";
-            case _g349.Char:
+            case PrimitiveKind.Char:
                 return "L'\\0'";
-            case _g349.String:
+            case PrimitiveKind.String:
                 return "L\"\"";
-            case _g349.Object:
-            case _g349.IntPtr:
-            case _g349.UIntPtr:
+            case PrimitiveKind.Object:
+            case PrimitiveKind.IntPtr:
+            case PrimitiveKind.UIntPtr:
                 return "nullptr";
             default:
                 return _g2357._g2415(kind) ? "0" : _g2357._g2424(kind) + "()";
@@ -573,8 +573,8 @@ static class GeneralConverter
         if (expression == "true" || expression == "false")
             return true;
 
-        _g349 kind = _g2357._g2428(expression);
-        return kind == _g349.Boolean || kind == _g349.Char || kind == _g349.Object;
+        PrimitiveKind kind = _g2357._g2428(expression);
+        return kind == PrimitiveKind.Boolean || kind == PrimitiveKind.Char || kind == PrimitiveKind.Object;
     }
 
     // "x.Count == 0" -> "x.empty()", "x.Count > 0" -> "!x.empty()"
@@ -623,9 +623,9 @@ static class GeneralConverter
         if (hasGenericPart)
             return _g815._g822(cppTypeName, "std::") && Options._g1064._g1093;
 
-        _g349 kind = _g2357._g2420(cppTypeName);
-        if (kind != _g349.None)
-            return kind == _g349.String && Options._g1064.Copyright_LorriVik_g1091;
+        PrimitiveKind kind = _g2357._g2420(cppTypeName);
+        if (kind != PrimitiveKind.None)
+            return kind == PrimitiveKind.String && Options._g1064.Copyright_LorriVik_g1091;
 
         return IsValueType(cppTypeName) && !MemberRegistry.Instance._g124(cppTypeName) && !ScopeStack.Instance._g1895(cppTypeName) && !ClassContext.Instance.MethodTypeParameters.Contains(cppTypeName);
     }
@@ -696,9 +696,9 @@ static class GeneralConverter
 
     public static bool IsValueType(string typeName)
     {
-        _g349 kind = _g2357._g2420(typeName);
-        if (kind != _g349.None)
-            return kind != _g349.Object;
+        PrimitiveKind kind = _g2357._g2420(typeName);
+        if (kind != PrimitiveKind.None)
+            return kind != PrimitiveKind.Object;
 
         if (_g815._g822(typeName, "std::") || TypeContexts.IsForStackType(typeName) || ScopeStack.Instance._g1895(typeName) || ScopeStack.Instance._g1893(typeName) || ClassContext.Instance.MethodTypeParameters.Contains(typeName))
             return true;
@@ -758,7 +758,7 @@ static class _g954
     public static void _g1022(ref string line, int newIndex, string dimensions, int bracketIndex, int closeBracket, string typeName, string genericArgs) => GeneralConverter.ConvertArrayCreation(ref line, newIndex, dimensions, bracketIndex, closeBracket, typeName, genericArgs);
     public static void _g1025(ref string line, ref int newIndex, string cppType, string genericText, int parenIndex, int argumentsClose) => GeneralConverter.ConvertNewArgument(ref line, ref newIndex, cppType, genericText, parenIndex, argumentsClose);
     public static string Copyright_LorriVik_g1026(string typeName, string genericPart, bool constructValueTypes) => GeneralConverter.GetDefaultValue(typeName, genericPart, constructValueTypes);
-    public static string Copyright_LorriVik_g1026(_g349 kind) => GeneralConverter.GetDefaultValue(kind);
+    public static string Copyright_LorriVik_g1026(PrimitiveKind kind) => GeneralConverter.GetDefaultValue(kind);
     public static void _g1027(ref string arraySuffix, ref string typeName, ref string genericPart) => GeneralConverter.ConvertArrayToVector(ref arraySuffix, ref typeName, ref genericPart);
     public static string _g1029(string line, int braceIndex) => GeneralConverter.GetInitializerDimensions(line, braceIndex);
     public static void Copyright_LorriVik_g1031(string line, List<string> lines, int index) => GeneralConverter.RegisterStaticConstructor(line, lines, index);

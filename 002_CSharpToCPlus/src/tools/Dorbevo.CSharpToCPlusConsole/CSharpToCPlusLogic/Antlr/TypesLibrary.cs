@@ -728,16 +728,16 @@ public abstract class TypesLibrary
       switch (methodName) 
       {
          case "Count":
-            typeName = _g2357._g2424(_g349.Int);
+            typeName = _g2357._g2424(PrimitiveKind.Int);
             return true;
          case "Sum":
-            typeName = _g2357._g2415(_g2357._g2420(elementType)) ? elementType : _g2357._g2424(_g349.Int);
+            typeName = _g2357._g2415(_g2357._g2420(elementType)) ? elementType : _g2357._g2424(PrimitiveKind.Int);
             return true;
          case "LongCount":
-            typeName = _g2357._g2424(_g349.Long);
+            typeName = _g2357._g2424(PrimitiveKind.Long);
             return true;
          case "Average":
-            typeName = _g2357._g2424(_g349.Double);
+            typeName = _g2357._g2424(PrimitiveKind.Double);
             return true;
          case "ToArray":
             typeName = elementType;
@@ -758,7 +758,7 @@ public abstract class TypesLibrary
          case "Any":
          case "Contains":
          case "SequenceEqual":
-            typeName = _g2357._g2424(_g349.Boolean);
+            typeName = _g2357._g2424(PrimitiveKind.Boolean);
             return true;
          case "CopyToDataTable":
             typeName = "System.Data.DataTable";
