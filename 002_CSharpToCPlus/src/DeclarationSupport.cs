@@ -56,7 +56,7 @@ sealed class ConvertedType
     private static bool IsValueTypeName(string typeName)
     {
         TypeSymbol type = MemberRegistry.Instance.FindType(typeName);
-        return type != null && type.Kind == _g350.DotNetStructType;
+        return type != null && type.Kind == TypeKind.DotNetStructType;
     }
 
     // the variable's type is a project delegate

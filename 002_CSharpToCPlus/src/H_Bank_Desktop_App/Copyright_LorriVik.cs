@@ -17,7 +17,7 @@ internal sealed class TypeDeclarationInfo
 	private readonly List<string> _baseTypes;
 	private readonly Encoding _encoding;
 	private readonly string _filePath;
-	private readonly _g350 _node;
+	private readonly TypeKind _node;
 
 	private readonly Stack<string> _namespaces;
 	private readonly List<string> _bodyLines;
@@ -27,7 +27,7 @@ internal sealed class TypeDeclarationInfo
 	private string _constraints;
 	private bool _baseClassMoved = false;
 
-	public TypeDeclarationInfo(_g350 node, string declarationLine, string typeParameters, string constraints, List<string> headerLines, List<string> leadingLines, string baseTypes, List<string> bodyLines, Stack<string> namespaces, string filePath, Encoding encoding)
+	public TypeDeclarationInfo(TypeKind node, string declarationLine, string typeParameters, string constraints, List<string> headerLines, List<string> leadingLines, string baseTypes, List<string> bodyLines, Stack<string> namespaces, string filePath, Encoding encoding)
 	{
 		_node = node;
 		_declarationLine = declarationLine;

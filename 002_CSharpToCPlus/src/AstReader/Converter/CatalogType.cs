@@ -1,4 +1,3 @@
-global using _g350 = CSharpToCPlusLogic.TypeKind;
 global using DefinitionKind = CSharpToCPlusLogic.TypeKind;
 global using ConversionGlobals = CSharpToCPlusLogic.MemberCategory;
 global using _g704 = CSharpToCPlusLogic.InterfaceReference;

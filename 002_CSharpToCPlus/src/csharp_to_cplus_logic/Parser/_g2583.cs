@@ -62,16 +62,16 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	}
 	protected override void OnTypeAdded(CatalogType typeInfo)
 	{
-		if (typeInfo._g283 == _g350.EnumType)
+		if (typeInfo._g283 == TypeKind.EnumType)
 		{
 			AddAliasName(typeInfo.Copyright_LorriVik_g286, typeInfo._g287);
 		}
-		else if (typeInfo._g283 == _g350.DotNetStructType)
+		else if (typeInfo._g283 == TypeKind.DotNetStructType)
 		{
 			AddDeclaredName(typeInfo.Copyright_LorriVik_g286, typeInfo._g287);
 			AddIndexers(typeInfo);
 		}
-		else if (typeInfo._g283 == _g350._g600)
+		else if (typeInfo._g283 == TypeKind._g600)
 		{
 			typeNamesByKey.Copyright_LorriVik_g2481(typeInfo._g287, typeInfo.Copyright_LorriVik_g286);
 			MethodInfo invokeMethod = typeInfo._type.GetMethod("Invoke");
@@ -111,13 +111,13 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 				AddNamespaceType(typeInfo._g287, new _g2747(typeInfo.Copyright_LorriVik_g286, typeInfo._g285, hasReturnValue, genericSuffix, parameterCount, requiredCount, parameters));
 			}
 		}
-		else if (typeInfo._g283 == _g350.InterfaceType || typeInfo._g283 == _g350._g368)
+		else if (typeInfo._g283 == TypeKind.InterfaceType || typeInfo._g283 == TypeKind._g368)
 		{
 			if (typeInfo._g288 != SpecialType.SystemString)
 			{
 				typeNamesByKey.Copyright_LorriVik_g2481(typeInfo._g287, typeInfo.Copyright_LorriVik_g286);
 				AddIndexers(typeInfo);
-				if (typeInfo._g283 == _g350._g368)
+				if (typeInfo._g283 == TypeKind._g368)
 				{
 					Type[] nestedTypes = typeInfo._type.GetNestedTypes(BindingFlags.Public);
 					if (nestedTypes != null)
@@ -163,23 +163,23 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	}
 	protected override void AddTypeMembers(Type type, CatalogType typeInfo, string typeName, string qualifiedName, Type[] genericArguments, int genericCount, bool skipInterface)
 	{
-		if (typeInfo._g283 != _g350.InterfaceType && typeInfo._g283 != _g350.EnumType)
+		if (typeInfo._g283 != TypeKind.InterfaceType && typeInfo._g283 != TypeKind.EnumType)
 		{
 			AddConstructors(type, qualifiedName, typeName, genericCount, genericArguments);
 		}
-		if (typeInfo._g283 != _g350.EnumType)
+		if (typeInfo._g283 != TypeKind.EnumType)
 		{
 			AddProperties(type, qualifiedName, typeName, genericCount, typeInfo);
 		}
-		if (typeInfo._g283 != _g350.EnumType)
+		if (typeInfo._g283 != TypeKind.EnumType)
 		{
 			AddMethods(type, qualifiedName, typeName, genericCount, genericArguments, typeInfo);
 		}
-		if (typeInfo._g283 != _g350.InterfaceType)
+		if (typeInfo._g283 != TypeKind.InterfaceType)
 		{
 			AddFields(type, qualifiedName, typeName, genericCount, typeInfo);
 		}
-		if (typeInfo._g283 == _g350.InterfaceType && !skipInterface)
+		if (typeInfo._g283 == TypeKind.InterfaceType && !skipInterface)
 		{
 			AddInterface(qualifiedName, typeName, genericCount, type, genericArguments);
 		}

@@ -115,22 +115,22 @@ internal static class PartialTypeCollector
                                 string namespaceName = Copyright_LorriVik_g2121.Copyright_LorriVik_g2206(namespaces);
 
                                 string typeName;
-                                _g350 typeKind;
+                                TypeKind typeKind;
 
                                 if (isClass)
                                 {
                                     typeName = StatementSupport.GetClassName(line);
-                                    typeKind = _g350.ClassType;
+                                    typeKind = TypeKind.ClassType;
                                 }
                                 else if (isStruct)
                                 {
                                     typeName = StatementSupport.GetStructName(line);
-                                    typeKind = _g350.DotNetStructType;
+                                    typeKind = TypeKind.DotNetStructType;
                                 }
                                 else
                                 {
                                     typeName = StatementSupport.GetInterfaceName(line);
-                                    typeKind = _g350.InterfaceType;
+                                    typeKind = TypeKind.InterfaceType;
                                 }
 
                                 StatementSupport.SplitTypeHeader(line, out string declarationStart, out string genericParameters, out string inheritance, out string constraints);

@@ -24,7 +24,7 @@ internal sealed class ScopeStack : _g779
 
     public static ScopeStack Instance { get; private set; } = new ScopeStack();
 
-    public void PushType(string name, IReadOnlyList<string> genericParameters, IReadOnlyDictionary<string, List<string>> constraints, _g350 kind, bool isStatic, bool isAbstract, IReadOnlyList<string> baseTypes, bool isValueType, string templateDeclaration)
+    public void PushType(string name, IReadOnlyList<string> genericParameters, IReadOnlyDictionary<string, List<string>> constraints, TypeKind kind, bool isStatic, bool isAbstract, IReadOnlyList<string> baseTypes, bool isValueType, string templateDeclaration)
     {
         if (_g1877.Count > 0 && _g1877.Peek()._g452 == name)
             return;
@@ -210,9 +210,9 @@ internal sealed class ScopeStack : _g779
 
     public static void RestoreSnapshot(Stack<ScopeStack> stack) => Restore(stack);
 
-    public void BeginType(string name, IReadOnlyList<string> genericParameters, IReadOnlyDictionary<string, List<string>> constraints, _g350 kind, IReadOnlyList<string> typeParameters)
+    public void BeginType(string name, IReadOnlyList<string> genericParameters, IReadOnlyDictionary<string, List<string>> constraints, TypeKind kind, IReadOnlyList<string> typeParameters)
     {
-        PushType(name, typeParameters ?? genericParameters, constraints, kind, false, false, null, kind == _g350.DotNetStructType, "");
+        PushType(name, typeParameters ?? genericParameters, constraints, kind, false, false, null, kind == TypeKind.DotNetStructType, "");
     }
 
     private sealed class TypeScopeContext : _g779.Copyright_LorriVik_g781
@@ -229,7 +229,7 @@ internal sealed class ScopeStack : _g779
 
         public string TemplateDeclaration { get; }
 
-        public TypeScopeContext(string name, IReadOnlyList<string> genericParameters, _g350 kind, bool isStatic, bool isAbstract, IReadOnlyList<string> baseTypes, bool isValueType, string templateDeclaration, IReadOnlyDictionary<string, List<string>> constraints) : base(name, genericParameters, kind, baseTypes, constraints)
+        public TypeScopeContext(string name, IReadOnlyList<string> genericParameters, TypeKind kind, bool isStatic, bool isAbstract, IReadOnlyList<string> baseTypes, bool isValueType, string templateDeclaration, IReadOnlyDictionary<string, List<string>> constraints) : base(name, genericParameters, kind, baseTypes, constraints)
         {
             IsStatic = isStatic;
             IsAbstract = isAbstract;

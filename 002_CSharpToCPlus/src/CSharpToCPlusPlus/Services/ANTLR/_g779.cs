@@ -11,7 +11,7 @@ internal class _g779
     {
         public string _g452 { get; }
         public IReadOnlyList<string> _g782 { get; set; }
-        public _g350 _g783 { get; }
+        public TypeKind _g783 { get; }
         public IReadOnlyList<string> _g784 { get; set; }
         public IReadOnlyDictionary<string, List<string>> _g785 { get; }
         public string _g378 { get; set; } = "";
@@ -20,7 +20,7 @@ internal class _g779
         public int _g789 { get; set; }
         public string _g790 { get; set; } = "";
 
-        public Copyright_LorriVik_g781(string name, IReadOnlyList<string> genericParameters, _g350 kind, IReadOnlyList<string> baseTypes, IReadOnlyDictionary<string, List<string>> constraints)
+        public Copyright_LorriVik_g781(string name, IReadOnlyList<string> genericParameters, TypeKind kind, IReadOnlyList<string> baseTypes, IReadOnlyDictionary<string, List<string>> constraints)
         {
             _g452 = name ?? "";
             _g782 = genericParameters;
@@ -108,7 +108,7 @@ internal class _g779
     // nesting depth of types
     public int _g1900 => _g1877.Count;
 
-    public _g350 Copyright_LorriVik_g1901 => Current != null ? Current._g783 : _g350.None;
+    public TypeKind Copyright_LorriVik_g1901 => Current != null ? Current._g783 : TypeKind.None;
 
     public void _g1903()
     {
@@ -150,7 +150,7 @@ internal class _g779
     public void _g1912()
     {
         Copyright_LorriVik_g781 current = Current;
-        if (current == null || current._g783 == _g350.InterfaceType || current._g784 == null || current._g784.Count == 0 || current._g378.Length > 0)
+        if (current == null || current._g783 == TypeKind.InterfaceType || current._g784 == null || current._g784.Count == 0 || current._g378.Length > 0)
             return;
         Copyright_LorriVik_g2121._g2162(current._g784[0], out string baseName, out string baseGenerics);
         if (!StatementSupport.IsInterface(baseName, _g1512.Copyright_LorriVik_g1521(baseGenerics)))
@@ -260,7 +260,7 @@ internal class _g779
     public IReadOnlyList<string> MemberScope => _g787 ?? MemberRegistry.Instance.CurrentType?.Interfaces.ConvertAll(baseType => baseType.Name + (baseType.TypeArguments is { Count: > 0 } ? "<" + string.Join(", ", baseType.TypeArguments) + ">" : "")); // the gathering pass pushes types without their base types: those it recorded for the type
     public string CurrentTypeName() => _g1908();
     public string GetCurrentTypeName() => _g1908();
-    public _g350 CurrentTypeKind => Copyright_LorriVik_g1901;
+    public TypeKind CurrentTypeKind => Copyright_LorriVik_g1901;
     public IReadOnlyList<string> TypeParameters => _g1898;
     public string TypePath => _g1915;
     public string CurrentNestedTypeName => _g1915;

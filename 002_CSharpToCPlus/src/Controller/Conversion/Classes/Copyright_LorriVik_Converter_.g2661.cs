@@ -252,7 +252,7 @@ sealed partial class Copyright_LorriVik_g2661
                                     return;
                                 }
                             }
-                            else if (ScopeStack.Instance.Copyright_LorriVik_g1901 == _g350.InterfaceType && _g2683 == false)
+                            else if (ScopeStack.Instance.Copyright_LorriVik_g1901 == TypeKind.InterfaceType && _g2683 == false)
                             {
                                 line = line.TrimEnd();
                                 headerType = StatementSupport.GetLineType(line, BlockFinder.Copyright_LorriVik_g506(line, lines, index), "", true, out bool isTupleField);
@@ -414,7 +414,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                     lineType = StatementSupport.GetLineType(line, spansBlock, ScopeStack.Instance._g1908(), false, out bool isTupleDeclaration);
                                     var isBodilessMember = (lineType == LineType.StandardMethodHeader || lineType == LineType.PropertyMethodHeader) && StatementSupport.IsAbstractMember(line);
-                                    var isAutoProperty = lineType == LineType.PropertyMethodHeader && isBodilessMember == false && ScopeStack.Instance.Copyright_LorriVik_g1901 != _g350.InterfaceType && StatementSupport.IsAutoProperty(line);
+                                    var isAutoProperty = lineType == LineType.PropertyMethodHeader && isBodilessMember == false && ScopeStack.Instance.Copyright_LorriVik_g1901 != TypeKind.InterfaceType && StatementSupport.IsAutoProperty(line);
                                     if (isAutoProperty == true && Options._g712._g720 == true && _g815.Copyright_LorriVik_g826(line, "private set") == -1 && _g815.Copyright_LorriVik_g826(line, "private get") == -1)
                                     {
                                         if (VariableConversions.ConvertAutoPropertyToField(ref line, ref lineType, ScopeStack.Instance._g787))
@@ -679,7 +679,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                     classTemplateText = "";
                                                 }
 
-                                                ScopeStack.Instance.PushType(className, classTypeParameters, classConstraints, _g350.ClassType, isStaticClass, isAbstractClass, classImplementedTypes, false, classTemplateText);
+                                                ScopeStack.Instance.PushType(className, classTypeParameters, classConstraints, TypeKind.ClassType, isStaticClass, isAbstractClass, classImplementedTypes, false, classTemplateText);
 
                                                 var currentClassInfo = MemberRegistry.Instance.CurrentType;
                                                 if (currentClassInfo != null && currentClassInfo._g2947)
@@ -855,7 +855,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                                 _g2678.Push(new SwitchConversionState(_g2610.StructBlock, _g1963._g1974(line)));
 
-                                                ScopeStack.Instance.PushType(structName, structTypeParameters, structConstraints, _g350.DotNetStructType, false, false, structImplementedTypes, true, structTemplateText);
+                                                ScopeStack.Instance.PushType(structName, structTypeParameters, structConstraints, TypeKind.DotNetStructType, false, false, structImplementedTypes, true, structTemplateText);
                                                 ScopeStack.Instance._g798(structImplementedTypes);
 
                                                 if (isReadOnlyStruct)
@@ -915,7 +915,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                                 _g2678.Push(new SwitchConversionState(_g2610.InterfaceBlock, _g1963._g1974(line)));
 
-                                                ScopeStack.Instance.PushType(interfaceName, interfaceTypeParameters, interfaceConstraints, _g350.InterfaceType, false, true, new string[] { }, false, "");
+                                                ScopeStack.Instance.PushType(interfaceName, interfaceTypeParameters, interfaceConstraints, TypeKind.InterfaceType, false, true, new string[] { }, false, "");
                                                 declaredTypeNames.Add(ScopeStack.Instance._g1917);
 
                                                 if (interfaceBaseTypeList.Length > 0)
@@ -1858,7 +1858,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         bool isEntryPoint = false;
 
-        if (ScopeStack.Instance.Copyright_LorriVik_g1901 != _g350.InterfaceType && isStaticMember && _g2684 == "Main")
+        if (ScopeStack.Instance.Copyright_LorriVik_g1901 != TypeKind.InterfaceType && isStaticMember && _g2684 == "Main")
         {
             if (line.Contains("public static void Main(") || line.Contains("public static int Main("))
             {

@@ -704,7 +704,7 @@ static class GeneralConverter
             return true;
 
         TypeSymbol projectType = MemberRegistry.Instance.FindType(typeName);
-        return projectType?.Kind is _g350.EnumType // project enums
+        return projectType?.Kind is TypeKind.EnumType // project enums
             || (projectType == null && _g2569._g2570.IsEnumType(typeName)) // library enums, unless a project type has the name
             || MemberRegistry.Instance.FindDelegate(typeName, -1) != null || typeName.Replace("::", ".") is "System.Func" or "System.Action" // delegates are std::function values
             || TypeLookup.IsKnownQualifiedMember(typeName); // project and library structs

@@ -267,7 +267,7 @@ internal abstract class SymbolTableBase
     public bool _g124(string name, out string fullName)
     {
         TypeSymbol type = FindType(name);
-        if (type != null && type.Kind == _g350.EnumType)
+        if (type != null && type.Kind == TypeKind.EnumType)
         {
             fullName = type.QualifiedName;
             return true;
@@ -279,14 +279,14 @@ internal abstract class SymbolTableBase
     // is the name a project struct? (the project side of TypesLibrary.IsKnownType, which holds the library's structs)
     public bool _g127(string name)
     {
-        return FindType(name)?.Kind == _g350.DotNetStructType;
+        return FindType(name)?.Kind == TypeKind.DotNetStructType;
     }
 
     // is the name a project class (a reference type)?
     public bool Copyright_LorriVik_g131(string typeName)
     {
         TypeSymbol type = FindType(typeName);
-        return type != null && type.Kind == _g350.ClassType;
+        return type != null && type.Kind == TypeKind.ClassType;
     }
 
     // is the name a project enum, and are its members given numbers?
@@ -294,7 +294,7 @@ internal abstract class SymbolTableBase
     {
         isNumber = false;
         TypeSymbol type = FindType(typeName);
-        if (type == null || type.Kind != _g350.EnumType)
+        if (type == null || type.Kind != TypeKind.EnumType)
             return false;
         if (Fields.TryGetValue(type.QualifiedName, out List<VariableSymbol> members) || Fields.TryGetValue(type.Name, out members))
             isNumber = members.Any(member => member.InitialValue.Length > 0);
@@ -430,13 +430,13 @@ internal abstract class SymbolTableBase
     public bool IsClass(string name, int arity)
     {
         TypeSymbol type = FindType(name, arity);
-        return type != null && type.Kind == _g350.ClassType;
+        return type != null && type.Kind == TypeKind.ClassType;
     }
 
     public bool IsInterface(string name, int arity)
     {
         TypeSymbol type = FindType(name, arity);
-        return type != null && type.Kind == _g350.InterfaceType;
+        return type != null && type.Kind == TypeKind.InterfaceType;
     }
 
     // the qualified name of a project type, split around the simple name
