@@ -578,7 +578,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 		}
 		return false;
 	}
-	public bool _g2593(ref string line, _g373 expression, bool flag, string text, string declaringName, int position, Copyright_LorriVik_g2661 state, List<string> lines, int lineIndex, bool requireFlag)
+	public bool _g2593(ref string line, NodeInfo expression, bool flag, string text, string declaringName, int position, Copyright_LorriVik_g2661 state, List<string> lines, int lineIndex, bool requireFlag)
 	{
 		if (StaticFunctionMembers.TryGetValue(expression._g353, out List<SourceFile> entries))
 		{
@@ -603,7 +603,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 		}
 		return false;
 	}
-	public bool _g2594(ref string line, _g373 expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
+	public bool _g2594(ref string line, NodeInfo expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
 	{
 		if (FunctionMembers.TryGetValue(expression._g353, out List<SourceFile> entries))
 		{
@@ -628,7 +628,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 		}
 		return false;
 	}
-	public bool _g2595(ref string line, _g373 expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
+	public bool _g2595(ref string line, NodeInfo expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
 	{
 		if (ExcludedExceptionMembers.TryGetValue(expression._g353, out List<SourceFile> entries))
 		{
@@ -653,7 +653,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 		}
 		return false;
 	}
-	public bool Copyright_LorriVik_g2596(ref string line, _g373 expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
+	public bool Copyright_LorriVik_g2596(ref string line, NodeInfo expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
 	{
 		if (ExceptionMembers.TryGetValue(expression._g353, out List<SourceFile> entries))
 		{

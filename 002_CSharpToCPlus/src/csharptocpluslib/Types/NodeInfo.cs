@@ -1,4 +1,3 @@
-global using _g373 = CSharpToCPlusLogic.NodeInfo;
 global using TypeReference = CSharpToCPlusLogic.NodeInfo;
 global using ParsedType = CSharpToCPlusLogic.NodeInfo;
 

@@ -333,7 +333,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                             _g2610 interfaceBlockType;
                                             string interfaceInitializer;
-                                            _g373 interfaceReturnType;
+                                            NodeInfo interfaceReturnType;
                                             bool interfaceIsConst;
                                             _g2758 interfaceProperty;
                                             string interfaceOperatorParameter;
@@ -440,7 +440,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                             _g2610 apiBlockType;
                                             string apiInitializer;
-                                            _g373 apiReturnType;
+                                            NodeInfo apiReturnType;
                                             bool apiIsConst;
                                             _g2758 apiProperty;
                                             string apiOperatorParameter;
@@ -483,7 +483,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                             _g2610 delegateBlockType;
                                             string delegateInitializer;
-                                            _g373 delegateReturnType;
+                                            NodeInfo delegateReturnType;
                                             bool delegateIsConst;
                                             _g2758 delegateProperty;
                                             string delegateOperatorParameter;
@@ -609,7 +609,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                                 _g2610 bodilessBlockType;
                                                 string bodilessInitializer;
-                                                _g373 bodilessReturnType;
+                                                NodeInfo bodilessReturnType;
                                                 bool bodilessIsConst;
                                                 _g2758 bodilessProperty;
                                                 string bodilessOperatorParameter;
@@ -1833,7 +1833,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         var isReadonlyMember = CSharpToCPlusHelpers.RemoveReadonlyModifier(ref line);
 
-        DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, ScopeStack.Instance._g1908(), false, false, false, false, true, out templateHeader, false, out isPureVirtual, isStaticMember, isDispose, out string initializer, false, out _g373 returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
+        DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, ScopeStack.Instance._g1908(), false, false, false, false, true, out templateHeader, false, out isPureVirtual, isStaticMember, isDispose, out string initializer, false, out NodeInfo returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
         isConstMethod |= isReadonlyMember;
 
         currentProperty = property;
@@ -2012,7 +2012,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         var className = ScopeStack.Instance._g1908();
 
-        DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, className, false, false, false, false, true, out templateHeader, false, out bool isPureVirtual, isStaticMember, false, out string initializer, true, out _g373 returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
+        DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, className, false, false, false, false, true, out templateHeader, false, out bool isPureVirtual, isStaticMember, false, out string initializer, true, out NodeInfo returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
 
         if (Options._g1064.Copyright_LorriVik_g1121 == true)
         {
@@ -2166,7 +2166,7 @@ sealed partial class Copyright_LorriVik_g2661
             ScopeStack.Instance.MarkProcessed();
         }
 
-        DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, ScopeStack.Instance._g1908(), true, false, false, false, true, out string templateHeader, false, out bool isPureVirtual, isStaticMember, false, out string initializer, false, out _g373 returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
+        DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, ScopeStack.Instance._g1908(), true, false, false, false, true, out string templateHeader, false, out bool isPureVirtual, isStaticMember, false, out string initializer, false, out NodeInfo returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
 
         operatorInstanceName = operatorParameter;
 

@@ -308,7 +308,7 @@ public sealed class _g2569 : TypesLibrary
             if (baseObject.Length == 0)
                 continue;
 
-            _g373 genericAssociatedTypesWithExtras = _g1645.Copyright_LorriVik_g1656(baseObject, out bool isAssociatedTypesString, false);
+            NodeInfo genericAssociatedTypesWithExtras = _g1645.Copyright_LorriVik_g1656(baseObject, out bool isAssociatedTypesString, false);
             if (genericAssociatedTypesWithExtras == null)
                 continue;
 
@@ -434,7 +434,7 @@ public sealed class _g2569 : TypesLibrary
             if (baseObject.Length == 0)
                 continue;
 
-            _g373 genericAssociatedTypesWithExtras = _g1645.Copyright_LorriVik_g1656(baseObject, out bool isAssociatedTypesString, false);
+            NodeInfo genericAssociatedTypesWithExtras = _g1645.Copyright_LorriVik_g1656(baseObject, out bool isAssociatedTypesString, false);
             if (genericAssociatedTypesWithExtras == null)
                 continue;
 

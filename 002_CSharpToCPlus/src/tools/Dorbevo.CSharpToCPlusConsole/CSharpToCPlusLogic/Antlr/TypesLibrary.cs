@@ -347,7 +347,7 @@ public abstract class TypesLibrary
          memberAccessCache.TryAdd(originalExpression, false);
          return false;
       }
-      _g373 qualifierType;
+      NodeInfo qualifierType;
       bool qualifierFlag;
       qualifierType = _g1645.Copyright_LorriVik_g1656(qualifier, out qualifierFlag, false);
       if (qualifierType == null)
@@ -556,7 +556,7 @@ public abstract class TypesLibrary
       {
          return false;
       }
-      _g373 qualifierType;
+      NodeInfo qualifierType;
       bool qualifierFlag;
       qualifierType = _g1645.Copyright_LorriVik_g1656(qualifier, out qualifierFlag, false);
       if (qualifierType == null)
@@ -595,7 +595,7 @@ public abstract class TypesLibrary
       {
          return false;
       }
-      _g373 qualifierType;
+      NodeInfo qualifierType;
       bool qualifierFlag;
       qualifierType = _g1645.Copyright_LorriVik_g1656(qualifier, out qualifierFlag, false);
       if (qualifierType == null)
@@ -650,7 +650,7 @@ public abstract class TypesLibrary
       {
          return false;
       }
-      _g373 qualifierType;
+      NodeInfo qualifierType;
       bool qualifierFlag;
       qualifierType = _g1645.Copyright_LorriVik_g1656(qualifier, out qualifierFlag, false);
       if (qualifierType == null)
@@ -677,7 +677,7 @@ public abstract class TypesLibrary
       }
       return false;
    }
-   private bool TryGetLibraryExpressionType(_g2583 library, string expression, string qualifier, _g373 qualifierType, string memberName, out string typeName, out string genericSuffix, out string arraySuffix, bool hasSuffix, bool qualifierFlag)
+   private bool TryGetLibraryExpressionType(_g2583 library, string expression, string qualifier, NodeInfo qualifierType, string memberName, out string typeName, out string genericSuffix, out string arraySuffix, bool hasSuffix, bool qualifierFlag)
    {
       typeName = "";
       genericSuffix = "";

@@ -61,7 +61,7 @@ internal static class _g1645
    }
 
    // The type of a qualifier: a type name itself (isTypeName) or the type of a variable or expression.
-   internal static _g373 Copyright_LorriVik_g1656(string qualifier, out bool isTypeName, bool convertedNames)
+   internal static NodeInfo Copyright_LorriVik_g1656(string qualifier, out bool isTypeName, bool convertedNames)
    {
       isTypeName = false;
       qualifier = qualifier.Trim().Replace("->", ".").Replace("::", ".");
@@ -74,13 +74,13 @@ internal static class _g1645
       if (arraySuffix.Length == 0 && _g2569._g2570.IsReferenceType(name, genericCount, out string fullName))
       {
          isTypeName = true;
-         return new _g373(fullName, fullName, genericPart, "", true, false, false, true, null, true, genericCount > 0);
+         return new NodeInfo(fullName, fullName, genericPart, "", true, false, false, true, null, true, genericCount > 0);
       }
       if (_g2357._g133(qualifier, out string typeName, out string typeGenericPart, out string typeArraySuffix, convertedNames, true))
       {
          int typeGenericCount = typeGenericPart.Length > 0 ? _g1512.Copyright_LorriVik_g1521(typeGenericPart) : 0;
          string resolvedName = _g2569._g2570.IsReferenceType(typeName, typeGenericCount, out string resolvedFullName) ? resolvedFullName : typeName;
-         return new _g373(resolvedName, resolvedName, typeGenericPart, typeArraySuffix, false, false, false, false, null, false, typeGenericCount > 0);
+         return new NodeInfo(resolvedName, resolvedName, typeGenericPart, typeArraySuffix, false, false, false, false, null, false, typeGenericCount > 0);
       }
       return null;
    }
@@ -155,7 +155,7 @@ internal static class _g1645
 // Puts the type arguments of the qualifier in place of a member type that is a generic parameter ('T' of List<T>).
 internal static class _g775
 {
-   internal static bool Copyright_LorriVik_g776(_g373 memberType, string expression, out string typeName, out string genericPart, out string arraySuffix, bool convertedNames)
+   internal static bool Copyright_LorriVik_g776(NodeInfo memberType, string expression, out string typeName, out string genericPart, out string arraySuffix, bool convertedNames)
    {
       typeName = memberType._g353;
       genericPart = memberType.Copyright_LorriVik_g691;
@@ -178,7 +178,7 @@ internal static class _g775
       {
          return false;
       }
-      _g373 qualifierType = _g1645.Copyright_LorriVik_g1656(qualifier, out _, convertedNames);
+      NodeInfo qualifierType = _g1645.Copyright_LorriVik_g1656(qualifier, out _, convertedNames);
       if (qualifierType == null || qualifierType.Copyright_LorriVik_g691.Length < 2)
       {
          return false;
@@ -194,7 +194,7 @@ internal static class _g775
    }
 
    // As above, then the element type where the expression indexes or calls into the member's value.
-   internal static bool _g777(_g373 memberType, string expression, bool hasSuffix, out string typeName, out string genericPart, out string arraySuffix, bool convertedNames)
+   internal static bool _g777(NodeInfo memberType, string expression, bool hasSuffix, out string typeName, out string genericPart, out string arraySuffix, bool convertedNames)
    {
       if (!Copyright_LorriVik_g776(memberType, expression, out typeName, out genericPart, out arraySuffix, convertedNames))
       {
