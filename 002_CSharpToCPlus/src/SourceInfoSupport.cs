@@ -1,5 +1,4 @@
 global using Progress = SourceInfoProgress;
-global using _g375 = BaseTypeRef;
 
 using System;
 using System.Collections.Generic;

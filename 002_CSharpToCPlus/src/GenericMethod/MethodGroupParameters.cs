@@ -400,7 +400,7 @@ namespace CSharpToCPlusLogic
                                     TypeSymbol templateBaseStruct = MemberRegistry.Instance.FindType(templateStructType._g289._g378, templateStructType._g289._g285);
                                     if (templateBaseStruct != null && templateBaseStruct._g809 != null)
                                     {
-                                        foreach (_g375 interfaceStruct in templateBaseStruct._g809)
+                                        foreach (BaseTypeRef interfaceStruct in templateBaseStruct._g809)
                                         {
                                             if (interfaceStruct._g378 == argStructType.Copyright_LorriVik_g286)
                                             {
@@ -411,7 +411,7 @@ namespace CSharpToCPlusLogic
                                 }
                                 if (templateStructType._g809 != null)
                                 {
-                                    foreach (_g375 interfaceStruct in templateStructType._g809)
+                                    foreach (BaseTypeRef interfaceStruct in templateStructType._g809)
                                     {
                                         if (interfaceStruct._g378 == argStructType.Copyright_LorriVik_g286)
                                         {
@@ -436,7 +436,7 @@ namespace CSharpToCPlusLogic
                                 }
                                 if (templateStructType._g809 != null)
                                 {
-                                    foreach (_g375 interfaceStruct in templateStructType._g809)
+                                    foreach (BaseTypeRef interfaceStruct in templateStructType._g809)
                                     {
                                         if (interfaceStruct._g378 == argDelegatedType.Copyright_LorriVik_g286)
                                         {

@@ -183,7 +183,7 @@ namespace CSharpToCPlusLogic
             dataType = ""; templateType = ""; modifiers = "";
             return false;
         }
-        public static IReadOnlyList<Copyright_LorriVik_g1676> GetCSharpTypeArguments(string dataType, string genericType, _g375 typeInfo)
+        public static IReadOnlyList<Copyright_LorriVik_g1676> GetCSharpTypeArguments(string dataType, string genericType, BaseTypeRef typeInfo)
         {
             if (ScopeStack.Instance._g1879)
             {

@@ -8,7 +8,7 @@ namespace CSharpToCPlusLogic
     internal static class _g1704
     {
         // the pending type arguments of the current type when the type is the current one
-        public static IReadOnlyList<Copyright_LorriVik_g1676> Copyright_LorriVik_g1711(string dataType, string genericType, _g375 typeInfo)
+        public static IReadOnlyList<Copyright_LorriVik_g1676> Copyright_LorriVik_g1711(string dataType, string genericType, BaseTypeRef typeInfo)
         {
             return dataType == ScopeStack.Instance._g1908() || dataType == ScopeStack.Instance._g1917 ? ScopeStack.Instance.PendingItems : null;
         }

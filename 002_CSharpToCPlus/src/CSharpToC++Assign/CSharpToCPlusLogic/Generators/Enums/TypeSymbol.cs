@@ -21,8 +21,8 @@ internal sealed class TypeSymbol
     public bool HasConstructor { get; private set; }
     public bool HasDefaultConstructor { get; private set; }
     public bool UsesLock { get; set; }
-    public _g375 BaseClass { get; set; }
-    public List<_g375> Interfaces { get; } = new List<_g375>();
+    public BaseTypeRef BaseClass { get; set; }
+    public List<BaseTypeRef> Interfaces { get; } = new List<BaseTypeRef>();
 
     public TypeSymbol(string name, string qualifiedName, TypeKind kind, bool isStatic, IReadOnlyList<string> typeParameters)
     {
@@ -40,8 +40,8 @@ internal sealed class TypeSymbol
     public TypeKind _g283 => Kind;
     public int _g285 => TypeParameterCount;
     public List<BaseTypeReference> _g280 => EnumMembers;
-    public _g375 _g289 => BaseClass;
-    public IReadOnlyList<_g375> _g809 => Interfaces;
+    public BaseTypeRef _g289 => BaseClass;
+    public IReadOnlyList<BaseTypeRef> _g809 => Interfaces;
     public IReadOnlyList<string> _g803 => TypeParameters;
     public bool _g2947 => UsesLock;
     public bool _g2949 => HasConstructor;
@@ -94,7 +94,7 @@ internal sealed class TypeSymbol
         UsesLock = classDefinition.UsesLockThis;
     }
 
-    public void AddBaseInterface(_g375 baseInterface)
+    public void AddBaseInterface(BaseTypeRef baseInterface)
     {
         Interfaces.Add(baseInterface);
         BaseTypeNames.Add(baseInterface._g378);
@@ -103,7 +103,7 @@ internal sealed class TypeSymbol
     public void SetBaseClass(string baseClass, string erasedBaseClass, string baseClassText)
     {
         Copyright_LorriVik_g2121._g2162(baseClassText.Length > 0 ? baseClassText : baseClass, out string _, out string generics);
-        BaseClass = new _g375(baseClass, generics.Length > 0 ? _g1512.Copyright_LorriVik_g1521(generics) : 0);
+        BaseClass = new BaseTypeRef(baseClass, generics.Length > 0 ? _g1512.Copyright_LorriVik_g1521(generics) : 0);
         ErasedBaseClass = erasedBaseClass;
         BaseTypeNames.Insert(0, baseClass);
         IsDerived = true;
