@@ -18,6 +18,6 @@ internal static class CppConversionMessages
 		messages.Add(ConversionNote.ArrayConvertedToPointer, new _g382(AppCore.CurrentProductName + " has converted this array to a pointer. You will need to call 'delete[]' where appropriate:", _g1719.Warning, true));
 		messages.Add(ConversionNote.NoEquivalentToFinallyClause, new _g382("There is no C++ equivalent to the exception 'finally' clause:", _g1719.Task, false));
 		messages.Add(ConversionNote.CantUseSharedThisPointerInConstructor, new _g382("You cannot use 'shared_from_this' in a constructor:", _g1719.Task, false));
-		messages.Add(ConversionNote.RectangularVectorInitialization, new _g382("The following call to the '" + RectangularVectorsFileGenerator.Name + "' helper class reproduces the rectangular array initialization that is automatic in " + _g42._g69 + ":", _g1719.Note, true));
+		messages.Add(ConversionNote.RectangularVectorInitialization, new _g382("The following call to the '" + RectangularVectorsFileGenerator.Name + "' helper class reproduces the rectangular array initialization that is automatic in " + TargetLanguage._g69 + ":", _g1719.Note, true));
 	}
 }

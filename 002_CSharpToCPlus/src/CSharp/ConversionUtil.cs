@@ -176,7 +176,7 @@ public static class TypeLookup
 	private static readonly HashSet<string> cloneMethodNames;
 	static TypeLookup()
 	{
-	if (_g42._g54) {
+	if (TargetLanguage._g54) {
 		ObjectMethodNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "GetType", "GetHashCode", "ToString", "ReferenceEquals", "Equals", "MemberwiseClone" };
 		cloneMethodNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "Clone", "GetObject", "MemberwiseClone" };
 	}
@@ -193,11 +193,11 @@ public static class TypeLookup
 
 	internal static bool IsEnumValueUsage(string text, string enumName, int index)
 	{
-		if (_g42._g57) {
+		if (TargetLanguage._g57) {
 			if (_g815._g824(_g815._g819(text.Substring(0, index)), "typeof("))
 				return false;
 		}
-		else if (_g42._g54) {
+		else if (TargetLanguage._g54) {
 			if (_g815._g824(_g815._g819(text.Substring(0, index)), "GetType("))
 				return false;
 		}
@@ -206,13 +206,13 @@ public static class TypeLookup
 
 		if (i + 1 < text.Length && text[i] == '.') {
 			string member = _g1530._g1540(text, i + 1);
-			if (_g42._g52) {
+			if (TargetLanguage._g52) {
 				if (member == "forValue" || member == "valueOf")
 					return false;
 			}
 			int end = i + 1 + member.Length;
 			if (end < text.Length && text[end] != '(' && text[end] != '[') {
-				if ((!_g42._g52 || (member != "getValue" && member != "compareTo")) && member != "HasFlag" && member != "HasValue" && member != "CompareTo" && member != "Equals" && member != "GetHashCode" && member != "GetType" && member != "GetTypeCode" && member != "ToString")
+				if ((!TargetLanguage._g52 || (member != "getValue" && member != "compareTo")) && member != "HasFlag" && member != "HasValue" && member != "CompareTo" && member != "Equals" && member != "GetHashCode" && member != "GetType" && member != "GetTypeCode" && member != "ToString")
 					return false;
 			}
 		}
@@ -259,13 +259,13 @@ public static class TypeLookup
 	{
 		if (_g2357._g2418(fullTypeName))
 			return false;
-		if (_g42._g54) {
+		if (TargetLanguage._g54) {
 			// Strip off the generic type arguments.
 			int i = _g815.Copyright_LorriVik_g826(fullTypeName, "(Of ");
 			if (i > -1)
 				fullTypeName = fullTypeName.Substring(0, i).TrimEnd();
 		}
-		else if (_g42._g57)
+		else if (TargetLanguage._g57)
 			_g1512._g1522(ref fullTypeName);
 		string typeName = Copyright_LorriVik_g2121._g2170(fullTypeName);
 
@@ -280,13 +280,13 @@ public static class TypeLookup
 
 	internal static IReadOnlyList<_g670>? GetTypeUsages(string fullTypeName, int index)
 	{
-		if (_g42._g54) {
+		if (TargetLanguage._g54) {
 			// Strip off the generic type arguments.
 			int i = _g815.Copyright_LorriVik_g826(fullTypeName, "(Of ");
 			if (i > -1)
 				fullTypeName = fullTypeName.Substring(0, i).TrimEnd();
 		}
-		else if (_g42._g57)
+		else if (TargetLanguage._g57)
 			_g1512._g1522(ref fullTypeName);
 		string typeName = Copyright_LorriVik_g2121._g2170(fullTypeName);
 

@@ -144,7 +144,7 @@ internal sealed class TypeDeclarationInfo
 
 		if (_leadingLines.Count > 0)
 		{
-			if (_g42._g52 && _headerLines.Count > 0 && _headerLines[_headerLines.Count - 1].Length > 0 == true)
+			if (TargetLanguage._g52 && _headerLines.Count > 0 && _headerLines[_headerLines.Count - 1].Length > 0 == true)
 				builder.Append("\r\n");
 
 			foreach (string leadingLine in _leadingLines)
@@ -346,7 +346,7 @@ internal static class StringInterpolationConverter
 				argumentList = argumentList + ", " + argument;
 			}
 
-			if (_g42._g43 || _g42._g44)
+			if (TargetLanguage._g43 || TargetLanguage._g44)
 				argumentList += ", " + MarkerName;
 
 			// insert vars in order to end
@@ -354,7 +354,7 @@ internal static class StringInterpolationConverter
 			line = line.Insert(stringEnd + 1, argumentList + ")");
 
 			// add string.Format part
-			if (_g42._g57)
+			if (TargetLanguage._g57)
 				line = line.Insert(stringStart, "string.Format(");
 			else
 				line = line.Insert(stringStart, "String.Format(");
@@ -396,14 +396,14 @@ internal static class StringInterpolationConverter
 			}
 			else if (line[pos] == '"')
 			{
-				if (_g42._g54)
+				if (TargetLanguage._g54)
 				{
 					if (pos < line.Length - 1 && line[pos + 1] == '"')
 						pos += 1;
 					else
 						return pos;
 				}
-				else if (_g42._g57 && !_g1963.Copyright_LorriVik_g1991(line, pos))
+				else if (TargetLanguage._g57 && !_g1963.Copyright_LorriVik_g1991(line, pos))
 					return pos;
 			}
 		}

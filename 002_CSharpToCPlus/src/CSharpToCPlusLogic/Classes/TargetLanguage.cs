@@ -1,4 +1,3 @@
-global using _g42 = TargetLanguage;
 global using Language = TargetLanguage;
 
 // The languages of this converter: it reads C# and writes C++.

@@ -544,14 +544,14 @@ public static class ReflectionHelper
 				}
 				else if (txtVal == "System.Reflection.Missing")
 				{
-					if (_g42._g43 || _g42._g44)
+					if (TargetLanguage._g43 || TargetLanguage._g44)
 						result = "System.Reflection.Missing.Value";
 					else
 						result = Copyright_LorriVik_g1601._g1644;
 				}
-				else if (!_g42._g52 && typeName == "System.DateTime")
+				else if (!TargetLanguage._g52 && typeName == "System.DateTime")
 				{
-					if (_g42._g43 || _g42._g44)
+					if (TargetLanguage._g43 || TargetLanguage._g44)
 						result = "System.DateTime.Parse(\"" + Convert.ToString(val) + "\")";
 					else
 						result = "\"" + Convert.ToString(val) + "\"";

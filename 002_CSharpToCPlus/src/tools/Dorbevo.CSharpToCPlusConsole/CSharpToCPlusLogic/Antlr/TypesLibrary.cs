@@ -745,7 +745,7 @@ public abstract class TypesLibrary
             return true;
          case "ToList":
             typeName = "System.Collections.Generic.List";
-            if (_g42._g58)
+            if (TargetLanguage._g58)
             {
                genericSuffix = "(Of " + elementType + ")";
             }
@@ -776,7 +776,7 @@ public abstract class TypesLibrary
          case "Skip":
          case "Take":
             typeName = "System.Collections.Generic.IEnumerable";
-            if (_g42._g58)
+            if (TargetLanguage._g58)
             {
                genericSuffix = "(Of " + elementType + ")";
             }
