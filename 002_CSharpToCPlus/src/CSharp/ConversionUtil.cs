@@ -278,7 +278,7 @@ public static class TypeLookup
 		return false;
 	}
 
-	internal static IReadOnlyList<_g670>? GetTypeUsages(string fullTypeName, int index)
+	internal static IReadOnlyList<IndexerSignature>? GetTypeUsages(string fullTypeName, int index)
 	{
 		if (TargetLanguage._g54) {
 			// Strip off the generic type arguments.
@@ -358,9 +358,9 @@ public static class TypeLookup
 
 	internal static void SetUsageReplacement(string fullTypeName, string replacement, int index)
 	{
-		var usages = _g852._g742<_g670>(GetTypeUsages(fullTypeName, index), null);
+		var usages = _g852._g742<IndexerSignature>(GetTypeUsages(fullTypeName, index), null);
 		if (usages != null) {
-			foreach (_g670 usage in usages)
+			foreach (IndexerSignature usage in usages)
 				usage._g675(replacement);
 		}
 	}

@@ -224,7 +224,7 @@ sealed class AdjacentStructGroup : _g2348
 {
 	public int LineIndex { get; }
 	public string Name { get; }
-	public List<_g670> Structs { get; } = new List<_g670>();
+	public List<IndexerSignature> Structs { get; } = new List<IndexerSignature>();
 
 	public string Copyright_LorriVik_g286 => Name;
 	public int _g285 => LineIndex;
@@ -235,7 +235,7 @@ sealed class AdjacentStructGroup : _g2348
 		LineIndex = lineIndex;
 	}
 
-	public void AddStruct(_g670 structNode)
+	public void AddStruct(IndexerSignature structNode)
 	{
 		Structs.Add(structNode);
 	}

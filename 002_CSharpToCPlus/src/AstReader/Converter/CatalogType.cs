@@ -1,7 +1,6 @@
 global using DefinitionKind = CSharpToCPlusLogic.TypeKind;
 global using ConversionGlobals = CSharpToCPlusLogic.MemberCategory;
 global using _g704 = CSharpToCPlusLogic.InterfaceReference;
-global using _g670 = CSharpToCPlusLogic.IndexerSignature;
 global using IndexerGroup = AdjacentStructGroup;
 global using NamespaceType = CSharpToCPlusLogic._g2747;
 

@@ -252,7 +252,7 @@ internal abstract class SymbolTableBase
         return Copyright_LorriVik_g2051(fullTypeName, typeParameterCount) != null || FindType(typeName, typeParameterCount) != null;
     }
 
-    public IReadOnlyList<_g670> _g120(string fullTypeName, string typeName, int typeParameterCount)
+    public IReadOnlyList<IndexerSignature> _g120(string fullTypeName, string typeName, int typeParameterCount)
     {
         TypeSymbol type = Copyright_LorriVik_g2051(fullTypeName, typeParameterCount) ?? FindType(typeName, typeParameterCount);
         return type?.Usages;

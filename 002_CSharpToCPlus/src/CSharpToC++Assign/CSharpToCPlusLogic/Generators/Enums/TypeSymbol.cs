@@ -15,7 +15,7 @@ internal sealed class TypeSymbol
     public IReadOnlyList<string> TypeParameters { get; }
     public int TypeParameterCount => TypeParameters?.Count ?? 0;
     public List<string> BaseTypeNames { get; } = new List<string>();
-    public List<_g670> Usages { get; } = new List<_g670>();
+    public List<IndexerSignature> Usages { get; } = new List<IndexerSignature>();
     public List<BaseTypeReference> EnumMembers { get; } = new List<BaseTypeReference>();
     public bool IsDeclared { get; private set; }
     public bool HasConstructor { get; private set; }

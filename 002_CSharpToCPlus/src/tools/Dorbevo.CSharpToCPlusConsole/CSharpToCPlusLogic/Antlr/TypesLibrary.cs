@@ -277,11 +277,11 @@ public abstract class TypesLibrary
       }
       return false;
    }
-   internal IReadOnlyList<_g670> GetMembers(string typeName, string memberName, int arity)
+   internal IReadOnlyList<IndexerSignature> GetMembers(string typeName, string memberName, int arity)
    {
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         IReadOnlyList<_g670> members = library.GetIndexers(typeName, memberName, arity);
+         IReadOnlyList<IndexerSignature> members = library.GetIndexers(typeName, memberName, arity);
          if (members != null)
          {
             return members;
@@ -289,7 +289,7 @@ public abstract class TypesLibrary
       }
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         IReadOnlyList<_g670> members = library.GetIndexers(typeName, memberName, arity);
+         IReadOnlyList<IndexerSignature> members = library.GetIndexers(typeName, memberName, arity);
          if (members != null)
          {
             return members;
@@ -297,11 +297,11 @@ public abstract class TypesLibrary
       }
       return null;
    }
-   internal IReadOnlyList<_g670> GetReferenceMembers(string name, int arity)
+   internal IReadOnlyList<IndexerSignature> GetReferenceMembers(string name, int arity)
    {
       foreach (_g2583 library in ReferenceLibraries._g230)
       {
-         IReadOnlyList<_g670> members = library.GetIndexersByName(name, arity);
+         IReadOnlyList<IndexerSignature> members = library.GetIndexersByName(name, arity);
          if (members != null)
          {
             return members;
@@ -309,11 +309,11 @@ public abstract class TypesLibrary
       }
       return null;
    }
-   internal IReadOnlyList<_g670> GetProjectMembers(string name, int arity)
+   internal IReadOnlyList<IndexerSignature> GetProjectMembers(string name, int arity)
    {
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         IReadOnlyList<_g670> members = library.GetIndexersByName(name, arity);
+         IReadOnlyList<IndexerSignature> members = library.GetIndexersByName(name, arity);
          if (members != null)
          {
             return members;
