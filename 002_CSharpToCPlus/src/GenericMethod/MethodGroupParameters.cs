@@ -369,7 +369,7 @@ namespace CSharpToCPlusLogic
                                 if (templateClass._g289 != null && templateClass._g289.Copyright_LorriVik_g286 == argClass.Copyright_LorriVik_g286) { return true; }
                                 if (templateClass._g282 != null)
                                 {
-                                    foreach (_g704 genericParam in templateClass._g282)
+                                    foreach (InterfaceReference genericParam in templateClass._g282)
                                     {
                                         if (genericParam.Copyright_LorriVik_g286 == argClass.Copyright_LorriVik_g286) { return true; }
                                     }

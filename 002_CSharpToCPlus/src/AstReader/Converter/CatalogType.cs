@@ -1,6 +1,5 @@
 global using DefinitionKind = CSharpToCPlusLogic.TypeKind;
 global using ConversionGlobals = CSharpToCPlusLogic.MemberCategory;
-global using _g704 = CSharpToCPlusLogic.InterfaceReference;
 global using IndexerGroup = AdjacentStructGroup;
 global using NamespaceType = CSharpToCPlusLogic._g2747;
 

@@ -511,11 +511,11 @@ public abstract class TypesLibrary
       knownTypeCache.TryAdd(name, false);
       return false;
    }
-   internal System.Collections.Generic.HashSet<_g704> GetProjectItemSet(string name, int arity)
+   internal System.Collections.Generic.HashSet<InterfaceReference> GetProjectItemSet(string name, int arity)
    {
       foreach (_g2583 library in ProjectLibraries._g230)
       {
-         System.Collections.Generic.HashSet<_g704> items = library.GetInterfaces(name, arity);
+         System.Collections.Generic.HashSet<InterfaceReference> items = library.GetInterfaces(name, arity);
          if (items != null)
          {
             return items;
