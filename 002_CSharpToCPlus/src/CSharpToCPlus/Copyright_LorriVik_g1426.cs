@@ -4024,7 +4024,7 @@ internal static class Copyright_LorriVik_g1426
 
 				int originalStart = start;
 
-				TypeName converter = new TypeName(typeName, TypeConversion.GetPrimitiveTypeEquivalent(typeName), "", "", false, false, false, false, new _g738(), false, false);
+				TypeName converter = new TypeName(typeName, TypeConversion.GetPrimitiveTypeEquivalent(typeName), "", "", false, false, false, false, new DeclaredType(), false, false);
 				int unusedIndex = -1;
 				TypeName.ConvertMemberAccess(converter, ref line, ref start, ref afterCall, null, -1, ref unusedIndex, null, null);
 

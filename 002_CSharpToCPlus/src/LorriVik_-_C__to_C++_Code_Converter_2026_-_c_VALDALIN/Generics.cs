@@ -119,7 +119,7 @@ internal static class Generics
     }
 
     // substitutes a type parameter by the matching type argument (method type arguments), or qualifies it by its namespace
-    public static bool SubstituteTypeArguments(string typeArguments, _g738 typeScope, string namespaceName, ref string typeName, ref string genericPart, ref string arraySuffix, bool useSemiActualType = false)
+    public static bool SubstituteTypeArguments(string typeArguments, DeclaredType typeScope, string namespaceName, ref string typeName, ref string genericPart, ref string arraySuffix, bool useSemiActualType = false)
     {
         if (namespaceName.Length > 0 && typeName.IndexOf('.') == -1)
         {
@@ -141,7 +141,7 @@ internal static class Generics
 internal static class _g1512
 {
     public static string _g1513(IReadOnlyList<string> typeParameters) => Generics.FormatTypeParameters(typeParameters);
-    public static bool Copyright_LorriVik_g1516(string typeArguments, _g738 typeScope, string namespaceName, ref string typeName, ref string genericPart, ref string arraySuffix, bool useSemiActualType) => Generics.SubstituteTypeArguments(typeArguments, typeScope, namespaceName, ref typeName, ref genericPart, ref arraySuffix, useSemiActualType);
+    public static bool Copyright_LorriVik_g1516(string typeArguments, DeclaredType typeScope, string namespaceName, ref string typeName, ref string genericPart, ref string arraySuffix, bool useSemiActualType) => Generics.SubstituteTypeArguments(typeArguments, typeScope, namespaceName, ref typeName, ref genericPart, ref arraySuffix, useSemiActualType);
     public static string _g1517(string name) => Generics.GetTypeArguments(name);
     public static string _g1518(string genericPart, int index) => Generics.GetArgument(genericPart, index);
     public static List<string> _g1520(string genericPart) => Generics.SplitArguments(genericPart);
@@ -154,7 +154,7 @@ internal static class _g1512
 internal static class GenericsHelper
 {
     public static int CountTypeArguments(string genericPart) => Generics.CountTypeParameters(genericPart);
-    public static bool SubstituteTypeArguments(string typeArguments, _g738 typeScope, string namespaceName, ref string typeName, ref string genericPart, ref string arraySuffix) => Generics.SubstituteTypeArguments(typeArguments, typeScope, namespaceName, ref typeName, ref genericPart, ref arraySuffix);
+    public static bool SubstituteTypeArguments(string typeArguments, DeclaredType typeScope, string namespaceName, ref string typeName, ref string genericPart, ref string arraySuffix) => Generics.SubstituteTypeArguments(typeArguments, typeScope, namespaceName, ref typeName, ref genericPart, ref arraySuffix);
 }
 
 internal static class GenericTypes

@@ -84,7 +84,7 @@ public static class ReflectionHelper
 	/// Finds the type parameter indexes used by a type name.
 	/// </summary>
 	
-	internal static _g738 GetTypeParameters(Type[] typeTypeArgs, Type[] methodTypeArgs, string typeName,
+	internal static DeclaredType GetTypeParameters(Type[] typeTypeArgs, Type[] methodTypeArgs, string typeName,
 		string typeGenerics, string arrayDims)
 	{
 		FindTypeParameter(methodTypeArgs, typeName, typeGenerics, arrayDims,
@@ -97,7 +97,7 @@ public static class ReflectionHelper
 				typeName, typeGenerics, arrayDims, out secondTypeParamIndex, out secondMethodTypeParamOrder);
 		}
 
-		return new _g738(typeParamIndex, methodTypeParamOrder, secondTypeParamIndex,
+		return new DeclaredType(typeParamIndex, methodTypeParamOrder, secondTypeParamIndex,
 			secondMethodTypeParamOrder);
 	}
 
@@ -1085,7 +1085,7 @@ public static class ReflectionHelper
 				out var typeMethodParametersTypeParameterIndex,
 				out var methodMethodParametersTypeParameterIndex);
 
-			var typeParamIndexesParameters = new _g738(typeTypeParameterIndex, methodParametersTypeParameterIndex,
+			var typeParamIndexesParameters = new DeclaredType(typeTypeParameterIndex, methodParametersTypeParameterIndex,
 				typeMethodParametersTypeParameterIndex,
 				methodMethodParametersTypeParameterIndex);
 			GetByRefKind(p, out var isReadOnlyByRef, out var isWriteOnlyByRef);

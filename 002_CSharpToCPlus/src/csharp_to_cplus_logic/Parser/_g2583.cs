@@ -91,7 +91,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 							requiredCount++;
 						}
 						ReflectionHelper.SplitTypeName(parameter.ParameterType, out string typeName, out string typeSuffix, out string typeText);
-						parameters.Add(new ConvertedParameter(parameter.Name, TypeConversion.GetPrimitiveTypeEquivalent(typeName), typeText, typeSuffix, "", false, false, new _g738(), false));
+						parameters.Add(new ConvertedParameter(parameter.Name, TypeConversion.GetPrimitiveTypeEquivalent(typeName), typeText, typeSuffix, "", false, false, new DeclaredType(), false));
 					}
 				}
 				string genericSuffix = "";
@@ -258,7 +258,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			}
 			Type propertyType = property.PropertyType;
 			ReflectionHelper.SplitTypeName(propertyType, out string propertyTypeName, out string propertyTypeSuffix, out string propertyTypeText);
-			_g738 typeParameterInfo = new _g738(propertyType.IsGenericParameter ? propertyType.GenericParameterPosition : -1, -1);
+			DeclaredType typeParameterInfo = new DeclaredType(propertyType.IsGenericParameter ? propertyType.GenericParameterPosition : -1, -1);
 			SourceFile propertyEntry = new SourceFile(MemberCategory.Properties, propertyName, propertyTypeName, isProtected, isStatic, typeName, qualifiedName, genericCount, canRead, canWrite, propertyTypeSuffix, propertyTypeText, null, 0, typeParameterInfo, false, IsPackage, isAbstract, false);
 			if (!isAbstract)
 			{
@@ -324,7 +324,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			}
 			ParameterInfo[] parameterInfos = method.GetParameters();
 			Type[] methodGenericArguments = method.GetGenericArguments();
-			_g738 returnTypeInfo;
+			DeclaredType returnTypeInfo;
 			if (hasReturnValue)
 			{
 				returnTypeInfo = ReflectionHelper.GetTypeParameters(genericArguments, methodGenericArguments, returnTypeName, returnTypeSuffix, returnTypeText);
@@ -409,7 +409,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			Type fieldType = field.FieldType;
 			ReflectionHelper.SplitTypeName(fieldType, out string fieldTypeName, out string fieldTypeSuffix, out string fieldTypeText);
 			bool isProtected = field.IsFamily;
-			_g738 typeParameterInfo = new _g738(fieldType.IsGenericParameter ? fieldType.GenericParameterPosition : -1, -1);
+			DeclaredType typeParameterInfo = new DeclaredType(fieldType.IsGenericParameter ? fieldType.GenericParameterPosition : -1, -1);
 			SourceFile fieldEntry = new SourceFile(MemberCategory.Fields, fieldName, fieldTypeName, isProtected, field.IsStatic, typeName, qualifiedName, genericCount, false, false, fieldTypeSuffix, fieldTypeText, null, 0, typeParameterInfo, false, IsPackage, false, false);
 			AddField(typeName, fieldEntry);
 			if (isProtected)

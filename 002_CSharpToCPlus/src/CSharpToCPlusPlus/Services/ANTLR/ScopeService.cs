@@ -10,7 +10,7 @@ internal sealed class ConvertedParameter
     public bool IsOut { get; }
     public bool IsParams { get; }
 
-    public _g738 TypeScope { get; private set; }
+    public DeclaredType TypeScope { get; private set; }
     public HashSet<PrimitiveKind> BuiltInTypes { get; private set; } = new HashSet<PrimitiveKind>();
 
     public string ScopeName { get; private set; }
@@ -18,7 +18,7 @@ internal sealed class ConvertedParameter
     public string AfterScopeName { get; private set; }
     public TypeExpressionConverter Converter { get; private set; }
 
-    public ConvertedParameter(string name, string typeScopeName, string afterScopeName, string genericPart, string rawTypeName, bool isRef, bool isOut, _g738 typeScope, bool isParams)
+    public ConvertedParameter(string name, string typeScopeName, string afterScopeName, string genericPart, string rawTypeName, bool isRef, bool isOut, DeclaredType typeScope, bool isParams)
     {
         if (TypeLookup.IsNotConverted)
         {
@@ -122,8 +122,8 @@ internal sealed class ConvertedParameter
     public string Copyright_LorriVik_g691 => GenericPart;
     public string _g374 => AfterScopeName;
     public TypeExpressionConverter _g2768 => Converter;
-    public _g738 _g2802 => TypeScope;
-    public _g738 DeclaredType => TypeScope;
+    public DeclaredType _g2802 => TypeScope;
+    public DeclaredType DeclaredType => TypeScope;
     public string TypeName => ScopeName;
     public string TypeQualifier => GenericPart;
     public string TypeSuffix => AfterScopeName;

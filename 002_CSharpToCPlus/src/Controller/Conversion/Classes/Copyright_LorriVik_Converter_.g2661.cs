@@ -4344,7 +4344,7 @@ sealed partial class Copyright_LorriVik_g2661
                         {
                             var cppType = TypeConversion.GetPrimitiveTypeEquivalent(typeName);
 
-                            TypeName memberChain = new TypeName(typeName, cppType, genericArgs, "", false, false, false, false, new _g738(), false, false);
+                            TypeName memberChain = new TypeName(typeName, cppType, genericArgs, "", false, false, false, false, new DeclaredType(), false, false);
                             int nextIndex = expressionEnd + 1;
                             int unusedIndex = -1;
 
@@ -5175,7 +5175,7 @@ sealed partial class Copyright_LorriVik_g2661
                 Copyright_LorriVik_g2121._g2163(castType, out typeName, out typeGenerics, out typeArray);
                 var cppType = TypeConversion.GetPrimitiveTypeEquivalent(typeName);
 
-                TypeName memberChain = new TypeName(typeName, cppType, typeGenerics, typeArray, false, false, false, false, new _g738(), false, false);
+                TypeName memberChain = new TypeName(typeName, cppType, typeGenerics, typeArray, false, false, false, false, new DeclaredType(), false, false);
                 int unusedIndex = -1;
                 TypeName.ConvertMemberAccess(memberChain, ref line, ref castIndex, ref memberIndex, null, -1, ref unusedIndex, null, this);
             }

@@ -340,7 +340,7 @@ hasUnresolvedNamedArguments = false;
 			defaultValue = "";
 		  }
 
-		  parameterInfos.Add(new ConvertedParameter(parameters[parameterIndex].Name, "", "", "", defaultValue, false, false, new _g738(), false));
+		  parameterInfos.Add(new ConvertedParameter(parameters[parameterIndex].Name, "", "", "", defaultValue, false, false, new DeclaredType(), false));
 		}
 
 		  int originalLength = arguments.Length;

@@ -1,5 +1,4 @@
 global using TypeEntry = CSharpToCPlusLogic.Generators.Classes.TypeSymbol;
-global using _g738 = CSharpToCPlusLogic.Handlers.Symbols.DeclaredType;
 
 namespace CSharpToCPlusLogic.Handlers.Symbols;
 

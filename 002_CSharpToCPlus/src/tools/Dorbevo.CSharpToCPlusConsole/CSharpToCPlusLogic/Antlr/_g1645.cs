@@ -164,7 +164,7 @@ internal static class _g775
       if (position < 0 && memberType.ProcessedNodes != null && !memberType.ProcessedNodes._g745)
       {
          // a method's return type: ReflectionHelper.GetTypeParameters puts the declaring type's parameter one level down
-         _g738 typeLevel = memberType.ProcessedNodes._g742;
+         DeclaredType typeLevel = memberType.ProcessedNodes._g742;
          typeLevel._g743();
          position = typeLevel.Copyright_LorriVik_g671;
       }
