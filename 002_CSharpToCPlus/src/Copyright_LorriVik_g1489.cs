@@ -84,7 +84,7 @@ internal static class CppConversionHelpers
         int bracketIndex = -1;
         while ((bracketIndex = _g1963._g2002(line, "[", bracketIndex + 1, true)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
                 return;
             if (bracketIndex > 0)
             {
@@ -286,7 +286,7 @@ internal static class CppConversionHelpers
         int closeBraceIndex = line.Length;
         while ((closeBraceIndex = _g1963._g2007(line, '}', closeBraceIndex - 1)) > 0)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
                 return;
             int openBraceIndex = _g304._g310(line, closeBraceIndex);
             if (openBraceIndex > 0)

@@ -83,7 +83,7 @@ internal static class Copyright_LorriVik_g1426
 
 		for (int index = -1; (index = _g1963._g2005(line, "System.Runtime.InteropServices.Marshal.SizeOf(", index + 1, true)) > -1;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			int openParen = line.IndexOf('(', index);
@@ -121,7 +121,7 @@ internal static class Copyright_LorriVik_g1426
 	{
 		for (int start = -1; (start = _g1963._g2002(line, "\"", start + 1, true)) > -1;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			int end = _g1963._g1994(line, start);
@@ -287,7 +287,7 @@ internal static class Copyright_LorriVik_g1426
 
 		for (int current = bodyStart - 1; (current = Copyright_LorriVik_g2121.Copyright_LorriVik_g2176(lines, current + 1, true)) > -1;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			string statement = lines[current].Trim();
@@ -420,7 +420,7 @@ internal static class Copyright_LorriVik_g1426
 			{
 				for (int index = -1; (index = _g1963._g2005(line, collectionName, index + 1, true)) > -1;)
 				{
-					if (AppCore._g32)
+					if (AppCore.CancelRequested)
 						return;
 
 					int afterName = index + collectionName.Length;
@@ -437,7 +437,7 @@ internal static class Copyright_LorriVik_g1426
 
 		for (int index = -1; (index = _g1963._g2005(line, "Tuple.Create(", index + 1, true)) > -1;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			int openParen = line.IndexOf('(', index);
@@ -449,7 +449,7 @@ internal static class Copyright_LorriVik_g1426
 
 		for (int index = -1; (index = _g1963._g2005(line, "Tuple<", index + 1, true)) > -1;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			int openAngle = line.IndexOf('<', index);
@@ -634,7 +634,7 @@ internal static class Copyright_LorriVik_g1426
 
 		for (int index = -1; (index = _g1963._g2005(line, "string.Format(", index + 1, true)) > 0;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			int openParen = line.IndexOf('(', index);
@@ -663,7 +663,7 @@ internal static class Copyright_LorriVik_g1426
 
 		for (int index = -1; (index = _g1963._g2005(line, "string.Equals(", index + 1, true)) > 0;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			int openParen = line.IndexOf('(', index);
@@ -693,7 +693,7 @@ internal static class Copyright_LorriVik_g1426
 
 		for (int index = -1; (index = _g1963._g2002(line, "string.Compare(", index + 1, true)) > -1;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			int openParen = line.IndexOf('(', index);
@@ -745,7 +745,7 @@ internal static class Copyright_LorriVik_g1426
 
 		for (int index = -1; (index = _g1963._g2002(line, "string.CompareOrdinal(", index + 1, true)) > -1;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			int openParen = line.IndexOf('(', index);
@@ -770,7 +770,7 @@ internal static class Copyright_LorriVik_g1426
 	{
 		for (int index = -1; (index = _g1963._g2002(line, "ReferenceEquals(", index + 1, true)) > -1;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			int openParen = line.IndexOf('(', index);
@@ -822,7 +822,7 @@ internal static class Copyright_LorriVik_g1426
 
 		for (int index = -1; (index = _g1963._g2002(line, "Equals(", index + 1, true)) > -1;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			int openParen = line.IndexOf('(', index);
@@ -878,7 +878,7 @@ internal static class Copyright_LorriVik_g1426
 
 		for (int index = -1; (index = format.IndexOf('{', index + 1)) > -1;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return "";
 
 			if (format[index + 1] == '{')
@@ -2688,7 +2688,7 @@ internal static class Copyright_LorriVik_g1426
 			{
 				for (int index = -1; (index = _g1963._g2005(line, roundMethod + "(", index + 1, true)) > -1;)
 				{
-					if (AppCore._g32)
+					if (AppCore.CancelRequested)
 						return;
 
 					int openParen = line.IndexOf('(', index);
@@ -3302,7 +3302,7 @@ internal static class Copyright_LorriVik_g1426
 
 				for (int braceIndex = -1; (braceIndex = _g1963._g2002(format, "{", braceIndex + 1, true)) > -1;)
 				{
-					if (AppCore._g32)
+					if (AppCore.CancelRequested)
 						return;
 
 					if (format[braceIndex + 1] == '{')
@@ -3529,7 +3529,7 @@ internal static class Copyright_LorriVik_g1426
 
 		for (int index = -1; (index = _g1963._g2004(line, "Convert::To", index + 1, true)) > -1;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			if (!_g1530._g1538(line, index))
@@ -3738,7 +3738,7 @@ internal static class Copyright_LorriVik_g1426
 	{
 		for (int index = -1; (index = _g1963._g2002(line, "ToString()", index + 1, true)) > -1;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			int accessIndex;
@@ -3805,7 +3805,7 @@ internal static class Copyright_LorriVik_g1426
 
 		for (int index = -1; (index = _g1963._g2005(line, "assert(", index + 1, true)) > -1;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			int openParen = line.IndexOf('(', index);
@@ -3834,7 +3834,7 @@ internal static class Copyright_LorriVik_g1426
 
 		for (int index = -1; (index = _g1963._g2005(line, "System::Action", index + 1, true)) > -1;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			if (_g1963._g2018(line, index + "System::Action".Length) == '<')
@@ -3867,7 +3867,7 @@ internal static class Copyright_LorriVik_g1426
 
 		for (int index = -1; (index = _g1963._g2005(line, "System::Func<", index + 1, true)) > -1;)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 				return;
 
 			int openAngle = line.IndexOf('<', index + "System::Func".Length);

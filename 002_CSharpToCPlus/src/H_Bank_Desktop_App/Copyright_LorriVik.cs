@@ -271,7 +271,7 @@ internal static class StringInterpolationConverter
 		int start = -1;
 		while ((start = _g1963._g2002(line, "$\"", start + 1, true)) > -1)
 		{
-			if (AppCore._g32) return;
+			if (AppCore.CancelRequested) return;
 
 			int stringStart = start + 1;
 
@@ -279,7 +279,7 @@ internal static class StringInterpolationConverter
 
 			while (FindStringEnd(line, stringStart) == -1)
 			{
-				if (AppCore._g32) return;
+				if (AppCore.CancelRequested) return;
 
 				currentLineIndex += 1;
 				// join physical lines of string
@@ -296,7 +296,7 @@ internal static class StringInterpolationConverter
 			// get vars and format items
 			while ((bracePos = line.IndexOf('{', bracePos + 1)) > -1 && bracePos < FindStringEnd(line, stringStart))
 			{
-				if (AppCore._g32) return;
+				if (AppCore.CancelRequested) return;
 				if (line[bracePos + 1] == '{')
 				{
 					// pair of braces in literal string
@@ -368,7 +368,7 @@ internal static class StringInterpolationConverter
 		int pos = startIndex;
 		while ((pos = line.IndexOfAny(new char[] { '"', '{' }, pos + 1)) > -1)
 		{
-			if (AppCore._g32) return -1;
+			if (AppCore.CancelRequested) return -1;
 
 			if (line[pos] == '{')
 			{
@@ -381,7 +381,7 @@ internal static class StringInterpolationConverter
 
 				while ((pos = line.IndexOf('}', pos + 1)) > -1)
 				{
-					if (AppCore._g32) return -1;
+					if (AppCore.CancelRequested) return -1;
 
 					if (pos + 1 < line.Length && line[pos + 1] == '}')
 					{
@@ -416,7 +416,7 @@ internal static class StringInterpolationConverter
 		int pos = startIndex;
 		while ((pos = line.IndexOfAny(new char[] { '{', '}' }, pos + 1)) > -1)
 		{
-			if (AppCore._g32) return -1;
+			if (AppCore.CancelRequested) return -1;
 			if (line[pos] == '{')
 			{
 				if (pos + 1 < line.Length && line[pos + 1] == '{')
@@ -428,7 +428,7 @@ internal static class StringInterpolationConverter
 
 				while ((pos = line.IndexOf('}', pos + 1)) > -1)
 				{
-					if (AppCore._g32) return -1;
+					if (AppCore.CancelRequested) return -1;
 
 					if (pos + 1 < line.Length && line[pos + 1] == '}')
 					{

@@ -259,7 +259,7 @@ internal static class _g2727
         int pos = -1;
         while ((pos = _g1963._g2002(line, '<', pos + 1)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
                 return;
 
             if (/* Ignore - left bit shift operator: */ pos + 1 < line.Length && line[pos + 1] == '<')
@@ -321,7 +321,7 @@ internal static class _g2727
         bool addedTrueCondition = false;
         while (directiveTextPos < line.Length)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
                 return;
 
             if (_g1530._g1533(line[directiveTextPos]) || line[directiveTextPos] == '_')
@@ -420,7 +420,7 @@ internal static class _g2727
         int asPos = -1;
         while ((asPos = _g1963._g2005(line, "as", asPos + 1, true)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
                 return;
 
             string statement = Copyright_LorriVik_g2121._g2184(line, asPos, OperandBoundary.None).Trim();

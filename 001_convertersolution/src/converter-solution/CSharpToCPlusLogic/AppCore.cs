@@ -26,7 +26,6 @@ namespace CSharpToCPlusLogic
 
         // the one cancel flag, read under several names
         public static bool CancelRequested { get; set; }
-        public static bool _g32 => CancelRequested;
         public static bool ThreadWasAborted => CancelRequested;
         public static bool Stopped => CancelRequested;
         public static bool IsCancelled => CancelRequested;

@@ -402,7 +402,7 @@ internal static class TypeConversion
 
 		foreach (_g2749 expectedParent in targetDefinition._g809)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 			{
 				break;
 			}
@@ -511,7 +511,7 @@ internal static class TypeConversion
 
 		foreach (_g2749 expectedParent in targetDefinition._g809)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 			{
 				break;
 			}

@@ -310,7 +310,7 @@ public static class ReflectionHelper
 				while (_g1530._g1533(typ[arrStart + 1]))
 				{
 
-					if (AppCore._g32)
+					if (AppCore.CancelRequested)
 					{
 						typeName = "";
 						return;
@@ -431,7 +431,7 @@ public static class ReflectionHelper
 								}
 							}
 
-							if (AppCore._g32)
+							if (AppCore.CancelRequested)
 							{
 								return;
 							}

@@ -19,7 +19,7 @@ internal static class PartialTypeCollector
 
         for (int lineIndex = -1; lineIndex < lines.Count - 1;)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
                 return;
 
             lineIndex++;

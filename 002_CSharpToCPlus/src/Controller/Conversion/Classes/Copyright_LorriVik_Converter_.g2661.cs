@@ -1585,7 +1585,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 var defaultIndex = -1;
                                 while ((defaultIndex = _g1963._g2005(line, _g517._g527 + "(", defaultIndex + 1, true)) > -1)
                                 {
-                                    if (AppCore._g32)
+                                    if (AppCore.CancelRequested)
                                     {
                                         return;
                                     }
@@ -3150,7 +3150,7 @@ sealed partial class Copyright_LorriVik_g2661
         var shiftIndex = -1;
         while ((shiftIndex = _g1963._g2002(line, ">>>", shiftIndex + 1, true)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
             {
                 return;
             }
@@ -3223,7 +3223,7 @@ sealed partial class Copyright_LorriVik_g2661
         var newIndex = -1;
         while ((newIndex = _g1963._g2005(line, Copyright_LorriVik_g1601._g1638 + "[", newIndex + 1, true)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
             {
                 return;
             }
@@ -3295,7 +3295,7 @@ sealed partial class Copyright_LorriVik_g2661
         int openParen = -1;
         while ((openParen = _g1963._g2002(line, '(', openParen + 1)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
             {
                 return;
             }
@@ -3586,7 +3586,7 @@ sealed partial class Copyright_LorriVik_g2661
         int operatorIndex = -2;
         while ((operatorIndex = _g1963._g2004(line, "??", operatorIndex + 2, true)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
             {
                 return;
             }
@@ -3799,7 +3799,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         while (isIndex > 0 && (isIndex = _g1963._g2007(line, "is", isIndex - 1, true)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
             {
                 return;
             }
@@ -3981,7 +3981,7 @@ sealed partial class Copyright_LorriVik_g2661
         int newIndex = -1;
         while ((newIndex = _g1963._g2005(line, _g517.Copyright_LorriVik_g546, newIndex + 1, true)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
             {
                 return;
             }
@@ -4286,7 +4286,7 @@ sealed partial class Copyright_LorriVik_g2661
         int newIndex = -1;
         while ((newIndex = _g1963._g2005(line, Copyright_LorriVik_g1601._g1638, newIndex + 1, true)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
             {
                 return;
             }
@@ -4449,7 +4449,7 @@ sealed partial class Copyright_LorriVik_g2661
         int newIndex = -1;
         while ((newIndex = _g1963._g2005(line, _g517.Copyright_LorriVik_g546 + " ", newIndex + 1, true)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
             {
                 return;
             }
@@ -4795,7 +4795,7 @@ sealed partial class Copyright_LorriVik_g2661
             int typeOfIndex = -1;
             while ((typeOfIndex = _g1963._g2005(line, "typeof(", typeOfIndex + 1, true)) > -1)
             {
-                if (AppCore._g32)
+                if (AppCore.CancelRequested)
                 {
                     return;
                 }
@@ -5078,7 +5078,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         while ((staticCastIndex = _g1963._g2002(line, "static_cast<", castIndex + 1, true)) > -1 || (dynamicCastIndex = _g1963._g2002(line, "dynamic_cast<", castIndex + 1, true)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
             {
                 return;
             }
@@ -5128,7 +5128,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         while ((staticCastIndex = _g1963._g2002(line, "(static_cast<", castIndex + 1, true)) > -1 || (dynamicCastIndex = _g1963._g2002(line, "(dynamic_cast<", castIndex + 1, true)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
             {
                 return;
             }
@@ -5187,7 +5187,7 @@ sealed partial class Copyright_LorriVik_g2661
         int openParen = -1;
         while ((openParen = _g1963._g2002(line, '(', openParen + 1)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
             {
                 return;
             }

@@ -101,7 +101,7 @@ int bracketIndex = -1;
 int isIndex = -1;
 	while ((isIndex = _g1963._g2005(line, "is", isIndex + 1, true)) > -1)
 	{
-		if (AppCore._g32)
+		if (AppCore.CancelRequested)
 		{
 			return;
 		}
@@ -195,7 +195,7 @@ attributes = new System.Collections.Generic.List<string>();
 	int openBracket;
 	while ((openBracket = line.IndexOf('[', 0)) > -1)
 	{
-		if (AppCore._g32)
+		if (AppCore.CancelRequested)
 		{
 			return;
 		}
@@ -249,7 +249,7 @@ hasUnresolvedNamedArguments = false;
 	int colonIndex = -1;
 	while ((colonIndex = _g1963._g2002(line, ':', colonIndex + 1)) > -1)
 	{
-		if (AppCore._g32)
+		if (AppCore.CancelRequested)
 		{
 			return;
 		}
@@ -418,7 +418,7 @@ public static void RemoveLambdaAttributes(ref string line)
 int arrowIndex = -1;
 	while ((arrowIndex = _g1963._g2002(line, "=>", arrowIndex + 1, true)) > 0)
 	{
-		if (AppCore._g32)
+		if (AppCore.CancelRequested)
 		{
 			return;
 		}
@@ -468,7 +468,7 @@ if (line.IndexOf('(') == -1)
 	  int escapedIndex = -1;
 		while ((escapedIndex = _g1963._g2005(line, "@nameof(", escapedIndex + 1, true)) > -1)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 			{
 				return;
 			}
@@ -489,7 +489,7 @@ if (line.IndexOf('(') == -1)
 	int nameofIndex = -1;
 		while ((nameofIndex = _g1963._g2005(line, "nameof(", nameofIndex + 1, true)) > -1)
 		{
-			if (AppCore._g32)
+			if (AppCore.CancelRequested)
 			{
 				return;
 			}
@@ -699,7 +699,7 @@ int matchIndex;
 int nullableIndex = -1;
 	while ((nullableIndex = _g1963._g2005(line, "System.Nullable<", nullableIndex + 1, true)) > -1)
 	{
-		if (AppCore._g32)
+		if (AppCore.CancelRequested)
 		{
 			return;
 		}
@@ -1116,7 +1116,7 @@ if (_g1963._g1979(line, 0, _g517.Copyright_LorriVik_g556 + " " + _g517._g555, tr
 int braceIndex = -1;
 	while ((braceIndex = _g1963._g2002(line, "{", braceIndex + 1, true)) > -1 && _g1963._g2020(line, braceIndex - 1) == ']')
 	{
-		if (AppCore._g32)
+		if (AppCore.CancelRequested)
 		{
 			return;
 		}
@@ -1164,7 +1164,7 @@ if (elementType.Length == 0)
 		  int innerClose = element.Length - 1;
 		  int innerOpen = _g304._g310(element, innerClose);
 
-		  if (AppCore._g32)
+		  if (AppCore.CancelRequested)
 		  {
 			return;
 		  }

@@ -281,7 +281,7 @@ public sealed class _g2569 : TypesLibrary
         int searchStartPosition = -1;
         while ((searchStartPosition = _g1963._g2002(cSharpSourceCode, '.', searchStartPosition + 1)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
                 return;
 
             int startGenericPos = searchStartPosition + 1;
@@ -352,7 +352,7 @@ public sealed class _g2569 : TypesLibrary
         int searchStartPosition = -1;
         while ((searchStartPosition = _g1963._g2002(cSharpSourceCode, '(', searchStartPosition + 1)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
                 return;
 
             //find type...
@@ -416,7 +416,7 @@ public sealed class _g2569 : TypesLibrary
         int startGenericPos = cSharpSourceCode.Length;
         while ((startGenericPos = _g1963._g2007(cSharpSourceCode, '.', startGenericPos - 1)) > -1)
         {
-            if (AppCore._g32)
+            if (AppCore.CancelRequested)
                 return;
 
             int operatorPos = startGenericPos + 1;
