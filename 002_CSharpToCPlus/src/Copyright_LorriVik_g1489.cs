@@ -9,7 +9,7 @@ internal static class CppConversionHelpers
 
     public static void AppendAssemblyInfoClass(List<string> members, StringBuilder output)
     {
-        if (Options._g712._g714 && members.Count > 0)
+        if (Options.Current.ConvertAssemblyAttributes && members.Count > 0)
         {
             output.Append("\r\n\r\nclass AssemblyInfo");
             output.Append("\r\n{");
@@ -25,7 +25,7 @@ internal static class CppConversionHelpers
     {
         if (ConversionSettings._g475 || fileName == "AssemblyInfo.h")
         {
-            if (Options._g712._g714)
+            if (Options.Current.ConvertAssemblyAttributes)
             {
                 string trimmed = line.TrimStart();
                 if (_g815._g822(trimmed, "[assembly:"))
@@ -314,7 +314,7 @@ internal static class CppConversionHelpers
                         openBraceIndex = _g304._g310(line, closeBraceIndex);
                     }
                 }
-                if (Options._g1064._g1115 && precedingChar == '>' && closeBraceIndex + 1 < line.Length && line[closeBraceIndex + 1] == ')')
+                if (Options.Current.UseVectorsForArrays && precedingChar == '>' && closeBraceIndex + 1 < line.Length && line[closeBraceIndex + 1] == ')')
                 {
                     int angleIndex = line.LastIndexOf('>', openBraceIndex - 1);
                     if (_g304._g328(line, angleIndex) <= -1)
@@ -326,7 +326,7 @@ internal static class CppConversionHelpers
                     isWrapped = true;
                     wrapOpenIndex = outerOpenIndex;
                 }
-                else if (!Options._g1064._g1115 && precedingChar == ']' && closeBraceIndex + 1 < line.Length && line[closeBraceIndex + 1] == ')')
+                else if (!Options.Current.UseVectorsForArrays && precedingChar == ']' && closeBraceIndex + 1 < line.Length && line[closeBraceIndex + 1] == ')')
                 {
                     int squareIndex = line.LastIndexOf(']', openBraceIndex - 1);
                     if (line[squareIndex - 1] != '[')
@@ -385,20 +385,20 @@ internal static class CppConversionHelpers
     static bool PassByConstReference(string line)
     {
         if (line.Contains("property std::wstring") || line.Contains("(std::wstring"))
-            return Options._g1064.Copyright_LorriVik_g1091;
-        if (Options._g1064._g1125)
+            return Options.Current.PassStringsByReference;
+        if (Options.Current.UseSmartPointers)
         {
             if (line.Contains("property std::shared_ptr") || line.Contains("(std::shared_ptr"))
                 return false;
         }
         if (line.Contains("property std::") || line.Contains("(std::"))
             return true;
-        if (Options._g1064._g1115)
+        if (Options.Current.UseVectorsForArrays)
         {
             if (line.Contains("property array<") || line.Contains("(array<"))
                 return true;
         }
-        return Options._g1064._g1093 && line.IndexOf('*') == -1 && line.IndexOf('[') == -1;
+        return Options.Current.PassCollectionsByReference && line.IndexOf('*') == -1 && line.IndexOf('[') == -1;
     }
 
     public static void ConvertProperty(ref string line, List<string> lines, int lineIndex)
@@ -421,7 +421,7 @@ internal static class CppConversionHelpers
                     int staticIndex = _g1963._g2005(line, "static ", 0, true);
                     line = line.Remove(staticIndex, "static".Length + 1);
                 }
-                else if (Options._g712._g724)
+                else if (Options.Current.ConstGetters)
                     line += " const";
             }
             return;
@@ -495,14 +495,14 @@ internal static class CppConversionHelpers
                 int insertIndex = lineIndex;
                 bool hasGetter = _g1963._g2005(line, "get(", 0, true) > -1;
                 if (hasGetter)
-                    lines.Insert(++insertIndex, _g1963._g1974(line) + "virtual " + (propertyType.EndsWith('*') ? propertyType : propertyType + " ") + _g1543.Copyright_LorriVik_g1561(propertyName) + "()" + (Options._g712._g724 ? " const" : "") + " = 0;");
+                    lines.Insert(++insertIndex, _g1963._g1974(line) + "virtual " + (propertyType.EndsWith('*') ? propertyType : propertyType + " ") + _g1543.Copyright_LorriVik_g1561(propertyName) + "()" + (Options.Current.ConstGetters ? " const" : "") + " = 0;");
                 bool hasSetter = line.Contains("void set(");
                 if (hasSetter)
                 {
                     insertIndex++;
                     if (PassByConstReference(line))
                     {
-                        if (Options._g1064._g1123)
+                        if (Options.Current.IncludeParameterNames)
                             lines.Insert(insertIndex, _g1963._g1974(line) + "virtual void " + _g1543._g1564(propertyName) + "(" + "const " + baseType + _g954._g998("&") + "value) = 0;");
                         else
                             lines.Insert(insertIndex, _g1963._g1974(line) + "virtual void " + _g1543._g1564(propertyName) + "(" + "const " + baseType + "&) = 0;");
@@ -513,7 +513,7 @@ internal static class CppConversionHelpers
                         Copyright_LorriVik_g2121._g2163(baseType, out string typeName, out string typeArguments, out _);
                         bool isValueType = !isWString && (_g954._g1059(typeName, (typeArguments.Length > 0)));
                         _g954.Copyright_LorriVik_g1016(propertyType, isWString, isValueType, false, false, true, false, out bool addConst, out bool addReference);
-                        if (Options._g1064._g1123)
+                        if (Options.Current.IncludeParameterNames)
                         {
                             string parameterType;
                             if (propertyType.EndsWith('*'))
@@ -526,7 +526,7 @@ internal static class CppConversionHelpers
                             lines.Insert(insertIndex, _g1963._g1974(line) + "virtual void " + _g1543._g1564(propertyName) + "(" + (addConst ? "const " : "") + (addReference ? baseType + "&" : propertyType) + ") = 0;");
                     }
                 }
-                if (Options._g712._g729)
+                if (Options.Current.UseDeclspecProperties)
                     line = _g1963._g1974(line) + propertyType + " __declspec(property(" + (hasGetter ? "get=" + _g1543.Copyright_LorriVik_g1561(propertyName) + (hasSetter ? ", " : "") : "") + (hasSetter ? "put=" + _g1543._g1564(propertyName) : "") + ")) " + propertyName + ";";
                 else
                     line = "ignore";
@@ -552,7 +552,7 @@ internal static class CppConversionHelpers
                 bool endsWithSemicolon = getterLine.EndsWith(';');
                 if (endsWithSemicolon)
                     getterLine = getterLine.TrimEnd(';', ' ');
-                if (!isStatic && Options._g712._g724)
+                if (!isStatic && Options.Current.ConstGetters)
                     getterLine += " const";
                 if (isOverride)
                     getterLine += " override";
@@ -597,7 +597,7 @@ internal static class CppConversionHelpers
                     setterLine = lines[setterLineIndex].TrimEnd();
                 if (PassByConstReference(line) && _g1963._g2005(setterLine, "const ", 0, true) == -1)
                 {
-                    if (Options._g1064._g1115 && _g1963._g2005(setterLine, "(array<", 0, true) > -1)
+                    if (Options.Current.UseVectorsForArrays && _g1963._g2005(setterLine, "(array<", 0, true) > -1)
                     {
                         setterLine = _g1963._g1998(setterLine, "(array<", "(const array<", false, true);
                         setterLine = setterLine.Replace(_g954._g998("*") + "value", _g954._g998("&") + "value");
@@ -638,7 +638,7 @@ internal static class CppConversionHelpers
                     }
                 }
             }
-            if (Options._g712._g729)
+            if (Options.Current.UseDeclspecProperties)
                 line = _g1963._g1974(line) + propertyType + " __declspec(property(" + (hasGetter ? "get=" + _g1543.Copyright_LorriVik_g1561(propertyName) + (hasSetter ? ", " : "") : "") + (hasSetter ? "put=" + _g1543._g1564(propertyName) : "") + ")) " + propertyName + ";";
             else
                 line = "ignore";
@@ -891,11 +891,11 @@ internal static class CppConversionHelpers
                         _g2727.Copyright_LorriVik_g2731(ref constraintText);
                         constraintText = _g1963._g1998(constraintText, "Class", "class", true, true);
                         constraintText = _g1963._g1998(constraintText, "Structure", "struct", true, true);
-                        if (Options._g1064._g1125)
+                        if (Options.Current.UseSmartPointers)
                             _g954._g1034(ref constraintText, null);
                         _g954._g1035(ref constraintText);
                         List<string> constraints = _g1963._g1999(constraintText, ',', false);
-                        if (Options._g1064._g1080)
+                        if (Options.Current.UseConcepts)
                         {
                             for (int i = 0; i < constraints.Count; i++)
                             {

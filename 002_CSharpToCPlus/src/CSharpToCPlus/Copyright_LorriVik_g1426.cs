@@ -269,7 +269,7 @@ internal static class Copyright_LorriVik_g1426
 
 	public static void _g1440()
 	{
-		if (Options._g1064._g1089)
+		if (Options.Current.UseStdAny)
 			AddTypeMapping("System.Object", "std::any");
 		else
 			AddTypeMapping("System.Object", "Object");
@@ -477,7 +477,7 @@ internal static class Copyright_LorriVik_g1426
 
 	public static void Copyright_LorriVik_g1446(ref string line)
 	{
-		if (!Options._g1064._g1087)
+		if (!Options.Current.ConvertLockObjectsToMutex)
 			return;
 		if (line.IndexOf('.') == -1)
 			return;
@@ -1031,7 +1031,7 @@ internal static class Copyright_LorriVik_g1426
 		if (_g1775._g1778(ref line, end, "Add", "emplace", 2))
 			return;
 
-		if (Options._g1064.Copyright_LorriVik_g1076)
+		if (Options.Current.UseMapContains)
 		{
 			if (_g1775._g1778(ref line, end, "ContainsKey", "contains", 1))
 				return;
@@ -1475,7 +1475,7 @@ internal static class Copyright_LorriVik_g1426
 
 	public static void _g1459(ref string line, string name, ref int start, ref int end)
 	{
-		if (Options._g1064._g1115)
+		if (Options.Current.UseVectorsForArrays)
 			_g1453(ref line, name, ref start, ref end);
 
 		if (_g954._g1057(ref line, ref start, ref end, "empty"))
@@ -1950,7 +1950,7 @@ internal static class Copyright_LorriVik_g1426
 		if (_g1775._g1778(ref line, end, "GetType", "type", 0))
 			return;
 
-		if (Options._g1064._g1089)
+		if (Options.Current.UseStdAny)
 		{
 			if (_g954._g1058(ref line, ref start, ref end))
 				return;
@@ -1993,7 +1993,7 @@ internal static class Copyright_LorriVik_g1426
 	{
 		if (line.Trim() == name + ".Dispose();" || line.Trim() == name + "->Dispose();")
 		{
-			if (Options._g712.Copyright_LorriVik_g716)
+			if (Options.Current.ConvertDisposeToDelete)
 			{
 				line = _g1963._g1974(line) + "delete " + name + ";";
 
@@ -2089,7 +2089,7 @@ internal static class Copyright_LorriVik_g1426
 
 		Copyright_LorriVik_g2121._g2169(ref line, name);
 
-		if (Options._g1064._g1115 && _g1963._g1979(line, end, ".ToCharArray()", false, true))
+		if (Options.Current.UseVectorsForArrays && _g1963._g1979(line, end, ".ToCharArray()", false, true))
 		{
 			int closeParen = line.IndexOf(')', end);
 
@@ -2165,7 +2165,7 @@ internal static class Copyright_LorriVik_g1426
 			return;
 		}
 
-		if (Options._g1064._g1074)
+		if (Options.Current.UseStringStartsWith)
 		{
 			if (_g1775._g1778(ref line, end, "StartsWith", "starts_with", 1))
 				return;
@@ -2195,7 +2195,7 @@ internal static class Copyright_LorriVik_g1426
 			}
 		}
 
-		if (Options._g1064._g1074)
+		if (Options.Current.UseStringStartsWith)
 		{
 			if (_g1775._g1778(ref line, end, "EndsWith", "ends_with", 1))
 				return;
@@ -2449,7 +2449,7 @@ internal static class Copyright_LorriVik_g1426
 		if (_g1775._g1777(ref line, end, "GetEnumerator()", "begin()"))
 			return;
 
-		if (Options._g1064._g1072)
+		if (Options.Current.UseStringContains)
 		{
 			if (_g1775._g1778(ref line, end, "Contains", "contains", 1))
 				return;
@@ -2612,7 +2612,7 @@ internal static class Copyright_LorriVik_g1426
 
 		if (_g1963._g2005(line, "Math.E", 0, true) > -1)
 		{
-			if (Options._g1064._g1078)
+			if (Options.Current.UseStdNumbers)
 				line = _g1963._g1998(line, "Math.E", "std::numbers::e", true, true);
 			else
 			{
@@ -2623,7 +2623,7 @@ internal static class Copyright_LorriVik_g1426
 
 		if (_g1963._g2005(line, "MathF.E", 0, true) > -1)
 		{
-			if (Options._g1064._g1078)
+			if (Options.Current.UseStdNumbers)
 				line = _g1963._g1998(line, "MathF.E", "std::numbers::e", true, true);
 			else
 			{
@@ -2636,7 +2636,7 @@ internal static class Copyright_LorriVik_g1426
 		{
 			if (_g1963._g2005(line, typeName + ".E", 0, true) > -1)
 			{
-				if (Options._g1064._g1078)
+				if (Options.Current.UseStdNumbers)
 					line = _g1963._g1998(line, typeName + ".E", "std::numbers::e", true, true);
 				else
 				{
@@ -2648,7 +2648,7 @@ internal static class Copyright_LorriVik_g1426
 
 		if (_g1963._g2005(line, "Math.PI", 0, true) > -1)
 		{
-			if (Options._g1064._g1078)
+			if (Options.Current.UseStdNumbers)
 				line = _g1963._g1998(line, "Math.PI", "std::numbers::pi", true, true);
 			else
 			{
@@ -2659,7 +2659,7 @@ internal static class Copyright_LorriVik_g1426
 
 		if (_g1963._g2005(line, "MathF.PI", 0, true) > -1)
 		{
-			if (Options._g1064._g1078)
+			if (Options.Current.UseStdNumbers)
 				line = _g1963._g1998(line, "MathF.PI", "std::numbers::pi", true, true);
 			else
 			{
@@ -2672,7 +2672,7 @@ internal static class Copyright_LorriVik_g1426
 		{
 			if (_g1963._g2005(line, typeName + ".Pi", 0, true) > -1)
 			{
-				if (Options._g1064._g1078)
+				if (Options.Current.UseStdNumbers)
 					line = _g1963._g1998(line, typeName + ".Pi", "std::numbers::pi", true, true);
 				else
 				{
@@ -3132,7 +3132,7 @@ internal static class Copyright_LorriVik_g1426
 		_g1775.Copyright_LorriVik_g1786(ref line, "System.Threading.Thread.Sleep", "delay", 1);
 		_g1775.Copyright_LorriVik_g1786(ref line, "Thread.Sleep", "delay", 1);
 
-		if (Options._g712._g718)
+		if (Options.Current.ConvertStringFormat)
 		{
 			if (_g1963._g1979(line, 0, "Contract.Assert(", true, true) || _g1963._g1979(line, 0, "System.Diagnostics.Contracts.Contract.Assert(", true, true))
 			{
@@ -3619,7 +3619,7 @@ internal static class Copyright_LorriVik_g1426
 
 									if (methodName == "ToString")
 									{
-										if (_g2357._g2415(argumentType) && Options._g1064._g1062 != _g1062.StdU8String && Options._g1064._g1062 != _g1062.StdU16String && Options._g1064._g1062 != _g1062.StdU32String)
+										if (_g2357._g2415(argumentType) && Options.Current._g1062 != _g1062.StdU8String && Options.Current._g1062 != _g1062.StdU16String && Options.Current._g1062 != _g1062.StdU32String)
 										{
 											line = _g815._g820(line, index, openParen - index, "std::to_wstring");
 											continue;
@@ -3764,7 +3764,7 @@ internal static class Copyright_LorriVik_g1426
 
 					target = Copyright_LorriVik_g2121._g2195(target);
 
-					if (_g2357._g2415(_g2357._g2428(target)) && Options._g1064._g1062 != _g1062.StdU8String && Options._g1064._g1062 != _g1062.StdU16String && Options._g1064._g1062 != _g1062.StdU32String)
+					if (_g2357._g2415(_g2357._g2428(target)) && Options.Current._g1062 != _g1062.StdU8String && Options.Current._g1062 != _g1062.StdU16String && Options.Current._g1062 != _g1062.StdU32String)
 					{
 						line = _g815._g820(line, targetStart, 1 + closeParen - targetStart, "std::to_wstring(" + target + ")");
 					}

@@ -84,7 +84,7 @@ internal static class _g2727
 
                 if (convertParamsToVector)
                 {
-                    if (Options._g1064._g1115)
+                    if (Options.Current.UseVectorsForArrays)
                         output = output + "std::vector<" + parameterInfos[i]._g353 + "> { ";
                     else
                         output = output + _g517.Copyright_LorriVik_g546 + " " + parameterInfos[i]._g353 + "[] {";
@@ -120,7 +120,7 @@ internal static class _g2727
             TypeExpressionConverter argumentConverter;
             if (_g1512.Copyright_LorriVik_g1516(namespaceName, parameterInfos[i]._g2802, containingTypeName, ref typeName, ref argumentTypeMiddle, ref argumentTypeEnd, false))
             {
-                if (Options._g1064._g1115 && argumentTypeEnd.Length > 0)
+                if (Options.Current.UseVectorsForArrays && argumentTypeEnd.Length > 0)
                     _g954._g1027(ref argumentTypeEnd, ref typeName, ref argumentTypeMiddle);
 
                 argumentConverter = new TypeExpressionConverter(typeName, argumentTypeMiddle, argumentTypeEnd);
@@ -271,7 +271,7 @@ internal static class _g2727
             string precedingText = _g1530._g1537(line, pos - 1);
             if (precedingText == "array" || precedingText == "std::is_enum" || precedingText == "dynamic_cast" || precedingText == "static_cast")
                 continue;
-            if (Options._g1064._g1125 && precedingText == "std::shared_ptr")
+            if (Options.Current.UseSmartPointers && precedingText == "std::shared_ptr")
                 continue;
 
             int endPos = _g304._g327(line, pos);
@@ -375,7 +375,7 @@ internal static class _g2727
         if (_g1963._g1979(line, 0, "#if", true, false) || _g1963._g1979(line, 0, "#elif", true, false))
             ConvertConditionalDirective(ref line);
 
-        if (/* Conversion option: */ Options._g712._g727 == Copyright_LorriVik_g711.RemoveRegion)
+        if (/* Conversion option: */ Options.Current.RegionHandling == Copyright_LorriVik_g711.RemoveRegion)
         {
             if (_g1963._g1979(line, 0, "#region", true, true) || _g1963._g1979(line, 0, "#endregion", true, true))
             {
@@ -383,7 +383,7 @@ internal static class _g2727
                 return;
             }
         }
-        else if (Options._g712._g727 == Copyright_LorriVik_g711.CommentOut)
+        else if (Options.Current.RegionHandling == Copyright_LorriVik_g711.CommentOut)
         {
             if (_g1963._g1979(line, 0, "#region", true, true) || _g1963._g1979(line, 0, "#endregion", true, true))
             {
@@ -391,12 +391,12 @@ internal static class _g2727
                 return;
             }
         }
-        else if (Options._g712._g727 == Copyright_LorriVik_g711.ConvertToVisualCPlusFormat)
+        else if (Options.Current.RegionHandling == Copyright_LorriVik_g711.ConvertToVisualCPlusFormat)
         {
             line = _g1963.Copyright_LorriVik_g1996(line, "#region", "#pragma region", false, true);
             line = _g1963.Copyright_LorriVik_g1996(line, "#endregion", "#pragma endregion", false, true);
         }
-        else if (Options._g712._g727 == Copyright_LorriVik_g711.ConvertToIfNDefBlock)
+        else if (Options.Current.RegionHandling == Copyright_LorriVik_g711.ConvertToIfNDefBlock)
         {
             line = _g1963.Copyright_LorriVik_g1996(line, "#region", "#ifndef", false, true);
             line = _g1963.Copyright_LorriVik_g1996(line, "#endregion", "#endif", false, true);

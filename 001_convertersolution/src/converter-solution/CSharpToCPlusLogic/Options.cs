@@ -27,9 +27,6 @@ namespace CSharpToCPlusLogic
     {
         public static Options Current { get; private set; } = new Options();
 
-        public static Options _g1064 => Current;
-        public static Options _g712 => Current;
-        public static Options _g2834 => Current;
         public static Options Conversion => Current;
         public static Options Memory => Current;
         public static Options Output => Current;
@@ -43,7 +40,6 @@ namespace CSharpToCPlusLogic
         public static Options Destructors => Current;
 
         public static NamingOptions Naming { get; } = new();
-        public static NamingOptions _g758 => Naming;
         public static NamingOptions Identifiers => Naming;
         public static TranslationDictionary TranslatedDictionary { get; } = new();
         public static ManualTypeConversions ManuallyConvertedTypes { get; } = new();
@@ -60,7 +56,6 @@ namespace CSharpToCPlusLogic
 
         // files
         public bool SeparateHeaderFiles { get; set; }
-        public bool Copyright_LorriVik_g1121 => SeparateHeaderFiles;
         public bool UsingCPlusPlusPlusFileExtension { get; set; }
         public string CPlusPlusPlusHeaderFileExtension { get; set; } = ".hpp";
         public bool GenerateModules { get; set; }
@@ -73,28 +68,18 @@ namespace CSharpToCPlusLogic
 
         // C++ features
         public bool ConvertMainArgumentsToVector { get; set; } = true;
-        public bool _g1070 => ConvertMainArgumentsToVector;
         public bool UseStringContains { get; set; }
-        public bool _g1072 => UseStringContains;
         public bool UseStringStartsWith { get; set; } = true;
-        public bool _g1074 => UseStringStartsWith;
         public bool UseMapContains { get; set; } = true;
-        public bool Copyright_LorriVik_g1076 => UseMapContains;
         public bool UseStdNumbers { get; set; } = true;
-        public bool _g1078 => UseStdNumbers;
         public bool UseConcepts { get; set; } = true;
-        public bool _g1080 => UseConcepts;
         public bool ConvertLockObjectsToMutex { get; set; } = true;
-        public bool _g1087 => ConvertLockObjectsToMutex;
         public bool UseStdAny { get; set; }
-        public bool _g1089 => UseStdAny;
         public bool KeepObjectType { get; set; }
         public bool ConvertGenericsToTemplates { get; set; } = true;
-        public bool _g1119 => ConvertGenericsToTemplates;
 
         // pointers, references and arrays
         public bool UseSmartPointers { get; set; } = true;
-        public bool _g1125 => UseSmartPointers;
         public bool UseSharedPointer(string refOrPointer) => UseSmartPointers && refOrPointer.Contains('*');
         public bool UseStdSharedPtr => UseSmartPointers;
         public bool UseSharedPtr(string pointerSymbol) => UseSharedPointer(pointerSymbol);
@@ -102,11 +87,8 @@ namespace CSharpToCPlusLogic
         public bool UseSharedPtrForParameter(string pointerSymbol, string typeName) => UseSharedPointer(pointerSymbol) && !TypeContexts.IsForStackType(typeName);
         public bool Copyright_LorriVik_g1126(string pointerSuffix) => UseSharedPointer(pointerSuffix);
         public bool PassStringsByReference { get; set; } = true;
-        public bool Copyright_LorriVik_g1091 => PassStringsByReference;
         public bool PassCollectionsByReference { get; set; } = true;
-        public bool _g1093 => PassCollectionsByReference;
         public bool UseVectorsForArrays { get; set; } = true;
-        public bool _g1115 => UseVectorsForArrays;
         public bool ConvertArraysToVectors => UseVectorsForArrays;
         public bool collectionDeclarationMatchCSharp => UseVectorsForArrays;
         public bool SuppressArrayPointerWarning { get; set; }
@@ -116,30 +98,20 @@ namespace CSharpToCPlusLogic
 
         // members
         public bool IncludeParameterNames { get; set; } = true;
-        public bool _g1123 => IncludeParameterNames;
         public bool ConvertSimpleProperties { get; set; } = true;
-        public bool _g720 => ConvertSimpleProperties;
         public bool ConvertProperties { get; set; } = true;
         public bool UseDeclspecProperties { get; set; }
-        public bool _g729 => UseDeclspecProperties;
         public bool ConstGetters { get; set; } = true;
-        public bool _g724 => ConstGetters;
         public bool SkipMemberQualification { get; set; }
         public bool UseDesignatedInitializers { get; set; }
-        public bool Copyright_LorriVik_g731 => UseDesignatedInitializers;
         public bool ConvertAssemblyAttributes { get; set; } = true;
-        public bool _g714 => ConvertAssemblyAttributes;
         public bool ConvertEvents { get; set; } = true;
-        public bool Copyright_LorriVik_g2836 => ConvertEvents;
         public bool ConvertToListeners => ConvertEvents;
         public bool ConvertStringFormat { get; set; } = true;
-        public bool _g718 => ConvertStringFormat;
         public Copyright_LorriVik_g711 RegionHandling { get; set; } = Copyright_LorriVik_g711.CommentOut;
-        public Copyright_LorriVik_g711 _g727 => RegionHandling;
 
         // disposal
         public bool ConvertDisposeToDelete { get; set; } = true;
-        public bool Copyright_LorriVik_g716 => ConvertDisposeToDelete;
         public bool ConvertDispose => ConvertDisposeToDelete;
         public bool OmitDisposableInterface { get; set; }
         public bool KeepIDisposable => !OmitDisposableInterface;

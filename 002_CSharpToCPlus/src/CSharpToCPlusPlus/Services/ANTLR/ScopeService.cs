@@ -102,7 +102,7 @@ internal sealed class ConvertedParameter
         string convertedRawTypeScopeName = ScopeName;
         string scopeNameForGenerics = GenericPart;
 
-        if (Options._g1064._g1115 && convertedRawTypeNameForScopeDefinition.Length > 0)
+        if (Options.Current.UseVectorsForArrays && convertedRawTypeNameForScopeDefinition.Length > 0)
         {
             _g954._g1027(ref convertedRawTypeNameForScopeDefinition, ref convertedRawTypeScopeName, ref scopeNameForGenerics);
         }

@@ -415,7 +415,7 @@ sealed partial class Copyright_LorriVik_g2661
                                     lineType = StatementSupport.GetLineType(line, spansBlock, ScopeStack.Instance._g1908(), false, out bool isTupleDeclaration);
                                     var isBodilessMember = (lineType == LineType.StandardMethodHeader || lineType == LineType.PropertyMethodHeader) && StatementSupport.IsAbstractMember(line);
                                     var isAutoProperty = lineType == LineType.PropertyMethodHeader && isBodilessMember == false && ScopeStack.Instance.Copyright_LorriVik_g1901 != TypeKind.InterfaceType && StatementSupport.IsAutoProperty(line);
-                                    if (isAutoProperty == true && Options._g712._g720 == true && _g815.Copyright_LorriVik_g826(line, "private set") == -1 && _g815.Copyright_LorriVik_g826(line, "private get") == -1)
+                                    if (isAutoProperty == true && Options.Current.ConvertSimpleProperties == true && _g815.Copyright_LorriVik_g826(line, "private set") == -1 && _g815.Copyright_LorriVik_g826(line, "private get") == -1)
                                     {
                                         if (VariableConversions.ConvertAutoPropertyToField(ref line, ref lineType, ScopeStack.Instance._g787))
                                         {
@@ -692,7 +692,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                             lines.Insert(classBraceIndex + 1, "");
                                                         }
 
-                                                        if (Options._g1064._g1087)
+                                                        if (Options.Current.ConvertLockObjectsToMutex)
                                                         {
                                                             lines.Insert(classBraceIndex + 1, _g1963._g1974(line) + Formatting._g2498 + "private std::mutex lock_object;");
                                                         }
@@ -711,7 +711,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                         _g2679.Append("\r\n" + _g1963._g1974(line) + classTemplateText);
                                                         if (_g1963._g2005(classTemplateText, "where ", 0, true) > -1)
                                                         {
-                                                            if (Options._g1064._g1080)
+                                                            if (Options.Current.UseConcepts)
                                                             {
                                                                 _g2687._g434();
                                                             }
@@ -722,12 +722,12 @@ sealed partial class Copyright_LorriVik_g2661
                                                         }
                                                     }
 
-                                                    if (Options._g1064._g1119 == true)
+                                                    if (Options.Current.ConvertGenericsToTemplates == true)
                                                     {
                                                         writeToSourceFile = false;
                                                     }
                                                 }
-                                                else if (Options._g1064._g1119 == true)
+                                                else if (Options.Current.ConvertGenericsToTemplates == true)
                                                 {
                                                     if (ScopeStack.Instance.IsInsideTemplate == true)
                                                     {
@@ -763,13 +763,13 @@ sealed partial class Copyright_LorriVik_g2661
                                                 {
                                                     var convertedBaseTypes = ConvertBaseTypeList(classBaseTypeList);
                                                     line = line + " : " + convertedBaseTypes;
-                                                    if (Options._g1064._g1125 == true && (ScopeStack.Instance.IsStdBaseType == true || baseClassName.Length == 0) && (ConversionSettings._g475 == false || MainPass.HasTopLevelStatements == true))
+                                                    if (Options.Current.UseSmartPointers == true && (ScopeStack.Instance.IsStdBaseType == true || baseClassName.Length == 0) && (ConversionSettings._g475 == false || MainPass.HasTopLevelStatements == true))
                                                     {
                                                         line = line + ", public std::enable_shared_from_this<" + className + classGenericText + ">";
                                                         _g2687._g433();
                                                     }
                                                 }
-                                                else if (Options._g1064._g1125 == true && isStaticClass == false)
+                                                else if (Options.Current.UseSmartPointers == true && isStaticClass == false)
                                                 {
                                                     if (ConversionSettings._g475 == false || MainPass.HasTopLevelStatements == true)
                                                     {
@@ -826,7 +826,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                     _g2679.Append("\r\n" + _g1963._g1974(line) + structTemplateText);
                                                     if (_g1963._g2005(structTemplateText, "where ", 0, true) > -1)
                                                     {
-                                                        if (Options._g1064._g1080)
+                                                        if (Options.Current.UseConcepts)
                                                         {
                                                             _g2687._g434();
                                                         }
@@ -836,12 +836,12 @@ sealed partial class Copyright_LorriVik_g2661
                                                         }
                                                     }
 
-                                                    if (Options._g1064._g1119 == true)
+                                                    if (Options.Current.ConvertGenericsToTemplates == true)
                                                     {
                                                         writeToSourceFile = false;
                                                     }
                                                 }
-                                                else if (Options._g1064._g1119 == true)
+                                                else if (Options.Current.ConvertGenericsToTemplates == true)
                                                 {
                                                     if (ScopeStack.Instance.IsInsideTemplate == true)
                                                     {
@@ -902,7 +902,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                     _g2679.Append("\r\n" + _g1963._g1974(line) + interfaceTemplateText);
                                                     if (_g1963._g2005(interfaceTemplateText, "where ", 0, true) > -1)
                                                     {
-                                                        if (Options._g1064._g1080)
+                                                        if (Options.Current.UseConcepts)
                                                         {
                                                             _g2687._g434();
                                                         }
@@ -1309,7 +1309,7 @@ sealed partial class Copyright_LorriVik_g2661
                                         var lockBlock = new SwitchConversionState(_g2610.LockBlock, _g1963._g1974(line));
                                         _g2678.Push(lockBlock);
 
-                                        if (Options._g1064._g1087)
+                                        if (Options.Current.ConvertLockObjectsToMutex)
                                         {
                                             var lockBraceIndex = Copyright_LorriVik_g2121.Copyright_LorriVik_g2176(lines, index + 1, true);
                                             if (lockBraceIndex > -1 && _g1963._g1979(lines[lockBraceIndex], 0, '{', true))
@@ -1341,7 +1341,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                         lockIndent = _g1963._g1974(line) + Formatting._g2498;
                                                     }
 
-                                                    if (Options._g1064._g1087)
+                                                    if (Options.Current.ConvertLockObjectsToMutex)
                                                     {
                                                         lines.Insert(lockBraceIndex + 1, lockIndent + "std::scoped_lock<std::mutex> lock(" + lockTarget + ");");
                                                     }
@@ -1640,7 +1640,7 @@ sealed partial class Copyright_LorriVik_g2661
         WriteLine:
             if (line.Trim().Length > 1 && _g1963._g1979(line, 0, _g330._g332, true, true) == false)
             {
-                if (Options._g1064._g1125 == true)
+                if (Options.Current.UseSmartPointers == true)
                 {
                     _g954._g1034(ref line, _g2687);
                 }
@@ -1653,7 +1653,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                 if (_g1963._g2005(templateHeader, "where ", 0, true) > -1)
                 {
-                    if (Options._g1064._g1080)
+                    if (Options.Current.UseConcepts)
                     {
                         _g2687._g434();
                     }
@@ -1838,13 +1838,13 @@ sealed partial class Copyright_LorriVik_g2661
 
         currentProperty = property;
 
-        if (Options._g1064.Copyright_LorriVik_g1121 == true)
+        if (Options.Current.SeparateHeaderFiles == true)
         {
             if (templateHeader.Length > 0)
             {
                 writeToSourceFile = false;
             }
-            else if (Options._g1064._g1119 == true && ScopeStack.Instance.IsInsideTemplate == true)
+            else if (Options.Current.ConvertGenericsToTemplates == true && ScopeStack.Instance.IsInsideTemplate == true)
             {
                 writeToSourceFile = false;
             }
@@ -1878,7 +1878,7 @@ sealed partial class Copyright_LorriVik_g2661
                         isEntryPoint = true;
                         hasArgsParameter = true;
                     }
-                    if (isEntryPoint && Options._g1064._g1070)
+                    if (isEntryPoint && Options.Current.ConvertMainArgumentsToVector)
                     {
                         if (hasArgsParameter)
                         {
@@ -1913,7 +1913,7 @@ sealed partial class Copyright_LorriVik_g2661
             var returnArray = returnType._g374;
             var returnTypeName = returnType._g353;
             var returnGenerics = returnType._g354;
-            if (Options._g1064._g1115 == true && returnArray.Length > 0)
+            if (Options.Current.UseVectorsForArrays == true && returnArray.Length > 0)
             {
                 _g954._g1027(ref returnArray, ref returnTypeName, ref returnGenerics);
             }
@@ -1953,7 +1953,7 @@ sealed partial class Copyright_LorriVik_g2661
             }
         }
 
-        if (Options._g712._g718 == true)
+        if (Options.Current.ConvertStringFormat == true)
         {
             Copyright_LorriVik_g1426.Copyright_LorriVik_g1441(ref line, lines, index);
         }
@@ -1963,7 +1963,7 @@ sealed partial class Copyright_LorriVik_g2661
             line = _g1963._g1974(line) + "inline " + line.TrimStart();
         }
 
-        if (isDispose == true && Options._g712.Copyright_LorriVik_g716 == false)
+        if (isDispose == true && Options.Current.ConvertDisposeToDelete == false)
         {
             line = _g1963._g1998(line, "void Dispose()", "void dispose()", false, true);
         }
@@ -2014,13 +2014,13 @@ sealed partial class Copyright_LorriVik_g2661
 
         DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, className, false, false, false, false, true, out templateHeader, false, out bool isPureVirtual, isStaticMember, false, out string initializer, true, out NodeInfo returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
 
-        if (Options._g1064.Copyright_LorriVik_g1121 == true)
+        if (Options.Current.SeparateHeaderFiles == true)
         {
             if (templateHeader.Length > 0)
             {
                 writeToSourceFile = false;
             }
-            else if (Options._g1064._g1119 == true && ScopeStack.Instance.IsInsideTemplate == true)
+            else if (Options.Current.ConvertGenericsToTemplates == true && ScopeStack.Instance.IsInsideTemplate == true)
             {
                 writeToSourceFile = false;
             }
@@ -2128,7 +2128,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         _g2678.Push(new SwitchConversionState(blockType, _g1963._g1974(line)));
 
-        if (Options._g712._g718 == true)
+        if (Options.Current.ConvertStringFormat == true)
         {
             Copyright_LorriVik_g1426.Copyright_LorriVik_g1441(ref line, lines, index);
         }
@@ -2170,9 +2170,9 @@ sealed partial class Copyright_LorriVik_g2661
 
         operatorInstanceName = operatorParameter;
 
-        if (Options._g1064.Copyright_LorriVik_g1121 == true)
+        if (Options.Current.SeparateHeaderFiles == true)
         {
-            if (Options._g1064._g1119 == true && ScopeStack.Instance.IsInsideTemplate == true)
+            if (Options.Current.ConvertGenericsToTemplates == true && ScopeStack.Instance.IsInsideTemplate == true)
             {
                 writeToSourceFile = false;
             }
@@ -2189,7 +2189,7 @@ sealed partial class Copyright_LorriVik_g2661
             var returnArray = returnType._g374;
             var returnTypeName = returnType._g353;
             var returnGenerics = returnType._g354;
-            if (Options._g1064._g1115 == true && returnArray.Length > 0)
+            if (Options.Current.UseVectorsForArrays == true && returnArray.Length > 0)
             {
                 _g954._g1027(ref returnArray, ref returnTypeName, ref returnGenerics);
             }
@@ -2210,7 +2210,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         _g2678.Push(new SwitchConversionState(_g2610.OperatorBlock, _g1963._g1974(line)));
 
-        if (Options._g712._g718 == true)
+        if (Options.Current.ConvertStringFormat == true)
         {
             Copyright_LorriVik_g1426.Copyright_LorriVik_g1441(ref line, lines, index);
         }
@@ -2261,7 +2261,7 @@ sealed partial class Copyright_LorriVik_g2661
         {
             if (Copyright_LorriVik_g1601.Copyright_LorriVik_g1631(propertyName.TrimStart('@')))
             {
-                backingFieldName = _g2662 + Options._g758._g760(propertyName.TrimStart('@'));
+                backingFieldName = _g2662 + Options.Naming._g760(propertyName.TrimStart('@'));
             }
             else
             {
@@ -2660,7 +2660,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 foreach (var field in fields)
                                 {
                                     var defaultValue = _g954.Copyright_LorriVik_g1026(field._g2927._g353, field._g2927.Copyright_LorriVik_g691, false);
-                                    if (!(defaultValue == _g517._g548 && Options._g1064._g1125 == true))
+                                    if (!(defaultValue == _g517._g548 && Options.Current.UseSmartPointers == true))
                                     {
                                         if (memberInitializers.Length > 0)
                                         {
@@ -2687,9 +2687,9 @@ sealed partial class Copyright_LorriVik_g2661
                     {
                         ResetMemberState();
 
-                        if (Options._g1064.Copyright_LorriVik_g1121)
+                        if (Options.Current.SeparateHeaderFiles)
                         {
-                            if (Options._g1064._g1119 && ScopeStack.Instance.IsInsideTemplate)
+                            if (Options.Current.ConvertGenericsToTemplates && ScopeStack.Instance.IsInsideTemplate)
                             {
                                 writeToSourceFile = false;
                             }
@@ -2720,7 +2720,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                     if (classEnded == true)
                     {
-                        if (Options._g1064._g1125 == true && ScopeStack.Instance._g792.Length > 0 && ScopeStack.Instance.IsStdBaseType == false)
+                        if (Options.Current.UseSmartPointers == true && ScopeStack.Instance._g792.Length > 0 && ScopeStack.Instance.IsStdBaseType == false)
                         {
                             if (ConversionSettings._g475 == false || MainPass.HasTopLevelStatements == true)
                             {
@@ -2782,7 +2782,7 @@ sealed partial class Copyright_LorriVik_g2661
                     {
                         ScopeStack.Instance._g1903();
 
-                        if (Options._g1064._g1119)
+                        if (Options.Current.ConvertGenericsToTemplates)
                         {
                             if (ScopeStack.Instance.IsInsideTemplate)
                             {
@@ -3755,7 +3755,7 @@ sealed partial class Copyright_LorriVik_g2661
 
     private void ConvertEventDeclaration(ref string line)
     {
-        if (Options._g2834.Copyright_LorriVik_g2836 == false)
+        if (Options.Current.ConvertEvents == false)
         {
             return;
         }
@@ -3779,7 +3779,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         var access = StatementSupport.GetAccessModifier(line);
 
-        if (Options._g1064._g1125)
+        if (Options.Current.UseSmartPointers)
         {
             line = _g1963._g1974(line) + access + " " + (isStatic ? _g517._g364 + " " : "") + "std::shared_ptr<" + HelperClasses.EventSimulationClassName + "<" + delegateType + ">> " + eventName + " = std::make_shared<" + HelperClasses.EventSimulationClassName + "<" + delegateType + ">>();";
         }
@@ -3862,13 +3862,13 @@ sealed partial class Copyright_LorriVik_g2661
                         {
                             castKind = "static_cast";
                         }
-                        else if (Options._g1064._g1089 == false && _g2357._g2420(operandType) == PrimitiveKind.Object)
+                        else if (Options.Current.UseStdAny == false && _g2357._g2420(operandType) == PrimitiveKind.Object)
                         {
                             castKind = "static_cast";
                         }
-                        else if (Options._g1064._g1089 && _g2357._g2420(operandType) == PrimitiveKind.Object)
+                        else if (Options.Current.UseStdAny && _g2357._g2420(operandType) == PrimitiveKind.Object)
                         {
-                            if (Options._g1064._g1125)
+                            if (Options.Current.UseSmartPointers)
                             {
                                 if (isNegated)
                                 {
@@ -4199,7 +4199,7 @@ sealed partial class Copyright_LorriVik_g2661
 
             if (allAssignments)
             {
-                if (isAssignment && Options._g712.Copyright_LorriVik_g731)
+                if (isAssignment && Options.Current.UseDesignatedInitializers)
                 {
                     var designatedInitializer = "{";
                     for (int k = 0; k < assignments.Count; k++)
@@ -4429,7 +4429,7 @@ sealed partial class Copyright_LorriVik_g2661
                     else
                     {
                         var pointerSuffix = _g954._g999(cppType, false);
-                        if (Options._g1064.Copyright_LorriVik_g1126(pointerSuffix))
+                        if (Options.Current.Copyright_LorriVik_g1126(pointerSuffix))
                         {
                             declarationPrefix = "std::shared_ptr<" + cppType.Replace(".", "::") + typeGenerics + "> ";
                         }
@@ -4504,7 +4504,7 @@ sealed partial class Copyright_LorriVik_g2661
                 {
                     dimensionsChanged = true;
                 }
-                else if (dimensions == "[]" && arrayBraceIndex > -1 && Options._g1064._g1115 == false)
+                else if (dimensions == "[]" && arrayBraceIndex > -1 && Options.Current.UseVectorsForArrays == false)
                 {
                     dimensions = _g954._g1029(line, arrayBraceIndex);
                 }
@@ -4516,7 +4516,7 @@ sealed partial class Copyright_LorriVik_g2661
                     dimensions = convertedDimensions;
 
                     closeBracket = _g304._g325(line, bracketIndex);
-                    if (Options._g1064._g1115)
+                    if (Options.Current.UseVectorsForArrays)
                     {
                         _g954.Copyright_LorriVik_g1021(ref line, newIndex, dimensions, bracketIndex, closeBracket, typeName, genericArgs);
                     }
@@ -4525,7 +4525,7 @@ sealed partial class Copyright_LorriVik_g2661
                         _g954._g1022(ref line, newIndex, dimensions, bracketIndex, closeBracket, typeName, genericArgs);
                     }
                 }
-                else if (Options._g1064._g1115 == false && _g815.Copyright_LorriVik_g826(dimensions, "][") == -1)
+                else if (Options.Current.UseVectorsForArrays == false && _g815.Copyright_LorriVik_g826(dimensions, "][") == -1)
                 {
                     _g954._g1022(ref line, newIndex, dimensions, bracketIndex, closeBracket, typeName, genericArgs);
                 }
@@ -4604,7 +4604,7 @@ sealed partial class Copyright_LorriVik_g2661
                         }
                     }
 
-                    if (Options._g1064._g1115)
+                    if (Options.Current.UseVectorsForArrays)
                     {
                         replacement = replacement.Substring(_g517.Copyright_LorriVik_g546.Length + 1);
                     }
@@ -4677,15 +4677,15 @@ sealed partial class Copyright_LorriVik_g2661
                                 parenIndex = line.IndexOf('(', thrownTypeIndex);
                                 thrownCloseParen = _g304._g309(line, parenIndex);
 
-                                if (Options._g1064._g1062 == _g1062.StdWString)
+                                if (Options.Current._g1062 == _g1062.StdWString)
                                 {
                                     line = _g815._g820(line, parenIndex + 1, thrownCloseParen - parenIndex - 1, "std::wstring_convert<std::codecvt_utf8<wchar_t>, wchar_t>().to_bytes(" + thrownArguments + ")");
                                 }
-                                else if (Options._g1064._g1062 == _g1062.StdU16String)
+                                else if (Options.Current._g1062 == _g1062.StdU16String)
                                 {
                                     line = _g815._g820(line, parenIndex + 1, thrownCloseParen - parenIndex - 1, "std::wstring_convert<std::codecvt_utf8_utf16<char16_t>, char16_t>().to_bytes(" + thrownArguments + ")");
                                 }
-                                else if (Options._g1064._g1062 == _g1062.StdU32String)
+                                else if (Options.Current._g1062 == _g1062.StdU32String)
                                 {
                                     line = _g815._g820(line, parenIndex + 1, thrownCloseParen - parenIndex - 1, "std::wstring_convert<std::codecvt_utf8<char32_t>, char32_t>().to_bytes(" + thrownArguments + ")");
                                 }
@@ -4734,7 +4734,7 @@ sealed partial class Copyright_LorriVik_g2661
                     }
                 }
             }
-            else if (Options._g1064._g1125)
+            else if (Options.Current.UseSmartPointers)
             {
                 int typeIndex = _g815.Copyright_LorriVik_g826(line, typeName, newIndex);
                 int typeEnd = typeIndex + typeName.Length;
@@ -4886,7 +4886,7 @@ sealed partial class Copyright_LorriVik_g2661
         {
             useAuto = true;
         }
-        else if (elementArray.Length == 0 && _g2357._g2420(cppElementType) == PrimitiveKind.Object && Options._g1064._g1089 == false)
+        else if (elementArray.Length == 0 && _g2357._g2420(cppElementType) == PrimitiveKind.Object && Options.Current.UseStdAny == false)
         {
             cppElementType = "var";
             useAuto = true;
@@ -5024,7 +5024,7 @@ sealed partial class Copyright_LorriVik_g2661
         }
 
         string dereference = "";
-        if (Options._g1064._g1125 == false)
+        if (Options.Current.UseSmartPointers == false)
         {
             var collectionName = _g1530._g1539(collection, 0);
             if (collectionName.Length > 0)
@@ -5039,7 +5039,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         if (collectionType == "unknown")
         {
-            if (Options._g1064.Copyright_LorriVik_g1126(pointerSuffix))
+            if (Options.Current.Copyright_LorriVik_g1126(pointerSuffix))
             {
                 line = _g1963._g1974(line) + _g517._g537 + " (std::shared_ptr<" + cppElementType.Replace(".", "::") + elementSuffix + "> " + variableName + " : " + collection + ")";
             }

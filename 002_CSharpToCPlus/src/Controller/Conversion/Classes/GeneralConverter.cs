@@ -17,7 +17,7 @@ static class GeneralConverter
     private static readonly string[] DeclarationOnlyKeywords = { "static", "virtual", "inline", "explicit", "friend", "extern" };
 
     public static bool DisposeUsed { get; private set; }
-    public static bool ConvertDisposeToDestructor => Options._g712.Copyright_LorriVik_g716;
+    public static bool ConvertDisposeToDestructor => Options.Current.ConvertDisposeToDelete;
     public static string LockObjectName { get; private set; } = "";
 
     public static void MarkDisposeUsed() => DisposeUsed = true;
@@ -57,7 +57,7 @@ static class GeneralConverter
     // "static object x = new object();" used as lock target -> "static std::mutex x;"
     public static void ConvertStaticLockObject(ref string line, ref int insertIndex, List<string> lines)
     {
-        if (!Options._g1064._g1087)
+        if (!Options.Current.ConvertLockObjectsToMutex)
             return;
 
         string trimmed = line.Trim();
@@ -179,7 +179,7 @@ static class GeneralConverter
     // with vectors for arrays, the vector type itself: "int", "[,]" -> "std::vector<std::vector<int>>"
     public static string GetArrayTypeName(string cppTypeName, string arraySuffix, string genericPart, string pointerSymbol)
     {
-        if (Options._g1064._g1115)
+        if (Options.Current.UseVectorsForArrays)
         {
             ConvertArrayToVector(ref arraySuffix, ref cppTypeName, ref genericPart);
             return cppTypeName + genericPart;
@@ -204,7 +204,7 @@ static class GeneralConverter
             string castType = gtIndex > -1 ? line.Substring(ltIndex + 1, gtIndex - ltIndex - 1).Trim() : "";
             if (castType.Length == 0 || castType.EndsWith('*') || IsValueType(castType))
                 continue;
-            if (Options._g1064._g1125)
+            if (Options.Current.UseSmartPointers)
                 line = line.Substring(0, castIndex) + "std::" + cast.Replace("_cast", "_pointer_cast") + line.Substring(ltIndex);
             else
                 line = line.Insert(gtIndex, "*");
@@ -347,7 +347,7 @@ static class GeneralConverter
             return;
         }
 
-        bool byConstReference = isCopyConstructorParameter || (isString ? Options._g1064.Copyright_LorriVik_g1091 : passedByConstReference);
+        bool byConstReference = isCopyConstructorParameter || (isString ? Options.Current.PassStringsByReference : passedByConstReference);
         if (TypeContexts.GetParameterAttributes(cppTypeName, out bool parametersAreConst, out bool parametersAreReference))
         {
             addConst = parametersAreConst || byConstReference;
@@ -392,7 +392,7 @@ static class GeneralConverter
     {
         if (IsValueType(cppType))
             line = line.Remove(newIndex, "new ".Length);
-        else if (Options._g1064._g1125)
+        else if (Options.Current.UseSmartPointers)
         {
             line = _g815._g820(line, newIndex, parenIndex - newIndex, "std::make_shared<" + cppType.Replace(".", "::") + genericText + ">");
             newIndex += "std::make_shared<".Length;
@@ -450,7 +450,7 @@ static class GeneralConverter
     public static string GetElementType(string typeName, string genericPart)
     {
         string pointer = GetRefOrPointer(typeName, false);
-        return Options._g1064.UseSharedPointer(pointer) ? "std::shared_ptr<" + typeName.Replace(".", "::") + genericPart + ">" : typeName.Replace(".", "::") + genericPart + pointer;
+        return Options.Current.UseSharedPointer(pointer) ? "std::shared_ptr<" + typeName.Replace(".", "::") + genericPart + ">" : typeName.Replace(".", "::") + genericPart + pointer;
     }
 
     // a type argument's C++ type, with its own type arguments converted too ("List<Book>" -> "std::vector<std::shared_ptr<Book>>");
@@ -621,11 +621,11 @@ static class GeneralConverter
             return true;
 
         if (hasGenericPart)
-            return _g815._g822(cppTypeName, "std::") && Options._g1064._g1093;
+            return _g815._g822(cppTypeName, "std::") && Options.Current.PassCollectionsByReference;
 
         PrimitiveKind kind = _g2357._g2420(cppTypeName);
         if (kind != PrimitiveKind.None)
-            return kind == PrimitiveKind.String && Options._g1064.Copyright_LorriVik_g1091;
+            return kind == PrimitiveKind.String && Options.Current.PassStringsByReference;
 
         return IsValueType(cppTypeName) && !MemberRegistry.Instance._g124(cppTypeName) && !ScopeStack.Instance._g1895(cppTypeName) && !ClassContext.Instance.MethodTypeParameters.Contains(cppTypeName);
     }

@@ -121,7 +121,7 @@ internal sealed class MethodSymbol
     // unqualified (or this.) calls of the method from within its own type
     public void ConvertCalls(ref string line, string qualifier, bool isStatic, List<string> lines, int lineIndex, ref int position, LineContext context)
     {
-        if (IsProperty && !Options._g712._g729 && line.IndexOf(Name, StringComparison.Ordinal) > -1 && MemberRegistry.Instance.FindType(Name) == null)
+        if (IsProperty && !Options.Current.UseDeclspecProperties && line.IndexOf(Name, StringComparison.Ordinal) > -1 && MemberRegistry.Instance.FindType(Name) == null)
         {
             var use = new Regex(@"(?<=^|[^\w.>:@]|this\.|this->)" + Regex.Escape(Name) + @"\b(?!\s*\()");
             int at = 0;
@@ -173,7 +173,7 @@ internal sealed class MethodSymbol
     // a call qualified by another project type or instance; afterDot is the index of the method name
     public bool ConvertQualifiedCall(ref string line, ref int afterDot, string qualifier, bool isStatic, List<string> lines, int lineIndex, ref int position, LineContext context)
     {
-        if ((!IsMethod && !(IsProperty && !Options._g712._g729)) || afterDot + Name.Length > line.Length || string.CompareOrdinal(line, afterDot, Name, 0, Name.Length) != 0)
+        if ((!IsMethod && !(IsProperty && !Options.Current.UseDeclspecProperties)) || afterDot + Name.Length > line.Length || string.CompareOrdinal(line, afterDot, Name, 0, Name.Length) != 0)
             return false;
         int after = afterDot + Name.Length;
         if (after < line.Length && (char.IsLetterOrDigit(line[after]) || line[after] == '_'))
