@@ -452,7 +452,7 @@ public static class TypeLookup
 	internal static void ApplyInterfaceParameterNames(string text, string methodName, string attributes)
 	{
 		TypeSymbol currentDeclaration = MemberRegistry.Instance.CurrentType;
-		if (currentDeclaration == null || currentDeclaration._g283 != TypeKind.InterfaceType)
+		if (currentDeclaration == null || currentDeclaration.Kind != TypeKind.InterfaceType)
 			return;
 
 		if (currentDeclaration._g452 == methodName)
@@ -471,7 +471,7 @@ public static class TypeLookup
 
 	internal static void ApplyBaseParameterNames(TypeSymbol declaration)
 	{
-		if (declaration == null || declaration._g283 == TypeKind.InterfaceType)
+		if (declaration == null || declaration.Kind == TypeKind.InterfaceType)
 			return;
 
 		bool isFirst = true;
@@ -515,7 +515,7 @@ public static class TypeLookup
 		if (!IsNotConverted) {
 			TypeSymbol projectType = MemberRegistry.Instance.FindType(name, typeArgumentCount);
 			if (projectType != null)
-				return projectType._g283 == TypeKind.InterfaceType;
+				return projectType.Kind == TypeKind.InterfaceType;
 		}
 		return _g2569._g2570.IsInterface(name, typeArgumentCount);
 	}

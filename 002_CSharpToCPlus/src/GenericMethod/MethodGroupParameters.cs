@@ -367,9 +367,9 @@ namespace CSharpToCPlusLogic
                             {
                                 if (templateClass.Copyright_LorriVik_g286 == argClass.Copyright_LorriVik_g286) { return true; }
                                 if (templateClass._g289 != null && templateClass._g289.Copyright_LorriVik_g286 == argClass.Copyright_LorriVik_g286) { return true; }
-                                if (templateClass._g282 != null)
+                                if (templateClass.Interfaces != null)
                                 {
-                                    foreach (InterfaceReference genericParam in templateClass._g282)
+                                    foreach (InterfaceReference genericParam in templateClass.Interfaces)
                                     {
                                         if (genericParam.Copyright_LorriVik_g286 == argClass.Copyright_LorriVik_g286) { return true; }
                                     }

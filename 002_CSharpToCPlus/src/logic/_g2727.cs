@@ -693,7 +693,7 @@ internal sealed class _g2739
 
     public static _g2739 Copyright_LorriVik_g2746(AliasMember source)
     {
-        return new _g2739(source._name, ScopeStack.Instance._g1917, false, source._g698, source._g699, false, false) { _g2744 = { source._g697 } };
+        return new _g2739(source._name, ScopeStack.Instance._g1917, false, source._g698, source.TypeSuffix, false, false) { _g2744 = { source.OwnerName } };
     }
 
     // MemberRegistry's names (EventSymbol)

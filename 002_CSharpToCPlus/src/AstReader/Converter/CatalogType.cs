@@ -86,13 +86,8 @@ internal sealed class CatalogType : _g2348
 	}
 
 	public string Copyright_LorriVik_g286 => FullName;
-	public string _g287 => Name;
-	public TypeKind _g283 => Kind;
-	public Type[]? _g284 => GenericArguments;
 	public int _g285 => GenericCount;
-	public SpecialType _g288 => Special;
 	public InterfaceReference? _g289 => BaseType;
-	public HashSet<InterfaceReference>? _g282 => Interfaces;
 	public List<BaseTypeReference> _g280 => BaseTypes;
 
 	public void AddInterface(string fullName, int genericCount)
@@ -181,7 +176,6 @@ internal sealed class IndexerSignature
 		IsReference = _reference;
 	}
 
-	public string _g673 => TypeName;
 
 	public void _g675(string replacement) => TypeName = replacement;
 
@@ -206,9 +200,7 @@ internal sealed class AliasMember
 		TypeSuffix = typeSuffix;
 	}
 
-	public string _g697 => OwnerName;
 	public string _g698 => TypeName;
-	public string _g699 => TypeSuffix;
 }
 
 // A dictionary of lists that several scanning tasks fill at once.

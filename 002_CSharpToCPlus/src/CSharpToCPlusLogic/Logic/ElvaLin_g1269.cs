@@ -134,7 +134,7 @@ internal static class TypeConversion
 				}
 				else if (!TypeLookup.IsNotConverted && MemberRegistry.Instance.TryFindType(typeName, out TypeSymbol projectType))
 				{
-					return projectType._g283 == TypeKind.EnumType || projectType._g283 == TypeKind.InterfaceType;
+					return projectType.Kind == TypeKind.EnumType || projectType.Kind == TypeKind.InterfaceType;
 				}
 				else if (_g2569._g2570.Copyright_LorriVik_g2571(typeName))
 				{

@@ -62,18 +62,18 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	}
 	protected override void OnTypeAdded(CatalogType typeInfo)
 	{
-		if (typeInfo._g283 == TypeKind.EnumType)
+		if (typeInfo.Kind == TypeKind.EnumType)
 		{
-			AddAliasName(typeInfo.Copyright_LorriVik_g286, typeInfo._g287);
+			AddAliasName(typeInfo.Copyright_LorriVik_g286, typeInfo.Name);
 		}
-		else if (typeInfo._g283 == TypeKind.DotNetStructType)
+		else if (typeInfo.Kind == TypeKind.DotNetStructType)
 		{
-			AddDeclaredName(typeInfo.Copyright_LorriVik_g286, typeInfo._g287);
+			AddDeclaredName(typeInfo.Copyright_LorriVik_g286, typeInfo.Name);
 			AddIndexers(typeInfo);
 		}
-		else if (typeInfo._g283 == TypeKind._g600)
+		else if (typeInfo.Kind == TypeKind._g600)
 		{
-			typeNamesByKey.Copyright_LorriVik_g2481(typeInfo._g287, typeInfo.Copyright_LorriVik_g286);
+			typeNamesByKey.Copyright_LorriVik_g2481(typeInfo.Name, typeInfo.Copyright_LorriVik_g286);
 			MethodInfo invokeMethod = typeInfo._type.GetMethod("Invoke");
 			if (invokeMethod != null)
 			{
@@ -98,7 +98,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 				if (typeInfo._g285 > 0)
 				{
 					genericSuffix += "<";
-					foreach (Type genericArgument in typeInfo._g284)
+					foreach (Type genericArgument in typeInfo.GenericArguments)
 					{
 						if (genericSuffix != "<")
 						{
@@ -108,16 +108,16 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 					}
 					genericSuffix += ">";
 				}
-				AddNamespaceType(typeInfo._g287, new _g2747(typeInfo.Copyright_LorriVik_g286, typeInfo._g285, hasReturnValue, genericSuffix, parameterCount, requiredCount, parameters));
+				AddNamespaceType(typeInfo.Name, new _g2747(typeInfo.Copyright_LorriVik_g286, typeInfo._g285, hasReturnValue, genericSuffix, parameterCount, requiredCount, parameters));
 			}
 		}
-		else if (typeInfo._g283 == TypeKind.InterfaceType || typeInfo._g283 == TypeKind._g368)
+		else if (typeInfo.Kind == TypeKind.InterfaceType || typeInfo.Kind == TypeKind._g368)
 		{
-			if (typeInfo._g288 != SpecialType.SystemString)
+			if (typeInfo.Special != SpecialType.SystemString)
 			{
-				typeNamesByKey.Copyright_LorriVik_g2481(typeInfo._g287, typeInfo.Copyright_LorriVik_g286);
+				typeNamesByKey.Copyright_LorriVik_g2481(typeInfo.Name, typeInfo.Copyright_LorriVik_g286);
 				AddIndexers(typeInfo);
-				if (typeInfo._g283 == TypeKind._g368)
+				if (typeInfo.Kind == TypeKind._g368)
 				{
 					Type[] nestedTypes = typeInfo._type.GetNestedTypes(BindingFlags.Public);
 					if (nestedTypes != null)
@@ -153,7 +153,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 							{
 								ReflectionHelper.SplitTypeName(eventInfo.EventHandlerType, out string handlerTypeName, out string handlerTypeSuffix, out string handlerTypeText);
 								AliasMember eventEntry = new AliasMember(eventInfo.Name, typeInfo.Copyright_LorriVik_g286, handlerTypeName, handlerTypeSuffix);
-								AddAliasMember(typeInfo._g287, eventEntry);
+								AddAliasMember(typeInfo.Name, eventEntry);
 							}
 						}
 					}
@@ -163,23 +163,23 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	}
 	protected override void AddTypeMembers(Type type, CatalogType typeInfo, string typeName, string qualifiedName, Type[] genericArguments, int genericCount, bool skipInterface)
 	{
-		if (typeInfo._g283 != TypeKind.InterfaceType && typeInfo._g283 != TypeKind.EnumType)
+		if (typeInfo.Kind != TypeKind.InterfaceType && typeInfo.Kind != TypeKind.EnumType)
 		{
 			AddConstructors(type, qualifiedName, typeName, genericCount, genericArguments);
 		}
-		if (typeInfo._g283 != TypeKind.EnumType)
+		if (typeInfo.Kind != TypeKind.EnumType)
 		{
 			AddProperties(type, qualifiedName, typeName, genericCount, typeInfo);
 		}
-		if (typeInfo._g283 != TypeKind.EnumType)
+		if (typeInfo.Kind != TypeKind.EnumType)
 		{
 			AddMethods(type, qualifiedName, typeName, genericCount, genericArguments, typeInfo);
 		}
-		if (typeInfo._g283 != TypeKind.InterfaceType)
+		if (typeInfo.Kind != TypeKind.InterfaceType)
 		{
 			AddFields(type, qualifiedName, typeName, genericCount, typeInfo);
 		}
-		if (typeInfo._g283 == TypeKind.InterfaceType && !skipInterface)
+		if (typeInfo.Kind == TypeKind.InterfaceType && !skipInterface)
 		{
 			AddInterface(qualifiedName, typeName, genericCount, type, genericArguments);
 		}
@@ -221,7 +221,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	}
 	private void AddProperties(Type type, string qualifiedName, string typeName, int genericCount, CatalogType typeInfo)
 	{
-		bool isStringType = typeInfo._g288 == SpecialType.SystemString;
+		bool isStringType = typeInfo.Special == SpecialType.SystemString;
 		HashSet<string> indexerCandidates = ReflectionHelper.GetDefaultMemberNames(type);
 		PropertyInfo[] properties = type.GetProperties(ReflectionHelper.AllMembersBindingFlags);
 		foreach (PropertyInfo property in properties)
@@ -282,7 +282,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	private void AddMethods(Type type, string qualifiedName, string typeName, int genericCount, Type[] genericArguments, CatalogType typeInfo)
 	{
 		List<SourceFile> overloads = null;
-		bool isConvertType = typeInfo._g288 == SpecialType.SystemConvert;
+		bool isConvertType = typeInfo.Special == SpecialType.SystemConvert;
 		MethodInfo[] methods = type.GetMethods(ReflectionHelper.AllMembersBindingFlags);
 		foreach (MethodInfo method in methods)
 		{
@@ -390,7 +390,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 	}
 	private void AddFields(Type type, string qualifiedName, string typeName, int genericCount, CatalogType typeInfo)
 	{
-		bool isStringType = typeInfo._g288 == SpecialType.SystemString;
+		bool isStringType = typeInfo.Special == SpecialType.SystemString;
 		foreach (FieldInfo field in type.GetFields(ReflectionHelper.AllMembersBindingFlags))
 		{
 			if (field.IsSpecialName || (!field.IsPublic && !field.IsFamily && !field.IsFamilyOrAssembly) || !IsPackage && AssemblyTypeCatalog.IsCompilerGeneratedName(field.Name))

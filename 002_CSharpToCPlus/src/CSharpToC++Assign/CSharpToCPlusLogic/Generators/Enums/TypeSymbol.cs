@@ -37,7 +37,6 @@ internal sealed class TypeSymbol
 
     public string Copyright_LorriVik_g286 => QualifiedName;
     public string _g452 => Name;
-    public TypeKind _g283 => Kind;
     public int _g285 => TypeParameterCount;
     public List<BaseTypeReference> _g280 => EnumMembers;
     public BaseTypeRef _g289 => BaseClass;
