@@ -478,7 +478,7 @@ public static class TypeLookup
 		foreach (TypeSymbol baseDeclaration in MemberRegistry.Instance._g2118(declaration)) {
 			IReadOnlyList<string>? parameters;
 			if (isFirst) {
-				parameters = baseDeclaration._g803;
+				parameters = baseDeclaration.TypeParameters;
 				isFirst = false;
 			}
 			else

@@ -682,7 +682,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 ScopeStack.Instance.PushType(className, classTypeParameters, classConstraints, TypeKind.ClassType, isStaticClass, isAbstractClass, classImplementedTypes, false, classTemplateText);
 
                                                 var currentClassInfo = MemberRegistry.Instance.CurrentType;
-                                                if (currentClassInfo != null && currentClassInfo._g2947)
+                                                if (currentClassInfo != null && currentClassInfo.UsesLock)
                                                 {
                                                     var classBraceIndex = Copyright_LorriVik_g2121._g2174(lines, index + 1);
                                                     if (classBraceIndex > -1 && _g1963._g1979(lines[classBraceIndex], 0, '{', true) && _g954._g979.Length == 0)
@@ -2653,7 +2653,7 @@ sealed partial class Copyright_LorriVik_g2661
                         var structInfo = MemberRegistry.Instance.CurrentType;
                         if (structInfo != null)
                         {
-                            if (structInfo._g2949 == true && structInfo._g2950 == false)
+                            if (structInfo.HasConstructor == true && structInfo.HasDefaultConstructor == false)
                             {
                                 var fields = MemberRegistry.Instance.ReadOnlyInstanceFields;
                                 string memberInitializers = "";

@@ -41,10 +41,6 @@ internal sealed class TypeSymbol
     public List<BaseTypeReference> _g280 => EnumMembers;
     public BaseTypeRef _g289 => BaseClass;
     public IReadOnlyList<BaseTypeRef> _g809 => Interfaces;
-    public IReadOnlyList<string> _g803 => TypeParameters;
-    public bool _g2947 => UsesLock;
-    public bool _g2949 => HasConstructor;
-    public bool _g2950 => HasDefaultConstructor;
     // the backing fields of the auto-properties recorded with their accessors (the main pass declares them at the class's opening brace)
     public List<string> _g2952 => InlineAccessors.ConvertAll(line => { StatementSupport.HasAccessorDeclarations(line.Substring(line.IndexOf('{')), out bool hasGetter, out bool hasSetter); return MemberRegistry.Instance.ConvertAutoProperty(line, hasGetter && !hasSetter); });
     public void _g2953() => InlineAccessors.Clear();
