@@ -34,5 +34,4 @@ public sealed class BraceCounter
     public void _g1343() => Clear();
     public void _g1344() => Open();
     public void _g1345() => Close();
-    public int _g1347 => Depth;
 }

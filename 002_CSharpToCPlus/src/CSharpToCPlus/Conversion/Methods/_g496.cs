@@ -73,7 +73,7 @@ internal static class PartialTypeCollector
                     {
                         braceCounter._g1345();
 
-                        if (braceCounter._g1347 == 0)
+                        if (braceCounter.Depth == 0)
                         {
                             namespaces.Pop();
                             braceCounter._g1343();
