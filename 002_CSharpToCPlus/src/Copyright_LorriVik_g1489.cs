@@ -15,7 +15,7 @@ internal static class CppConversionHelpers
             output.Append("\r\n{");
             output.Append("\r\npublic:");
             foreach (string member in members)
-                output.Append("\r\n" + Formatting._g2498 + member);
+                output.Append("\r\n" + Formatting.Indentation + member);
             output.Append("\r\n};");
             output.Append("\r\n");
         }
@@ -922,7 +922,7 @@ internal static class CppConversionHelpers
                         }
                         else
                         {
-                            string staticAssert = _g1963._g1974(lines[insertAfterIndex]) + (openBraceIndex > -1 ? Formatting._g2498 : "") + "//static_assert(";
+                            string staticAssert = _g1963._g1974(lines[insertAfterIndex]) + (openBraceIndex > -1 ? Formatting.Indentation : "") + "//static_assert(";
                             bool requiresDefaultConstructor = false;
                             bool requiresClass = false;
                             int baseTypeCount = 0;

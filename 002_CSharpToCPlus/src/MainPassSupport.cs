@@ -187,7 +187,7 @@ internal static class SymbolCollector
 // Layout helpers of the main pass: the indent unit and the state kept per #if branch.
 internal static class CodeLayout
 {
-	public static string Indent => Formatting._g2498;
+	public static string Indent => Formatting.Indentation;
 
 	// Each branch of an #if block starts from the state the converter had at the #if (both branches are
 	// converted and kept as directives); after #endif the state of the last branch goes on.

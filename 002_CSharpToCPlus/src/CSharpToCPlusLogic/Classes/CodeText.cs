@@ -424,7 +424,7 @@ public static class CodeText
     // the indentation of the given nesting depth
     public static string Indentation(int levels)
     {
-        return Repeat(levels, Formatting._g2498);
+        return Repeat(levels, Formatting.Indentation);
     }
 
     public static string Repeat(int count, string text)

@@ -13,7 +13,6 @@ internal static class Formatting
     internal static string Indentation => new string(' ', Options.Current.IndentationSize);
     internal static string Indent => Indentation;
     internal static string IndentString => Indentation;
-    internal static string _g2498 => Indentation;
 
     // a byte order mark or a stray carriage return is not part of a line
     internal static void NormalizeLine(ref string line)

@@ -277,7 +277,7 @@ internal static class Copyright_LorriVik_g851
         {
             return;
         }
-        var indent = string.Concat(Enumerable.Repeat(Formatting._g2498, depth));
+        var indent = string.Concat(Enumerable.Repeat(Formatting.Indentation, depth));
         foreach (var pendingLine in pendingLines)
         {
             output.Append("\r\n" + indent + pendingLine);

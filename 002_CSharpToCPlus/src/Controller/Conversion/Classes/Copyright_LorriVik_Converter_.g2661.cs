@@ -694,7 +694,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                                         if (Options.Current.ConvertLockObjectsToMutex)
                                                         {
-                                                            lines.Insert(classBraceIndex + 1, _g1963._g1974(line) + Formatting._g2498 + "private std::mutex lock_object;");
+                                                            lines.Insert(classBraceIndex + 1, _g1963._g1974(line) + Formatting.Indentation + "private std::mutex lock_object;");
                                                         }
                                                     }
                                                 }
@@ -1189,7 +1189,7 @@ sealed partial class Copyright_LorriVik_g2661
                                         {
                                             if (line.EndsWith(';'))
                                             {
-                                                lines.Insert(index + 1, _g1963._g1974(line) + Formatting._g2498 + ";");
+                                                lines.Insert(index + 1, _g1963._g1974(line) + Formatting.Indentation + ";");
                                                 line = line.TrimEnd(';');
                                             }
 
@@ -1334,11 +1334,11 @@ sealed partial class Copyright_LorriVik_g2661
                                                     }
                                                     if (writeToSourceFile == true)
                                                     {
-                                                        lockIndent = _g1963._g1974(line) + Formatting._g2498 + Formatting._g2498;
+                                                        lockIndent = _g1963._g1974(line) + Formatting.Indentation + Formatting.Indentation;
                                                     }
                                                     else
                                                     {
-                                                        lockIndent = _g1963._g1974(line) + Formatting._g2498;
+                                                        lockIndent = _g1963._g1974(line) + Formatting.Indentation;
                                                     }
 
                                                     if (Options.Current.ConvertLockObjectsToMutex)
@@ -1786,7 +1786,7 @@ sealed partial class Copyright_LorriVik_g2661
                 var braceIndex = Copyright_LorriVik_g2121.Copyright_LorriVik_g2176(lines, index + 1, true);
                 if (braceIndex > -1 && _g1963._g1979(lines[braceIndex], 0, '{', true))
                 {
-                    var bodyIndent = _g1963._g1974(line) + Formatting._g2498;
+                    var bodyIndent = _g1963._g1974(line) + Formatting.Indentation;
 
                     int insertAt = braceIndex;
 
@@ -2295,25 +2295,25 @@ sealed partial class Copyright_LorriVik_g2661
             insertIndex = insertIndex + 1;
             if (isPrivateGetter)
             {
-                lines.Insert(insertIndex, indent + Formatting._g2498 + "private get");
+                lines.Insert(insertIndex, indent + Formatting.Indentation + "private get");
             }
             else if (isProtectedGetter)
             {
-                lines.Insert(insertIndex, indent + Formatting._g2498 + "protected get");
+                lines.Insert(insertIndex, indent + Formatting.Indentation + "protected get");
             }
             else
             {
-                lines.Insert(insertIndex, indent + Formatting._g2498 + "get");
+                lines.Insert(insertIndex, indent + Formatting.Indentation + "get");
             }
 
             insertIndex = insertIndex + 1;
-            lines.Insert(insertIndex, indent + Formatting._g2498 + "{");
+            lines.Insert(insertIndex, indent + Formatting.Indentation + "{");
 
             insertIndex = insertIndex + 1;
-            lines.Insert(insertIndex, indent + Formatting._g2498 + Formatting._g2498 + "return " + backingFieldName + ";");
+            lines.Insert(insertIndex, indent + Formatting.Indentation + Formatting.Indentation + "return " + backingFieldName + ";");
 
             insertIndex = insertIndex + 1;
-            lines.Insert(insertIndex, indent + Formatting._g2498 + "}");
+            lines.Insert(insertIndex, indent + Formatting.Indentation + "}");
         }
 
         if (hasSetter)
@@ -2324,25 +2324,25 @@ sealed partial class Copyright_LorriVik_g2661
             insertIndex = insertIndex + 1;
             if (isPrivateSetter)
             {
-                lines.Insert(insertIndex, indent + Formatting._g2498 + "private set");
+                lines.Insert(insertIndex, indent + Formatting.Indentation + "private set");
             }
             else if (isProtectedSetter)
             {
-                lines.Insert(insertIndex, indent + Formatting._g2498 + "protected set");
+                lines.Insert(insertIndex, indent + Formatting.Indentation + "protected set");
             }
             else
             {
-                lines.Insert(insertIndex, indent + Formatting._g2498 + "set");
+                lines.Insert(insertIndex, indent + Formatting.Indentation + "set");
             }
 
             insertIndex = insertIndex + 1;
-            lines.Insert(insertIndex, indent + Formatting._g2498 + "{");
+            lines.Insert(insertIndex, indent + Formatting.Indentation + "{");
 
             insertIndex = insertIndex + 1;
-            lines.Insert(insertIndex, indent + Formatting._g2498 + Formatting._g2498 + backingFieldName + " = value;");
+            lines.Insert(insertIndex, indent + Formatting.Indentation + Formatting.Indentation + backingFieldName + " = value;");
 
             insertIndex = insertIndex + 1;
-            lines.Insert(insertIndex, indent + Formatting._g2498 + "}");
+            lines.Insert(insertIndex, indent + Formatting.Indentation + "}");
         }
 
         insertIndex = insertIndex + 1;
@@ -2644,7 +2644,7 @@ sealed partial class Copyright_LorriVik_g2661
                 if (_g2678.Count > 0)
                 {
                     var poppedBlock = PopBlock(lines, index, true, out bool classEnded, out bool structEnded, out bool memberEnded, out bool getterEnded, out bool setterEnded, out bool enumEnded, out bool interfaceEnded, out bool namespaceEnded, out methodBodyEnded, out bool keepBrace);
-                    if ((classEnded || structEnded) && ScopeStack.Instance.IsProcessed == false && _g954.Copyright_LorriVik_g976(_g2679, ref currentAccessSpecifier, _g1963._g1974(line) + Formatting._g2498))
+                    if ((classEnded || structEnded) && ScopeStack.Instance.IsProcessed == false && _g954.Copyright_LorriVik_g976(_g2679, ref currentAccessSpecifier, _g1963._g1974(line) + Formatting.Indentation))
                     {
                         ScopeStack.Instance.MarkProcessed();
                     }
@@ -2673,11 +2673,11 @@ sealed partial class Copyright_LorriVik_g2661
 
                                 if (memberInitializers.Length > 0)
                                 {
-                                    _g2679.Append("\r\n\r\n" + _g1963._g1974(line) + Formatting._g2498 + ScopeStack.Instance._g1908() + "() : " + memberInitializers + "\r\n" + _g1963._g1974(line) + "{\r\n" + _g1963._g1974(line) + "}");
+                                    _g2679.Append("\r\n\r\n" + _g1963._g1974(line) + Formatting.Indentation + ScopeStack.Instance._g1908() + "() : " + memberInitializers + "\r\n" + _g1963._g1974(line) + "{\r\n" + _g1963._g1974(line) + "}");
                                 }
                                 else
                                 {
-                                    _g2679.Append("\r\n\r\n" + _g1963._g1974(line) + Formatting._g2498 + ScopeStack.Instance._g1908() + "() = default;");
+                                    _g2679.Append("\r\n\r\n" + _g1963._g1974(line) + Formatting.Indentation + ScopeStack.Instance._g1908() + "() = default;");
                                 }
                             }
                         }
@@ -3526,7 +3526,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                 foreach (var declarationLine in _g1963._g1978(convertedDeclaration))
                 {
-                    declarations = declarations + "\r\n" + Formatting._g2498 + declarationLine;
+                    declarations = declarations + "\r\n" + Formatting.Indentation + declarationLine;
                 }
 
                 continue;
@@ -3573,7 +3573,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                 foreach (var declarationLine in _g1963._g1978(MainPass.ConvertFragment(declaration, true, null, false)))
                 {
-                    declarations = declarations + "\r\n" + Formatting._g2498 + declarationLine;
+                    declarations = declarations + "\r\n" + Formatting.Indentation + declarationLine;
                 }
             }
         }
@@ -3637,7 +3637,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                 lines.Insert(index + 1, indent + assignTarget + " = " + leftOperand + ";");
                                 lines.Insert(index + 2, indent + "if (" + declaredName + " == null)");
-                                lines.Insert(index + 3, indent + Formatting._g2498 + rightOperand + ";");
+                                lines.Insert(index + 3, indent + Formatting.Indentation + rightOperand + ";");
                             }
                             else if (leftOperand.EndsWith(')'))
                             {
@@ -3646,19 +3646,19 @@ sealed partial class Copyright_LorriVik_g2661
                                 lines.Insert(index + 1, indent + "var " + tempName + " = " + leftOperand + ";");
                                 lines.Insert(index + 2, indent + "if (" + tempName + " != null)");
 
-                                lines.Insert(index + 3, indent + Formatting._g2498 + assignTarget + " = " + tempName + ";");
+                                lines.Insert(index + 3, indent + Formatting.Indentation + assignTarget + " = " + tempName + ";");
 
                                 lines.Insert(index + 4, indent + "else");
-                                lines.Insert(index + 5, indent + Formatting._g2498 + rightOperand + ";");
+                                lines.Insert(index + 5, indent + Formatting.Indentation + rightOperand + ";");
                             }
                             else
                             {
                                 lines.Insert(index + 1, indent + "if (" + leftOperand + " != null)");
 
-                                lines.Insert(index + 2, indent + Formatting._g2498 + assignTarget + " = " + leftOperand + ";");
+                                lines.Insert(index + 2, indent + Formatting.Indentation + assignTarget + " = " + leftOperand + ";");
 
                                 lines.Insert(index + 3, indent + "else");
-                                lines.Insert(index + 4, indent + Formatting._g2498 + rightOperand + ";");
+                                lines.Insert(index + 4, indent + Formatting.Indentation + rightOperand + ";");
                             }
 
                             expandedToStatements = true;
@@ -4141,10 +4141,10 @@ sealed partial class Copyright_LorriVik_g2661
 
                         parameterList = parameterList + memberTypes[k] + " " + memberNames[k];
 
-                        _g2679.Append("\r\n" + indent + Formatting._g2498 + memberTypes[k] + " " + memberNames[k] + ";");
+                        _g2679.Append("\r\n" + indent + Formatting.Indentation + memberTypes[k] + " " + memberNames[k] + ";");
                     }
 
-                    _g2679.Append("\r\n\r\n" + indent + Formatting._g2498 + anonymousClassName + "(" + parameterList + ") : ");
+                    _g2679.Append("\r\n\r\n" + indent + Formatting.Indentation + anonymousClassName + "(" + parameterList + ") : ");
 
                     for (int k = 0; k < memberTypes.Count; k++)
                     {

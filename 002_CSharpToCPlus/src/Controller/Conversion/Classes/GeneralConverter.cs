@@ -89,7 +89,7 @@ static class GeneralConverter
             return;
 
         string condition = line.Substring(whenIndex + "when".Length, colonIndex - whenIndex - "when".Length).Trim();
-        lines.Insert(++insertIndex, _g1963._g1974(line) + Formatting._g2498 + "if (!(" + condition + ")) break;");
+        lines.Insert(++insertIndex, _g1963._g1974(line) + Formatting.Indentation + "if (!(" + condition + ")) break;");
     }
 
     // writes "public:" before the first member when no access specifier has been written yet
@@ -99,7 +99,7 @@ static class GeneralConverter
             return false;
 
         currentAccessSpecifier = "public";
-        output.Append("\r\n" + (indent.Length >= Formatting._g2498.Length ? indent.Substring(Formatting._g2498.Length) : indent) + "public:");
+        output.Append("\r\n" + (indent.Length >= Formatting.Indentation.Length ? indent.Substring(Formatting.Indentation.Length) : indent) + "public:");
         return true;
     }
 
@@ -308,8 +308,8 @@ static class GeneralConverter
         {
             // at the class's level: one indent out, and for an accessor one more (the final pass makes accessors members of the class)
             string indent = _g1963._g1974(line);
-            for (int level = isAccessor ? 2 : 1; level > 0 && indent.Length >= Formatting._g2498.Length; level--)
-                indent = indent.Substring(Formatting._g2498.Length);
+            for (int level = isAccessor ? 2 : 1; level > 0 && indent.Length >= Formatting.Indentation.Length; level--)
+                indent = indent.Substring(Formatting.Indentation.Length);
             output.Append("\r\n" + indent + modifier + ":");
             currentAccessSpecifier = modifier;
         }
@@ -501,10 +501,10 @@ static class GeneralConverter
     public static void WriteSharedFromThis(string indent, StringBuilder output, string typeName, string baseClassName, List<string> lines, int index)
     {
         output.Append("\r\n" + indent + "protected:");
-        output.Append("\r\n" + indent + Formatting._g2498 + "std::shared_ptr<" + typeName + "> shared_from_this()");
-        output.Append("\r\n" + indent + Formatting._g2498 + "{");
-        output.Append("\r\n" + indent + Formatting._g2498 + Formatting._g2498 + "return std::static_pointer_cast<" + typeName + ">(" + baseClassName.Replace(".", "::") + "::shared_from_this());");
-        output.Append("\r\n" + indent + Formatting._g2498 + "}");
+        output.Append("\r\n" + indent + Formatting.Indentation + "std::shared_ptr<" + typeName + "> shared_from_this()");
+        output.Append("\r\n" + indent + Formatting.Indentation + "{");
+        output.Append("\r\n" + indent + Formatting.Indentation + Formatting.Indentation + "return std::static_pointer_cast<" + typeName + ">(" + baseClassName.Replace(".", "::") + "::shared_from_this());");
+        output.Append("\r\n" + indent + Formatting.Indentation + "}");
     }
 
     // "s.Length" -> "s.length()"
@@ -563,7 +563,7 @@ static class GeneralConverter
         foreach (System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(condition, @"([\w.]+)\s+is\s+([\w.:<>]+)\s+(\w+)"))
         {
             if (System.Text.RegularExpressions.Regex.IsMatch(condition.Substring(match.Index + match.Length), @"\b" + match.Groups[3].Value + @"\b"))
-                whileCondition += "\r\n" + _g1963._g1974(line) + Formatting._g2498 + MainPass.ConvertFragment(match.Groups[3].Value + " = dynamic_cast<" + ToCppType(match.Groups[2].Value) + ">(" + match.Groups[1].Value + ");", true, null, false).Trim();
+                whileCondition += "\r\n" + _g1963._g1974(line) + Formatting.Indentation + MainPass.ConvertFragment(match.Groups[3].Value + " = dynamic_cast<" + ToCppType(match.Groups[2].Value) + ">(" + match.Groups[1].Value + ");", true, null, false).Trim();
         }
     }
 

@@ -16,11 +16,11 @@ public static void ConvertFieldKeywordProperty(string propertyLine, System.Colle
 		lines.Insert(getterIndex + 1, indent + "{");
 		if (getterComment.Length > 0)
 		{
-			lines.Insert(getterIndex + 2, indent + Formatting._g2498 + "return " + backingField + "; " + _g330._g332 + getterComment);
+			lines.Insert(getterIndex + 2, indent + Formatting.Indentation + "return " + backingField + "; " + _g330._g332 + getterComment);
 		}
 		else
 		{
-			lines.Insert(getterIndex + 2, indent + Formatting._g2498 + "return " + backingField + ";");
+			lines.Insert(getterIndex + 2, indent + Formatting.Indentation + "return " + backingField + ";");
 		}
 		lines.Insert(getterIndex + 3, indent + "}");
 			closeIndex += 3;
@@ -687,7 +687,7 @@ int matchIndex;
 
 		for (int scopeLine = lineIndex + 1; scopeLine <= scopeEnd; scopeLine++)
 		{
-			lines[scopeLine] = Formatting._g2498 + lines[scopeLine];
+			lines[scopeLine] = Formatting.Indentation + lines[scopeLine];
 		}
 
 		lines.Insert(scopeEnd + 1, indent + "}");
