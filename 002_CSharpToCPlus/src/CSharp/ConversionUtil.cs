@@ -206,13 +206,13 @@ public static class TypeLookup
 
 		if (i + 1 < text.Length && text[i] == '.') {
 			string member = _g1530._g1540(text, i + 1);
-			if (TargetLanguage._g52) {
+			if (TargetLanguage.IsJava) {
 				if (member == "forValue" || member == "valueOf")
 					return false;
 			}
 			int end = i + 1 + member.Length;
 			if (end < text.Length && text[end] != '(' && text[end] != '[') {
-				if ((!TargetLanguage._g52 || (member != "getValue" && member != "compareTo")) && member != "HasFlag" && member != "HasValue" && member != "CompareTo" && member != "Equals" && member != "GetHashCode" && member != "GetType" && member != "GetTypeCode" && member != "ToString")
+				if ((!TargetLanguage.IsJava || (member != "getValue" && member != "compareTo")) && member != "HasFlag" && member != "HasValue" && member != "CompareTo" && member != "Equals" && member != "GetHashCode" && member != "GetType" && member != "GetTypeCode" && member != "ToString")
 					return false;
 			}
 		}

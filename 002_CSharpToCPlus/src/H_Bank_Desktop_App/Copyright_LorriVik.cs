@@ -144,7 +144,7 @@ internal sealed class TypeDeclarationInfo
 
 		if (_leadingLines.Count > 0)
 		{
-			if (TargetLanguage._g52 && _headerLines.Count > 0 && _headerLines[_headerLines.Count - 1].Length > 0 == true)
+			if (TargetLanguage.IsJava && _headerLines.Count > 0 && _headerLines[_headerLines.Count - 1].Length > 0 == true)
 				builder.Append("\r\n");
 
 			foreach (string leadingLine in _leadingLines)

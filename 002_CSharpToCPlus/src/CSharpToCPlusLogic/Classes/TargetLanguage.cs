@@ -14,10 +14,7 @@ internal static class TargetLanguage
     internal static bool IsVB => IsVisualBasic;
     internal static bool _g43 => false;  // target C#, which keeps the .NET types
     internal static bool _g44 => IsVisualBasic;  // target VB, which keeps the .NET types
-    internal static bool Copyright_LorriVik_g51 => IsCPlusPlus;
-    internal static bool _g52 => IsJava;
     internal static bool _g54 => false;  // the source is VB
     internal static bool _g57 => true;  // the source is C#
-    internal static bool _g58 => IsVisualBasic;
     internal static string _g69 => "C#";  // the source language name
 }

@@ -549,7 +549,7 @@ public static class ReflectionHelper
 					else
 						result = Copyright_LorriVik_g1601._g1644;
 				}
-				else if (!TargetLanguage._g52 && typeName == "System.DateTime")
+				else if (!TargetLanguage.IsJava && typeName == "System.DateTime")
 				{
 					if (TargetLanguage._g43 || TargetLanguage._g44)
 						result = "System.DateTime.Parse(\"" + Convert.ToString(val) + "\")";

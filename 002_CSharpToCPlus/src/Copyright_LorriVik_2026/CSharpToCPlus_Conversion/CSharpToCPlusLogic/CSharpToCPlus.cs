@@ -222,7 +222,7 @@ hasUnresolvedNamedArguments = false;
 	  return;
 	}
 
-	if (TargetLanguage._g52)
+	if (TargetLanguage.IsJava)
 	{
 	  if (_g1963._g1979(line, 0, _g517._g537, true, true))
 	  {
@@ -233,7 +233,7 @@ hasUnresolvedNamedArguments = false;
 		return;
 	  }
 	}
-	else if (TargetLanguage.Copyright_LorriVik_g51)
+	else if (TargetLanguage.IsCPlusPlus)
 	{
 	  if (_g1963._g1979(line, 0, _g517._g537, true, true))
 	  {
@@ -405,7 +405,7 @@ if (_g1963._g2005(line, "static", 0, true) > -1)
 
 	line = _g1963._g1998(line, "public ", "", false, true);
 	line = _g1963._g1998(line, "abstract ", "", false, true);
-	if (!TargetLanguage.Copyright_LorriVik_g51)
+	if (!TargetLanguage.IsCPlusPlus)
 	{
 	  line = _g1963._g1998(line, "protected ", "", false, true);
 	  line = _g1963._g1998(line, "internal ", "", false, true);
@@ -984,7 +984,7 @@ hasUnknownName = false;
 		int colonIndex = _g1963._g2002(argumentList[argumentIndex], ':', 0);
 		if (colonIndex > -1)
 		{
-		  if (!TargetLanguage.Copyright_LorriVik_g51 || argumentList[argumentIndex][colonIndex + 1] != ':')
+		  if (!TargetLanguage.IsCPlusPlus || argumentList[argumentIndex][colonIndex + 1] != ':')
 		  {
 			string argumentName = argumentList[argumentIndex].Substring(0, colonIndex).Trim();
 			if (argumentName.IndexOf('?') <= -1)
@@ -1373,7 +1373,7 @@ if (aliases.Count == 0)
 			foreach (string alias in aliases.Keys)
 			{
 			  rest = _g1963._g1998(rest, aliases[alias], alias, true, true);
-			  if (TargetLanguage.Copyright_LorriVik_g51)
+			  if (TargetLanguage.IsCPlusPlus)
 			  {
 				rest = _g1963._g1998(rest, aliases[alias].Replace(".", "::"), alias, true, true);
 			  }
@@ -1389,7 +1389,7 @@ if (aliases.Count == 0)
 	foreach (string aliasName in aliases.Keys)
 	{
 	  line = _g1963._g1998(line, aliases[aliasName], aliasName, true, true);
-	  if (TargetLanguage.Copyright_LorriVik_g51)
+	  if (TargetLanguage.IsCPlusPlus)
 	  {
 		line = _g1963._g1998(line, aliases[aliasName].Replace(".", "::"), aliasName, true, true);
 	  }

@@ -745,7 +745,7 @@ public abstract class TypesLibrary
             return true;
          case "ToList":
             typeName = "System.Collections.Generic.List";
-            if (TargetLanguage._g58)
+            if (TargetLanguage.IsVisualBasic)
             {
                genericSuffix = "(Of " + elementType + ")";
             }
@@ -776,7 +776,7 @@ public abstract class TypesLibrary
          case "Skip":
          case "Take":
             typeName = "System.Collections.Generic.IEnumerable";
-            if (TargetLanguage._g58)
+            if (TargetLanguage.IsVisualBasic)
             {
                genericSuffix = "(Of " + elementType + ")";
             }
