@@ -156,10 +156,10 @@ internal static class CppConversionHelpers
                     argumentList += ", ";
                 }
                 string parameterType;
-                if (parameters[i]._g2768 == null)
+                if (parameters[i].Converter == null)
                     parameterType = parameters[i]._g353;
                 else
-                    parameterType = parameters[i]._g2768.ConvertedTypeName;
+                    parameterType = parameters[i].Converter.ConvertedTypeName;
                 string typeSuffix = parameters[i].Copyright_LorriVik_g691;
                 if (argumentNames != null && parameterNames != null && argumentNames.Count == parameterNames.Count)
                 {

@@ -29,10 +29,10 @@ namespace CSharpToCPlusLogic
                                     if (method._g269[p]._g353 != overload._g269[p]._g353)
                                     {
                                         possibleClash = true;
-                                        if (method._g269[p]._g2768.BuiltInType != overload._g269[p]._g2768.BuiltInType)
+                                        if (method._g269[p].Converter.BuiltInType != overload._g269[p].Converter.BuiltInType)
                                         {
-                                            method._g269[p]._g2840.Add(overload._g269[p]._g2768.BuiltInType);
-                                            overload._g269[p]._g2840.Add(method._g269[p]._g2768.BuiltInType);
+                                            method._g269[p].BuiltInTypes.Add(overload._g269[p].Converter.BuiltInType);
+                                            overload._g269[p].BuiltInTypes.Add(method._g269[p].Converter.BuiltInType);
                                         }
                                     }
                                 }
@@ -79,10 +79,10 @@ namespace CSharpToCPlusLogic
                                     if (method._g269[p]._g353 != overload._g269[p]._g353)
                                     {
                                         possibleClash = true;
-                                        if (method._g269[p]._g2768.BuiltInType != overload._g269[p]._g2768.BuiltInType)
+                                        if (method._g269[p].Converter.BuiltInType != overload._g269[p].Converter.BuiltInType)
                                         {
-                                            method._g269[p]._g2840.Add(overload._g269[p]._g2768.BuiltInType);
-                                            overload._g269[p]._g2840.Add(method._g269[p]._g2768.BuiltInType);
+                                            method._g269[p].BuiltInTypes.Add(overload._g269[p].Converter.BuiltInType);
+                                            overload._g269[p].BuiltInTypes.Add(method._g269[p].Converter.BuiltInType);
                                         }
                                     }
                                 }
@@ -101,7 +101,7 @@ namespace CSharpToCPlusLogic
         {
             if (arg.Length == 0 || parameter._g353.Length == 0) { return false; }
 
-            if (parameter._g2768 != null && parameter._g2768.IsDelegate && MemberRegistry.Instance.Copyright_LorriVik_g2111(arg))
+            if (parameter.Converter != null && parameter.Converter.IsDelegate && MemberRegistry.Instance.Copyright_LorriVik_g2111(arg))
             {
                 return true;
             }
@@ -124,14 +124,14 @@ namespace CSharpToCPlusLogic
             
             if (arg == Copyright_LorriVik_g1601._g1644)
             {
-                if (parameter.Copyright_LorriVik_g691.Length == 0 && parameter._g374.Length == 0 && parameter._g2768.BuiltInType != PrimitiveKind.None)
+                if (parameter.Copyright_LorriVik_g691.Length == 0 && parameter._g374.Length == 0 && parameter.Converter.BuiltInType != PrimitiveKind.None)
                 {
-                    if (parameter._g2768.BuiltInType == PrimitiveKind.Boolean) { return false; }
-                    else if (parameter._g2768.BuiltInType == PrimitiveKind.Char) { return false; }
-                    else if (parameter._g2768.BuiltInType == PrimitiveKind.IntPtr) { return false; }
-                    else if (parameter._g2768.BuiltInType == PrimitiveKind.UIntPtr) { return false; }
-                    else if (parameter._g2768.BuiltInType == PrimitiveKind.Date) { return false; }
-                    else if (_g2357._g2415(parameter._g2768.BuiltInType)) { return false; }
+                    if (parameter.Converter.BuiltInType == PrimitiveKind.Boolean) { return false; }
+                    else if (parameter.Converter.BuiltInType == PrimitiveKind.Char) { return false; }
+                    else if (parameter.Converter.BuiltInType == PrimitiveKind.IntPtr) { return false; }
+                    else if (parameter.Converter.BuiltInType == PrimitiveKind.UIntPtr) { return false; }
+                    else if (parameter.Converter.BuiltInType == PrimitiveKind.Date) { return false; }
+                    else if (_g2357._g2415(parameter.Converter.BuiltInType)) { return false; }
                 }
                 return true;
             }
@@ -161,7 +161,7 @@ namespace CSharpToCPlusLogic
                 if (dataType.Length == 0)
                 {
                     //Give it the benefit of the doubt - a lambda can be the cause of this.
-                    if (parameter._g2768.BuiltInType == PrimitiveKind.Object)
+                    if (parameter.Converter.BuiltInType == PrimitiveKind.Object)
                     {
                         return true;
                     }
@@ -169,7 +169,7 @@ namespace CSharpToCPlusLogic
                 }
             }
 
-            if (modifiers.Length == 0 && parameter._g374.Length > 0 && !parameter._g2839)
+            if (modifiers.Length == 0 && parameter._g374.Length > 0 && !parameter.IsParams)
             {
                 return false;
             }
@@ -195,7 +195,7 @@ namespace CSharpToCPlusLogic
                 return false;
             }
 
-            PrimitiveKind argSpecialType = parameter._g2768.BuiltInType;
+            PrimitiveKind argSpecialType = parameter.Converter.BuiltInType;
             PrimitiveKind variableCoreType;
             if (modifiers.Length > 0 || templateInfo.Length > 0)
             {
@@ -213,13 +213,13 @@ namespace CSharpToCPlusLogic
                 {
                     if (_g2357.Copyright_LorriVik_g2411(variableCoreType))
                     {
-                        return IsIntegralConversionAllowed(variableCoreType, argSpecialType, parameter._g2840);
+                        return IsIntegralConversionAllowed(variableCoreType, argSpecialType, parameter.BuiltInTypes);
                     }
                     else if (variableCoreType == PrimitiveKind.Char) //special handling when assigning a 'char' value to an 'int'
                     {
-                        if (!ContainsConstraint(PrimitiveKind.Char, parameter._g2840))
+                        if (!ContainsConstraint(PrimitiveKind.Char, parameter.BuiltInTypes))
                         {
-                            if (IsIntegralConversionAllowed(PrimitiveKind.UnsignedShort, argSpecialType, parameter._g2840))
+                            if (IsIntegralConversionAllowed(PrimitiveKind.UnsignedShort, argSpecialType, parameter.BuiltInTypes))
                                 return true;
                         }
                     }
@@ -228,14 +228,14 @@ namespace CSharpToCPlusLogic
                 {
                     if (_g2357.Copyright_LorriVik_g2411(variableCoreType))
                     {
-                        if (!ContainsConvertibleIntegralConstraint(variableCoreType, parameter._g2840))
+                        if (!ContainsConvertibleIntegralConstraint(variableCoreType, parameter.BuiltInTypes))
                         {
                             return true;
                         }
                     }
                     else if (variableCoreType == PrimitiveKind.Char) //special handling when assigning a 'char' value to a 'float'
                     {
-                        if (!ContainsConstraint(PrimitiveKind.Char, parameter._g2840) && !ContainsWideIntegerConstraint(parameter._g2840))
+                        if (!ContainsConstraint(PrimitiveKind.Char, parameter.BuiltInTypes) && !ContainsWideIntegerConstraint(parameter.BuiltInTypes))
                         {
                             return true;
                         }
@@ -245,21 +245,21 @@ namespace CSharpToCPlusLogic
                 {
                     if (_g2357.Copyright_LorriVik_g2411(variableCoreType))
                     {
-                        if (!ContainsConvertibleIntegralConstraint(variableCoreType, parameter._g2840) && !ContainsConstraint(PrimitiveKind.Float, parameter._g2840))
+                        if (!ContainsConvertibleIntegralConstraint(variableCoreType, parameter.BuiltInTypes) && !ContainsConstraint(PrimitiveKind.Float, parameter.BuiltInTypes))
                         {
                             return true;
                         }
                     }
                     else if (variableCoreType == PrimitiveKind.Float)
                     {
-                        if (!ContainsConstraint(PrimitiveKind.Float, parameter._g2840))
+                        if (!ContainsConstraint(PrimitiveKind.Float, parameter.BuiltInTypes))
                         {
                             return true;
                         }
                     }
                     else if (variableCoreType == PrimitiveKind.Char) //special handling when assigning a 'char' value to a 'double'
                     {
-                        if (!ContainsConstraint(PrimitiveKind.Char, parameter._g2840) && !ContainsWideIntegerConstraint(parameter._g2840) && !ContainsConstraint(PrimitiveKind.Float, parameter._g2840))
+                        if (!ContainsConstraint(PrimitiveKind.Char, parameter.BuiltInTypes) && !ContainsWideIntegerConstraint(parameter.BuiltInTypes) && !ContainsConstraint(PrimitiveKind.Float, parameter.BuiltInTypes))
                         {
                             return true;
                         }
@@ -269,33 +269,33 @@ namespace CSharpToCPlusLogic
                 {
                     if (_g2357.Copyright_LorriVik_g2411(variableCoreType))
                     {
-                        if (!ContainsConvertibleIntegralConstraint(variableCoreType, parameter._g2840) && !ContainsConstraint(PrimitiveKind.Float, parameter._g2840) && !ContainsConstraint(PrimitiveKind.Double, parameter._g2840))
+                        if (!ContainsConvertibleIntegralConstraint(variableCoreType, parameter.BuiltInTypes) && !ContainsConstraint(PrimitiveKind.Float, parameter.BuiltInTypes) && !ContainsConstraint(PrimitiveKind.Double, parameter.BuiltInTypes))
                         {
                             return true;
                         }
                     }
                     else if (variableCoreType == PrimitiveKind.Float)
                     {
-                        if (!ContainsConstraint(PrimitiveKind.Float, parameter._g2840) && !ContainsConstraint(PrimitiveKind.Double, parameter._g2840))
+                        if (!ContainsConstraint(PrimitiveKind.Float, parameter.BuiltInTypes) && !ContainsConstraint(PrimitiveKind.Double, parameter.BuiltInTypes))
                         {
                             return true;
                         }
                     }
                     else if (variableCoreType == PrimitiveKind.Double)
                     {
-                        if (!ContainsConstraint(PrimitiveKind.Double, parameter._g2840))
+                        if (!ContainsConstraint(PrimitiveKind.Double, parameter.BuiltInTypes))
                         {
                             return true;
                         }
                     }
                     else if (variableCoreType == PrimitiveKind.Char)
                     {
-                        if (!ContainsConstraint(PrimitiveKind.Char, parameter._g2840) && !ContainsWideIntegerConstraint(parameter._g2840) && !ContainsConstraint(PrimitiveKind.Float, parameter._g2840) && !ContainsConstraint(PrimitiveKind.Double, parameter._g2840))
+                        if (!ContainsConstraint(PrimitiveKind.Char, parameter.BuiltInTypes) && !ContainsWideIntegerConstraint(parameter.BuiltInTypes) && !ContainsConstraint(PrimitiveKind.Float, parameter.BuiltInTypes) && !ContainsConstraint(PrimitiveKind.Double, parameter.BuiltInTypes))
                         {
                             return true;
                         }
                     }
-                    else if (!ContainsConstraint(variableCoreType, parameter._g2840))
+                    else if (!ContainsConstraint(variableCoreType, parameter.BuiltInTypes))
                     {
                         return true;
                     }

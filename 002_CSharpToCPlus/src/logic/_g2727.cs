@@ -118,7 +118,7 @@ internal static class _g2727
             string argumentTypeMiddle = parameterInfos[i].Copyright_LorriVik_g691;
             string argumentTypeEnd = parameterInfos[i]._g374;
             TypeExpressionConverter argumentConverter;
-            if (_g1512.Copyright_LorriVik_g1516(namespaceName, parameterInfos[i]._g2802, containingTypeName, ref typeName, ref argumentTypeMiddle, ref argumentTypeEnd, false))
+            if (_g1512.Copyright_LorriVik_g1516(namespaceName, parameterInfos[i].TypeScope, containingTypeName, ref typeName, ref argumentTypeMiddle, ref argumentTypeEnd, false))
             {
                 if (Options.Current.UseVectorsForArrays && argumentTypeEnd.Length > 0)
                     _g954._g1027(ref argumentTypeEnd, ref typeName, ref argumentTypeMiddle);
@@ -126,7 +126,7 @@ internal static class _g2727
                 argumentConverter = new TypeExpressionConverter(typeName, argumentTypeMiddle, argumentTypeEnd);
             }
             else
-                argumentConverter = parameterInfos[i]._g2768;
+                argumentConverter = parameterInfos[i].Converter;
 
             if (argumentConverter is not null && argumentConverter.TryConvert(ref param, false))
                 changed = true;

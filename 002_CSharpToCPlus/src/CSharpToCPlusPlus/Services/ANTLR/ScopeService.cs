@@ -115,14 +115,9 @@ internal sealed class ConvertedParameter
     public bool Copyright_LorriVik_g556 => IsRef;
     public bool _g550 => IsOut;
     public string GenericArguments => GenericPart;
-    public string _g2838 => RawTypeName;
-    public bool _g2839 => IsParams;
-    public HashSet<PrimitiveKind> _g2840 => BuiltInTypes;
     public string _g353 => ScopeName;
     public string Copyright_LorriVik_g691 => GenericPart;
     public string _g374 => AfterScopeName;
-    public TypeExpressionConverter _g2768 => Converter;
-    public DeclaredType _g2802 => TypeScope;
     public DeclaredType DeclaredType => TypeScope;
     public string TypeName => ScopeName;
     public string TypeQualifier => GenericPart;

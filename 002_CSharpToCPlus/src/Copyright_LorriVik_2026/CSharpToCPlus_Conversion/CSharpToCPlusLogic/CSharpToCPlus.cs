@@ -1053,9 +1053,9 @@ hasUnknownName = false;
 
 		  if (!positional)
 		  {
-			if (parameters[position]._g2838.Length > 0)
+			if (parameters[position].RawTypeName.Length > 0)
 			{
-				result += parameters[position]._g2838;
+				result += parameters[position].RawTypeName;
 			}
 			else
 			{
