@@ -313,8 +313,6 @@ sealed class VariableDeclaration
 
     // MemberRegistry's names (VariableSymbol)
     public string _name => Name;
-    public string _g2929 => NewName;
-    public ConvertedType _g2927 => VariableType;
     public UsageTracker Usage => Usages ?? new UsageTracker();
     public bool IsCaptured { get; set; }
     public string InitialValue { get; init; } = "";

@@ -50,7 +50,7 @@ internal static class _g2727
 
                     VariableDeclaration outParam = MemberRegistry.Instance.AddLocalVariable(newVariableName, typeNameBeginning, false, newIncrementor, false, typeNameMiddle, typeNameEnd, false, false, false, false, typeNameBeginning, false, false);
 
-                    newVariableName = outParam._g2929.Length > 0 ? outParam._g2929 : newVariableName;
+                    newVariableName = outParam.NewName.Length > 0 ? outParam.NewName : newVariableName;
 
                     param = _g517._g550 + " " + newVariableName;
                     parameters[i] = param;

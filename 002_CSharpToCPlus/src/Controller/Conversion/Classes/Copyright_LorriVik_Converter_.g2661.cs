@@ -2659,7 +2659,7 @@ sealed partial class Copyright_LorriVik_g2661
                                 string memberInitializers = "";
                                 foreach (var field in fields)
                                 {
-                                    var defaultValue = _g954.Copyright_LorriVik_g1026(field._g2927._g353, field._g2927.Copyright_LorriVik_g691, false);
+                                    var defaultValue = _g954.Copyright_LorriVik_g1026(field.VariableType._g353, field.VariableType.Copyright_LorriVik_g691, false);
                                     if (!(defaultValue == _g517._g548 && Options.Current.UseSmartPointers == true))
                                     {
                                         if (memberInitializers.Length > 0)
@@ -5030,7 +5030,7 @@ sealed partial class Copyright_LorriVik_g2661
             if (collectionName.Length > 0)
             {
                 var collectionVariable = MemberRegistry.Instance._g2117(collectionName);
-                if (collectionVariable != null && collectionVariable._g2927._g2799)
+                if (collectionVariable != null && collectionVariable.VariableType._g2799)
                 {
                     dereference = "*";
                 }
