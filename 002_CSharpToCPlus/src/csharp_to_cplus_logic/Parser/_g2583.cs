@@ -374,7 +374,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			{
 				AddMember(methodEntry);
 			}
-			if (methodEntry.Copyright_LorriVik_g261)
+			if (methodEntry.IsStatic)
 			{
 				typeInfo._g293(methodName, hasReturnValue, parameterCount, requiredCount, returnTypeText, IsPackage ? Copyright_LorriVik_g346.Method : Copyright_LorriVik_g346.Property, isGeneric);
 			}
@@ -417,7 +417,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 				continue;
 			}
 			AddMember(fieldEntry);
-			if (fieldEntry.Copyright_LorriVik_g261)
+			if (fieldEntry.IsStatic)
 			{
 				typeInfo._g295(fieldName, fieldTypeText, IsPackage ? Copyright_LorriVik_g346.Method : Copyright_LorriVik_g346.Property);
 			}
@@ -586,16 +586,16 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			{
 				if (requireFlag)
 				{
-					if (!entry.Copyright_LorriVik_g261)
+					if (!entry.IsStatic)
 					{
 						continue;
 					}
 				}
-				else if (entry.Copyright_LorriVik_g261)
+				else if (entry.IsStatic)
 				{
 					continue;
 				}
-				if (!(entry._g260 != declaringName) && entry.TryConvertCall(ref line, position, text, flag, state._g2679, lines, lineIndex, IsPackage, state._g2678.Count, state))
+				if (!(entry.MemberName != declaringName) && entry.TryConvertCall(ref line, position, text, flag, state._g2679, lines, lineIndex, IsPackage, state._g2678.Count, state))
 				{
 					return true;
 				}
@@ -611,16 +611,16 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			{
 				if (requireFlag)
 				{
-					if (!entry.Copyright_LorriVik_g261)
+					if (!entry.IsStatic)
 					{
 						continue;
 					}
 				}
-				else if (entry.Copyright_LorriVik_g261)
+				else if (entry.IsStatic)
 				{
 					continue;
 				}
-				if (!(entry._g260 != declaringName) && entry.TryConvertMethod(ref line, flag, IsPackage, text, output, lines, lineIndex, ref position, ref offset, state))
+				if (!(entry.MemberName != declaringName) && entry.TryConvertMethod(ref line, flag, IsPackage, text, output, lines, lineIndex, ref position, ref offset, state))
 				{
 					return true;
 				}
@@ -636,16 +636,16 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			{
 				if (requireFlag)
 				{
-					if (!entry.Copyright_LorriVik_g261)
+					if (!entry.IsStatic)
 					{
 						continue;
 					}
 				}
-				else if (entry.Copyright_LorriVik_g261)
+				else if (entry.IsStatic)
 				{
 					continue;
 				}
-				if (!(entry._g260 != declaringName) && entry.TryConvertSpecialMethod(ref line, flag, IsPackage, text, output, lines, lineIndex, ref position, ref offset, state))
+				if (!(entry.MemberName != declaringName) && entry.TryConvertSpecialMethod(ref line, flag, IsPackage, text, output, lines, lineIndex, ref position, ref offset, state))
 				{
 					return true;
 				}
@@ -661,16 +661,16 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 			{
 				if (requireFlag)
 				{
-					if (!entry.Copyright_LorriVik_g261)
+					if (!entry.IsStatic)
 					{
 						continue;
 					}
 				}
-				else if (entry.Copyright_LorriVik_g261)
+				else if (entry.IsStatic)
 				{
 					continue;
 				}
-				if (!(entry._g260 != declaringName) && entry.TryConvertConstructor(ref line, flag, IsPackage, text, output, lines, lineIndex, ref position, ref offset, state))
+				if (!(entry.MemberName != declaringName) && entry.TryConvertConstructor(ref line, flag, IsPackage, text, output, lines, lineIndex, ref position, ref offset, state))
 				{
 					return true;
 				}

@@ -94,12 +94,8 @@ internal abstract class SourceFileBase
     public bool IsCamelCase => IsStatic;
     public NodeInfo MemberType => CurrentNodeInfo;
 
-    public bool _g259 => IsGlobalFile;
-    public string _g260 => MemberName;
-    public bool Copyright_LorriVik_g261 => IsStatic;
     public _g360 _g268 => Signature;
     public IReadOnlyList<PreprocessorDefine> _g269 => Parameters;
-    public NodeInfo _g273 => CurrentNodeInfo;
 
     // Joins the member to the earlier overloads of the same name.
     public void _g275(List<SourceFile> overloadList) => overloads = overloadList;

@@ -689,12 +689,12 @@ public abstract class TypesLibrary
       SourceFile member;
       bool memberFlag;
       member = library.FindMember(expression, MemberCategory.None, qualifier, qualifierType, memberName, hasSuffix, out memberFlag, qualifierFlag);
-      if (member != null && member._g259)
+      if (member != null && member.IsGlobalFile)
       {
          string resultType, resultGeneric, resultArray;
          if (hasSuffix | memberFlag)
          {
-            if (_g775._g777(member._g273, expression, memberFlag, out resultType, out resultGeneric, out resultArray, false))
+            if (_g775._g777(member.CurrentNodeInfo, expression, memberFlag, out resultType, out resultGeneric, out resultArray, false))
             {
                typeName = resultType;
                genericSuffix = resultGeneric;
@@ -704,7 +704,7 @@ public abstract class TypesLibrary
             return false;
          }
          string substitutedType, substitutedGeneric, substitutedArray;
-         if (_g775.Copyright_LorriVik_g776(member._g273, expression, out substitutedType, out substitutedGeneric, out substitutedArray, false))
+         if (_g775.Copyright_LorriVik_g776(member.CurrentNodeInfo, expression, out substitutedType, out substitutedGeneric, out substitutedArray, false))
          {
             typeName = substitutedType;
             genericSuffix = substitutedGeneric;
@@ -712,9 +712,9 @@ public abstract class TypesLibrary
          }
          else
          {
-            typeName = member._g273._g353;
-            genericSuffix = member._g273.Copyright_LorriVik_g691;
-            arraySuffix = member._g273._g374;
+            typeName = member.CurrentNodeInfo._g353;
+            genericSuffix = member.CurrentNodeInfo.Copyright_LorriVik_g691;
+            arraySuffix = member.CurrentNodeInfo._g374;
          }
          return true;
       }
