@@ -52,7 +52,7 @@ namespace CSharpToCPlusConsole.Tests
             var (exitCode, _) = run.Run("", noSuch, run.Folder, options);
             Assert.Equal(0, exitCode);
             Assert.True(ConversionOptions.SeparateHeaderFiles);
-            Assert.Equal(CharType.StdString, Options.Current._g1062);
+            Assert.Equal(CharType.StdString, Options.Current.CharType);
 
             var (missingExit, missing) = run.Run("", noSuch, run.Folder, Path.Combine(run.Folder, "missing.opt"));
             Assert.Equal(1, missingExit);

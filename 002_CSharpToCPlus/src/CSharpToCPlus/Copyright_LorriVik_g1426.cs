@@ -3619,7 +3619,7 @@ internal static class Copyright_LorriVik_g1426
 
 									if (methodName == "ToString")
 									{
-										if (_g2357._g2415(argumentType) && Options.Current._g1062 != _g1062.StdU8String && Options.Current._g1062 != _g1062.StdU16String && Options.Current._g1062 != _g1062.StdU32String)
+										if (_g2357._g2415(argumentType) && Options.Current.CharType != CharType.StdU8String && Options.Current.CharType != CharType.StdU16String && Options.Current.CharType != CharType.StdU32String)
 										{
 											line = _g815._g820(line, index, openParen - index, "std::to_wstring");
 											continue;
@@ -3764,7 +3764,7 @@ internal static class Copyright_LorriVik_g1426
 
 					target = Copyright_LorriVik_g2121._g2195(target);
 
-					if (_g2357._g2415(_g2357._g2428(target)) && Options.Current._g1062 != _g1062.StdU8String && Options.Current._g1062 != _g1062.StdU16String && Options.Current._g1062 != _g1062.StdU32String)
+					if (_g2357._g2415(_g2357._g2428(target)) && Options.Current.CharType != CharType.StdU8String && Options.Current.CharType != CharType.StdU16String && Options.Current.CharType != CharType.StdU32String)
 					{
 						line = _g815._g820(line, targetStart, 1 + closeParen - targetStart, "std::to_wstring(" + target + ")");
 					}

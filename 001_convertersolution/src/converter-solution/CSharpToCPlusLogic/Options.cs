@@ -1,4 +1,3 @@
-global using _g1062 = CSharpToCPlusLogic.CharType;
 using System.Reflection;
 
 namespace CSharpToCPlusLogic
@@ -52,7 +51,6 @@ namespace CSharpToCPlusLogic
 
         // strings and characters
         public CharType CharType { get; set; } = CharType.StdWString;
-        public CharType _g1062 => CharType;
 
         // files
         public bool SeparateHeaderFiles { get; set; }

@@ -4677,15 +4677,15 @@ sealed partial class Copyright_LorriVik_g2661
                                 parenIndex = line.IndexOf('(', thrownTypeIndex);
                                 thrownCloseParen = _g304._g309(line, parenIndex);
 
-                                if (Options.Current._g1062 == _g1062.StdWString)
+                                if (Options.Current.CharType == CharType.StdWString)
                                 {
                                     line = _g815._g820(line, parenIndex + 1, thrownCloseParen - parenIndex - 1, "std::wstring_convert<std::codecvt_utf8<wchar_t>, wchar_t>().to_bytes(" + thrownArguments + ")");
                                 }
-                                else if (Options.Current._g1062 == _g1062.StdU16String)
+                                else if (Options.Current.CharType == CharType.StdU16String)
                                 {
                                     line = _g815._g820(line, parenIndex + 1, thrownCloseParen - parenIndex - 1, "std::wstring_convert<std::codecvt_utf8_utf16<char16_t>, char16_t>().to_bytes(" + thrownArguments + ")");
                                 }
-                                else if (Options.Current._g1062 == _g1062.StdU32String)
+                                else if (Options.Current.CharType == CharType.StdU32String)
                                 {
                                     line = _g815._g820(line, parenIndex + 1, thrownCloseParen - parenIndex - 1, "std::wstring_convert<std::codecvt_utf8<char32_t>, char32_t>().to_bytes(" + thrownArguments + ")");
                                 }
