@@ -1680,7 +1680,7 @@ internal static class Copyright_LorriVik_g1426
 		ConvertCommonCollectionMember(ref line, name, ref start, ref end);
 	}
 
-	public static void _g1463(ref string line, string name, _g953 enumeratedType, ref string collectionName, ref int start, ref int end, bool isValueIterator)
+	public static void _g1463(ref string line, string name, CollectionKind enumeratedType, ref string collectionName, ref int start, ref int end, bool isValueIterator)
 	{
 		if (end < line.Length && _g1963._g1979(line, end, ".Current", false, true))
 		{
@@ -1688,9 +1688,9 @@ internal static class Copyright_LorriVik_g1426
 			{
 				line = line.Remove(end, ".Current".Length);
 
-				if (enumeratedType == _g953.OtherType)
+				if (enumeratedType == CollectionKind.OtherType)
 					line = line.Insert(end, "TangibleEnumeratorListItem");
-				else if (enumeratedType == _g953.DictionaryType)
+				else if (enumeratedType == CollectionKind.DictionaryType)
 				{
 					if (_g1963._g1979(line, end, ".Key", false, true))
 						line = _g815._g820(line, end, ".Key".Length, "TangibleEnumeratorKey");
@@ -1732,13 +1732,13 @@ internal static class Copyright_LorriVik_g1426
 
 		if (!_g1963._g1979(line, 0, "for", true, true) && !_g1963._g1979(line, 0, "while", true, true))
 		{
-			if (enumeratedType == _g953.DictionaryType && _g1963._g1979(line, end, ".Key", false, true))
+			if (enumeratedType == CollectionKind.DictionaryType && _g1963._g1979(line, end, ".Key", false, true))
 				line = _g815._g820(line, end, ".Key".Length, "->first");
-			else if (enumeratedType == _g953.DictionaryType && _g1963._g1979(line, end, ".Value", false, true))
+			else if (enumeratedType == CollectionKind.DictionaryType && _g1963._g1979(line, end, ".Value", false, true))
 				line = _g815._g820(line, end, ".Value".Length, "->second");
-			else if (enumeratedType == _g953.DictionaryKeyCollectionType)
+			else if (enumeratedType == CollectionKind.DictionaryKeyCollectionType)
 				line = line.Insert(end, "->first");
-			else if (enumeratedType == _g953.DictionaryValueCollectionType)
+			else if (enumeratedType == CollectionKind.DictionaryValueCollectionType)
 				line = line.Insert(end, "->second");
 			else if (!isValueIterator)
 			{

@@ -1,4 +1,4 @@
-global using _g953 = CSharpToCPlusPortLibrary.Conversion.CollectionKind;
+global using CollectionKind = CSharpToCPlusPortLibrary.Conversion.CollectionKind;
 global using DeclarationContext = CSharpToCPlusLogic.Handlers.Symbols.DeclaredType;
 global using Mapping = Copyright_LorriVik_g2661;
 global using TypeNameReplacement = CSharpToCPlusPlus.TypeExpressionConverter;
