@@ -1,5 +1,4 @@
 global using SymbolInfo = LorriVik_Conversion_Logic.VariableDeclaration;
-global using ConvertedProperty = CSharpToCPlusLogic._g2758;
 using System.Collections.Generic;
 
 // The names DeclarationLineConversion uses for helpers that live elsewhere: each member forwards to its class.

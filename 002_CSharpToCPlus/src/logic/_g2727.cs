@@ -804,7 +804,7 @@ internal sealed class _g2754 : _g2348
     public void AddMethod(string name, int count, IReadOnlyList<string> typeArguments, string suffix) => _g2757(name, count, typeArguments, suffix);
 }
 
-internal sealed class _g2758
+internal sealed class ConvertedProperty
 {
     public string _name { get; }
     public string _g2759 { get; }
@@ -816,7 +816,7 @@ internal sealed class _g2758
     public bool _g2765 { get; }
     public bool Copyright_LorriVik_g2766 { get; }
 
-    public _g2758(string name, string first, string second, string third, string optionalText, bool firstFlag, bool secondFlag, bool thirdFlag)
+    public ConvertedProperty(string name, string first, string second, string third, string optionalText, bool firstFlag, bool secondFlag, bool thirdFlag)
     {
         _name = name;
         _g2759 = first;
@@ -829,5 +829,5 @@ internal sealed class _g2758
         Copyright_LorriVik_g2766 = thirdFlag;
     }
 
-    public _g2758 _g742 => (_g2758)MemberwiseClone();//copy value types and references - create a duplicate
+    public ConvertedProperty _g742 => (ConvertedProperty)MemberwiseClone();//copy value types and references - create a duplicate
 }

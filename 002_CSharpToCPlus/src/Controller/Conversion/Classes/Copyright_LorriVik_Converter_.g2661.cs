@@ -20,7 +20,7 @@ sealed partial class Copyright_LorriVik_g2661
     private bool inOperator;
     private bool inProperty;
     private bool inSetter;
-    private _g2758 currentProperty;
+    private ConvertedProperty currentProperty;
 
     public Stack<SwitchConversionState> _g2678 { get; private set; } = new Stack<SwitchConversionState>();
     public StringBuilder _g2679 { get; private set; }
@@ -335,7 +335,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             string interfaceInitializer;
                                             NodeInfo interfaceReturnType;
                                             bool interfaceIsConst;
-                                            _g2758 interfaceProperty;
+                                            ConvertedProperty interfaceProperty;
                                             string interfaceOperatorParameter;
                                             DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out interfaceBlockType, "", false, false, false, true, false, out templateHeader, false, out isPureVirtual, false, false, out interfaceInitializer, false, out interfaceReturnType, out interfaceIsConst, out interfaceProperty, out interfaceOperatorParameter);
                                             ScopeStack.Instance._g1885();
@@ -442,7 +442,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             string apiInitializer;
                                             NodeInfo apiReturnType;
                                             bool apiIsConst;
-                                            _g2758 apiProperty;
+                                            ConvertedProperty apiProperty;
                                             string apiOperatorParameter;
                                             DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out apiBlockType, "", false, false, false, false, false, out templateHeader, false, out isPureVirtual, (_g1963._g2005(line, _g517._g364, 0, true) > -1), false, out apiInitializer, false, out apiReturnType, out apiIsConst, out apiProperty, out apiOperatorParameter);
 
@@ -485,7 +485,7 @@ sealed partial class Copyright_LorriVik_g2661
                                             string delegateInitializer;
                                             NodeInfo delegateReturnType;
                                             bool delegateIsConst;
-                                            _g2758 delegateProperty;
+                                            ConvertedProperty delegateProperty;
                                             string delegateOperatorParameter;
                                             DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out delegateBlockType, ScopeStack.Instance._g1908(), false, false, false, false, false, out templateHeader, true, out isPureVirtual, (_g1963._g2005(line, _g517._g364, 0, true) > -1), false, out delegateInitializer, false, out delegateReturnType, out delegateIsConst, out delegateProperty, out delegateOperatorParameter);
                                             ScopeStack.Instance._g1885();
@@ -611,7 +611,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 string bodilessInitializer;
                                                 NodeInfo bodilessReturnType;
                                                 bool bodilessIsConst;
-                                                _g2758 bodilessProperty;
+                                                ConvertedProperty bodilessProperty;
                                                 string bodilessOperatorParameter;
                                                 DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out bodilessBlockType, ScopeStack.Instance._g1908(), false, true, false, false, false, out templateHeader, false, out isPureVirtual, false, false, out bodilessInitializer, false, out bodilessReturnType, out bodilessIsConst, out bodilessProperty, out bodilessOperatorParameter);
                                                 ScopeStack.Instance._g1885();
@@ -1833,7 +1833,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         var isReadonlyMember = CSharpToCPlusHelpers.RemoveReadonlyModifier(ref line);
 
-        DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, ScopeStack.Instance._g1908(), false, false, false, false, true, out templateHeader, false, out isPureVirtual, isStaticMember, isDispose, out string initializer, false, out NodeInfo returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
+        DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, ScopeStack.Instance._g1908(), false, false, false, false, true, out templateHeader, false, out isPureVirtual, isStaticMember, isDispose, out string initializer, false, out NodeInfo returnType, out bool isConstMethod, out ConvertedProperty property, out string operatorParameter);
         isConstMethod |= isReadonlyMember;
 
         currentProperty = property;
@@ -2012,7 +2012,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         var className = ScopeStack.Instance._g1908();
 
-        DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, className, false, false, false, false, true, out templateHeader, false, out bool isPureVirtual, isStaticMember, false, out string initializer, true, out NodeInfo returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
+        DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, className, false, false, false, false, true, out templateHeader, false, out bool isPureVirtual, isStaticMember, false, out string initializer, true, out NodeInfo returnType, out bool isConstMethod, out ConvertedProperty property, out string operatorParameter);
 
         if (Options.Current.SeparateHeaderFiles == true)
         {
@@ -2166,7 +2166,7 @@ sealed partial class Copyright_LorriVik_g2661
             ScopeStack.Instance.MarkProcessed();
         }
 
-        DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, ScopeStack.Instance._g1908(), true, false, false, false, true, out string templateHeader, false, out bool isPureVirtual, isStaticMember, false, out string initializer, false, out NodeInfo returnType, out bool isConstMethod, out _g2758 property, out string operatorParameter);
+        DeclarationLineConversion.ConvertDeclarationLine(ref line, lines, index, this, out _g2610 blockType, ScopeStack.Instance._g1908(), true, false, false, false, true, out string templateHeader, false, out bool isPureVirtual, isStaticMember, false, out string initializer, false, out NodeInfo returnType, out bool isConstMethod, out ConvertedProperty property, out string operatorParameter);
 
         operatorInstanceName = operatorParameter;
 
