@@ -230,7 +230,7 @@ public static class OutputState
 // MainPass's names for HeaderFileGenerator.
 internal static class HeaderBuilder
 {
-	public static string BuildIncludes(string path, _g395 includeTracker, bool needsMathDefines, bool separateDefinitions) => HeaderFileGenerator.GetFileIncludes(path, includeTracker, needsMathDefines, separateDefinitions);
+	public static string BuildIncludes(string path, ConversionType includeTracker, bool needsMathDefines, bool separateDefinitions) => HeaderFileGenerator.GetFileIncludes(path, includeTracker, needsMathDefines, separateDefinitions);
 
 	public static string BuildPreamble(bool separateDefinitions) => HeaderFileGenerator.GetCodeBetweenIncludesAndNamespace(separateDefinitions);
 

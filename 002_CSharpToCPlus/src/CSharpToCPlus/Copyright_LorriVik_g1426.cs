@@ -2575,7 +2575,7 @@ internal static class Copyright_LorriVik_g1426
 	private static readonly Dictionary<string, string> TrimMethodNames = new Dictionary<string, string>() { { "Trim", "trim" }, { "TrimStart", "trimStart" },
 		{ "TrimEnd", "trimEnd" }};
 
-	public static void Copyright_LorriVik_g1481(ref string line, _g395 includes, ref bool needsMathDefines)
+	public static void Copyright_LorriVik_g1481(ref string line, ConversionType includes, ref bool needsMathDefines)
 	{
 		if (line.IndexOf('.') == -1)
 			return;
@@ -3105,7 +3105,7 @@ internal static class Copyright_LorriVik_g1426
 	private static readonly IReadOnlyList<string> RoundMethodNames = ["Math.Round", "MathF.Round", "double.Round", "System.Double.Round", "Double.Round",
 		"float.Round", "System.Single.Round", "Single.Round", "decimal.Round", "System.Decimal.Round", "Decimal.Round"];
 
-	public static void _g1482(ref string line, _g395 includes)
+	public static void _g1482(ref string line, ConversionType includes)
 	{
 		if (line.IndexOf('.') == -1)
 			return;

@@ -1,6 +1,5 @@
 global using SwitchBlockState = _g2610;
 global using DeclarationType = _g2610;
-global using ConversionType = _g395;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,9 +39,9 @@ public enum _g2610
 }
 
 // The standard library headers that the converted code of one file needs (ConverterData.IncludeTracker).
-public sealed class _g395
+public sealed class ConversionType
 {
-    public static readonly _g395 UserCode = new _g395();
+    public static readonly ConversionType UserCode = new ConversionType();
 
     private static readonly (string Name, string Header)[] StandardNames =
     {
@@ -305,7 +304,7 @@ internal static class Copyright_LorriVik_g386
     }
 
     // records the header that the exception type needs
-    public static void _g392(ref string line, string typeName, _g395 includes, string arguments)
+    public static void _g392(ref string line, string typeName, ConversionType includes, string arguments)
     {
         if (StandardExceptionHeaders.TryGetValue(typeName, out var header))
         {

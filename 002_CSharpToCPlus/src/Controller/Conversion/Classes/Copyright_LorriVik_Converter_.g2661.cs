@@ -32,7 +32,7 @@ sealed partial class Copyright_LorriVik_g2661
     public string _g2684 { get; private set; } = "";
     public string _g2685 { get; private set; } = "";
     public bool Copyright_LorriVik_g2686 { get; private set; } = false;
-    public _g395 _g2687 { get; private set; } = new _g395();
+    public ConversionType _g2687 { get; private set; } = new ConversionType();
     public string _g2688 { get; private set; } = "";
     public List<string> _g2689 { get; private set; } = new List<string>();
 

@@ -652,7 +652,7 @@ static class GeneralConverter
     }
 
     // shared_ptr option: "new T(" -> "std::make_shared<T>("
-    public static void ConvertToMakeShared(ref string line, _g395 includes)
+    public static void ConvertToMakeShared(ref string line, ConversionType includes)
     {
         for (int newIndex = _g1963._g2005(line, "new", 0, true); newIndex > -1; newIndex = _g1963._g2005(line, "new", newIndex + 1, true))
         {
@@ -762,7 +762,7 @@ static class _g954
     public static void _g1027(ref string arraySuffix, ref string typeName, ref string genericPart) => GeneralConverter.ConvertArrayToVector(ref arraySuffix, ref typeName, ref genericPart);
     public static string _g1029(string line, int braceIndex) => GeneralConverter.GetInitializerDimensions(line, braceIndex);
     public static void Copyright_LorriVik_g1031(string line, List<string> lines, int index) => GeneralConverter.RegisterStaticConstructor(line, lines, index);
-    public static void _g1034(ref string line, _g395 includes) => GeneralConverter.ConvertToMakeShared(ref line, includes);
+    public static void _g1034(ref string line, ConversionType includes) => GeneralConverter.ConvertToMakeShared(ref line, includes);
     public static void _g1035(ref string constraintText) => GeneralConverter.RemoveUnsupportedConstraints(ref constraintText);
     public static void Copyright_LorriVik_g1036(ref string line, bool inConstructor) => GeneralConverter.ConvertThisValue(ref line, inConstructor);
     public static void _g1037(string indent, StringBuilder output, string typeName, string baseClassName, List<string> lines, int index) => GeneralConverter.WriteSharedFromThis(indent, output, typeName, baseClassName, lines, index);
