@@ -159,7 +159,7 @@ namespace CSharpToCPlusLogic
     public static class OutputSettings
     {
         public static bool GenerateModules => Options.Current.GenerateModules;
-        public static bool CreateHeaderFiles => Options.Current.GenerateModules;
+        public static bool CreateModuleFiles => Options.Current.GenerateModules;
     }
 
     public static class GeneralOptions

@@ -64,7 +64,7 @@ internal static class HelperClassTextMethods
     }
 
     // a helper class written as a module interface unit: includes in the global module fragment, top-level declarations exported
-    public static string AdjustForHeaderFile(string text, string baseFileName)
+    public static string AdjustForModuleFile(string text, string baseFileName)
     {
         string includes = "";
         string body = "";

@@ -19,7 +19,7 @@ public static class HelperClassLookup
             OutputFileName = outputFileName;
             ClassText = classText;
 
-            if (OutputSettings.CreateHeaderFiles)
+            if (OutputSettings.CreateModuleFiles)
             {
                 FileName = FileNameMethods.GetBaseFileName(OutputFileName);
                 OutputFileName = OutputFileName.Replace(".h",
@@ -248,9 +248,9 @@ public static class HelperClassLookup
                     _helperClassDictionary[helperClass].OutputText += "\r\n\r\n" + _helperClassDictionary[helperClass].ClassText;
                 }
 
-                if (OutputSettings.CreateHeaderFiles)
+                if (OutputSettings.CreateModuleFiles)
                 {
-                    _helperClassDictionary[helperClass].OutputText = HelperClassTextMethods.AdjustForHeaderFile(_helperClassDictionary[helperClass].OutputText,
+                    _helperClassDictionary[helperClass].OutputText = HelperClassTextMethods.AdjustForModuleFile(_helperClassDictionary[helperClass].OutputText,
                         _helperClassDictionary[helperClass].FileName);
                 }
 
@@ -387,7 +387,7 @@ public static class HelperClassLookup
                         _helperClassDictionary[helperClass].OutputText = _helperClassDictionary[helperClass].ClassText;
                     }
 
-                    if (!OutputSettings.CreateHeaderFiles)
+                    if (!OutputSettings.CreateModuleFiles)
                     {
                         if (Options.Current.UsePragmaOnce)
                         {
@@ -400,9 +400,9 @@ public static class HelperClassLookup
                         }
                     }
 
-                    if (OutputSettings.CreateHeaderFiles)
+                    if (OutputSettings.CreateModuleFiles)
                     {
-                        _helperClassDictionary[helperClass].OutputText = HelperClassTextMethods.AdjustForHeaderFile(_helperClassDictionary[helperClass].OutputText,
+                        _helperClassDictionary[helperClass].OutputText = HelperClassTextMethods.AdjustForModuleFile(_helperClassDictionary[helperClass].OutputText,
                             _helperClassDictionary[helperClass].FileName);
                     }
 
