@@ -258,7 +258,7 @@ internal static class CppConversionHelpers
                 hasNoTypeParameters = true;
             else
             {
-                IReadOnlyList<string> typeParameters = ScopeStack.Instance._g1898;
+                IReadOnlyList<string> typeParameters = ScopeStack.Instance.TypeParameters;
                 if (typeParameters != null)
                 {
                     foreach (string typeParameter in typeParameters)
@@ -276,7 +276,7 @@ internal static class CppConversionHelpers
         }
     }
 
-    public static string CurrentTypeParameterText => _g1963.Copyright_LorriVik_g2026(ScopeStack.Instance._g1904);
+    public static string CurrentTypeParameterText => _g1963.Copyright_LorriVik_g2026(ScopeStack.Instance.NamespaceDepth);
 
     public static void RemoveRedundantInitializerTypes(ref string line, List<string> lines, int lineIndex)
     {

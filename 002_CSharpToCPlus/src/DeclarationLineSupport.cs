@@ -86,8 +86,8 @@ internal sealed class ClassContext
 {
     public static ClassContext Instance { get; } = new ClassContext();
 
-    public IReadOnlyList<string> BaseTypes => ScopeStack.Instance._g787;
-    public IReadOnlyList<string> ClassTypeParameters => ScopeStack.Instance._g1898;
+    public IReadOnlyList<string> BaseTypes => ScopeStack.Instance.CurrentBaseTypes;
+    public IReadOnlyList<string> ClassTypeParameters => ScopeStack.Instance.TypeParameters;
     public List<string> MethodTypeParameters { get; } = new List<string>();
 
     // the type parameters of the member header being converted ("<T, U>", or "" for none): they are no pointers

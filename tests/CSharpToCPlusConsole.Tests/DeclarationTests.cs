@@ -135,7 +135,7 @@ namespace Demo
             scope.EndType();
             Assert.Equal("Outer", scope._g1908());
             Assert.Equal("template<typename T>", scope.CurrentTemplateDeclaration);
-            Assert.Equal("Base", scope._g792);
+            Assert.Equal("Base", scope.CurrentBaseTypeName);
 
             scope.EndType();
             Assert.False(scope.IsInsideTemplate);

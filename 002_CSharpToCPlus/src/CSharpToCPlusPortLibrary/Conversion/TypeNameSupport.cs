@@ -152,9 +152,9 @@ namespace CSharpToCPlusPortLibrary
         foreach (string baseType in type.BaseTypes)
           baseTypes.Add(new BaseTypeInfo(baseType, 0));
       }
-      else if (ScopeStack.Instance._g1908() == name && ScopeStack.Instance._g787 != null)
+      else if (ScopeStack.Instance._g1908() == name && ScopeStack.Instance.CurrentBaseTypes != null)
       {
-        foreach (string baseType in ScopeStack.Instance._g787)
+        foreach (string baseType in ScopeStack.Instance.CurrentBaseTypes)
           baseTypes.Add(new BaseTypeInfo(baseType, 0));
       }
 
@@ -184,7 +184,7 @@ namespace CSharpToCPlusPortLibrary
     public bool TryGetGenericParameter(string name, int typeArgCount, out GenericParameter? parameter)
     {
       parameter = null;
-      IReadOnlyList<string> typeParameters = ScopeStack.Instance._g1898;
+      IReadOnlyList<string> typeParameters = ScopeStack.Instance.TypeParameters;
       if (typeArgCount > 0 || typeParameters == null || !((IList<string>)typeParameters).Contains(name))
         return false;
 

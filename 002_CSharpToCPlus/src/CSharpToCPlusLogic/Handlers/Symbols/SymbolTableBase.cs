@@ -337,7 +337,7 @@ internal abstract class SymbolTableBase
                 continue;
             Match match = Regex.Match(line, @"(?<![\w.])" + Regex.Escape(variable.Name) + @"\s*(=(?!=)|\+=|-=|\*=|/=|\+\+|--)");
             if (match.Success && !(isVariableDeclaration && match.Index == line.IndexOf(variable.Name, StringComparison.Ordinal)))
-                variable.Usages.RecordAssignment(ScopeStack.Instance._g1887);
+                variable.Usages.RecordAssignment(ScopeStack.Instance.MemberContext);
         }
     }
 

@@ -62,7 +62,7 @@ internal class _g779
         _g1881 = fileName ?? "";
     }
 
-    public string _g1883 => _g1881;
+    public string FileKey => _g1881;
 
     // enter a member (its header line): the parameters of the members before it (registered at this depth) are out of scope
     public void Copyright_LorriVik_g1921(string line)
@@ -80,13 +80,13 @@ internal class _g779
 
     public string _g1886 => _g1880.Count > 0 ? _g1880.Peek() : "";
 
-    public bool _g1887 => _g1880.Count > 0;
+    public bool MemberContext => _g1880.Count > 0;
 
     private Copyright_LorriVik_g781 Current => _g1877.Count > 0 ? _g1877.Peek() : null;
 
     public bool _g1893(string name)
     {
-        IReadOnlyList<string> parameters = _g1898;
+        IReadOnlyList<string> parameters = TypeParameters;
         return parameters != null && parameters.Contains(name);
     }
 
@@ -101,14 +101,14 @@ internal class _g779
         return false;
     }
 
-    public IReadOnlyList<string> _g1898 => Current?._g782;
+    public IReadOnlyList<string> TypeParameters => Current?._g782;
 
     public int _g1899 => Current?._g782 == null ? 0 : Current._g782.Count;
 
     // nesting depth of types
-    public int _g1900 => _g1877.Count;
+    public int ClassNestingDepth => _g1877.Count;
 
-    public TypeKind Copyright_LorriVik_g1901 => Current != null ? Current._g783 : TypeKind.None;
+    public TypeKind CurrentTypeKind => Current != null ? Current._g783 : TypeKind.None;
 
     public void _g1903()
     {
@@ -116,7 +116,7 @@ internal class _g779
             _g1877.Pop();
     }
 
-    public int _g1904 => _g1878.Count;
+    public int NamespaceDepth => _g1878.Count;
 
     public void _g1905(string namespaceName)
     {
@@ -191,7 +191,7 @@ internal class _g779
             current._g790 = "<" + string.Join(", ", current._g782) + ">";
     }
 
-    public IReadOnlyList<string> _g787 => Current?._g784;
+    public IReadOnlyList<string> CurrentBaseTypes => Current?._g784;
 
     public virtual void Copyright_LorriVik_g791(string baseTypeName, string baseGenerics)
     {
@@ -202,7 +202,7 @@ internal class _g779
         current._g786 = baseGenerics ?? "";
     }
 
-    public string _g792 => Current != null ? Current._g378 : "";
+    public string CurrentBaseTypeName => Current != null ? Current._g378 : "";
 
     public string _g793 => Current != null ? Current._g378 + Current._g786 : "";  // the base class as written ("Base<int>")
 
@@ -248,28 +248,20 @@ internal class _g779
     // readable names used by the gathering pass (ScopeState), the main pass (TypeScope) and ConversionState.Instance
     public void BeginFile(bool resetNamespaces, string fileName) => _g1882(resetNamespaces, fileName);
     public void Reset(bool resetNamespaces, string fileName) => _g1882(resetNamespaces, fileName);
-    public string FileKey => _g1883;
     public void BeginNamespace(string namespaceName) => _g1905(namespaceName);
     public void EndNamespace() => Copyright_LorriVik_g1906();
-    public int NamespaceDepth => _g1904;
     public string CurrentNamespace => _g1913();
     public void EndType() => _g1903();
     public void EnterMember(string line) => Copyright_LorriVik_g1921(line);
     public void ExitMember() => _g1885();
-    public bool MemberContext => _g1887;
-    public IReadOnlyList<string> MemberScope => _g787 ?? MemberRegistry.Instance.CurrentType?.Interfaces.ConvertAll(baseType => baseType.Name + (baseType.TypeArguments is { Count: > 0 } ? "<" + string.Join(", ", baseType.TypeArguments) + ">" : "")); // the gathering pass pushes types without their base types: those it recorded for the type
+    public IReadOnlyList<string> MemberScope => CurrentBaseTypes ?? MemberRegistry.Instance.CurrentType?.Interfaces.ConvertAll(baseType => baseType.Name + (baseType.TypeArguments is { Count: > 0 } ? "<" + string.Join(", ", baseType.TypeArguments) + ">" : "")); // the gathering pass pushes types without their base types: those it recorded for the type
     public string CurrentTypeName() => _g1908();
     public string GetCurrentTypeName() => _g1908();
-    public TypeKind CurrentTypeKind => Copyright_LorriVik_g1901;
-    public IReadOnlyList<string> TypeParameters => _g1898;
     public string TypePath => _g1915;
     public string CurrentNestedTypeName => _g1915;
     public string CurrentTypeFullName => _g1917;
     public string ScopeName => _g1917;
     public int ScopeDepth => ConverterData.BlockDepth; // the depth of the block being converted (locals go out of scope with it)
-    public int ClassNestingDepth => _g1900;
-    public string CurrentBaseTypeName => _g792;
-    public IReadOnlyList<string> CurrentBaseTypes => _g787;
     public string GetTypeArgument(int index) => _g797(index);
     public void SetBaseIndirection(string baseTypeName, int indirection) => Copyright_LorriVik_g796(baseTypeName, indirection);
 

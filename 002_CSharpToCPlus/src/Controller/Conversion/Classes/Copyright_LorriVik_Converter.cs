@@ -252,7 +252,7 @@ sealed partial class Copyright_LorriVik_g2661
                                     return;
                                 }
                             }
-                            else if (ScopeStack.Instance.Copyright_LorriVik_g1901 == TypeKind.InterfaceType && _g2683 == false)
+                            else if (ScopeStack.Instance.CurrentTypeKind == TypeKind.InterfaceType && _g2683 == false)
                             {
                                 line = line.TrimEnd();
                                 headerType = StatementSupport.GetLineType(line, BlockFinder.Copyright_LorriVik_g506(line, lines, index), "", true, out bool isTupleField);
@@ -414,10 +414,10 @@ sealed partial class Copyright_LorriVik_g2661
 
                                     lineType = StatementSupport.GetLineType(line, spansBlock, ScopeStack.Instance._g1908(), false, out bool isTupleDeclaration);
                                     var isBodilessMember = (lineType == LineType.StandardMethodHeader || lineType == LineType.PropertyMethodHeader) && StatementSupport.IsAbstractMember(line);
-                                    var isAutoProperty = lineType == LineType.PropertyMethodHeader && isBodilessMember == false && ScopeStack.Instance.Copyright_LorriVik_g1901 != TypeKind.InterfaceType && StatementSupport.IsAutoProperty(line);
+                                    var isAutoProperty = lineType == LineType.PropertyMethodHeader && isBodilessMember == false && ScopeStack.Instance.CurrentTypeKind != TypeKind.InterfaceType && StatementSupport.IsAutoProperty(line);
                                     if (isAutoProperty == true && Options.Current.ConvertSimpleProperties == true && _g815.Copyright_LorriVik_g826(line, "private set") == -1 && _g815.Copyright_LorriVik_g826(line, "private get") == -1)
                                     {
-                                        if (VariableConversions.ConvertAutoPropertyToField(ref line, ref lineType, ScopeStack.Instance._g787))
+                                        if (VariableConversions.ConvertAutoPropertyToField(ref line, ref lineType, ScopeStack.Instance.CurrentBaseTypes))
                                         {
                                             isAutoProperty = false;
                                         }
@@ -658,7 +658,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                                 _g954._g987(className);
 
-                                                bool isTopLevelClass = (ScopeStack.Instance._g1900 == 0);
+                                                bool isTopLevelClass = (ScopeStack.Instance.ClassNestingDepth == 0);
                                                 string baseClass;
                                                 bool isStaticClass, isAbstractClass;
                                                 string classGenericText, classBaseTypeList;
@@ -814,7 +814,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                                                 _g954._g987(structName);
 
-                                                bool isTopLevelStruct = (ScopeStack.Instance._g1900 == 0);
+                                                bool isTopLevelStruct = (ScopeStack.Instance.ClassNestingDepth == 0);
                                                 string structGenericText, structBaseTypeList;
                                                 TypeDeclarationConverter.ConvertStructDeclaration(ref line, structName, isTopLevelStruct, out structGenericText, structImplementedTypes, out structBaseTypeList);
 
@@ -890,7 +890,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 var interfaceName = StatementSupport.GetInterfaceName(line);
                                                 _g954._g987(interfaceName);
 
-                                                bool isTopLevelInterface = (ScopeStack.Instance._g1900 == 0);
+                                                bool isTopLevelInterface = (ScopeStack.Instance.ClassNestingDepth == 0);
                                                 string interfaceGenericText, interfaceBaseTypeList;
                                                 TypeDeclarationConverter.ConvertInterfaceDeclaration(ref line, interfaceName, isTopLevelInterface, out interfaceGenericText, out interfaceBaseTypeList);
                                                 string interfaceReplacementName;
@@ -1079,7 +1079,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                 if (writeToSourceFile == true)
                                                 {
                                                     string separator;
-                                                    if (ScopeStack.Instance._g1904 > 1)
+                                                    if (ScopeStack.Instance.NamespaceDepth > 1)
                                                     {
                                                         separator = "\r\n";
                                                     }
@@ -1858,7 +1858,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         bool isEntryPoint = false;
 
-        if (ScopeStack.Instance.Copyright_LorriVik_g1901 != TypeKind.InterfaceType && isStaticMember && _g2684 == "Main")
+        if (ScopeStack.Instance.CurrentTypeKind != TypeKind.InterfaceType && isStaticMember && _g2684 == "Main")
         {
             if (line.Contains("public static void Main(") || line.Contains("public static int Main("))
             {
@@ -2078,7 +2078,7 @@ sealed partial class Copyright_LorriVik_g2661
                     var arguments = _g304.Copyright_LorriVik_g306(convertedInitializer, openParen);
                     if (callsBase)
                     {
-                        initializer = TypeConversion.GetPrimitiveTypeEquivalent(ScopeStack.Instance._g792).Replace(".", "::") + "(" + arguments + ")";
+                        initializer = TypeConversion.GetPrimitiveTypeEquivalent(ScopeStack.Instance.CurrentBaseTypeName).Replace(".", "::") + "(" + arguments + ")";
                     }
                     else if (callsThis)
                     {
@@ -2095,7 +2095,7 @@ sealed partial class Copyright_LorriVik_g2661
             line = _g1963._g1998(line, _g517._g570 + " ", "", false, true);
         }
 
-        if (ScopeStack.Instance._g1900 > 0 && isStaticMember == false)
+        if (ScopeStack.Instance.ClassNestingDepth > 0 && isStaticMember == false)
         {
             int closeBraceIndex = BlockFinder._g507(lines, index);
             if (closeBraceIndex > -1 && callsOtherConstructor == false)
@@ -2444,7 +2444,7 @@ sealed partial class Copyright_LorriVik_g2661
 
         ConversionCommentWriter._g1735(sourceOutput);
 
-        if (ScopeStack.Instance._g1904 > 0)
+        if (ScopeStack.Instance.NamespaceDepth > 0)
         {
             sourceOutput.Append("\r\n" + CppConversionHelpers.CurrentTypeParameterText + line);
         }
@@ -2720,13 +2720,13 @@ sealed partial class Copyright_LorriVik_g2661
 
                     if (classEnded == true)
                     {
-                        if (Options.Current.UseSmartPointers == true && ScopeStack.Instance._g792.Length > 0 && ScopeStack.Instance.IsStdBaseType == false)
+                        if (Options.Current.UseSmartPointers == true && ScopeStack.Instance.CurrentBaseTypeName.Length > 0 && ScopeStack.Instance.IsStdBaseType == false)
                         {
                             if (ConversionSettings._g475 == false || MainPass.HasTopLevelStatements == true)
                             {
                                 _g2687._g433();
 
-                                var baseClassName = ScopeStack.Instance._g792;
+                                var baseClassName = ScopeStack.Instance.CurrentBaseTypeName;
 
                                 _g2727.Copyright_LorriVik_g2731(ref baseClassName);
                                 _g954._g1037(_g1963._g1974(line), _g2679, ScopeStack.Instance._g1908(), baseClassName, lines, index);
@@ -2747,7 +2747,7 @@ sealed partial class Copyright_LorriVik_g2661
                     {
                         ScopeStack.Instance._g1903();
                     }
-                    else if (namespaceEnded && ScopeStack.Instance._g1904 > 0)
+                    else if (namespaceEnded && ScopeStack.Instance.NamespaceDepth > 0)
                     {
                         if (writeToSourceFile)
                         {
@@ -2756,7 +2756,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                         ScopeStack.Instance.Copyright_LorriVik_g1906();
 
-                        if (ScopeStack.Instance._g1904 > 0)
+                        if (ScopeStack.Instance.NamespaceDepth > 0)
                         {
                             currentNamespace = ScopeStack.Instance._g1913();
                         }

@@ -219,7 +219,7 @@ static class GeneralConverter
     // "base.X" -> "Base::X", "base(" -> "Base(" (constructor initializers)
     public static void ConvertBaseReferences(ref string line)
     {
-        string baseClass = ScopeStack.Instance._g792.Replace(".", "::");
+        string baseClass = ScopeStack.Instance.CurrentBaseTypeName.Replace(".", "::");
         if (baseClass.Length == 0)
             return;
 
