@@ -27,8 +27,6 @@ sealed partial class Copyright_LorriVik_g2661
     public StringBuilder PendingLines => _g2679;
     public StringBuilder TemplateDeclarations { get; } = new StringBuilder();
     public StringBuilder TrailingText => _g2679;
-    public ConversionType IncludeTracker => _g2687;
-    public List<string> ClassInfo => _g2689;
     public Stack<SwitchConversionState> ConvertedLines => _g2678;
     public Stack<SwitchConversionState> Scopes => _g2678;
     public string Scope => _g2684;

@@ -32,9 +32,9 @@ sealed partial class Copyright_LorriVik_g2661
     public string _g2684 { get; private set; } = "";
     public string _g2685 { get; private set; } = "";
     public bool Copyright_LorriVik_g2686 { get; private set; } = false;
-    public ConversionType _g2687 { get; private set; } = new ConversionType();
+    public ConversionType IncludeTracker { get; private set; } = new ConversionType();
     public string _g2688 { get; private set; } = "";
-    public List<string> _g2689 { get; private set; } = new List<string>();
+    public List<string> ClassInfo { get; private set; } = new List<string>();
 
     public void _g2690(bool value)
     {
@@ -54,7 +54,7 @@ sealed partial class Copyright_LorriVik_g2661
             copy._g2678 = _g852._g742<SwitchConversionState>(_g2678, (block) => { return block.Clone; });
             copy._g2680 = _g852._g742<string, string>(_g2680);
             copy.Copyright_LorriVik_g2681 = _g852._g742<string, string>(Copyright_LorriVik_g2681);
-            copy._g2689 = _g852._g742<string>(_g2689);
+            copy.ClassInfo = _g852._g742<string>(ClassInfo);
             copy.declaredTypeNames = _g852._g742<string>(declaredTypeNames);
             if (currentProperty != null)
             {
@@ -177,7 +177,7 @@ sealed partial class Copyright_LorriVik_g2661
                     {
                         ConversionSettings._g468 = line;
 
-                        if (CppConversionHelpers.TryConvertAssemblyAttribute(line, fileName, _g2689) == true)
+                        if (CppConversionHelpers.TryConvertAssemblyAttribute(line, fileName, ClassInfo) == true)
                         {
                             return;
                         }
@@ -713,11 +713,11 @@ sealed partial class Copyright_LorriVik_g2661
                                                         {
                                                             if (Options.Current.UseConcepts)
                                                             {
-                                                                _g2687._g434();
+                                                                IncludeTracker._g434();
                                                             }
                                                             else
                                                             {
-                                                                _g2687._g432();
+                                                                IncludeTracker._g432();
                                                             }
                                                         }
                                                     }
@@ -766,7 +766,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                     if (Options.Current.UseSmartPointers == true && (ScopeStack.Instance.IsStdBaseType == true || baseClassName.Length == 0) && (ConversionSettings._g475 == false || MainPass.HasTopLevelStatements == true))
                                                     {
                                                         line = line + ", public std::enable_shared_from_this<" + className + classGenericText + ">";
-                                                        _g2687._g433();
+                                                        IncludeTracker._g433();
                                                     }
                                                 }
                                                 else if (Options.Current.UseSmartPointers == true && isStaticClass == false)
@@ -774,7 +774,7 @@ sealed partial class Copyright_LorriVik_g2661
                                                     if (ConversionSettings._g475 == false || MainPass.HasTopLevelStatements == true)
                                                     {
                                                         line = line + " : public std::enable_shared_from_this<" + className + classGenericText + ">";
-                                                        _g2687._g433();
+                                                        IncludeTracker._g433();
                                                     }
                                                 }
 
@@ -828,11 +828,11 @@ sealed partial class Copyright_LorriVik_g2661
                                                     {
                                                         if (Options.Current.UseConcepts)
                                                         {
-                                                            _g2687._g434();
+                                                            IncludeTracker._g434();
                                                         }
                                                         else
                                                         {
-                                                            _g2687._g432();
+                                                            IncludeTracker._g432();
                                                         }
                                                     }
 
@@ -904,11 +904,11 @@ sealed partial class Copyright_LorriVik_g2661
                                                     {
                                                         if (Options.Current.UseConcepts)
                                                         {
-                                                            _g2687._g434();
+                                                            IncludeTracker._g434();
                                                         }
                                                         else
                                                         {
-                                                            _g2687._g432();
+                                                            IncludeTracker._g432();
                                                         }
                                                     }
                                                 }
@@ -1433,8 +1433,8 @@ sealed partial class Copyright_LorriVik_g2661
                                 }
 
                                 Copyright_LorriVik_g1426._g1483(ref line, isDeclaration, _g2679);
-                                Copyright_LorriVik_g1426.Copyright_LorriVik_g1481(ref line, _g2687, ref requiresHelper);
-                                Copyright_LorriVik_g1426._g1482(ref line, _g2687);
+                                Copyright_LorriVik_g1426.Copyright_LorriVik_g1481(ref line, IncludeTracker, ref requiresHelper);
+                                Copyright_LorriVik_g1426._g1482(ref line, IncludeTracker);
                                 Copyright_LorriVik_g1426._g1447(ref line);
                                 Copyright_LorriVik_g1426._g1450(ref line);
                                 Copyright_LorriVik_g1426.Copyright_LorriVik_g1446(ref line);
@@ -1642,24 +1642,24 @@ sealed partial class Copyright_LorriVik_g2661
             {
                 if (Options.Current.UseSmartPointers == true)
                 {
-                    _g954._g1034(ref line, _g2687);
+                    _g954._g1034(ref line, IncludeTracker);
                 }
                 else
                 {
                     TrackReturnStatement(line);
                 }
 
-                _g2687.Copyright_LorriVik_g436(line);
+                IncludeTracker.Copyright_LorriVik_g436(line);
 
                 if (_g1963._g2005(templateHeader, "where ", 0, true) > -1)
                 {
                     if (Options.Current.UseConcepts)
                     {
-                        _g2687._g434();
+                        IncludeTracker._g434();
                     }
                     else
                     {
-                        _g2687._g432();
+                        IncludeTracker._g432();
                     }
                 }
 
@@ -1724,7 +1724,7 @@ sealed partial class Copyright_LorriVik_g2661
         {
             if (isMethodDefinitionStart)
             {
-                _g2687.Copyright_LorriVik_g436(constructorInitializer);
+                IncludeTracker.Copyright_LorriVik_g436(constructorInitializer);
 
                 WriteMethodDefinitionHeader(ref line, sourceOutput, constructorInitializer, isPureVirtual, templateHeader, ref pendingDirectives, preprocessorState);
             }
@@ -2724,7 +2724,7 @@ sealed partial class Copyright_LorriVik_g2661
                         {
                             if (ConversionSettings._g475 == false || MainPass.HasTopLevelStatements == true)
                             {
-                                _g2687._g433();
+                                IncludeTracker._g433();
 
                                 var baseClassName = ScopeStack.Instance.CurrentBaseTypeName;
 
@@ -3097,7 +3097,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                 line = _g815._g820(line, openParen + 1, exceptionDeclaration.Length, newDeclaration);
 
-                Copyright_LorriVik_g386._g392(ref line, cppType, _g2687, "");
+                Copyright_LorriVik_g386._g392(ref line, cppType, IncludeTracker, "");
             }
             else
             {
@@ -3113,7 +3113,7 @@ sealed partial class Copyright_LorriVik_g2661
 
                 line = _g1963.Copyright_LorriVik_g1996(line, declaredType + " " + variableName, typePrefix + variableName, false, true);
 
-                Copyright_LorriVik_g386._g392(ref line, cppType, _g2687, "");
+                Copyright_LorriVik_g386._g392(ref line, cppType, IncludeTracker, "");
 
                 MemberRegistry.Instance.AddLocalVariable(variableName, cppType, false, _g2678.Count + 1, false, typeGenerics, typeArray, true, false, false, false, typeName, false, false);
 
@@ -4693,7 +4693,7 @@ sealed partial class Copyright_LorriVik_g2661
                         }
                         else
                         {
-                            Copyright_LorriVik_g386._g392(ref line, thrownType, _g2687, thrownArguments);
+                            Copyright_LorriVik_g386._g392(ref line, thrownType, IncludeTracker, thrownArguments);
                         }
                     }
                 }
