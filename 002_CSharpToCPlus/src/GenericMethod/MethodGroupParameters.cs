@@ -506,7 +506,7 @@ namespace CSharpToCPlusLogic
         public static bool HasArgumentMismatch(List<string> args, _g360 genericParameters, IReadOnlyList<ConvertedParameter> parameters)
         {
             int actualArgsCount = args.Count;
-            if (genericParameters._g368)
+            if (genericParameters.HasParamsArray)
             {
                 if (actualArgsCount < genericParameters._g367)
                 {
@@ -527,7 +527,7 @@ namespace CSharpToCPlusLogic
 
             for (int a = 0; a < actualArgsCount; a++)
             {
-                if (genericParameters._g368 && a >= genericParameters.Copyright_LorriVik_g366) { break; }
+                if (genericParameters.HasParamsArray && a >= genericParameters.Copyright_LorriVik_g366) { break; }
 
                 string arg = args[a].Trim();
                 if (arg.Length > 0)

@@ -14,7 +14,7 @@ namespace CSharpToCPlusLogic
         public bool _g365 { get; }
         public int Copyright_LorriVik_g366 { get; } // most arguments
         public int _g367 { get; } // fewest arguments
-        public bool _g368 { get; } // ends with a params array
+        public bool HasParamsArray { get; } // ends with a params array
 
         public _g360(string name, bool flag1, bool flag2, bool isStatic, int maxArguments, int minArguments, bool hasParamsArray, bool flag3, bool flag4)
         {
@@ -24,14 +24,13 @@ namespace CSharpToCPlusLogic
             _g364 = isStatic;
             Copyright_LorriVik_g366 = maxArguments;
             _g367 = minArguments;
-            _g368 = hasParamsArray;
+            HasParamsArray = hasParamsArray;
             _g363 = flag3;
             _g365 = flag4;
         }
 
         public int MaxArguments => Copyright_LorriVik_g366;
         public int MinArguments => _g367;
-        public bool HasParamsArray => _g368;
         public bool IsStatic => _g364;
     }
 }

@@ -66,7 +66,7 @@ internal static class _g2727
                 }
             }
 
-            if (methodInfo._g368 && i == methodInfo.Copyright_LorriVik_g366 - 1)
+            if (methodInfo.HasParamsArray && i == methodInfo.Copyright_LorriVik_g366 - 1)
             {
                 bool convertParamsToVector = false;
                 if (parameters.Count > methodInfo.Copyright_LorriVik_g366)

@@ -18,7 +18,7 @@ internal enum TypeKind
 	DelegateType,
 	Class = ClassType,
 	Undefined = None,
-	_g368 = ClassType,
+	HasParamsArray = ClassType,
 	_g600 = DelegateType
 }
 

@@ -111,13 +111,13 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 				AddNamespaceType(typeInfo.Name, new _g2747(typeInfo.Copyright_LorriVik_g286, typeInfo._g285, hasReturnValue, genericSuffix, parameterCount, requiredCount, parameters));
 			}
 		}
-		else if (typeInfo.Kind == TypeKind.InterfaceType || typeInfo.Kind == TypeKind._g368)
+		else if (typeInfo.Kind == TypeKind.InterfaceType || typeInfo.Kind == TypeKind.HasParamsArray)
 		{
 			if (typeInfo.Special != SpecialType.SystemString)
 			{
 				typeNamesByKey.Copyright_LorriVik_g2481(typeInfo.Name, typeInfo.Copyright_LorriVik_g286);
 				AddIndexers(typeInfo);
-				if (typeInfo.Kind == TypeKind._g368)
+				if (typeInfo.Kind == TypeKind.HasParamsArray)
 				{
 					Type[] nestedTypes = typeInfo._type.GetNestedTypes(BindingFlags.Public);
 					if (nestedTypes != null)
