@@ -637,12 +637,12 @@ internal sealed class _g2739
 {
     public string _name { get; }
     public bool _g364 { get; }
-    public _g2747 _g2740 { get; }
-    public _g2747 Copyright_LorriVik_g2741 { get; }
+    public _g2747 Delegate { get; }
+    public _g2747 DeclaredDelegate { get; }
     public string _g698 { get; }
-    public string _g2742 { get; }
+    public string TypeArguments { get; }
     public bool _g553 { get; }
-    public bool _g2743 { get; }
+    public bool IsExplicit { get; }
     public _g360 _g700 { get; }
     public string _g263 { get; private set; }
     public List<string> _g2744 { get; private set; } = new List<string>();
@@ -653,22 +653,22 @@ internal sealed class _g2739
         _g263 = typeName;
         _g364 = firstFlag;
         _g698 = callChain;
-        _g2742 = arguments;
+        TypeArguments = arguments;
         _g553 = secondFlag;
-        _g2743 = thirdFlag;
+        IsExplicit = thirdFlag;
         
         int argumentCount = _g1512.Copyright_LorriVik_g1521(arguments);
-        _g2740 = MemberRegistry.Instance.GetDelegate(callChain, argumentCount);
-        if (_g2740 is not null)
+        Delegate = MemberRegistry.Instance.GetDelegate(callChain, argumentCount);
+        if (Delegate is not null)
         {
-            _g700 = new _g360(name, _g2740.Copyright_LorriVik_g361, false, false, _g2740.Copyright_LorriVik_g366, _g2740._g367, false, _g364, false);
+            _g700 = new _g360(name, Delegate.Copyright_LorriVik_g361, false, false, Delegate.Copyright_LorriVik_g366, Delegate._g367, false, _g364, false);
         }
         else
         {
-            Copyright_LorriVik_g2741 = _g2569._g2570._g200(callChain, argumentCount);
-            if (Copyright_LorriVik_g2741 is not null)
+            DeclaredDelegate = _g2569._g2570._g200(callChain, argumentCount);
+            if (DeclaredDelegate is not null)
             {
-                _g700 = new _g360(name, Copyright_LorriVik_g2741.Copyright_LorriVik_g361, false, false, Copyright_LorriVik_g2741.Copyright_LorriVik_g366, Copyright_LorriVik_g2741._g367, false, _g364, false);
+                _g700 = new _g360(name, DeclaredDelegate.Copyright_LorriVik_g361, false, false, DeclaredDelegate.Copyright_LorriVik_g366, DeclaredDelegate._g367, false, _g364, false);
             }
         }
     }
@@ -700,11 +700,7 @@ internal sealed class _g2739
     public string DeclaringTypeName => _g263;
     public bool IsStatic => _g364;
     public string DelegateType => _g698;
-    public string TypeArguments => _g2742;
     public bool IsPrivate => _g553;
-    public bool IsExplicit => _g2743;
-    public _g2747 Delegate => _g2740;
-    public _g2747 DeclaredDelegate => Copyright_LorriVik_g2741;
     public static _g2739 Inherit(_g2739 source, string typeName, string parameter) => _g2745(source, typeName, parameter);
     public static _g2739 FromParsed(AliasMember source) => Copyright_LorriVik_g2746(source);
 }
@@ -712,7 +708,7 @@ internal sealed class _g2739
 internal sealed class _g2747 : _g2348
 {
     public bool Copyright_LorriVik_g361 { get; }
-    public string _g2748 { get; }
+    public string GenericParameters { get; }
     public int Copyright_LorriVik_g366 { get; }
     public int _g367 { get; }
     public IReadOnlyList<ConvertedParameter> _g269 { get; }
@@ -724,7 +720,7 @@ internal sealed class _g2747 : _g2348
         Copyright_LorriVik_g286 = name;
         _g285 = count;
         Copyright_LorriVik_g361 = flag;
-        _g2748 = text;
+        GenericParameters = text;
         Copyright_LorriVik_g366 = paramsCount;
         _g367 = paramsIndex;
         _g269 = parameters;
@@ -733,7 +729,6 @@ internal sealed class _g2747 : _g2348
     // MemberRegistry's names (DelegateSymbol)
     public string QualifiedName => Copyright_LorriVik_g286;
     public bool ReturnsValue => Copyright_LorriVik_g361;
-    public string GenericParameters => _g2748;
     public IReadOnlyList<ConvertedParameter> Parameters => _g269;
 }
 

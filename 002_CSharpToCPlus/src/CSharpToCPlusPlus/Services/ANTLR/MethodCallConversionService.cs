@@ -247,11 +247,11 @@ internal sealed class TypeExpressionConverter
             
             if (_localDelegate != null)
             {
-                converted = ConvertDelegateExpression(expression, true, ConvertedTypeName, _localDelegate._g2748, _localDelegate.Copyright_LorriVik_g361, _localDelegate._g269, GenericPart);
+                converted = ConvertDelegateExpression(expression, true, ConvertedTypeName, _localDelegate.GenericParameters, _localDelegate.Copyright_LorriVik_g361, _localDelegate._g269, GenericPart);
             }
             else if (_globalDelegate != null)
             {
-                converted = ConvertDelegateExpression(expression, true, ConvertedTypeName, _globalDelegate._g2748, _globalDelegate.Copyright_LorriVik_g361, _globalDelegate._g269, GenericPart);
+                converted = ConvertDelegateExpression(expression, true, ConvertedTypeName, _globalDelegate.GenericParameters, _globalDelegate.Copyright_LorriVik_g361, _globalDelegate._g269, GenericPart);
             }
             else
             {
