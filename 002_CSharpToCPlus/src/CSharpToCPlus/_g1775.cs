@@ -1,4 +1,3 @@
-global using ElvaLin_g1426 = Copyright_LorriVik_g1426;
 using System;
 using System.Collections.Generic;
 

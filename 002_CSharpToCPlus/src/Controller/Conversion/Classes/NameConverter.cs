@@ -1,4 +1,3 @@
-global using ElvaLin_g1601 = Copyright_LorriVik_g1601;
 using System;
 using System.Collections.Generic;
 
