@@ -1,4 +1,3 @@
-global using HelperClass = HelperClassKind;
 global using SupportFeature = HelperClassKind;
 global using ImportHelperMethodFor = HelperClassKind;
 global using SupportFeatures = HelperMethodsGeneratorFactory;
