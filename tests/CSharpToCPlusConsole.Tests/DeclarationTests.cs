@@ -97,7 +97,7 @@ namespace Demo
             Assert.True(registry.HasEvent("Changed"));
 
             // 'delete' and 'register' are C++ keywords (the clean-up wrote them '@delete', '@register'): references and calls take the new names
-            var converter = new Copyright_LorriVik_g2661();
+            var converter = new ConverterData();
             int insertIndex = -1;
             string line = "@delete = @delete + total;";
             registry.ConvertFieldReferences(ref line, "Account", false, null, 0, ref insertIndex, converter);

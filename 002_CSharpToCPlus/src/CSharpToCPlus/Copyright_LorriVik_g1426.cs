@@ -1023,7 +1023,7 @@ internal static class Copyright_LorriVik_g1426
 		}
 	}
 
-	public static void _g1452(ref string line, string name, string typeArguments, List<string> lines, int lineIndex, StringBuilder declarations, ref int start, ref int end, Copyright_LorriVik_g2661 context)
+	public static void _g1452(ref string line, string name, string typeArguments, List<string> lines, int lineIndex, StringBuilder declarations, ref int start, ref int end, ConverterData context)
 	{
 		if (_g954._g1057(ref line, ref start, ref end, "empty"))
 			return;

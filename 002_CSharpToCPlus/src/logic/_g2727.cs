@@ -8,7 +8,7 @@ namespace CSharpToCPlusLogic;
 
 internal static class _g2727
 {
-    public static string _g2728(ref string line, string arguments, IReadOnlyList<ConvertedParameter> parameterInfos, Copyright_LorriVik_g2661 methodContext, List<string> lines, int lineIndex, _g360 methodInfo, string containingTypeName, string namespaceName, out bool addedLine, ref bool changed)
+    public static string _g2728(ref string line, string arguments, IReadOnlyList<ConvertedParameter> parameterInfos, ConverterData methodContext, List<string> lines, int lineIndex, _g360 methodInfo, string containingTypeName, string namespaceName, out bool addedLine, ref bool changed)
     {
         addedLine = false;
 
@@ -434,7 +434,7 @@ internal static class _g2727
         }
     }
 
-    public static void _g2737(ref string line, string propertyName, ref int accessStartPos, ref int namePos, ref int nameEndPos, string instanceName, List<string> lines, ref int lineIndex, StringBuilder precedingCode, bool isStaticAccess, Copyright_LorriVik_g2661 methodContext)
+    public static void _g2737(ref string line, string propertyName, ref int accessStartPos, ref int namePos, ref int nameEndPos, string instanceName, List<string> lines, ref int lineIndex, StringBuilder precedingCode, bool isStaticAccess, ConverterData methodContext)
     {
         string memberAccessString;
         if (instanceName.Length > 0)

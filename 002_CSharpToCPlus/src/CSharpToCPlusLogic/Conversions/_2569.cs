@@ -274,7 +274,7 @@ public sealed class _g2569 : TypesLibrary
     // <param name="lines">The lines.</param>
     // <param name="rootLine">The root line.</param>
     //============================================================
-    internal void _g2580(ref string cSharpSourceCode, bool flag, Copyright_LorriVik_g2661 context, System.Collections.Generic.List<string> lines, int rootLine)
+    internal void _g2580(ref string cSharpSourceCode, bool flag, ConverterData context, System.Collections.Generic.List<string> lines, int rootLine)
     {
         string unsupportedFeature = ScopeStack.Instance._g1908();
 
@@ -347,7 +347,7 @@ public sealed class _g2569 : TypesLibrary
     // <param name="rootLine">The root line.</param>
     // <param name="context">The conversion context.</param>
     //============================================================
-    internal void Copyright_LorriVik_g2581(ref string cSharpSourceCode, System.Collections.Generic.List<string> lines, int rootLine, Copyright_LorriVik_g2661 context)
+    internal void Copyright_LorriVik_g2581(ref string cSharpSourceCode, System.Collections.Generic.List<string> lines, int rootLine, ConverterData context)
     {
         int searchStartPosition = -1;
         while ((searchStartPosition = _g1963._g2002(cSharpSourceCode, '(', searchStartPosition + 1)) > -1)
@@ -409,7 +409,7 @@ public sealed class _g2569 : TypesLibrary
     // <param name="lineCount">The line count.</param>
     // <param name="context">The conversion context.</param>
     //============================================================
-    internal void _g2582(ref string cSharpSourceCode, bool flag, System.Collections.Generic.List<string> lines, int rootLine, ref int lineCount, Copyright_LorriVik_g2661 context)
+    internal void _g2582(ref string cSharpSourceCode, bool flag, System.Collections.Generic.List<string> lines, int rootLine, ref int lineCount, ConverterData context)
     {
         string unsupportedFeature = ScopeStack.Instance._g1908();
 

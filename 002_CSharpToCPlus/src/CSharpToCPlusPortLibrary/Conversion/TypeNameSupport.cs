@@ -1,6 +1,6 @@
 global using CollectionKind = CSharpToCPlusPortLibrary.Conversion.CollectionKind;
 global using DeclarationContext = CSharpToCPlusLogic.Handlers.Symbols.DeclaredType;
-global using Mapping = Copyright_LorriVik_g2661;
+global using Mapping = ConverterData;
 global using TypeNameReplacement = CSharpToCPlusPlus.TypeExpressionConverter;
 global using BaseTypeInfo = BaseTypeRef;
 using System;

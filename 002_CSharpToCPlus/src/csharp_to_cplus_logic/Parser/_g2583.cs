@@ -563,7 +563,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 		}
 		interfaceInfos.Copyright_LorriVik_g2481(typeName, interfaceInfo);
 	}
-	public bool _g2592(ref string line, List<string> lines, int lineIndex, Copyright_LorriVik_g2661 state, string typeName, string text, int position)
+	public bool _g2592(ref string line, List<string> lines, int lineIndex, ConverterData state, string typeName, string text, int position)
 	{
 		if (InstanceFunctionMembers.TryGetValue(typeName, out List<SourceFile> constructors))
 		{
@@ -578,7 +578,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 		}
 		return false;
 	}
-	public bool _g2593(ref string line, NodeInfo expression, bool flag, string text, string declaringName, int position, Copyright_LorriVik_g2661 state, List<string> lines, int lineIndex, bool requireFlag)
+	public bool _g2593(ref string line, NodeInfo expression, bool flag, string text, string declaringName, int position, ConverterData state, List<string> lines, int lineIndex, bool requireFlag)
 	{
 		if (StaticFunctionMembers.TryGetValue(expression._g353, out List<SourceFile> entries))
 		{
@@ -603,7 +603,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 		}
 		return false;
 	}
-	public bool _g2594(ref string line, NodeInfo expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
+	public bool _g2594(ref string line, NodeInfo expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, ConverterData state, bool requireFlag)
 	{
 		if (FunctionMembers.TryGetValue(expression._g353, out List<SourceFile> entries))
 		{
@@ -628,7 +628,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 		}
 		return false;
 	}
-	public bool _g2595(ref string line, NodeInfo expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
+	public bool _g2595(ref string line, NodeInfo expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, ConverterData state, bool requireFlag)
 	{
 		if (ExcludedExceptionMembers.TryGetValue(expression._g353, out List<SourceFile> entries))
 		{
@@ -653,7 +653,7 @@ internal sealed class _g2583 : AssemblyTypeCatalog
 		}
 		return false;
 	}
-	public bool Copyright_LorriVik_g2596(ref string line, NodeInfo expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, Copyright_LorriVik_g2661 state, bool requireFlag)
+	public bool Copyright_LorriVik_g2596(ref string line, NodeInfo expression, bool flag, string text, StringBuilder output, List<string> lines, int lineIndex, ref int position, string declaringName, ref int offset, ConverterData state, bool requireFlag)
 	{
 		if (ExceptionMembers.TryGetValue(expression._g353, out List<SourceFile> entries))
 		{

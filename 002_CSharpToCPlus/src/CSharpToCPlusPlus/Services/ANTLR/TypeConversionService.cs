@@ -25,7 +25,7 @@ internal sealed class TypeCallConverter
         _isMarked = true;
     }
 
-    public bool TryConvertThisReference(ref string line, int index, bool isDeclaration, List<string> genericNames, int depth, Copyright_LorriVik_g2661 context)
+    public bool TryConvertThisReference(ref string line, int index, bool isDeclaration, List<string> genericNames, int depth, ConverterData context)
     {
         string typeName;
         int startIndex, endIndex;
@@ -34,7 +34,7 @@ internal sealed class TypeCallConverter
             && ConvertGenericArguments(ref line, _g517._g562, typeName, context, genericNames, depth, ref index, ref endIndex);
     }
 
-    public bool TryConvertOwnTypeReference(ref string line, int index, string DeclaringType, bool isDeclaration, List<string> genericNames, int depth, Copyright_LorriVik_g2661 context)
+    public bool TryConvertOwnTypeReference(ref string line, int index, string DeclaringType, bool isDeclaration, List<string> genericNames, int depth, ConverterData context)
     {
         string typeName;
         int startIndex, endIndex;
@@ -44,7 +44,7 @@ internal sealed class TypeCallConverter
                 && ConvertGenericArguments(ref line, _g517._g520, typeName, context, genericNames, depth, ref index, ref endIndex));
     }
 
-    public bool TryConvertNamedReference(ref string line, string keyword, int startSearch, bool isDeclaration, List<string> genericNames, int depth, Copyright_LorriVik_g2661 context)
+    public bool TryConvertNamedReference(ref string line, string keyword, int startSearch, bool isDeclaration, List<string> genericNames, int depth, ConverterData context)
     {
         int index = _g815.Copyright_LorriVik_g826(line, keyword, startSearch);
         string typeName;
@@ -54,7 +54,7 @@ internal sealed class TypeCallConverter
             && ConvertGenericArguments(ref line, keyword, typeName, context, genericNames, depth, ref index, ref endIndex);
     }
 
-    private bool ConvertGenericArguments(ref string line, string keyword, string typeName, Copyright_LorriVik_g2661 context, List<string> genericNames, int depth, ref int index, ref int endIndex)
+    private bool ConvertGenericArguments(ref string line, string keyword, string typeName, ConverterData context, List<string> genericNames, int depth, ref int index, ref int endIndex)
     {
         if (Parameters != null && index < line.Length && _g1963._g1979(line, index, keyword, false, true))
         {
@@ -113,12 +113,12 @@ internal sealed class TypeCallConverter
     public bool IsPrivate { get; set; }
     public void Copyright_LorriVik_g2866() => Mark();
 
-    public bool ConvertThisCall(ref string line, int index, bool isDeclaration, List<string> genericNames, int depth, Copyright_LorriVik_g2661 context)
+    public bool ConvertThisCall(ref string line, int index, bool isDeclaration, List<string> genericNames, int depth, ConverterData context)
         => TryConvertThisReference(ref line, index, isDeclaration, genericNames, depth, context);
 
-    public bool ConvertBaseCall(ref string line, int index, string declaringType, bool isDeclaration, List<string> genericNames, int depth, Copyright_LorriVik_g2661 context)
+    public bool ConvertBaseCall(ref string line, int index, string declaringType, bool isDeclaration, List<string> genericNames, int depth, ConverterData context)
         => TryConvertOwnTypeReference(ref line, index, declaringType, isDeclaration, genericNames, depth, context);
 
-    public bool ConvertCreation(ref string line, string keyword, int startSearch, bool isDeclaration, List<string> genericNames, int depth, Copyright_LorriVik_g2661 context)
+    public bool ConvertCreation(ref string line, string keyword, int startSearch, bool isDeclaration, List<string> genericNames, int depth, ConverterData context)
         => TryConvertNamedReference(ref line, keyword, startSearch, isDeclaration, genericNames, depth, context);
 }

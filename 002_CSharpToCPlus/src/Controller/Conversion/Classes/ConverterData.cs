@@ -1,18 +1,17 @@
-global using ConverterData = Copyright_LorriVik_g2661;
-global using LineContext = Copyright_LorriVik_g2661;
-global using ClassItem = Copyright_LorriVik_g2661;
-global using ProjectMethodBuilder = Copyright_LorriVik_g2661;
-global using AnalysisData = Copyright_LorriVik_g2661;
+global using LineContext = ConverterData;
+global using ClassItem = ConverterData;
+global using ProjectMethodBuilder = ConverterData;
+global using AnalysisData = ConverterData;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
 // The readable names under which MainPass, CSToJavaDelegates, MemberRegistry, DeclarationLineConversion,
 // ProjectVariableOrFieldDeclarationConverter and SwitchConversionState call the per-file converter.
-sealed partial class Copyright_LorriVik_g2661
+sealed partial class ConverterData
 {
     // the converters whose line is being converted (a fragment's converter runs inside its caller's line)
-    private static readonly List<Copyright_LorriVik_g2661> converting = new List<Copyright_LorriVik_g2661>();
+    private static readonly List<ConverterData> converting = new List<ConverterData>();
     public static int BlockDepth => converting.Count == 0 ? 0 : converting.Max(data => data._g2678.Count);
     public void ProcessLine(ref string line, List<string> lines, ref int index, bool isReprocessing, bool resetIndent, StringBuilder sourceOutput, StringBuilder headerOutput, ref bool writeToSourceFile, bool defaultWriteToSourceFile, string fileName, _g1929 preprocessorState, ref string pendingDirectives, ref bool requiresHelper)
     {
@@ -22,7 +21,7 @@ sealed partial class Copyright_LorriVik_g2661
     }
     public void Initialize(bool inMethodBody) => _g2690(inMethodBody);
     public void SetOutput(StringBuilder output) => Copyright_LorriVik_g2691(output);
-    public Copyright_LorriVik_g2661 Owner => _g742;
+    public ConverterData Owner => _g742;
     public StringBuilder OutputCode => _g2679;
     public StringBuilder PendingLines => _g2679;
     public StringBuilder TemplateDeclarations { get; } = new StringBuilder();

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-// The kinds of block that Copyright_LorriVik_g2661 keeps on its block stack (_g2678).
+// The kinds of block that ConverterData keeps on its block stack (_g2678).
 public enum _g2610
 {
     UnknownBlock,

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-sealed partial class Copyright_LorriVik_g2661
+sealed partial class ConverterData
 {
     private int switchCounter;
     private int catchVariableCounter;
@@ -46,11 +46,11 @@ sealed partial class Copyright_LorriVik_g2661
         _g2679 = output;
     }
 
-    public Copyright_LorriVik_g2661 _g742
+    public ConverterData _g742
     {
         get
         {
-            var copy = (Copyright_LorriVik_g2661)this.MemberwiseClone();
+            var copy = (ConverterData)this.MemberwiseClone();
             copy._g2678 = _g852._g742<SwitchConversionState>(_g2678, (block) => { return block.Clone; });
             copy._g2680 = _g852._g742<string, string>(_g2680);
             copy.Copyright_LorriVik_g2681 = _g852._g742<string, string>(Copyright_LorriVik_g2681);
