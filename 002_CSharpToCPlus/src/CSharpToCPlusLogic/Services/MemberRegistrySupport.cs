@@ -314,8 +314,7 @@ namespace CSharpToCPlusLogic.Generators.Delegates
                 if (end > -1)
                     method = method.Substring(open + 1, end - open - 1).Trim();
             }
-            if (method.StartsWith("this.", StringComparison.Ordinal))
-                method = method.Substring(5).Trim();
+            method = MemberRegistry.WithoutThisQualifier(method).Trim();
             MethodSymbol target = MemberRegistry.Instance.FindMethod(method);
             if (target != null && method.IndexOf('.') == -1)
                 method = ScopeStack.Instance.GetCurrentTypeName() + "." + method;

@@ -495,6 +495,9 @@ internal sealed class MemberRegistry : SymbolTableBase
         }
     }
 
+    // a handler written as this.Method is the method itself
+    internal static string WithoutThisQualifier(string handler) => StringSearch.IsAt(handler, 0, Keywords.This + ".", false, true) ? handler.Substring(Keywords.This.Length + 1) : handler;
+
     private void ConvertEventUsage(ref string line, EventSymbol eventSymbol, SearchScope scope, StringBuilder pendingLines)
     {
         int position = -1;
@@ -545,8 +548,7 @@ internal sealed class MemberRegistry : SymbolTableBase
                 {
                     int valueStart = line.IndexOf('=', end) + 1;
                     string handler = line.Substring(valueStart).Trim().TrimEnd(';');
-                    if (StringSearch.IsAt(handler, 0, Keywords.This + ".", false, true))
-                        handler = handler.Substring(Keywords.This.Length + 1);
+                    handler = WithoutThisQualifier(handler);
 
                     bool isLambda = false;
                     if (handler.StartsWith('('))
@@ -625,8 +627,7 @@ internal sealed class MemberRegistry : SymbolTableBase
                 {
                     int valueStart = line.IndexOf('=', end) + 1;
                     string handler = line.Substring(valueStart).Trim().TrimEnd(';');
-                    if (StringSearch.IsAt(handler, 0, Keywords.This + ".", false, true))
-                        handler = handler.Substring(Keywords.This.Length + 1);
+                    handler = WithoutThisQualifier(handler);
                     if (Identifiers.IsIdentifier(handler))
                     {
                         line = StringSearch.GetIndent(line) + (qualifier.Length > 0 ? qualifier + "." : "")
