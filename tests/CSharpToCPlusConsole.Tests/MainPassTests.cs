@@ -103,6 +103,13 @@ namespace Demo
             Assert.Contains("    Counter::Counter(int start)\n    {\n        count = start;\n    }", definitions);
             Assert.Matches(@"\n    int Counter::Sum\([^)]*values\)\n    \{\n        int total = static_cast<int>\(0\);", definitions);
             Assert.Contains("        switch (total)\n        {\n            case 0:", definitions);
+
+            // a 'when' guard may leave the switch only from the last section: C# goes on to a later section that takes the value
+            (main, _) = Convert(SmallFile.Replace("case 0:", "case 0 when values.Count > 1:"), false);
+            Assert.Contains("                case 0 when values.size() > 1:\n                    return -1;\n                default:", main);
+            Assert.EndsWith("            }\n            return total;\n        }\n    };\n}\n", main);
+            (main, _) = Convert(SmallFile.Replace("case 0:", "case 1:\n                    return 0;\n                case 0 when values.Count > 1:").Replace("                default:\n                    break;\n", ""), false);
+            Assert.Contains("                case 0 when values.size() > 1:\n                    if (!(values.size() > 1))\n                    {\n                        break;\n                    }\n                    return -1;\n            }", main);
         }
 
         [Fact]

@@ -80,7 +80,8 @@ static class GeneralConverter
         line = _g1963._g1974(line) + typeStart.Substring(0, typeStart.LastIndexOf(' ')).Trim() + " std::mutex " + name + ";";
     }
 
-    // "case X when condition:" -> a guard after the label, since C++ case labels take constants only
+    // "case X when condition:" -> a guard after the label, since C++ case labels take constants only;
+    // the guard leaves the switch, so it is written only for the last section (C# goes on to a later section)
     public static void InsertCaseGuard(string line, List<string> lines, int index, ref int insertIndex)
     {
         int whenIndex = _g1963._g2005(line, "when", 0, true);
@@ -88,8 +89,17 @@ static class GeneralConverter
         if (whenIndex == -1 || colonIndex < whenIndex)
             return;
 
+        int afterBody = lines[index + 1].Trim().StartsWith('{') ? BlockFinder.GetBlockEnd(lines, index + 1) + 1 : index + 1;
+        if (BlockFinder.FindNextLine(lines, "case", afterBody, true, true, out _) || BlockFinder.FindNextLine(lines, "default", afterBody, true, true, out _))
+            return;
+
+        // the guard in the form that the earlier passes give an 'if', with its braces on lines of their own
+        string indent = _g1963._g1974(line) + Formatting.Indentation;
         string condition = line.Substring(whenIndex + "when".Length, colonIndex - whenIndex - "when".Length).Trim();
-        lines.Insert(++insertIndex, _g1963._g1974(line) + Formatting.Indentation + "if (!(" + condition + ")) break;");
+        lines.Insert(++insertIndex, indent + "if (!(" + condition + "))");
+        lines.Insert(++insertIndex, indent + "{");
+        lines.Insert(++insertIndex, indent + Formatting.Indentation + "break;");
+        lines.Insert(++insertIndex, indent + "}");
     }
 
     // writes "public:" before the first member when no access specifier has been written yet
