@@ -149,6 +149,12 @@ internal static class CSToJavaDelegates
 
 											Execute(ref lineAfter, commentsCodeList, j, ref nestedMethodIndex, instanceData);
 										}
+										else if (lineAfter.Length > 0)
+										{
+											// A skipped comment or directive stays a line of its own, after the statement.
+											++j;
+											continue;
+										}
 
 										attribute = attribute + lineAfter.TrimStart();
 										commentsCodeList.RemoveAt(j);
