@@ -180,6 +180,10 @@ namespace Demo
                 sum += v;
             };
             add(3);
+            Func<int, int> fail = x =>
+            {
+                throw new ArgumentException(""bad"");
+            }; // never returns
             return sum;
         }
     }
@@ -190,6 +194,7 @@ namespace Demo
             Assert.Contains("[&] (void* v)\n            {\n                sum += v;\n            });\n", main);
             Assert.Matches(@"\n            \S.*add = \[&\] \(int v\)\n            \{\n                sum \+= v;\n            \};\n            add\(3\);\n", main);
             Assert.Matches(@"next = \[&\] \(.*\)\s*\{\s*return \(c == null", main); // the value of a null-conditional body is returned
+            Assert.Contains("            {\n                throw std::invalid_argument(L\"bad\");\n            }; // never returns\n", main);
             Assert.DoesNotContain("=>", main);
         }
 

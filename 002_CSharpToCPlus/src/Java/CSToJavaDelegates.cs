@@ -230,7 +230,12 @@ internal static class CSToJavaDelegates
 			ConvertLambdaBody(lambdaLines, instanceData, qualifyLocals);
 
 			if (remainder.Length > 0)
-				lambdaLines[lambdaLines.Count - 1] += remainder;
+			{
+				// The rest of the statement goes before the comment that the body's last line took from the source line.
+				string lastLine = lambdaLines[lambdaLines.Count - 1];
+				DeclarationModification.RemoveEndOfLineComments(ref lastLine, out string lastLineComments);
+				lambdaLines[lambdaLines.Count - 1] = lastLine + remainder + (lastLineComments.Length > 0 ? " " + DeclarationModification.LineCommentToken + lastLineComments : "");
+			}
 
 			if (pendingBodies == null)
 				pendingBodies = new Stack<List<string>>();
@@ -439,7 +444,7 @@ internal static class CSToJavaDelegates
 													{
 														int nextCodeLine = LineNavigation.GetNextCodeLineIndex(lambdaLines, firstCodeLine + 1, true);
 
-														if (nextCodeLine > -1 && StringUtilities.StartsWithToken(lambdaLines[nextCodeLine], 0, '}', true) && !StringUtilities.StartsWithToken(lambdaLines[firstCodeLine], 0, "return", true, true))
+														if (nextCodeLine > -1 && StringUtilities.StartsWithToken(lambdaLines[nextCodeLine], 0, '}', true) && !StringUtilities.StartsWithToken(lambdaLines[firstCodeLine], 0, "return", true, true) && !StringUtilities.StartsWithToken(lambdaLines[firstCodeLine], 0, "throw", true, true))
 															lambdaLines[firstCodeLine] = StringUtilities.GetIndent(lambdaLines[firstCodeLine]) + "return " + lambdaLines[firstCodeLine].TrimStart();
 													}
 												}
