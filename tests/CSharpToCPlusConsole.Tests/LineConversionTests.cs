@@ -43,6 +43,7 @@ class Program
         int m = Math.Max(a, b);
         Console.WriteLine(s);
         int n = s.Length;
+        bool late = s.IndexOf(':') > 0;
     }
 }
 ";
@@ -79,6 +80,8 @@ class Program
             // a typed local in call parentheses: its members convert and the conversion ends
             Assert.Contains("std::wcout << s << std::endl;", header);
             Assert.Contains("int n = s.length();", header);
+            // an order comparison of a found position is signed, so that "not found" is below position 0
+            Assert.Contains("bool late = static_cast<int>(s.find(L':')) > 0;", header);
             Assert.Contains("#include <algorithm>", header);
             Assert.Contains("#include <iostream>", header);
         }

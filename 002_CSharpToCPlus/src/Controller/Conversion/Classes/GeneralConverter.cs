@@ -559,6 +559,13 @@ static class GeneralConverter
                 return;
             }
         }
+        // any other order comparison takes the position as a signed number, so that "not found" stays below every position
+        if (!trimmed.StartsWith('<') && !trimmed.StartsWith('>'))
+            return;
+        int qualifierStart = start;
+        while (qualifierStart > 0 && (Identifiers.IsIdentifierChar(line[qualifierStart - 1]) || line[qualifierStart - 1] is '.' or ':' || (qualifierStart > 1 && line.Substring(qualifierStart - 2, 2) == "->")))
+            qualifierStart -= line[qualifierStart - 1] == '>' ? 2 : 1;
+        line = line.Substring(0, qualifierStart) + "static_cast<int>(" + line.Substring(qualifierStart, closeParen + 1 - qualifierStart) + ")" + rest;
     }
 
     // "while (condition)" -> the statements to repeat at the end of each iteration (written before the loop's closing brace):
