@@ -19,6 +19,11 @@ namespace CSharpToCPlusConsole.Tests
             Assert.Contains("e->Name = s;", header);
             Assert.Contains("Pt& p", header);
             Assert.Contains("return s.length() + p.X + list.size();", header);
+
+            // a project class named like a library struct (System.Range) is a class all the same
+            string ranges = Convert("Ranges", "public class Range\n{\n    public int Low;\n}\n\npublic class Ranges\n{\n    public int F()\n    {\n        Range a = new Range();\n        a.Low = 5;\n        return a.Low;\n    }\n}\n");
+            Assert.Contains("std::shared_ptr<Range> a = std::make_shared<Range>();", ranges);
+            Assert.Contains("a->Low = 5;", ranges);
         }
 
         [Fact]

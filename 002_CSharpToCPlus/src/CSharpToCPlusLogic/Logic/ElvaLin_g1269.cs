@@ -195,7 +195,7 @@ internal static class TypeConversion
 		{
 			return false;
 		}
-		else if (_g2569._g2570.IsEnumType(typeName) || _g2569._g2570.IsKnownType(typeName))
+		else if (_g2569._g2570.IsEnumType(typeName) || (_g2569._g2570.IsKnownType(typeName) && MemberRegistry.Instance.FindType(typeName) == null)) // a library struct, unless a project type has the name
 		{
 			return true;
 		}

@@ -724,7 +724,7 @@ static class GeneralConverter
         return projectType?.Kind is TypeKind.EnumType // project enums
             || (projectType == null && _g2569._g2570.IsEnumType(typeName)) // library enums, unless a project type has the name
             || MemberRegistry.Instance.FindDelegate(typeName, -1) != null || typeName.Replace("::", ".") is "System.Func" or "System.Action" // delegates are std::function values
-            || TypeLookup.IsKnownQualifiedMember(typeName); // project and library structs
+            || (projectType == null ? TypeLookup.IsKnownQualifiedMember(typeName) : projectType.Kind == TypeKind.DotNetStructType); // project and library structs
     }
 
     // locals of stack types are references when assigned from another instance ("T& x = list[i];")
