@@ -29,6 +29,13 @@ namespace CSharpToCPlusConsole.Tests
             string source = Convert(separate, code, "SeparateHeaderFiles=true\n", "A.cpp");
             Assert.Contains("Circle::Circle(double r) : Shape(L\"circle\")", source);
             Assert.Contains("Circle::Circle() : Circle(1.0)", source);
+
+            // 'this.' assignments of parameters move to the list; one that reads a member or needs converting stays in the body, and so do the rest
+            using ProgramRun members = new();
+            header = Convert(members, "using System.Collections.Generic;\nnamespace Demo\n{\n    public class Span\n    {\n        private int low;\n        private int high;\n        private List<int> items;\n" +
+                "        public Span(int h, int w)\n        {\n            this.high = h;\n            this.low = high - w;\n        }\n        public Span()\n        {\n            this.items = new List<int>();\n        }\n    }\n}\n");
+            Assert.Contains("Span(int h, int w) : high(h)\n        {\n            this->low = high - w;\n        }", header);
+            Assert.Contains("Span()\n        {\n            this->items = std::vector<int>();\n        }", header);
         }
 
         [Fact]

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 
 // the C++ declaration and type helper: pointers/references, array and vector types, default values,
 // access specifiers, lock objects, 'new' expressions and the per-type state of the main pass.
@@ -255,10 +257,14 @@ static class GeneralConverter
                 break;
 
             string member = statement.Substring("this.".Length, equalsIndex - "this.".Length).Trim();
-            if (_g1530._g1540(member, 0) != member)
+            if (_g1530._g1540(member, 0) != member || member.Contains('.'))
                 break;
 
             string value = statement.Substring(equalsIndex + 1).TrimEnd(';').Trim();
+            // C++ initializes the members before the body, in their declaration order: only values of parameters and literals move
+            string header = line;
+            if (Regex.Matches(value, @"(?<![\w.])[A-Za-z_]\w*").Any(word => word.Value is not ("true" or "false") && !Regex.IsMatch(header, @"\b" + word.Value + @"\s*[,)=]")))
+                break;
             memberInitializers += (memberInitializers.Length > 0 ? ", " : "") + member + "(" + value + ")";
             lines[i] = "ignore";
         }
