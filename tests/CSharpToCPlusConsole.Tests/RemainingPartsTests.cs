@@ -22,6 +22,13 @@ namespace CSharpToCPlusConsole.Tests
 
             Assert.Contains("std::mutex lock_object", header);
             Assert.Contains("std::scoped_lock<std::mutex> lock(lock_object);", header);
+
+            // a static object that is locked becomes a mutex that can be locked (not const); one that is never locked stays an object
+            using ProgramRun statics = new();
+            header = Convert(statics, "public class Counter\n{\n    private static readonly object sync = new object();\n    private static readonly object Missing = new object();\n    private static int count;\n\n" +
+                "    public static void Add()\n    {\n        lock (sync)\n        {\n            count++;\n        }\n    }\n}\n");
+            Assert.Contains("static inline std::mutex sync", header);
+            Assert.DoesNotContain("std::mutex Missing", header);
         }
 
         [Fact]

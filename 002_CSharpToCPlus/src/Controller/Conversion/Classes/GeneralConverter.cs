@@ -75,11 +75,12 @@ static class GeneralConverter
         int nameStart = declaration.LastIndexOf(' ') + 1;
         string name = declaration.Substring(nameStart);
         string typeStart = declaration.Substring(0, nameStart).TrimEnd();
-        if (!(_g815._g824(typeStart, " object") || _g815._g824(typeStart, " Object")))
+        if (!(_g815._g824(typeStart, " object") || _g815._g824(typeStart, " Object")) || !TypeDatabase.IsLockTarget(name))
             return;
 
+        // a const mutex cannot be locked: 'readonly' does not carry over
         LockObjectName = name;
-        line = _g1963._g1974(line) + typeStart.Substring(0, typeStart.LastIndexOf(' ')).Trim() + " std::mutex " + name + ";";
+        line = _g1963._g1974(line) + _g1963._g1998(typeStart.Substring(0, typeStart.LastIndexOf(' ')), "readonly", "", true, true).Replace("  ", " ").Trim() + " std::mutex " + name + ";";
     }
 
     // "case X when condition:" -> a guard after the label, since C++ case labels take constants only;
