@@ -184,6 +184,10 @@ namespace Demo
             {
                 throw new ArgumentException(""bad"");
             }; // never returns
+            Action make = () =>
+            {
+                Calc made = new Calc();
+            };
             return sum;
         }
     }
@@ -196,6 +200,10 @@ namespace Demo
             Assert.Matches(@"next = \[&\] \(.*\)\s*\{\s*return \(c == null", main); // the value of a null-conditional body is returned
             Assert.Contains("            {\n                throw std::invalid_argument(L\"bad\");\n            }; // never returns\n", main);
             Assert.DoesNotContain("=>", main);
+
+            // in the .cpp the body's project types are qualified as C# before it is converted
+            var (_, definitions) = Convert(source, true);
+            Assert.Contains("std::shared_ptr<Demo::Calc> made = std::make_shared<Demo::Calc>();", definitions);
         }
 
         [Fact]

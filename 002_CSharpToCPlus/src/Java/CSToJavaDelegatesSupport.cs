@@ -31,7 +31,7 @@ internal static class CommonDeclarations
 	}
 
 	// Qualifies the names of the types declared in the file (ConverterData.LocalVariables) that a lambda
-	// body uses, since the body is converted on its own.
+	// body uses, since the body is converted on its own: in C# form, as the body is still C# that the conversion reads.
 	public static void QualifyLocalVariables(ref string line, List<string> typeNames)
 	{
 		foreach (string fullName in typeNames)
@@ -40,7 +40,7 @@ internal static class CommonDeclarations
 			if (lastDot == -1)
 				continue;
 			string name = fullName.Substring(lastDot + 1);
-			string qualifiedName = fullName.Replace(".", "::");
+			string qualifiedName = fullName;
 			for (int index = -1; (index = StringUtilities.IndexOfWord(line, name, index + 1, true)) > -1;)
 			{
 				char previous = StringUtilities.GetPreviousNonSpaceChar(line, index - 1);
