@@ -326,7 +326,7 @@ public static class TypeLookup
 		if (!IsNotConverted && MemberRegistry.Instance._g127(name))
 			return true;
 
-		if (_g2569._g2570.IsKnownType(name))
+		if (_g2569._g2570.IsKnownType(name) && MemberRegistry.Instance.FindType(name) == null) // a library struct, unless a project type has the name
 			return true;
 
 		return false;

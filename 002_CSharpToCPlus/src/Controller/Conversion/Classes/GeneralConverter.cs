@@ -569,9 +569,7 @@ static class GeneralConverter
         // any other order comparison takes the position as a signed number, so that "not found" stays below every position
         if (!trimmed.StartsWith('<') && !trimmed.StartsWith('>'))
             return;
-        int qualifierStart = start;
-        while (qualifierStart > 0 && (Identifiers.IsIdentifierChar(line[qualifierStart - 1]) || line[qualifierStart - 1] is '.' or ':' || (qualifierStart > 1 && line.Substring(qualifierStart - 2, 2) == "->")))
-            qualifierStart -= line[qualifierStart - 1] == '>' ? 2 : 1;
+        int qualifierStart = start - ClassLocator.GetQualifier(line, start, 0, null).Length;
         line = line.Substring(0, qualifierStart) + "static_cast<int>(" + line.Substring(qualifierStart, closeParen + 1 - qualifierStart) + ")" + rest;
     }
 
@@ -731,7 +729,7 @@ static class GeneralConverter
         return projectType?.Kind is TypeKind.EnumType // project enums
             || (projectType == null && _g2569._g2570.IsEnumType(typeName)) // library enums, unless a project type has the name
             || MemberRegistry.Instance.FindDelegate(typeName, -1) != null || typeName.Replace("::", ".") is "System.Func" or "System.Action" // delegates are std::function values
-            || (projectType == null ? TypeLookup.IsKnownQualifiedMember(typeName) : projectType.Kind == TypeKind.DotNetStructType); // project and library structs
+            || TypeLookup.IsKnownQualifiedMember(typeName); // project and library structs
     }
 
     // locals of stack types are references when assigned from another instance ("T& x = list[i];")
